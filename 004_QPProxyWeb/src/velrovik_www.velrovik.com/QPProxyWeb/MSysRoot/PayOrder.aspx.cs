@@ -1,0 +1,110 @@
+using ObteVel.BLL;
+using System;
+using System.Data;
+using System.Web;
+using System.Web.UI;
+using System.Web.UI.HtmlControls;
+using System.Web.UI.WebControls;
+
+namespace ObteVel.QPProxyWeb.MSysRoot
+{
+    public class PayOrder : MobileAdminBase
+    {
+        private ObteVel.BLL.PayOrder bllPayOrder = new ObteVel.BLL.PayOrder();
+
+        protected HtmlForm Form1;
+        protected HtmlGenericControl searchText;
+        protected HtmlInputHidden hiddenQueryType;
+        protected Button btnQuery;
+        protected Repeater reptDataPager;
+        protected Wuqi.Webdiyer.AspNetPager anpDataPager;
+
+        /// <summary>
+        /// 绑定订单列表
+        /// </summary>
+        protected void Page_Load(object sender, EventArgs e)
+        {
+            if (!IsPostBack)
+            {
+                this.BindData();
+            }
+        }
+
+        /// <summary>
+        /// 绑定数据
+        /// </summary>
+        protected void BindData()
+        {
+            string pagerTxt = null;
+            int RecordCount = 0;
+            int pageIndex;
+            pagerTxt = searchText.InnerText;
+            pageIndex = Convert.ToInt32(hiddenQueryType.Value);
+
+            switch (pageIndex)
+            {
+                case 0:
+                    pagerTxt = "已付款";
+                    break;
+                case 1:
+                    pagerTxt = "代付款";
+                    break;
+                case -1:
+                    pagerTxt = "未付款";
+                    break;
+            }
+
+            RecordCount = int.Parse(bllPayOrder.GetUserPayOrders(0, pageIndex, 0, 0, null, 0, 1, Proxy.ProxyID, 0, null).Tables[0].Rows[0][0].ToString());
+
+            anpDataPager.RecordCount = RecordCount;
+
+            int StartRecord = anpDataPager.StartRecordIndex;
+            int EndRecord = anpDataPager.EndRecordIndex;
+
+            DataSet ds = bllPayOrder.GetUserPayOrders(0, pageIndex, StartRecord, EndRecord, null, 0, 0, Proxy.ProxyID, 0, null);
+
+            reptDataPager.DataSource = ds;
+            reptDataPager.DataBind();
+
+            searchText.InnerText = pagerTxt;
+        }
+
+        /// <summary>
+        /// 页码滚动
+        /// </summary>
+        protected void anpDataPager_PageChanged(object sender, EventArgs e)
+        {
+            this.BindData();
+        }
+
+        /// <summary>
+        /// 搜索
+        /// </summary>
+        protected void rblOrderStatus_SelectedIndexChanged(object sender, EventArgs e)
+        {
+            this.BindData();
+        }
+
+        /// <summary>
+        /// 获得订单状态
+        /// </summary>
+        public static string GetOrderStatus(string StatusId)
+        {
+            string req = "";
+            switch (StatusId)
+            {
+                case "-1":
+                    req = "全部";
+                    break;
+                case "0":
+                    req = "未付款";
+                    break;
+                case "1":
+                    req = "已付款";
+                    break;
+            }
+
+            return req;
+        }
+    }
+}

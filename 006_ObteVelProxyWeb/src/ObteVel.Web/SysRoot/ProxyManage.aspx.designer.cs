@@ -1,0 +1,23 @@
+namespace ObteVel.ProxyWeb.SysRoot
+{
+    public partial class ProxyManage
+    {
+        protected global::System.Web.UI.HtmlControls.HtmlHead Head1;
+        protected global::System.Web.UI.HtmlControls.HtmlForm form1;
+        protected global::System.Web.UI.HtmlControls.HtmlGenericControl addBtn;
+        protected global::System.Web.UI.WebControls.DropDownList ddlParentProxyQueryType;
+        protected global::System.Web.UI.HtmlControls.HtmlInputText txtParentProxyId;
+        protected global::System.Web.UI.WebControls.DropDownList ddlProxyQueryType;
+        protected global::System.Web.UI.HtmlControls.HtmlInputText txtProxyId;
+        protected global::System.Web.UI.WebControls.DropDownList ddlLockType;
+        protected global::System.Web.UI.HtmlControls.HtmlInputCheckBox isStat;
+        protected global::System.Web.UI.WebControls.Button btnQuery;
+        protected global::System.Web.UI.HtmlControls.HtmlInputHidden hdOrderByType;
+        protected global::System.Web.UI.HtmlControls.HtmlInputHidden hdOrderByField;
+        protected global::System.Web.UI.WebControls.Repeater reptDataPager;
+        protected global::System.Web.UI.HtmlControls.HtmlTableRow statTr;
+        protected global::System.Web.UI.HtmlControls.HtmlGenericControl totalScoreSpan;
+        protected global::System.Web.UI.HtmlControls.HtmlGenericControl totalMembersSpan;
+        protected global::Wuqi.Webdiyer.AspNetPager anpDataPager;
+    }
+}

@@ -1,0 +1,19 @@
+namespace ObteVel.ProxyWeb.SysRoot
+{
+    public partial class ProxyOperatorAdd
+    {
+        protected global::System.Web.UI.HtmlControls.HtmlForm form1;
+        protected global::System.Web.UI.HtmlControls.HtmlInputText txtUserName;
+        protected global::System.Web.UI.WebControls.RegularExpressionValidator revUserName;
+        protected global::System.Web.UI.WebControls.RequiredFieldValidator rfvUserName;
+        protected global::System.Web.UI.HtmlControls.HtmlInputText txtPassword;
+        protected global::System.Web.UI.WebControls.RequiredFieldValidator rfvPassword;
+        protected global::System.Web.UI.HtmlControls.HtmlInputText txtOperatePassword;
+        protected global::System.Web.UI.WebControls.RequiredFieldValidator RequiredFieldValidator1;
+        protected global::System.Web.UI.HtmlControls.HtmlInputText txtQuotaScore;
+        protected global::System.Web.UI.HtmlControls.HtmlInputText txtPhone;
+        protected global::System.Web.UI.HtmlControls.HtmlInputText txtQQ;
+        protected global::System.Web.UI.WebControls.CheckBox cbIsEnabled;
+        protected global::System.Web.UI.WebControls.Button btnSubmit;
+    }
+}

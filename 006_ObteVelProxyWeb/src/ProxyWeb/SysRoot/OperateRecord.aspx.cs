@@ -1,0 +1,75 @@
+namespace ObteVel.ProxyWeb.SysRoot
+{
+    using ObteVel.BLL;
+    using ObteVel.Common;
+    using ObteVel.ProxyWeb.Public;
+    using System;
+    using System.Data;
+    using System.Web.UI.HtmlControls;
+    using System.Web.UI.WebControls;
+    using System.Web.UI;
+
+    public class OperateRecord : AdminBase
+    {
+        protected HtmlHead Head1;
+        protected HtmlForm form1;
+        protected HtmlInputText txtBeginTime;
+        protected HtmlInputText txtEndTime;
+        protected DropDownList ddlQueryType;
+        protected Button btnQuery;
+        protected Repeater reptDataPager;
+        protected Wuqi.Webdiyer.AspNetPager anpDataPager;
+        private ObteVel.BLL.OperateRecord bllMember = new ObteVel.BLL.OperateRecord();
+
+        protected void anpDataPager_PageChanged(object sender, EventArgs e)
+        {
+            this.BindData();
+        }
+
+        protected void BindData()
+        {
+            string operateType = null;
+            if (this.ddlQueryType.SelectedValue != "-1")
+            {
+                operateType = this.ddlQueryType.SelectedItem.Text;
+            }
+            string startDate = string.IsNullOrEmpty(this.txtBeginTime.Value.Trim()) ? null : this.txtBeginTime.Value.Trim();
+            string endDate = string.IsNullOrEmpty(this.txtEndTime.Value.Trim()) ? null : this.txtEndTime.Value.Trim();
+            int num = int.Parse(this.bllMember.GetListByPage(base.Proxy.ProxyID, startDate, endDate, operateType, 0, 0, 1).Tables[0].Rows[0][0].ToString());
+            this.anpDataPager.RecordCount = num;
+            int startRowIndex = this.anpDataPager.StartRecordIndex;
+            int num3 = this.anpDataPager.EndRecordIndex;
+            DataSet set = this.bllMember.GetListByPage(base.Proxy.ProxyID, startDate, endDate, operateType, startRowIndex, num3, 0);
+            this.reptDataPager.DataSource = set;
+            this.reptDataPager.DataBind();
+        }
+
+        protected void BindOperateTypeList()
+        {
+            ProxyInfo info = new ProxyInfo();
+            DataSet operateTypeList = info.GetOperateTypeList();
+            this.ddlQueryType.Items.Add(new ListItem("-所有操作-", "-1"));
+            int num = 0;
+            foreach (DataRow row in operateTypeList.Tables[0].Rows)
+            {
+                this.ddlQueryType.Items.Add(new ListItem(row["operateType"].ToString(), (num++).ToString()));
+            }
+        }
+
+        protected void btnQuery_Click(object sender, EventArgs e)
+        {
+            this.BindData();
+        }
+
+        protected void Page_Load(object sender, EventArgs e)
+        {
+            if (!base.IsPostBack)
+            {
+                this.txtBeginTime.Value = DateTime.Now.ToString("yyyy-MM-dd 00:00:00");
+                this.txtEndTime.Value = DateTime.Now.ToString("yyyy-MM-dd 23:59:59");
+                this.BindOperateTypeList();
+                this.BindData();
+            }
+        }
+    }
+}

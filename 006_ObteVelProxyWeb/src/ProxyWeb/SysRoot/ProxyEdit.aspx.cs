@@ -1,0 +1,160 @@
+namespace ObteVel.ProxyWeb.SysRoot
+{
+    using ObteVel.BLL;
+    using ObteVel.Common;
+    using ObteVel.Common.DEncrypt;
+    using ObteVel.Model;
+    using ObteVel.ProxyWeb.Public;
+    using System;
+    using System.Data;
+    using System.Web.UI.HtmlControls;
+    using System.Web.UI.WebControls;
+    using System.Web.UI;
+
+    public class ProxyEdit : AdminBase
+    {
+        protected HtmlHead Head1;
+        protected HtmlForm form1;
+        protected HtmlInputText txtUserName;
+        protected HtmlInputText txtPassword;
+        protected HtmlInputText txtRealName;
+        protected RequiredFieldValidator rfvRealName;
+        protected HtmlInputText txtPhone;
+        protected RequiredFieldValidator rfvPhone;
+        protected HtmlInputText txtQQ;
+        protected HtmlInputText txtAssignProportion;
+        protected RegularExpressionValidator RegularExpressionValidator1;
+        protected CheckBox cbAuthority;
+        protected Button btnSubmit;
+        protected Literal ltScore;
+        protected Literal ltMemberCount;
+        protected Literal ltActiveMember;
+        protected Literal ltBelongsProxy;
+        protected Literal ltRegDate;
+        protected Literal ltUserStatus;
+        private ObteVel.BLL.ProxyInfo bllProxy = new ObteVel.BLL.ProxyInfo();
+
+        protected void BindUserInfo(int userid)
+        {
+            DataSet proxyList = this.bllProxy.GetProxyList(userid, null, -1, 1, 1, 0, null, -1, -1, null);
+            if (proxyList.Tables[0].Rows.Count > 0)
+            {
+                DataRow row = proxyList.Tables[0].Rows[0];
+                this.txtUserName.Value = row["account"].ToString();
+                this.txtRealName.Value = row["name"].ToString();
+                this.txtQQ.Value = row["qq"].ToString();
+                this.txtPhone.Value = row["phone"].ToString();
+                this.txtAssignProportion.Value = row["AssignProportion"].ToString();
+                this.cbAuthority.Checked = row["Authority"].ToString() == "True";
+                this.ltBelongsProxy.Text = row["BelongsAgentName"].ToString();
+                this.ltMemberCount.Text = row["Members"].ToString();
+                this.ltScore.Text = row["Score"].ToString();
+                this.ltActiveMember.Text = row["ActiveMembers"].ToString();
+                this.ltRegDate.Text = row["registerDate"].ToString();
+                this.ltUserStatus.Text = (row["freezeState"].ToString() == "False") ? "可用" : "不可用";
+            }
+        }
+
+        protected void btnSubmit_Click(object sender, EventArgs e)
+        {
+            string password = "";
+            string str2 = "";
+            string realName = this.txtRealName.Value.Trim();
+            string phone = this.txtPhone.Value.Trim();
+            string qq = this.txtQQ.Value.Trim();
+            string s = this.txtAssignProportion.Value.Trim();
+            int assignProportion = 0;
+            if (!string.IsNullOrEmpty(s) && PageValidate.IsNumber(s))
+            {
+                assignProportion = Convert.ToInt32(s);
+                ObteVel.Model.ProxyInfo permission = ProxyAuth.GetPermission();
+                if (permission.assignProportion < assignProportion)
+                {
+                    password = password + "下级分红比例不能大于等于自己的分红比例！\\n";
+                    this.txtAssignProportion.Value = "";
+                    this.txtAssignProportion.Focus();
+                }
+                else if ((assignProportion < 0) || (assignProportion > 100))
+                {
+                    password = password + "分红比例范围必须是在0-100之间的整数！\\n";
+                    this.txtAssignProportion.Value = "";
+                    this.txtAssignProportion.Focus();
+                }
+            }
+            else
+            {
+                password = password + "分红比例范围必须是在0-100之间的整数！\\n";
+                this.txtAssignProportion.Value = "";
+                this.txtAssignProportion.Focus();
+            }
+            int proxyID = Convert.ToInt32(this.btnSubmit.CommandArgument);
+            if (!this.bllProxy.Exists(proxyID))
+            {
+                password = password + "非法操作！\\n";
+            }
+            if (password != "")
+            {
+                MessageBox.Show((Page) this, password);
+            }
+            else
+            {
+                string ip = base.Request.UserHostAddress;
+                if (this.txtPassword.Value.Trim() != "")
+                {
+                    str2 = TextEncrypt.MD5EncryptPassword(this.txtPassword.Value.Trim());
+                }
+                string loggedPassword = (str2 == "") ? "" : "******";
+                int id1 = base.Proxy.ProxyID;
+                if ((id1 != 1) && (Convert.ToInt32(proxyID) == 1))
+                {
+                    base.Response.Redirect("/Login.aspx", true);
+                }
+                else
+                {
+                    if (this.bllProxy.isupdate(base.Proxy.ProxyID, Convert.ToInt32(proxyID)))
+                    {
+                        LogHelper.Log().ErrorFormat("{0} 数据库操作失败,，错误代码：{9}方法：BLL.Update(Proxy.ProxyID, password, realName, phone, qq, AssignProportion, ip);参数: {1},{2},{3},{4},{5},{6},{7},{8}!", new object[] { base.Request.RawUrl, base.Proxy.ProxyID, loggedPassword, realName, phone, qq, assignProportion, ip, 1 });
+                        int num2 = this.bllProxy.Update(proxyID, str2, realName, phone, qq, assignProportion, ip, base.Proxy.account, this.cbAuthority.Checked ? 1 : 0, null, 0, 0, 0, 0);
+                        switch (num2)
+                        {
+                            case 0:
+                                MessageBox.ShowAndRedirect((Page)this, "代理信息修改成功！", "/SysRoot/ProxyManage.aspx");
+                                return;
+                        }
+                        MessageBox.Show((Page)this, "数据库操作操作失败");
+                        LogHelper.Log().ErrorFormat("{0} 数据库操作失败,，错误代码：{9}方法：BLL.Update(Proxy.ProxyID, password, realName, phone, qq, AssignProportion, ip);参数: {1},{2},{3},{4},{5},{6},{7},{8}!",
+                            new object[] { base.Request.RawUrl, base.Proxy.ProxyID, loggedPassword, realName, phone, qq, assignProportion, ip, num2 });
+                    }
+                }
+            }
+        }
+
+        protected void Page_Load(object sender, EventArgs e)
+        {
+            this.RegularExpressionValidator1.ErrorMessage = "分红比例必须为0-" + base.Proxy.assignProportion + "之间的整数";
+            if (!base.IsPostBack)
+            {
+                int userid = 0;
+                string s = base.Request.QueryString["pid"];
+                int proxyID = base.Proxy.ProxyID;
+                if ((proxyID != 1) && (Convert.ToInt32(s) == 1))
+                {
+                    base.Response.Redirect("/Login.aspx", true);
+                }
+                else
+                {
+                    if (string.IsNullOrEmpty(s))
+                    {
+                        base.Response.Redirect("index.aspx", true);
+                    }
+                    if (PageValidate.IsNumber(s))
+                    {
+                        userid = Convert.ToInt32(s);
+                        this.btnSubmit.CommandArgument = userid.ToString();
+                    }
+                    this.BindUserInfo(userid);
+                }
+            }
+        }
+    }
+}

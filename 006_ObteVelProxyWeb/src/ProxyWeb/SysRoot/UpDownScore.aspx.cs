@@ -1,0 +1,252 @@
+namespace ObteVel.ProxyWeb.SysRoot
+{
+    using MivaNex;
+    using ObteVel.BLL;
+    using ObteVel.Common;
+    using ObteVel.Common.DEncrypt;
+    using ObteVel.Model;
+    using ObteVel.ProxyWeb.Public;
+    using QPServiceAPI;
+    using System;
+    using System.Data;
+    using System.Linq;
+    using System.Web.UI.HtmlControls;
+    using System.Web.UI.WebControls;
+    using System.Web.UI;
+
+    [DGLWebAuth]
+    public class UpDownScore : AdminBase
+    {
+        protected HtmlForm form1;
+        protected Literal ltProxyID;
+        protected Literal ltGoldCoin;
+        protected Literal ltUpScore;
+        protected Literal ltDownScore;
+        protected DropDownList ddlValidateType;
+        protected HtmlInputText txtUserId;
+        protected Button btnValidateMember;
+        protected HtmlGenericControl liMemberValidate;
+        protected Literal ltMemberAccount;
+        protected Literal ltMemberBelongsProxy;
+        protected Literal ltMemberScore;
+        protected Literal ltMemberBackScore;
+        protected Literal ltMemberStatus;
+        protected Literal ltRecommendName;
+        protected HtmlInputText txtUserOperateNumber;
+        protected HtmlInputHidden hdChangeScale;
+        protected HtmlInputPassword BankPassword;
+        protected Button btnUserUpScore;
+        protected Button btnUserDownScore;
+        protected static string sendSocketId = SystemSetHelper.GetSendSocketIp();
+        protected static string license = SystemSetHelper.Get92License();
+        protected static string ip = SystemSetHelper.GetSocketIp();
+        protected static int port = SystemSetHelper.GetSocketPort();
+
+        [Authentication(ProxyLevel=1)]
+        protected void Page_Load(object sender, EventArgs e)
+        {
+            base.Response.Cache.SetNoStore();
+            if (!base.IsPostBack)
+            {
+                this.ShowProxyInfo();
+            }
+        }
+
+        private void ShowProxyInfo()
+        {
+            ScoreChangeRecord record;
+            ScoreChangeRecord record2;
+            ObteVel.BLL.ProxyInfo info = new ObteVel.BLL.ProxyInfo();
+            var models = info.GetTotalScoreByOperate(base.Proxy.ProxyID).ToList();
+            int count = models.Count(l => (l.Type == 0) && (l.Operate == 1));
+            if (count > 0)
+            {
+                record = models.FirstOrDefault(l => (l.Type == 0) && (l.Operate == 1));
+            }
+            else
+            {
+                record = new ScoreChangeRecord();
+            }
+            int num3 = models.Count(l => (l.Type == 0) && (l.Operate == 2));
+            if (num3 > 0)
+            {
+                record2 = models.FirstOrDefault(l => (l.Type == 0) && (l.Operate == 2));
+            }
+            else
+            {
+                record2 = new ScoreChangeRecord();
+            }
+            ScoreChangeRecord record3 = (models.Count(l => (l.Type == 0) && (l.Operate == 0)) > 0) ? models.FirstOrDefault(l => (l.Type == 0) && (l.Operate == 0)) : new ScoreChangeRecord();
+            this.ltDownScore.Text = base.FormatMoney(record.ChangeScore + record2.ChangeScore);
+            this.ltGoldCoin.Text = base.FormatMoney(base.Proxy.score);
+            this.ltUpScore.Text = base.FormatMoney(record3.ChangeScore);
+            this.ltProxyID.Text = base.Proxy.ProxyID.ToString();
+            string s = base.Request.QueryString["uid"];
+            if (!string.IsNullOrEmpty(s) && PageValidate.IsNumber(s))
+            {
+                this.txtUserId.Value = s;
+            }
+        }
+
+        protected void btnUserDownScore_Click(object sender, EventArgs e)
+        {
+            this.TransMemberScore(1);
+        }
+
+        protected void btnUserUpScore_Click(object sender, EventArgs e)
+        {
+            this.TransMemberScore(0);
+        }
+
+        protected void btnValidateMember_Click(object sender, EventArgs e)
+        {
+            int userId = 0;
+            string account = string.Empty;
+            this.ValidateMember(ref userId, ref account);
+        }
+
+        private void ShowErrorMsg(string msg)
+        {
+            MessageBox.Show(base.Page, msg);
+            this.liMemberValidate.Visible = false;
+            this.btnUserDownScore.Visible = false;
+            this.btnUserUpScore.Visible = false;
+            this.txtUserId.Value = "";
+            this.txtUserId.Focus();
+        }
+
+        protected void ShowResultInfo(int result, int operateType)
+        {
+            string str = (operateType == 0) ? "上分" : "下分";
+            switch (result)
+            {
+                case 1:
+                    MessageBox.Show(base.Page, str + "失败：接收人的钱为NULL!");
+                    return;
+
+                case 2:
+                    MessageBox.Show(base.Page, str + "失败：代理ID错误!");
+                    return;
+
+                case 3:
+                    MessageBox.Show(base.Page, string.Format(str + "失败：{0}银行存款不够", (operateType == 0) ? "你的" : "对方"));
+                    return;
+
+                case 4:
+                    base.Proxy = ProxyAuth.RetryGetPermission();
+                    MessageBox.ShowAndRedirect(base.Page, str + "操作成功!", base.Request.RawUrl);
+                    return;
+            }
+            MessageBox.Show(base.Page, string.Format(str + "失败：未知错误，返回码 {0} !", result));
+        }
+
+        protected void TransMemberScore(int operateType)
+        {
+            int userId = 0;
+            string account = string.Empty;
+            if (this.ValidateMember(ref userId, ref account))
+            {
+                string sAmountToTrans = this.txtUserOperateNumber.Value.Trim();
+                if (PageValidate.IsNumber(sAmountToTrans))
+                {
+                    Members members = new Members();
+                    long amountToTrans = ((operateType == 0) ? Convert.ToInt64(sAmountToTrans) : -Convert.ToInt64(sAmountToTrans)) * Convert.ToInt64(SystemSetHelper.GetChangeScale());
+                    try
+                    {
+                        int num2 = members.TransMemberScore(base.Proxy.ProxyID, userId, amountToTrans, base.Request.UserHostAddress, base.Proxy.account);
+                        if (num2 == 4)
+                        {
+                            SocketAPI api = new SocketAPI(ip, port);
+                            string verifyStr = TextEncrypt.MD5EncryptPassword(license + sendSocketId);
+                            api.SocketUserUpDownScore(base.Proxy.account, base.Proxy.password, userId, amountToTrans, verifyStr, 2);
+                        }
+                        this.ShowResultInfo(num2, operateType);
+                    }
+                    catch (Exception exception)
+                    {
+                        MessageBox.Show(base.Page, exception.Message);
+                    }
+                }
+                else
+                {
+                    this.ShowErrorMsg("金币填写错误！");
+                }
+            }
+        }
+
+        protected bool ValidateMember(ref int userId, ref string account)
+        {
+            try
+            {
+                string str = this.txtUserId.Value;
+                if (string.IsNullOrWhiteSpace(str))
+                {
+                    this.ShowErrorMsg("请输入会员帐号或会员Id！");
+                    return false;
+                }
+                string selectedValue = this.ddlValidateType.SelectedValue;
+                if (selectedValue == "0")
+                {
+                    if (PageValidate.IsNumber(str))
+                    {
+                        userId = Convert.ToInt32(str);
+                    }
+                    else
+                    {
+                        this.ShowErrorMsg("请输入正确的会员Id！");
+                        return false;
+                    }
+                }
+                else
+                {
+                    account = str;
+                }
+                Members members = new Members();
+                DataSet modelInfo = members.GetModelInfo(userId, account);
+                if ((modelInfo != null) && (modelInfo.Tables[0].Rows.Count == 1))
+                {
+                    object obj2 = modelInfo.Tables[0].Rows[0]["ProxyID"];
+                    string input = modelInfo.Tables[0].Rows[0]["OtherOperator"].ToString();
+                    if (Convert.ToInt32(obj2) != base.Proxy.ProxyID)
+                    {
+                        if (!string.IsNullOrEmpty(input))
+                        {
+                            ObteVel.BLL.ProxyInfo info = new ObteVel.BLL.ProxyInfo();
+                            ObteVel.Model.ProxyInfo info2 = info.GetModel(input);
+                            if (((info2 == null) || (info2.ProxyID != base.Proxy.ProxyID)))
+                            {
+                                this.ShowErrorMsg("该会员不是你的直属会员，您无权操作！");
+                                return false;
+                            }
+                        }
+                        else
+                        {
+                            this.ShowErrorMsg("该会员不是你的直属会员，您无权操作！");
+                            return false;
+                        }
+                    }
+                    account = modelInfo.Tables[0].Rows[0]["UserName"].ToString();
+                    userId = Convert.ToInt32(modelInfo.Tables[0].Rows[0]["UserID"].ToString());
+                    this.ltMemberAccount.Text = modelInfo.Tables[0].Rows[0]["UserName"].ToString();
+                    this.ltMemberBelongsProxy.Text = modelInfo.Tables[0].Rows[0]["Proxy"].ToString();
+                    this.ltMemberScore.Text = base.FormatMoney(modelInfo.Tables[0].Rows[0]["BankMoney"]);
+                    this.ltMemberBackScore.Text = base.FormatMoney(modelInfo.Tables[0].Rows[0]["WalletMoney"]);
+                    this.ltMemberStatus.Text = (modelInfo.Tables[0].Rows[0]["Disabled"].ToString() == "0") ? "正常" : "禁止登陆";
+                    this.ltRecommendName.Text = modelInfo.Tables[0].Rows[0]["RecommendUserName"].ToString();
+                    this.liMemberValidate.Visible = true;
+                    this.btnUserDownScore.Visible = true;
+                    this.btnUserUpScore.Visible = true;
+                    this.hdChangeScale.Value = SystemSetHelper.GetChangeScale();
+                    return true;
+                }
+                this.ShowErrorMsg(string.Format("亲，你输入的会员{0}不存在！", (userId > 0) ? "ID" : "帐号"));
+                return false;
+            }
+            catch (Exception exception)
+            {
+                this.ShowErrorMsg(string.Format("未知错误: " + exception.Message, new object[0]));
+                return false;
+            }
+        }
+    }
+}

@@ -438,7 +438,7 @@ namespace ObteVel.DAL
                 var list = new List<ObteVel.Model.ScoreChangeRecord>();
                 while (rd.Read())
                 {
-                    var model = new ScoreChangeRecord();
+                    var model = new ObteVel.Model.ScoreChangeRecord();
                     model.ChangeScore = Convert.ToInt64(rd["changeScore"].ToString());
                     model.Operate = Convert.ToInt32(rd["operate"].ToString());
                     model.Type = Convert.ToInt32(rd["type"].ToString());

@@ -25,11 +25,11 @@ namespace ObteVel.BLL.Treasure
         {
             return dal.FilledLivcard(operUserId, serialId, password, accounts, ip);
         }
-        public Message<GameScoreInfo> InsureIn(int userId, int TradeScore, int minTradeScore, string clientIp, string note)
+        public Message<Model.Treasure.GameScoreInfo> InsureIn(int userId, int TradeScore, int minTradeScore, string clientIp, string note)
         {
             return dal.InsureIn(userId, TradeScore, minTradeScore, clientIp, note);
         }
-        public Message<GameScoreInfo> InsureOut(int userId, string insurePass, int TradeScore, int minTradeScore, string clientIp, string note)
+        public Message<Model.Treasure.GameScoreInfo> InsureOut(int userId, string insurePass, int TradeScore, int minTradeScore, string clientIp, string note)
         {
             return dal.InsureOut(userId, insurePass, TradeScore, minTradeScore, clientIp, note);
         }

@@ -261,7 +261,7 @@ namespace ObteVel.BLL
         /// </summary>
         /// <param name="proxyId"></param>
         /// <returns></returns>
-        public List<ScoreChangeRecord> GetTotalScoreByOperate(int proxyId)
+        public List<Model.ScoreChangeRecord> GetTotalScoreByOperate(int proxyId)
         {
             return dal.GetTotalScoreByOperate(proxyId);
         }

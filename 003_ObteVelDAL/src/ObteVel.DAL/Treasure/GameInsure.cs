@@ -84,7 +84,7 @@ namespace ObteVel.DAL.Treasure
             //操作
             using (dataReader = database.ExecuteReader(dbCommand))
             {
-                ObteVel.Model.Treasure.GameScoreInfo gsi = new ObteVel.Model.Treasure.GameScoreInfo();
+                GameScoreInfo gsi = new GameScoreInfo();
                 List<ObteVel.Model.Treasure.GameScoreInfo> list = new List<ObteVel.Model.Treasure.GameScoreInfo>();
                 while (dataReader.NextResult())
                 {
@@ -139,7 +139,7 @@ namespace ObteVel.DAL.Treasure
             //操作
             using (dataReader = database.ExecuteReader(dbCommand))
             {
-                ObteVel.Model.Treasure.GameScoreInfo gsi = new ObteVel.Model.Treasure.GameScoreInfo();
+                GameScoreInfo gsi = new GameScoreInfo();
                 List<ObteVel.Model.Treasure.GameScoreInfo> list = new List<ObteVel.Model.Treasure.GameScoreInfo>();
                 while (dataReader.NextResult())
                 {

@@ -1,12 +1,11 @@
 namespace ObteVel.Model.Enum
 {
     /// <summary>
-    /// 用户类型，用于 AuthenticationAttribute.UserType（0-后台操作员，1-代理）。
-    /// 两处用到 Proxy 的都是操作员页面，同页的其他版本在该处传 0。
+    /// 用户类型，用于 AuthenticationAttribute.UserType（0-后台操作员，1-代理）
     /// </summary>
     public enum UserType
     {
-        Proxy = 0,
+        Proxy = 1,
     }
 
     /// <summary>

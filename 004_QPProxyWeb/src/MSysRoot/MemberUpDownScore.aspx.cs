@@ -10,6 +10,7 @@ using ObteVel.Common.DEncrypt;
 using ObteVel.Model;
 using ObteVel.BLL;
 using QPServiceAPI;
+using ObteVel.ProxyWeb.Public;
 
 namespace ObteVel.QPProxyWeb.MSysRoot
 {

@@ -9,6 +9,7 @@ using ObteVel.Common;
 using ObteVel.Common.Cache;
 using ObteVel.Common.DEncrypt;
 using MivaNex;
+using ObteVel.ProxyWeb.Public;
 namespace ObteVel.QPProxyWeb
 {
     [DGLWebAuth]

@@ -8,6 +8,7 @@ using ObteVel.Common;
 using ObteVel.BLL;
 using ObteVel.Model;
 using MivaNex;
+using ObteVel.ProxyWeb.Public;
 
 namespace ObteVel.QPProxyWeb
 {

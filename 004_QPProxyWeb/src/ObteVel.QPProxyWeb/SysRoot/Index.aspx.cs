@@ -6,6 +6,7 @@ namespace ObteVel.QPProxyWeb.SysRoot
     using System.Web.UI.HtmlControls;
     using System.Web.UI.WebControls;
     using ObteVel.Common;
+    using ObteVel.ProxyWeb.Public;
 
     public class Index : AdminBase
     {

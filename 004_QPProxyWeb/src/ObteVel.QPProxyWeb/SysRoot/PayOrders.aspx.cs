@@ -5,7 +5,7 @@ using System.Data;
 using ObteVel.Common;
 using ObteVel.Model;
 using ObteVel.BLL;
-using ObteVel.QPProxyWeb.Common;
+//using ObteVel.QPProxyWeb.Common;
 
 namespace ObteVel.QPProxyWeb.SysRoot
 {

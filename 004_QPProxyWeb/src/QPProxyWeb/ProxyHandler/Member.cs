@@ -11,6 +11,7 @@ using System.Runtime.CompilerServices;
 using System.Threading;
 using System.Web;
 using System.Web.SessionState;
+using ObteVel.ProxyWeb.Public;
 
 namespace ObteVel.QPProxyWeb.ProxyHandler
 {

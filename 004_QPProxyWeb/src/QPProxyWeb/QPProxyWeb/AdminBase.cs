@@ -5,6 +5,7 @@ using System.Text.RegularExpressions;
 using ObteVel.Model;
 using ObteVel.Common;
 using ObteVel.Common.Cache;
+using ObteVel.ProxyWeb.Public;
 
 namespace ObteVel.QPProxyWeb
 {

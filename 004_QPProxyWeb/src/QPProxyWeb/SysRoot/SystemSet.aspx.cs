@@ -9,6 +9,7 @@ using ObteVel.Common;
 using ObteVel.BLL;
 using ObteVel.Model;
 using System.Xml;
+using ObteVel.ProxyWeb.Public;
 
 namespace ObteVel.QPProxyWeb.SysRoot
 {

@@ -9,6 +9,7 @@ using System.Text;
 using System.Text.RegularExpressions;
 using MivaNex;
 using ObteVel.Common;
+using ObteVel.ProxyWeb.Public;
 
 namespace ObteVel.QPProxyWeb
 {

@@ -2,13 +2,14 @@ using System;
 using ObteVel.Model;
 using ObteVel.BLL;
 using ObteVel.Common;
+using ObteVel.ProxyWeb.Public;
 
 namespace ObteVel.QPProxyWeb
 {
     public class MobileAdminBase : System.Web.UI.Page
     {
         protected ObteVel.BLL.ProxyInfo bllProxy;
-        protected Members bllMember;
+        protected BLL.Members bllMember;
         public ObteVel.Model.ProxyInfo Proxy { get; set; }
 
         protected override void OnPreInit(EventArgs e)

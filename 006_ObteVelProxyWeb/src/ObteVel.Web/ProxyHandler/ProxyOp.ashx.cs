@@ -5,6 +5,7 @@ using ObteVel.BLL;
 using ObteVel.Common;
 using ObteVel.Common.DEncrypt;
 using ObteVel.Model;
+using ObteVel.Model.Enum;
 using ObteVel.ProxyWeb.Public;
 using QPServiceAPI;
 
@@ -14,7 +15,7 @@ namespace ObteVel.ProxyWeb.ProxyHandler
     /// <summary>
     /// ajax for admin
     /// </summary>
-    [Authentication(ProxyLevel = ProxyLevel.FirstLevel, UserType = UserType.Proxy)]
+    [Authentication(ProxyLevel = (int)ProxyLevel.FirstLevel, UserType = (int)UserType.Proxy)]
     public class ProxyOp : IHttpHandler, IReadOnlySessionState, IRequiresSessionState
     {
         #region 参数获取

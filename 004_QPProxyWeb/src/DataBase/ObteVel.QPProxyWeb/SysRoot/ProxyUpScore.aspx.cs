@@ -5,6 +5,7 @@ using System.Web.UI;
 using System.Web.UI.WebControls;
 using ObteVel.Common;
 using ObteVel.Model;
+using ObteVel.ProxyWeb.Public;
 
 namespace ObteVel.QPProxyWeb.SysRoot
 {

@@ -5,6 +5,7 @@ using System.Web.SessionState;
 using ObteVel.Model;
 using ObteVel.Common;
 using ObteVel.BLL;
+using ObteVel.ProxyWeb.Public;
 namespace ObteVel.QPProxyWeb.ProxyHandler
 {
     /// <summary>

@@ -4,6 +4,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Web.UI.HtmlControls;
+using ObteVel.ProxyWeb.Public;
 
 
 namespace ObteVel.QPProxyWeb.MSysRoot

@@ -10,6 +10,7 @@ using ObteVel.Model;
 using ObteVel.Common;
 using ObteVel.BLL;
 using ObteVel.Common.DEncrypt;
+using ObteVel.ProxyWeb.Public;
 
 
 namespace ObteVel.QPProxyWeb.MSysRoot

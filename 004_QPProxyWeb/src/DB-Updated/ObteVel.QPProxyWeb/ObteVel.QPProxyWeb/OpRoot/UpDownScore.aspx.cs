@@ -5,6 +5,7 @@ using ObteVel.Model;
 using System.Linq;
 using ObteVel.BLL;
 using ObteVel.Common;
+using ObteVel.ProxyWeb.Public;
 
 namespace ObteVel.QPProxyWeb.OpRoot
 {

@@ -27,7 +27,7 @@ namespace ObteVel.ProxyWeb.OpRoot
         protected static string ip = SystemSetHelper.GetSocketIp();
         protected static int port = SystemSetHelper.GetSocketPort();
 
-        [Authentication(UserType = UserType.Proxy, ProxyLevel = (int)ProxyLevel.LevelOne)]
+        [Authentication(UserType = (int)UserType.Proxy, ProxyLevel = (int)ProxyLevel.LevelOne)]
         protected void Page_Load(object sender, EventArgs e)
         {
             Response.Cache.SetNoStore();

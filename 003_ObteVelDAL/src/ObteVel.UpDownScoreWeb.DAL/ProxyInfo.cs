@@ -1054,5 +1054,144 @@ namespace ObteVel.DAL
             return db.ExecuteDataSet(dbCommand);
 
         }
+
+        /// <summary>
+        /// 是否可以修改该代理（被修改代理必须是操作代理的直属下级代理）
+        /// </summary>
+        /// <param name="ProxyID">操作代理ID</param>
+        /// <param name="SubProxyID">被修改代理ID</param>
+        /// <returns>是直属下级返回true，否则返回false</returns>
+        public bool isupdate(int ProxyID, int SubProxyID)
+        {
+            Database db = DatabaseFactory.CreateDatabase();
+            StringBuilder strSql = new StringBuilder();
+            strSql.Append("select count(1) from Proxy");
+            strSql.Append(" where ProxyID=@SubProxyID and belongsAgent=@ProxyID");
+            DbCommand dbCommand = db.GetSqlStringCommand(strSql.ToString());
+            db.AddInParameter(dbCommand, "SubProxyID", DbType.Int32, SubProxyID);
+            db.AddInParameter(dbCommand, "ProxyID", DbType.Int32, ProxyID);
+            object obj = db.ExecuteScalar(dbCommand);
+            if (Object.Equals(obj, DBNull.Value) || obj == null)
+            {
+                return false;
+            }
+            return int.Parse(obj.ToString()) > 0;
+        }
+
+        /// <summary>
+        /// 按代理ID获取代理授权信息
+        /// </summary>
+        /// <param name="ProxyID">代理ID</param>
+        /// <returns>数据集：每个开关一行（按SwitchID排序），每行都带代理的ProxyID,kz,Authority,freezeState；m_bool为该行开关的值。代理不存在时没有行</returns>
+        public DataSet GetProxyList1(int ProxyID)
+        {
+            StringBuilder strSql = new StringBuilder();
+            strSql.Append("select p.ProxyID,p.kz,p.Authority,p.freezeState,s.SwitchID,s.m_bool");
+            strSql.Append(" from Proxy p,ProxySwitch s");
+            strSql.Append(" where p.ProxyID=@ProxyID");
+            strSql.Append(" order by s.SwitchID");
+            Database db = DatabaseFactory.CreateDatabase();
+            DbCommand dbCommand = db.GetSqlStringCommand(strSql.ToString());
+            db.AddInParameter(dbCommand, "ProxyID", DbType.Int32, ProxyID);
+            return db.ExecuteDataSet(dbCommand);
+        }
+
+        /// <summary>
+        /// 按代理账号获取代理授权信息
+        /// </summary>
+        /// <param name="Account">代理账号</param>
+        /// <returns>数据集：每个开关一行（按SwitchID排序），每行都带代理的ProxyID,kz,Authority,freezeState；m_bool为该行开关的值。代理不存在时没有行</returns>
+        public DataSet GetProxyList1(string Account)
+        {
+            StringBuilder strSql = new StringBuilder();
+            strSql.Append("select p.ProxyID,p.kz,p.Authority,p.freezeState,s.SwitchID,s.m_bool");
+            strSql.Append(" from Proxy p,ProxySwitch s");
+            strSql.Append(" where p.Account=@Account");
+            strSql.Append(" order by s.SwitchID");
+            Database db = DatabaseFactory.CreateDatabase();
+            DbCommand dbCommand = db.GetSqlStringCommand(strSql.ToString());
+            db.AddInParameter(dbCommand, "Account", DbType.String, Account);
+            return db.ExecuteDataSet(dbCommand);
+        }
+
+        /// <summary>
+        /// 设置代理的控制标志kz及开关1、开关2的值
+        /// </summary>
+        /// <param name="kz">代理控制标志，1开 0关</param>
+        /// <param name="m_bool1">开关1（SwitchID=1）的值，1开 0关</param>
+        /// <param name="m_bool2">开关2（SwitchID=2）的值，1开 0关</param>
+        /// <param name="ProxyID">代理ID</param>
+        /// <returns>有更新返回true</returns>
+        public bool GetProxyList2(int kz, int m_bool1, int m_bool2, int ProxyID)
+        {
+            StringBuilder strSql = new StringBuilder();
+            strSql.Append("update Proxy set kz=@kz where ProxyID=@ProxyID;");
+            strSql.Append("update ProxySwitch set m_bool=@m_bool1 where SwitchID=1;");
+            strSql.Append("update ProxySwitch set m_bool=@m_bool2 where SwitchID=2");
+            Database db = DatabaseFactory.CreateDatabase();
+            DbCommand dbCommand = db.GetSqlStringCommand(strSql.ToString());
+            db.AddInParameter(dbCommand, "kz", DbType.Int32, kz);
+            db.AddInParameter(dbCommand, "m_bool1", DbType.Int32, m_bool1);
+            db.AddInParameter(dbCommand, "m_bool2", DbType.Int32, m_bool2);
+            db.AddInParameter(dbCommand, "ProxyID", DbType.Int32, ProxyID);
+            int rows = db.ExecuteNonQuery(dbCommand);
+            return rows > 0;
+        }
+
+        /// <summary>
+        /// 冻结或解冻代理（只改本代理的freezeState）
+        /// </summary>
+        /// <param name="ProxyID">代理ID</param>
+        /// <param name="freezeState">1冻结 0解冻</param>
+        /// <returns>有更新返回true</returns>
+        public bool GetProxyList2(int ProxyID, int freezeState)
+        {
+            StringBuilder strSql = new StringBuilder();
+            strSql.Append("update Proxy set freezeState=@freezeState");
+            strSql.Append(" where ProxyID=@ProxyID");
+            Database db = DatabaseFactory.CreateDatabase();
+            DbCommand dbCommand = db.GetSqlStringCommand(strSql.ToString());
+            db.AddInParameter(dbCommand, "freezeState", DbType.Int32, freezeState);
+            db.AddInParameter(dbCommand, "ProxyID", DbType.Int32, ProxyID);
+            int rows = db.ExecuteNonQuery(dbCommand);
+            return rows > 0;
+        }
+
+        /// <summary>
+        /// 授权或取消授权代理
+        /// </summary>
+        /// <param name="ProxyID">代理ID</param>
+        /// <param name="Authority">1授权 0取消授权</param>
+        /// <returns>有更新返回true</returns>
+        public bool GetProxyList3(int ProxyID, int Authority)
+        {
+            StringBuilder strSql = new StringBuilder();
+            strSql.Append("update Proxy set Authority=@Authority");
+            strSql.Append(" where ProxyID=@ProxyID");
+            Database db = DatabaseFactory.CreateDatabase();
+            DbCommand dbCommand = db.GetSqlStringCommand(strSql.ToString());
+            db.AddInParameter(dbCommand, "Authority", DbType.Int32, Authority);
+            db.AddInParameter(dbCommand, "ProxyID", DbType.Int32, ProxyID);
+            int rows = db.ExecuteNonQuery(dbCommand);
+            return rows > 0;
+        }
+
+        /// <summary>
+        /// 修改代理登录密码
+        /// </summary>
+        /// <param name="ProxyID">代理ID</param>
+        /// <param name="password">新密码（调用方传入的值原样写入）</param>
+        /// <returns>受影响的行数，成功为1</returns>
+        public int pudatePassword(int ProxyID, string password)
+        {
+            StringBuilder strSql = new StringBuilder();
+            strSql.Append("update Proxy set password=@password");
+            strSql.Append(" where ProxyID=@ProxyID");
+            Database db = DatabaseFactory.CreateDatabase();
+            DbCommand dbCommand = db.GetSqlStringCommand(strSql.ToString());
+            db.AddInParameter(dbCommand, "password", DbType.String, password);
+            db.AddInParameter(dbCommand, "ProxyID", DbType.Int32, ProxyID);
+            return db.ExecuteNonQuery(dbCommand);
+        }
     }
 }

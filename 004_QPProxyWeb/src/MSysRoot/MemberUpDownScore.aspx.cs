@@ -11,6 +11,8 @@ using ObteVel.Model;
 using ObteVel.BLL;
 using QPServiceAPI;
 using ObteVel.ProxyWeb.Public;
+using ProxyInfo = ObteVel.Model.ProxyInfo;
+using ScoreChangeRecord = ObteVel.Model.ScoreChangeRecord;
 
 namespace ObteVel.QPProxyWeb.MSysRoot
 {
@@ -72,7 +74,7 @@ namespace ObteVel.QPProxyWeb.MSysRoot
             strScore = txtUserOperateNumber.Value.Trim();
             if (!PageValidate.IsNumber(strScore))
                 return;
-            Members bll = new Members();
+            BLL.Members bll = new BLL.Members();
             #endregion
             #region 会员入分
             if (operateType == 0)
@@ -181,7 +183,7 @@ namespace ObteVel.QPProxyWeb.MSysRoot
                 account = sId;
             }
             #endregion
-            Members player = new Members();
+            BLL.Members player = new BLL.Members();
             DataSet ds = player.GetModelInfo(userId, account);
             if (ds.Tables[0].Rows.Count == 1)
             {

@@ -74,7 +74,7 @@ namespace ObteVel.QPProxyWeb
             BLL.ProxyInfo bll = new BLL.ProxyInfo();
             string pwdMd5 = TextEncrypt.MD5EncryptPassword(pwd);
             int proxyID = 0;
-            Model.ProxyInfo modProxyInfo = bll.ProxyLogin(userName, pwdMd5, userHostAddress, ref proxyID);
+            Model.ProxyInfo modProxyInfo = bll.ProxyLogin(userName, pwdMd5, userHostAddress, out proxyID);
             if (modProxyInfo != null)
             {
                 if (modProxyInfo.freezeState)

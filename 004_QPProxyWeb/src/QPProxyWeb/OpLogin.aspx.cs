@@ -28,7 +28,7 @@ namespace ObteVel.QPProxyWeb
             int tryLoginCount = 0;
             string newpsd = ObteVel.Common.DEncrypt.TextEncrypt.MD5EncryptPassword(userpsd);
             ObteVel.BLL.Operator bll = new ObteVel.BLL.Operator();
-            ProxyOperator model = bll.ProxyOperatorLogin(username, newpsd, ip, ref tryLoginCount);
+            ProxyOperator model = bll.ProxyOperatorLogin(username, newpsd, ip, out tryLoginCount);
             if (model != null)
             {
                 if (!model.freezeState)

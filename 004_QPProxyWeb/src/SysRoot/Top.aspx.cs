@@ -17,6 +17,14 @@ namespace ObteVel.QPProxyWeb.SysRoot
     {
         protected System.Web.UI.HtmlControls.HtmlHead Head1;
 
+        /// <summary>
+        /// 登录代理是否有权限（Proxy.authority），有则显示二级菜单栏
+        /// </summary>
+        protected bool IsExistQX
+        {
+            get { return Proxy != null && Proxy.authority; }
+        }
+
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         protected void Page_Load(object sender, EventArgs e)
         {

@@ -36,7 +36,7 @@ namespace ObteVel.ProxyWeb.OpRoot
             }
             else
             {
-                Members MemberInfobll = new Members();
+                BLL.Members MemberInfobll = new BLL.Members();
                 int status = 0;
                 if (proxybll.GetModel(username) != null)
                 {

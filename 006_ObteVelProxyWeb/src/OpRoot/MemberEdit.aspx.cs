@@ -13,7 +13,7 @@ namespace ObteVel.ProxyWeb.OpRoot
 {
     public partial class MemberEdit : OpAdminBase
     {
-        Members bllmember = new Members();
+        BLL.Members bllmember = new BLL.Members();
         protected void Page_Load(object sender, EventArgs e)
         {
             if (!IsPostBack)
@@ -75,7 +75,7 @@ namespace ObteVel.ProxyWeb.OpRoot
             int userId = Convert.ToInt32(btnSubmit.CommandArgument);
 
 
-            Members MemberInfobll = new Members();
+            BLL.Members MemberInfobll = new BLL.Members();
 
             var status = MemberInfobll.ModifyMemberToGameUser(Proxy.ProxyID, userId, password, realname, phone, qq, NewProxyId, ip, Proxy.Account,bankpassword);
             switch (status)

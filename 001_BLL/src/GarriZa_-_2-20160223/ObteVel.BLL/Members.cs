@@ -499,5 +499,36 @@ namespace ObteVel.BLL
         {
            return   dal.GetWinRanking(userId);
         }
+
+        /// <summary>
+        /// 获取代理下会员的炸金花(zjh)数据
+        /// </summary>
+        /// <param name="proxyId">代理Id</param>
+        /// <returns></returns>
+        public DataSet GetZJH(int proxyId)
+        {
+            return dal.GetZJH(proxyId);
+        }
+
+        /// <summary>
+        /// 获取代理下指定会员的炸金花(zjh)数据
+        /// </summary>
+        /// <param name="proxyId">代理Id</param>
+        /// <param name="userId">会员Id</param>
+        /// <returns></returns>
+        public DataSet GetZJH(int proxyId, int userId)
+        {
+            return dal.GetZJH(proxyId, userId);
+        }
+
+        /// <summary>
+        /// 会员kx清零
+        /// </summary>
+        /// <param name="userId">会员Id</param>
+        /// <returns>有更新返回true</returns>
+        public bool GetUP(int userId)
+        {
+            return dal.GetUP(userId);
+        }
     }
 }

@@ -77,5 +77,36 @@ namespace ObteVel.BLL
 		{
 			return dal.ProxyOperatorLogin(username, password, ip, out result);
 		}
+
+        /// <summary>
+        /// 获取某代理下的操作员列表
+        /// </summary>
+        /// <param name="ProxyId">代理id</param>
+        /// <returns></returns>
+        public List<ObteVel.Model.Operator> GetModelList1(int ProxyId)
+        {
+            return dal.GetModelList1(ProxyId);
+        }
+
+        /// <summary>
+        /// 获取某代理下指定ID的操作员（列表，最多一条）
+        /// </summary>
+        /// <param name="ProxyId">代理id</param>
+        /// <param name="OperatorId">操作员id</param>
+        /// <returns></returns>
+        public List<ObteVel.Model.Operator> GetModelList2(int ProxyId, int OperatorId)
+        {
+            return dal.GetModelList2(ProxyId, OperatorId);
+        }
+
+        /// <summary>
+        /// 获取反馈列表
+        /// </summary>
+        /// <param name="State">反馈状态，只返回该状态的反馈</param>
+        /// <returns></returns>
+        public System.Data.DataSet Getfankui(int State)
+        {
+            return dal.Getfankui(State);
+        }
 	}
 }

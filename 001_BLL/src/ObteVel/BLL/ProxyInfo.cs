@@ -387,5 +387,86 @@ namespace ObteVel.BLL
         }
 
         #endregion
+
+        #region 代理授权（shouquan / mimadongjie / ProxyEdit）
+
+        /// <summary>
+        /// 是否可以修改该代理（被修改代理必须是操作代理的直属下级代理）
+        /// </summary>
+        /// <param name="proxyId">操作代理ID</param>
+        /// <param name="subProxyId">被修改代理ID</param>
+        /// <returns>可以修改返回true</returns>
+        public bool isupdate(int proxyId, int subProxyId)
+        {
+            return dal.isupdate(proxyId, subProxyId);
+        }
+
+        /// <summary>
+        /// 按代理ID获取代理授权信息（ProxyID,kz,Authority,freezeState 及各开关的 m_bool，每个开关一行）
+        /// </summary>
+        /// <param name="proxyId">代理ID</param>
+        /// <returns>DataSet，代理不存在时Tables[0]没有行</returns>
+        public DataSet GetProxyList1(int proxyId)
+        {
+            return dal.GetProxyList1(proxyId);
+        }
+
+        /// <summary>
+        /// 按代理账号获取代理授权信息（ProxyID,kz,Authority,freezeState 及各开关的 m_bool，每个开关一行）
+        /// </summary>
+        /// <param name="account">代理账号</param>
+        /// <returns>DataSet，代理不存在时Tables[0]没有行</returns>
+        public DataSet GetProxyList1(string account)
+        {
+            return dal.GetProxyList1(account);
+        }
+
+        /// <summary>
+        /// 设置代理的控制标志kz及开关1、开关2
+        /// </summary>
+        /// <param name="kz">代理控制标志，1开 0关</param>
+        /// <param name="m_bool1">开关1，1开 0关</param>
+        /// <param name="m_bool2">开关2，1开 0关</param>
+        /// <param name="proxyId">代理ID</param>
+        /// <returns>有更新返回true</returns>
+        public bool GetProxyList2(int kz, int m_bool1, int m_bool2, int proxyId)
+        {
+            return dal.GetProxyList2(kz, m_bool1, m_bool2, proxyId);
+        }
+
+        /// <summary>
+        /// 冻结或解冻代理（只改本代理的freezeState）
+        /// </summary>
+        /// <param name="proxyId">代理ID</param>
+        /// <param name="freezeState">1冻结 0解冻</param>
+        /// <returns>有更新返回true</returns>
+        public bool GetProxyList2(int proxyId, int freezeState)
+        {
+            return dal.GetProxyList2(proxyId, freezeState);
+        }
+
+        /// <summary>
+        /// 授权或取消授权代理
+        /// </summary>
+        /// <param name="proxyId">代理ID</param>
+        /// <param name="authority">1授权 0取消授权</param>
+        /// <returns>有更新返回true</returns>
+        public bool GetProxyList3(int proxyId, int authority)
+        {
+            return dal.GetProxyList3(proxyId, authority);
+        }
+
+        /// <summary>
+        /// 修改代理登录密码
+        /// </summary>
+        /// <param name="proxyId">代理ID</param>
+        /// <param name="password">新密码（原样写入）</param>
+        /// <returns>受影响的行数，成功为1</returns>
+        public int pudatePassword(int proxyId, string password)
+        {
+            return dal.pudatePassword(proxyId, password);
+        }
+
+        #endregion
     }
 }

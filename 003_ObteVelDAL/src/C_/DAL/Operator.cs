@@ -401,5 +401,59 @@ namespace ObteVel.DAL
             return model;
         }
 		#endregion  BasicMethod
+
+		/// <summary>
+		/// 得到代理下的操作员列表
+		/// </summary>
+		/// <param name="ProxyId">代理ID</param>
+		public List<ObteVel.Model.Operator> GetModelList1(int ProxyId)
+		{
+            Database database = DatabaseFactory.CreateDatabase();
+            DbCommand cmd = database.GetSqlStringCommand("select * from [Operator] where [ProxyId]=@ProxyId");
+            database.AddInParameter(cmd, "@ProxyId", DbType.Int32, ProxyId);
+            List<ObteVel.Model.Operator> dt = new List<ObteVel.Model.Operator>();
+            using (DataSet ds = database.ExecuteDataSet(cmd))
+            {
+                foreach (DataRow row in ds.Tables[0].Rows)
+                {
+                    dt.Add(DataRowToModel(row));
+                }
+            }
+            return dt;
+		}
+
+		/// <summary>
+		/// 得到代理下指定ID的操作员（列表，最多一条）
+		/// </summary>
+		/// <param name="ProxyId">代理ID</param>
+		/// <param name="OperatorId">操作员ID</param>
+		public List<ObteVel.Model.Operator> GetModelList2(int ProxyId, int OperatorId)
+		{
+            Database database = DatabaseFactory.CreateDatabase();
+            DbCommand cmd = database.GetSqlStringCommand("select * from [Operator] where [ProxyId]=@ProxyId and [OperatorId]=@OperatorId");
+            database.AddInParameter(cmd, "@ProxyId", DbType.Int32, ProxyId);
+            database.AddInParameter(cmd, "@OperatorId", DbType.Int32, OperatorId);
+            List<ObteVel.Model.Operator> dt = new List<ObteVel.Model.Operator>();
+            using (DataSet ds = database.ExecuteDataSet(cmd))
+            {
+                foreach (DataRow row in ds.Tables[0].Rows)
+                {
+                    dt.Add(DataRowToModel(row));
+                }
+            }
+            return dt;
+		}
+
+		/// <summary>
+		/// 得到反馈列表
+		/// </summary>
+		/// <param name="State">反馈状态，只返回该状态的反馈</param>
+		public DataSet Getfankui(int State)
+		{
+            Database database = DatabaseFactory.CreateDatabase();
+            DbCommand cmd = database.GetSqlStringCommand("select * from [fankui] where [State]=@State");
+            database.AddInParameter(cmd, "@State", DbType.Int32, State);
+            return database.ExecuteDataSet(cmd);
+		}
 	}
 }

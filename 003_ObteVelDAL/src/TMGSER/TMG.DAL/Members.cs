@@ -1064,5 +1064,58 @@ namespace ObteVel.DAL
             return db.ExecuteDataSet(dbCommand);
         }
         #endregion MaintainMethods
+
+        #region 炸金花 / 清零
+        /// <summary>
+        /// 获取代理下会员的炸金花(zjh)数据
+        /// </summary>
+        /// <param name="ProxyId">代理ID（会员的所属代理belongsAgent）</param>
+        public DataSet GetZJH(int ProxyId)
+        {
+            StringBuilder strSql = new StringBuilder();
+            strSql.Append("select z.* from zjh z");
+            strSql.Append(" inner join Members m on m.UserID=z.UserID");
+            strSql.Append(" where m.belongsAgent=@ProxyId");
+            Database db = DatabaseFactory.CreateDatabase();
+            DbCommand dbCommand = db.GetSqlStringCommand(strSql.ToString());
+            db.AddInParameter(dbCommand, "ProxyId", DbType.Int32, ProxyId);
+            return db.ExecuteDataSet(dbCommand);
+        }
+
+        /// <summary>
+        /// 获取代理下指定会员的炸金花(zjh)数据
+        /// </summary>
+        /// <param name="ProxyId">代理ID（会员的所属代理belongsAgent）</param>
+        /// <param name="UserID">会员ID</param>
+        public DataSet GetZJH(int ProxyId, int UserID)
+        {
+            StringBuilder strSql = new StringBuilder();
+            strSql.Append("select z.* from zjh z");
+            strSql.Append(" inner join Members m on m.UserID=z.UserID");
+            strSql.Append(" where m.belongsAgent=@ProxyId and z.UserID=@UserID");
+            Database db = DatabaseFactory.CreateDatabase();
+            DbCommand dbCommand = db.GetSqlStringCommand(strSql.ToString());
+            db.AddInParameter(dbCommand, "ProxyId", DbType.Int32, ProxyId);
+            db.AddInParameter(dbCommand, "UserID", DbType.Int32, UserID);
+            return db.ExecuteDataSet(dbCommand);
+        }
+
+        /// <summary>
+        /// 会员kx清零
+        /// </summary>
+        /// <param name="UserID">会员ID</param>
+        /// <returns>有更新返回true</returns>
+        public bool GetUP(int UserID)
+        {
+            StringBuilder strSql = new StringBuilder();
+            strSql.Append("update Members set kx=0");
+            strSql.Append(" where UserID=@UserID");
+            Database db = DatabaseFactory.CreateDatabase();
+            DbCommand dbCommand = db.GetSqlStringCommand(strSql.ToString());
+            db.AddInParameter(dbCommand, "UserID", DbType.Int32, UserID);
+            int rows = db.ExecuteNonQuery(dbCommand);
+            return rows > 0;
+        }
+        #endregion
     }
 }

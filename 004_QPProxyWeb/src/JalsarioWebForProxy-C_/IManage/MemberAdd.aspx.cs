@@ -69,7 +69,7 @@ namespace ObteVel.QPProxyWeb.SysRoot
                         ObteVel.Common.MessageBox.Show(this, "此用户名已经存在，请您换一个用户名！");
                         return;
                     default:
-                        MessageBox.Show(this, ProxyAuth.RetryGetPermission());
+                        MessageBox.Show(this, "会员添加失败，请重试！");
                         return;
                 }
             }

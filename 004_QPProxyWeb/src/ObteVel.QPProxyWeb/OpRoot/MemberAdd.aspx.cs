@@ -35,7 +35,7 @@ namespace ObteVel.QPProxyWeb.OpRoot
                 return;
             }
 
-            Members memberBLL = new Members();
+            BLL.Members memberBLL = new BLL.Members();
             int resultCode = 0;
             if (proxyBLL.GetModel(tbUserName) != null)
             {

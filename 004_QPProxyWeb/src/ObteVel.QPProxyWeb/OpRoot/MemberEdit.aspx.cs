@@ -14,7 +14,7 @@ namespace ObteVel.QPProxyWeb.OpRoot
 {
     public partial class MemberEdit : OpAdminBase
     {
-        private Members memberBLL = new Members();
+        private BLL.Members memberBLL = new BLL.Members();
 
         protected void Page_Load(object sender, EventArgs e)
         {
@@ -82,7 +82,7 @@ namespace ObteVel.QPProxyWeb.OpRoot
             /*游戏数据库：账号ID*/
             int userId = System.Convert.ToInt32(btnSubmit.CommandArgument);
 
-            Members memberBLL = new Members();
+            BLL.Members memberBLL = new BLL.Members();
             //修改会员信息
             int resultCode = memberBLL.ModifyMemberToGameUser(Proxy.ProxyID, userId, password, realName, phone, qq, proxyId, regIP, Proxy.Account, bankInfo);
 

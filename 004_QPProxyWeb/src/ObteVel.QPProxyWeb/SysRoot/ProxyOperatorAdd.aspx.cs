@@ -29,6 +29,11 @@ namespace ObteVel.QPProxyWeb.SysRoot
         protected CheckBox cbIsEnabled;
         protected Button btnSubmit;
 
+        /// <summary>
+        /// 站点根路径
+        /// </summary>
+        private const string AdminForumPath = "/";
+
         protected void Page_Load(object sender, EventArgs e)
         {
 
@@ -77,7 +82,7 @@ namespace ObteVel.QPProxyWeb.SysRoot
                 MessageBox.Show(this, Resources.Msg.QPMsg_ExistAccount);
                 return;
             }
-            MessageBox.ShowAndRedirect(this, Resources.Msg.QPMsg_OperBasicSuccess, AdminForumPath + "SysRoot/ProxyOperatorList.aspx");
+            MessageBox.ShowAndRedirect(this, Resources.Msg.QPMsg_OperBasicSuccess, AdminForumPath + "SysRoot/ProxyOperatorManage.aspx");
         }
     }
 }

@@ -9,7 +9,7 @@ namespace ObteVel.QPProxyWeb.SysRoot
 
     public class MemberGameScoreLocker : AdminBase
     {
-        private Members members;
+        private BLL.Members members;
         protected HtmlHead Head1;
         protected HtmlForm form1;
         protected Repeater reptDataPager;

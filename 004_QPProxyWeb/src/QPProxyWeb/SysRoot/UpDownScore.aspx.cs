@@ -11,6 +11,8 @@ using ObteVel.Model;
 using ObteVel.BLL;
 using QPServiceAPI;
 using ObteVel.ProxyWeb.Public;
+using ObteVel.Model.Enum;
+using ScoreChangeRecord = ObteVel.Model.ScoreChangeRecord;
 
 namespace ObteVel.QPProxyWeb.SysRoot
 {

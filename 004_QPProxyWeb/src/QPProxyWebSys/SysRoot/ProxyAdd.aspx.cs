@@ -30,14 +30,14 @@ namespace ObteVel.QPProxyWeb.SysRoot
                 string qq = txtQQ.Value.Trim();
                 string profitProportion = txtProfitProportion.Value.Trim();
                 int reMemberCount = 0;
-                int parentProxyId = AdminBase.Proxy.ProxyID;
+                int parentProxyId = Proxy.ProxyID;
 
                 string regIp = Request.UserHostAddress;
 
                 #region 增加验证盈利所占比
                 string message = string.Empty;
 
-                if (Convert.ToInt32(profitProportion) > AdminBase.Proxy.ProfitProportion)
+                if (Convert.ToInt32(profitProportion) > Proxy.ProfitProportion)
                 {
                     message += "盈利所占比必须小于您的比例！<br />";
                 }
@@ -51,7 +51,7 @@ namespace ObteVel.QPProxyWeb.SysRoot
                 } 
 
                 #endregion
-                bll.GetModel(AdminBase.Proxy.ProxyID);
+                bll.GetModel(Proxy.ProxyID);
 
                 int authority = cbAuthority.Checked ? 1 : 0;
                 int ret = bll.Add(userName, pwd, realName, phone, qq, 0, reMemberCount, parentProxyId, regIp, authority, Convert.ToInt32(profitProportion));

@@ -59,7 +59,7 @@ namespace ObteVel.QPProxyWeb.SysRoot
 
             string str_profitProportion = txtProfitProportion.Value.Trim();
 
-            if (AdminBase.Proxy.ProfitProportion < Convert.ToInt32(str_profitProportion))
+            if (Proxy.ProfitProportion < Convert.ToInt32(str_profitProportion))
             {
                 url += "盈利所占比必须小于您的比例！<br />";
                 txtProfitProportion.Value = "";
@@ -79,7 +79,7 @@ namespace ObteVel.QPProxyWeb.SysRoot
                 return;
             }
 
-            int ret = bll.Update(proxyId, pwd, realName, phone, qq, profitProportion, Request.UserHostAddress, AdminBase.Proxy.account, cbAuthority.Checked ? 1 : 0, null, Convert.ToInt32(str_profitProportion));
+            int ret = bll.Update(proxyId, pwd, realName, phone, qq, profitProportion, Request.UserHostAddress, Proxy.account, cbAuthority.Checked ? 1 : 0, null, Convert.ToInt32(str_profitProportion));
             if (ret == 0)
             {
                 MessageBox.ShowAndRedirect(this, "代理商编辑成功", "ProxyManage.aspx");
@@ -88,7 +88,7 @@ namespace ObteVel.QPProxyWeb.SysRoot
 
             MessageBox.Show(this, "代理商编辑失败！");
             ObteVel.Common.LogHelper.Log().ErrorFormat("代理商编辑：原界面上输入的组建号：{0}；后台ID：{1}；密码：{2}；真实姓名：{3}；电话：{4}；QQ：{5}；盈利所占比：{6}；修改IP：{7}；返回值：{8}",
-            Request.RawUrl, AdminBase.Proxy.ProxyID, string.IsNullOrEmpty(pwd) ? string.Empty : "******", realName, phone, qq, profitProportion, Request.UserHostAddress, ret);
+            Request.RawUrl, Proxy.ProxyID, string.IsNullOrEmpty(pwd) ? string.Empty : "******", realName, phone, qq, profitProportion, Request.UserHostAddress, ret);
         }
 
         protected void BindUserInfo(int userid)

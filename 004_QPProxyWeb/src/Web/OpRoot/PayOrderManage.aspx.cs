@@ -6,7 +6,7 @@ namespace ObteVel.QPProxyWeb.OpRoot
 	public partial class PayOrderManage : OpAdminBase
 	{
 		PayOrder bll = new PayOrder();
-		Members usertable = new Members();
+		BLL.Members usertable = new BLL.Members();
 		ProxyInfo ProxyInfotable = new ProxyInfo();
 
         protected void Page_Load(object sender, EventArgs e)

@@ -3,13 +3,14 @@ using ObteVel.Model;
 using ObteVel.BLL;
 using ObteVel.Common;
 using ObteVel.ProxyWeb.Public;
+using Members = ObteVel.BLL.Members;
 
 namespace ObteVel.QPProxyWeb
 {
     public class MobileAdminBase : System.Web.UI.Page
     {
         protected ObteVel.BLL.ProxyInfo bllProxy;
-        protected BLL.Members bllMember;
+        protected Members bllMember;
         public ObteVel.Model.ProxyInfo Proxy { get; set; }
 
         protected override void OnPreInit(EventArgs e)

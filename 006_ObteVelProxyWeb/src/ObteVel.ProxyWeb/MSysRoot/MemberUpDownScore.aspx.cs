@@ -15,6 +15,7 @@ namespace ObteVel.ProxyWeb.MSysRoot
     using Common.DEncrypt;
     using ObteVel.ProxyWeb.Public;
     using QPServiceAPI;
+    using ScoreChangeRecord = ObteVel.Model.ScoreChangeRecord;
 
     public partial class MemberUpDownScore : MobileAdminBase
     {

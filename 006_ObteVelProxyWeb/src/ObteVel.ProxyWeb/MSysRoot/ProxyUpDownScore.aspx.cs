@@ -11,6 +11,7 @@ namespace ObteVel.ProxyWeb.MSysRoot
     using Model;
     using Common;
     using ObteVel.ProxyWeb.Public;
+    using ScoreChangeRecord = ObteVel.Model.ScoreChangeRecord;
 
     public partial class ProxyUpDownScore : MobileAdminBase
     {

@@ -9,6 +9,7 @@ using ObteVel.BLL;
 using ObteVel.Model;
 using ObteVel.ProxyWeb.Public;
 using ObteVel.Common;
+using DEncrypt = ObteVel.Common.DEncrypt;
 
 namespace ObteVel.ProxyWeb.OpRoot
 {
@@ -37,7 +38,7 @@ namespace ObteVel.ProxyWeb.OpRoot
                 newPassword = DEncrypt.TextEncrypt.MD5EncryptPassword(newPassword);
                 Proxy.password = newPassword;
 
-                int rows = p.Update(Proxy.ProxyID,Proxy.password,Proxy.name,Proxy.phone,Proxy.qq, Proxy.assignProportion, IP, Proxy.account, Proxy.authority?1:0, null, Proxy.ProfitProportion, 0, 0, 0);
+                int rows = p.Update(Proxy.ProxyID,Proxy.password,Proxy.name,Proxy.phone,Proxy.qq, Proxy.assignProportion, IP, Proxy.account, Proxy.authority?1:0, null, Proxy.ProfitProportion);
                 if (rows == 0)
                 {
                     MessageBox.ShowAndRedirect(this.Page, "密码修改成功！","/SysRoot/index.aspx");
@@ -69,7 +70,7 @@ namespace ObteVel.ProxyWeb.OpRoot
                 newPassword = DEncrypt.TextEncrypt.MD5EncryptPassword(newPassword);
                 Proxy.BankPassword = newPassword;
 
-                int rows = p.Update(Proxy.ProxyID, null, Proxy.name, Proxy.phone, Proxy.qq, Proxy.assignProportion, IP, Proxy.account, Proxy.authority ? 1 : 0, newPassword, Proxy.ProfitProportion, 0, 0, 0);
+                int rows = p.Update(Proxy.ProxyID, null, Proxy.name, Proxy.phone, Proxy.qq, Proxy.assignProportion, IP, Proxy.account, Proxy.authority ? 1 : 0, newPassword, Proxy.ProfitProportion);
                 if (rows == 0)
                 {
                     MessageBox.ShowAndRedirect(this.Page, "密码修改成功！", "/SysRoot/index.aspx");

@@ -8,6 +8,7 @@ using ObteVel.Model;
 using ObteVel.Model.Enum;
 using ObteVel.ProxyWeb.Public;
 using QPServiceAPI;
+using Members = ObteVel.BLL.Members;
 
 
 namespace ObteVel.ProxyWeb.ProxyHandler

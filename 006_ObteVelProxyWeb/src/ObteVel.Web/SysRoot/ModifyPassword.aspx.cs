@@ -32,7 +32,7 @@ namespace ObteVel.ProxyWeb.SysRoot
             confirmPwd = TextEncrypt.MD5EncryptPassword(confirmPwd);
             Proxy.password = confirmPwd;
 
-            int result = bllProxy.Update(Proxy.ProxyID, Proxy.password, Proxy.name, Proxy.phone, Proxy.qq, Proxy.assignProportion, registerIP, Proxy.account, Proxy.authority == true ? 1 : 0, null, Proxy.ProfitProportion, 0, 0, 0);
+            int result = bllProxy.Update(Proxy.ProxyID, Proxy.password, Proxy.name, Proxy.phone, Proxy.qq, Proxy.assignProportion, registerIP, Proxy.account, Proxy.authority == true ? 1 : 0, null, Proxy.ProfitProportion);
             if (result == 0)
             { 
                 Common.MessageBox.ShowAndRedirect(this.Page, "密码修改成功！", "/SysRoot/index.aspx");
@@ -61,7 +61,7 @@ namespace ObteVel.ProxyWeb.SysRoot
             confirmPwd = TextEncrypt.MD5EncryptPassword(confirmPwd);
             Proxy.BankPassword = confirmPwd;
 
-            int result = bllProxy.Update(Proxy.ProxyID, null, Proxy.name, Proxy.phone, Proxy.qq, Proxy.assignProportion, registerIP, Proxy.account, Proxy.authority == true?1:0, confirmPwd, Proxy.ProfitProportion, 0, 0, 0);
+            int result = bllProxy.Update(Proxy.ProxyID, null, Proxy.name, Proxy.phone, Proxy.qq, Proxy.assignProportion, registerIP, Proxy.account, Proxy.authority == true?1:0, confirmPwd, Proxy.ProfitProportion);
             if (result == 0)
             {
                 Common.MessageBox.ShowAndRedirect(this.Page, "密码修改成功！", "/SysRoot/index.aspx");

@@ -13,7 +13,7 @@ namespace ObteVel.ProxyWeb.SysRoot
     public partial class PayOrderManage : AdminBase
     {
         PayOrder bllOrder = new PayOrder();
-        Members memebrBll = new Members();
+        BLL.Members memebrBll = new BLL.Members();
         ProxyInfo proxyInfoBll = new ProxyInfo();
 
         protected void Page_Load(object sender, EventArgs e)

@@ -13,7 +13,7 @@ namespace ObteVel.ProxyWeb.OpRoot
 {
     public partial class GameRecord : OpAdminBase
     {
-        Members bllMember = new Members();
+        BLL.Members bllMember = new BLL.Members();
         BLL.ProxyInfo bllProxyInfo = new BLL.ProxyInfo();
 
         protected void Page_Load(object sender, EventArgs e)

@@ -13,6 +13,7 @@ namespace ObteVel.ProxyWeb.SysRoot
     using System.Web.UI.HtmlControls;
     using System.Web.UI.WebControls;
     using System.Web.UI;
+    using ScoreChangeRecord = ObteVel.Model.ScoreChangeRecord;
 
     [DGLWebAuth]
     public class UpDownScore : AdminBase
@@ -149,7 +150,7 @@ namespace ObteVel.ProxyWeb.SysRoot
                 string sAmountToTrans = this.txtUserOperateNumber.Value.Trim();
                 if (PageValidate.IsNumber(sAmountToTrans))
                 {
-                    Members members = new Members();
+                    BLL.Members members = new BLL.Members();
                     long amountToTrans = ((operateType == 0) ? Convert.ToInt64(sAmountToTrans) : -Convert.ToInt64(sAmountToTrans)) * Convert.ToInt64(SystemSetHelper.GetChangeScale());
                     try
                     {
@@ -201,7 +202,7 @@ namespace ObteVel.ProxyWeb.SysRoot
                 {
                     account = str;
                 }
-                Members members = new Members();
+                BLL.Members members = new BLL.Members();
                 DataSet modelInfo = members.GetModelInfo(userId, account);
                 if ((modelInfo != null) && (modelInfo.Tables[0].Rows.Count == 1))
                 {

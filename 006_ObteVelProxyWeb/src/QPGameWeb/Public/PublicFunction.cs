@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using ObteVel.BLL;
+using ObteVel.Common.Cache;
 
 namespace ObteVel.ProxyWeb.Public
 {
@@ -96,6 +97,38 @@ namespace ObteVel.ProxyWeb.Public
             {
                 return 0;
             }
+        }
+
+        /// <summary>
+        /// 程序版本号
+        /// </summary>
+        public static string AppVersion
+        {
+            get { return typeof(PublicFunction).Assembly.GetName().Version.ToString(); }
+        }
+
+        /// <summary>
+        /// 当前年份
+        /// </summary>
+        public static int curYear
+        {
+            get { return DateTime.Now.Year; }
+        }
+
+        /// <summary>
+        /// 读取当前会话的缓存值
+        /// </summary>
+        public static object GetCache(string key)
+        {
+            return JalsarioCache.Default.Get<SessionCache>(key);
+        }
+
+        /// <summary>
+        /// 写入当前会话的缓存值
+        /// </summary>
+        public static void SetCache(string key, object value)
+        {
+            JalsarioCache.Default.Save<SessionCache>(key, value);
         }
     }
 

@@ -105,13 +105,13 @@ namespace ObteVel.QPProxyWeb.SysRoot
             int lockState = -1;
             int.TryParse(ddlLockType.SelectedValue,out lockState);
 
-            DataSet ds = bllMember.GetMemberList(Proxy.ProxyID, nickname, gameid, 0, 0, true, proxyId, lockState, null);
+            DataSet ds = bllMember.GetMemberList(Proxy.ProxyID, nickname, gameid, 0, 0, 1, proxyId, lockState, null);
             int RecordCount = int.Parse(ds.Tables[0].Rows[0][0].ToString());
             anpDataPager.RecordCount = RecordCount;
             int Startnum = anpDataPager.StartRecordIndex;
             int Endnum = anpDataPager.EndRecordIndex;
 
-            DataSet ds1 = bllMember.GetMemberList(Proxy.ProxyID, nickname, gameid, Startnum, Endnum, false, proxyId, lockState, GetOrderByStr());
+            DataSet ds1 = bllMember.GetMemberList(Proxy.ProxyID, nickname, gameid, Startnum, Endnum, 0, proxyId, lockState, GetOrderByStr());
 
             reptDataPager.DataSource = ds1;
             reptDataPager.DataBind();

@@ -63,5 +63,18 @@ namespace ObteVel.QPProxyWeb.OpRoot
         {
             BindData();
         }
+
+        /// <summary>
+        /// 资源键 → 本页所需的查询键 / 跳转地址（同其它版本的 ProxyOperateProxyScoreList）
+        /// </summary>
+        private static string ResString(string key)
+        {
+            switch (key)
+            {
+                case "OpRoot.CommonWord.DataId": return "proxyId";
+                case "jalsario.Error.Global.RequestFail": return "/SysRoot/index.aspx";
+                default: throw new ArgumentOutOfRangeException("key");
+            }
+        }
     }
 }

@@ -77,7 +77,7 @@ namespace ObteVel.QPProxyWeb.MSysRoot
             WinRankingTitle.InnerText = currday.ToString("yyyy年M月d") + " 赢钱排行榜";
             LostRankingTitle.InnerText = currday.ToString("yyyy年M月d") + " 输钱排行榜";
 
-            Members member = new Members();
+            BLL.Members member = new BLL.Members();
             DataSet ds = member.GetMemberRank(1, Proxy.ProxyID,currday);
 
             reptWinRank.DataSource = ds.Tables[0];

@@ -3,6 +3,7 @@ using System.Web.UI;
 using ObteVel.BLL;
 using System.Data;
 using ObteVel.Common;
+using ObteVel.Model.Enum;
 
 namespace ObteVel.ProxyWeb.SysRoot
 {

@@ -6,6 +6,7 @@ using System.Web.UI.HtmlControls;
 using Wuqi.Webdiyer;
 using ObteVel.Common;
 using ObteVel.BLL;
+using ObteVel.Model.Enum;
 
 namespace ObteVel.ProxyWeb.SysRoot
 {
@@ -15,7 +16,7 @@ namespace ObteVel.ProxyWeb.SysRoot
     public partial class ProxyScoreList : ObteVel.ProxyWeb.Public.AdminBase
     {
         #region 定义变量和类对象 属性
-        private Members bllMember = new Members();//上下分
+        private BLL.Members bllMember = new BLL.Members();//上下分
 
         public bool operate { set; get; }
         #endregion

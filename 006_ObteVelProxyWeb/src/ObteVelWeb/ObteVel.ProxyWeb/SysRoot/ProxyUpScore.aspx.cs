@@ -9,6 +9,9 @@ using System.Web.UI.HtmlControls;
 using Wuqi.Webdiyer;
 using System.Collections.Generic;
 using System.Linq;
+using ObteVel.Model.Enum;
+using OperateType = ObteVel.Model.Enum.OperateType;
+using ScoreChangeRecord = ObteVel.Model.ScoreChangeRecord;
 
 namespace ObteVel.ProxyWeb.SysRoot
 {

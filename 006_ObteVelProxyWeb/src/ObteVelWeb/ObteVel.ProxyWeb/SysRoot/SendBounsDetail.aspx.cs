@@ -6,6 +6,7 @@ using System.Web.UI.WebControls;
 using System.Data;
 using System.Web.UI.HtmlControls;
 using Wuqi.Webdiyer;
+using ObteVel.Model.Enum;
 namespace ObteVel.ProxyWeb.SysRoot
 {
     public partial class SendBounsDetail : ObteVel.ProxyWeb.Public.AdminBase

@@ -6,6 +6,8 @@ using System.Linq;
 using ObteVel.BLL;
 using ObteVel.Common;
 using ObteVel.ProxyWeb.Public;
+using DEncrypt = ObteVel.Common.DEncrypt;
+using ScoreChangeRecord = ObteVel.Model.ScoreChangeRecord;
 
 namespace ObteVel.QPProxyWeb.OpRoot
 {
@@ -85,7 +87,7 @@ namespace ObteVel.QPProxyWeb.OpRoot
                 ShowError("代理剩余增减分额度过低");
                 return;
             }
-            Members bll = new Members();
+            BLL.Members bll = new BLL.Members();
             try
             {
                 num = bll.TransMemberScore(((Model.ProxyInfo)Proxy).ProxyID, userId, Score, Request.UserHostAddress,((ProxyOperator)Proxy).Account);
@@ -183,7 +185,7 @@ namespace ObteVel.QPProxyWeb.OpRoot
             }
             else
                 account = txtUserId.Value;
-            Members bll = new Members();
+            BLL.Members bll = new BLL.Members();
             DataSet ds = bll.GetModelInfo(userId, account);
             if (ds.Tables[0].Rows.Count != 1)
             {

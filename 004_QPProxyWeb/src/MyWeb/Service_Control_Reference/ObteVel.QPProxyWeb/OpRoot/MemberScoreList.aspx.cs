@@ -12,7 +12,7 @@ namespace ObteVel.QPProxyWeb.OpRoot
 {
     public class MemberScoreList : OpAdminBase
     {
-        Members bll = new Members();
+        BLL.Members bll = new BLL.Members();
 
         protected HtmlHead Head1;
         protected HtmlForm form1;

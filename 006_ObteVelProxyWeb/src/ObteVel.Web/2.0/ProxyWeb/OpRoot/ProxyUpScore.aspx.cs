@@ -12,6 +12,8 @@ using ObteVel.Model.Enum;
 using ObteVel.Common.DEncrypt;
 using ObteVel.ProxyWeb.Public;
 using QPServiceAPI;
+using OperateType = ObteVel.Model.Enum.OperateType;
+using ScoreChangeRecord = ObteVel.Model.ScoreChangeRecord;
 
 namespace ObteVel.ProxyWeb.OpRoot
 {

@@ -11,7 +11,7 @@ namespace ObteVel.QPProxyWeb.SysRoot
 {
     public partial class MemberScoreList : AdminBase
     {
-        private Members bllUsers = new Members();
+        private BLL.Members bllUsers = new BLL.Members();
 
         public bool operate { get; set; }//游戏控制权限
 

@@ -98,7 +98,7 @@ namespace Microsoft.Practices.EnterpriseLibrary.Data
             MySqlConnection connection = Open(command);
             try
             {
-                return command.ExecuteReader(CommandBehavior.CloseConnection);
+                return new CaseExactDataReader(command.ExecuteReader(CommandBehavior.CloseConnection));
             }
             catch
             {

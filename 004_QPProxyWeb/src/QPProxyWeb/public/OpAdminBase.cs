@@ -27,7 +27,7 @@ namespace ObteVel.QPProxyWeb
             ProxyOperator model = ProxyAuth.GetOpPermission();
             if (model == null)
             {
-                Response.Redirect("OpLogin.aspx", true);
+                Response.Redirect("/OpLogin.aspx", true);
                 return;
             }
             Proxy = model;

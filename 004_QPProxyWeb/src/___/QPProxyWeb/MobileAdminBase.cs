@@ -18,7 +18,7 @@ namespace ObteVel.QPProxyWeb
             ObteVel.Model.ProxyInfo info = ProxyAuth.GetPermission();
             if (info == null)
             {
-                this.Page.Response.Redirect("LOGIN_PAGE_URL", true);
+                this.Page.Response.Redirect("/MLogin.aspx", true);
                 return;
             }
             Proxy = info;

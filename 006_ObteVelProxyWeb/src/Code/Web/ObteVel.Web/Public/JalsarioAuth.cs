@@ -9,9 +9,9 @@ namespace ObteVel.ProxyWeb.Public
     /// </summary>
     public class ProxyAuth
     {
-        private static string LoginSession = "MemberSession";
+        private static string LoginSession = "uYlebW0WZQfCUvb0p9h";
 
-        private static string OpSession = "OpSession";
+        private static string OpSession = "KYlzbW0WZQfCUvb0p9h";
 
         public static ProxyInfo GetPermission()
         {

@@ -1,0 +1,6 @@
+<%@ Page Language="C#" AutoEventWireup="true" Inherits="ObteVel.QPProxyWeb.MLoginOut" %>
+<!DOCTYPE html>
+<html>
+<head runat="server"><title>退出</title></head>
+<body><form id="form1" runat="server"></form></body>
+</html>

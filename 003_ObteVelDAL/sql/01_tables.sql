@@ -71,3 +71,119 @@ create table OperateRecord (
     beOperatePerson varchar(50) not null default '',
     operateTime datetime not null default current_timestamp
 );
+
+-- 会员（游戏用户与其平台记录合为一表）
+create table Members (
+    UserID int not null auto_increment primary key,
+    UserName varchar(50) not null default '',
+    NickName varchar(50) not null default '',
+    Password varchar(64) not null default '',
+    BankPassword varchar(64) not null default '',
+    RealName varchar(50) not null default '',
+    Sex smallint not null default 0,
+    Phone varchar(50) not null default '',
+    QQ varchar(50) not null default '',
+    CardID varchar(50) not null default '',
+    IsRobot int not null default 0,
+    Disabled int not null default 0,
+    LockMachine int not null default 0,
+    MachineSerial varchar(50) not null default '',
+    belongsAgent int not null default 0,
+    Score bigint not null default 0,
+    InsureScore bigint not null default 0,
+    Revenue bigint not null default 0,
+    allRebate int not null default 0,
+    tmpTax bigint not null default 0,
+    allTax bigint not null default 0,
+    totalUpScore bigint not null default 0,
+    totalDownScore bigint not null default 0,
+    totalWin bigint not null default 0,
+    ControlValue bigint not null default 0,
+    OtherOperator varchar(50) not null default '',
+    RecommendUserType int not null default 0,
+    RecommendUserName varchar(50) not null default '',
+    RecommendUserId int not null default 0,
+    RegisterDate datetime not null default current_timestamp,
+    RegisterIP varchar(50) not null default '',
+    RegisterMachine varchar(50) not null default '',
+    kx int not null default 0,
+    key (belongsAgent),
+    key (UserName)
+) auto_increment = 10001;
+
+-- 游戏用户（游戏服务器的用户表，即会员表）
+create view tusers as
+select UserID, UserName, Password, IsRobot, CardID, RealName, Sex, Phone, QQ, BankPassword,
+       cast(belongsAgent as char(11)) as AgentID, Disabled
+from Members;
+
+-- 用户财富（钱包分与银行分）
+create view WEALTH as
+select UserID as UserId, Score, InsureScore, Score as Gold, Revenue from Members;
+
+-- 上下分记录：Type 0 代理对会员，1 代理对代理；Calculated(operate) 0 上分，1 下分，2 在线下分
+create table ScoreChangeRecord (
+    ID int not null auto_increment primary key,
+    SerialNumber varchar(50) not null default '',
+    SrcScore bigint not null default 0,
+    Operator int not null,
+    Target int not null,
+    ChangeScore bigint not null,
+    Calculated int not null,
+    operate int as (Calculated) virtual,
+    proxyId int as (Operator) virtual,
+    Type int not null,
+    IP varchar(50) not null default '',
+    HandlerUserAccount varchar(50) not null default '',
+    CreateTime datetime not null default current_timestamp,
+    key (Operator),
+    key (Target)
+);
+
+-- 游戏记录（游戏服务器写入）：ChangeMoney 输赢分，Revenue 税收
+create table GameRecord (
+    RecordID int not null auto_increment primary key,
+    UserID int not null,
+    KindID int not null,
+    ServerID int not null default 0,
+    BetScore bigint not null default 0,
+    ChangeMoney bigint not null default 0,
+    Revenue bigint not null default 0,
+    RecordTime datetime not null default current_timestamp,
+    key (UserID),
+    key (RecordTime)
+);
+
+-- 游戏列表
+create table GameGame (
+    KindID int not null primary key,
+    SortID int not null default 0,
+    NameID int not null default 0,
+    Version varchar(20) not null default '',
+    Enable int not null default 1,
+    ChannelId int not null default 0,
+    ComName varchar(50) not null default '',
+    ProName varchar(50) not null default '',
+    ComProcess varchar(50) not null default ''
+);
+
+-- 充值提现订单（游戏客户端提交）：OrderType 200 充值，201 提现；OrderStatus 0 待处理，1 完成，-1 取消
+create table PayOrder (
+    OrderId bigint not null auto_increment primary key,
+    OrderNo varchar(50) not null default '',
+    UserId int not null,
+    ProxyId int not null default 0,
+    OrderStatus int not null default 0,
+    PayAmount bigint not null default 0,
+    GameAmount bigint not null default 0,
+    ThreeOrderNo varchar(50) not null default '',
+    OrderType int not null,
+    orderCategory int not null default 0,
+    OrderTime datetime not null default current_timestamp,
+    submitRemark varchar(200) not null default '',
+    CancelRemark varchar(200) not null default '',
+    HandlerUserAccount varchar(50) not null default '',
+    HandleTime datetime null,
+    key (UserId),
+    key (ProxyId)
+);

@@ -16,3 +16,8 @@ insert into SystemSet(Name, Value, Description) values
 
 insert into SystemStatusInfo(StatusName, StatusTip, StatusString, StatusValue, StatusDescription) values
 ('ChangeScale', '金币兑换比例', '', 100, '1元人民币兑换的金币数');
+
+insert into GameGame(KindID, SortID, NameID, Version, Enable, ComName, ProName) values
+(1, 1, 101, '1.0', 1, '斗地主', 'Land'),
+(2, 2, 102, '1.0', 1, '炸金花', 'ZJH'),
+(3, 3, 103, '1.0', 1, '百人牛牛', 'Ox');

@@ -16,7 +16,7 @@ namespace ObteVel.Tests
     /// </summary>
     public class SiteFixture : IDisposable
     {
-        public const string BaseUrl = "http://localhost:8080";
+        public static readonly string BaseUrl = "http://localhost:" + (Environment.GetEnvironmentVariable("PORT") ?? "8080");
         private readonly bool started;
 
         public SiteFixture()
@@ -139,7 +139,7 @@ namespace ObteVel.Tests
     /// </summary>
     public static class Db
     {
-        private const string ConnectionString = "Server=127.0.0.1;Port=3307;Database=obtevel;User ID=root;Password=;Character Set=utf8mb4";
+        private static readonly string ConnectionString = "Server=127.0.0.1;Port=" + (Environment.GetEnvironmentVariable("DB_PORT") ?? "3307") + ";Database=obtevel;User ID=root;Password=;Character Set=utf8mb4";
 
         public static object Scalar(string sql)
         {

@@ -15,6 +15,8 @@ namespace ObteVel.QPProxyWeb
             if (handler != null)
             {
                 handler.GetType().GetCustomAttributes(true);
+                // 处理程序的特性也可标在 ProcessRequest 上（如 Member.ashx 的 [Authentication]）
+                handler.GetType().GetMethod("ProcessRequest", new[] { typeof(HttpContext) })?.GetCustomAttributes(true);
             }
         }
     }

@@ -579,8 +579,8 @@ namespace ObteVel.DAL
         {
             Database db = DatabaseFactory.CreateDatabase();
             StringBuilder strSql = new StringBuilder();
-            strSql.Append("select nullity,maxDeposit,minDeposit,kindID,c.ServerName from dbo.Proxy_GameRoomControl p left join ");
-            strSql.Append("(select ServerID,ServerName from platformdb.dbo.GameRoomInfo where DataBaseName='renvatrouserdb' ");
+            strSql.Append("select nullity,maxDeposit,minDeposit,kindID,GameLevel,ControlVal,c.ServerName from Proxy_GameRoomControl p left join ");
+            strSql.Append("(select ServerID,ServerName from GameRoomInfo where DataBaseName='renvatrouserdb' ");
             strSql.Append(") as c on p.roomID=c.ServerID ");
             if (serverID.HasValue && serverID.Value > 0)
             {

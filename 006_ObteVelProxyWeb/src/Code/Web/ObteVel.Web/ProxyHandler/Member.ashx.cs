@@ -28,6 +28,7 @@ namespace ObteVel.ProxyWeb.ProxyHandler
                     string unlockuid = context.Request["uid"];
                     if (PageValidate.IsNumber(unlockuid))
                     {
+                        UnLockMathine(ProxyAuth.GetPermission().ProxyID, Convert.ToInt32(unlockuid), context.Request.UserHostAddress);
                     }
                     break;
                 case "freezeuser":

@@ -57,10 +57,9 @@ namespace ObteVel.DAL
             int end = pageIndex * pageSize;
 
             StringBuilder sb = new StringBuilder();
-            sb.Append(@"DECLARE @TempTable TABLE(ID INT IDENTITY(1,1), NewId INT , N_Title nvarchar(500), N_Summary nvarchar(500), DateTime datetime, Url nvarchar(100), N_ShowType int, ImageUrl nvarchar(200))
+            sb.Append(@"SELECT * FROM (
 
-INSERT INTO @TempTable 
-  SELECT NewId , N_Title, N_Summary, DateTime, Url , N_ShowType , ImageUrl  FROM [ElraVelForeign_Web].[dbo].[VIEW_GetWapNews] ");
+  SELECT ROW_NUMBER() OVER (ORDER BY NewId DESC) AS ID, NewId , N_Title, N_Summary, DateTime, Url , N_ShowType , ImageUrl  FROM [VIEW_GetWapNews] ");
 
             if (classId.HasValue && classId > 0)
             {
@@ -73,7 +72,7 @@ INSERT INTO @TempTable
             }
 
             sb.Append(@"
-SELECT * FROM @TempTable WHERE ID BETWEEN @Start AND @End ORDER BY NewId DESC");
+) T WHERE ID BETWEEN @Start AND @End ORDER BY NewId DESC");
 
 
             Database db = DatabaseFactory.CreateDatabase();

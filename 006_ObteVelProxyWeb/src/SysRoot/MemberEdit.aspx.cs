@@ -123,7 +123,7 @@ namespace ObteVel.ProxyWeb.SysRoot
                 string uid = base.Request.QueryString["uid"];
                 if (string.IsNullOrEmpty(uid))
                 {
-                    base.Response.Redirect("index.aspx", true);
+                    base.Response.Redirect("Index.aspx", true);
                 }
                 if (PageValidate.IsNumber(uid))
                 {

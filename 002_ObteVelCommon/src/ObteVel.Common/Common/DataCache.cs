@@ -58,6 +58,8 @@ namespace ObteVel.Common
             {
                 return;
             }
+            // Mono 的缓存覆盖已有的 NotRemovable 项时抛出 InvalidOperationException（LRU 链表中没有该项），先移除
+            HttpRuntime.Cache.Remove(cacheKey);
             HttpRuntime.Cache.Insert(cacheKey, objObject, null, absoluteExpiration, slidingExpiration, CacheItemPriority.NotRemovable, null);
         }
     }

@@ -491,7 +491,7 @@ namespace ObteVel.DAL
                 }
             }
             StringBuilder strSql = new StringBuilder();
-            strSql.Append("[TMG_PROXY_REPROT_LOW_User_Getstat]");
+            strSql.Append("select ifnull(sum(a.Tax),0) as allTax, ifnull(sum(a.UpScore),0) as totalUpScore, ifnull(sum(a.DownScore),0) as totalDownScore, ifnull(sum(a.TotalWin),0) as totalWin, ifnull(sum(a.Score),0) as totalScore from vProxyMemberInfo a where 1=1");
             if (userID > 0)
             {
                 strSql.Append(" and a.UserID = @UserId");

@@ -284,7 +284,7 @@ namespace ObteVel.QPProxyWeb.SysRoot
             System.Data.DataSet ds = bbn.GetNewsList(1, 2, new System.Nullable<int>(3), default(System.Nullable<short>));
             foreach (System.Data.DataRow row in ds.Tables[0].Rows)
             {
-                this.ltNotice.Text = string.Format("{0}\n", row["news_title"]);
+                this.ltNotice.Text += string.Format("{0}\n", row["N_Title"]);
             }
         }
     }

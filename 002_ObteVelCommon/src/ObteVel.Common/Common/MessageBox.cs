@@ -67,7 +67,7 @@ namespace ObteVel.Common
         }
 
         /// <summary>
-        /// 转成带双引号的JavaScript字符串字面量（可安全放在script块中）
+        /// 转成带双引号的JavaScript字符串字面量（可安全放在script块中）；页面消息里写的反斜杠转义（如 \\n）原样保留
         /// </summary>
         private static string JsString(string value)
         {
@@ -76,7 +76,6 @@ namespace ObteVel.Common
             {
                 switch (c)
                 {
-                    case '\\': sb.Append("\\\\"); break;
                     case '"': sb.Append("\\\""); break;
                     case '\n': sb.Append("\\n"); break;
                     case '\r': sb.Append("\\r"); break;

@@ -543,7 +543,7 @@ namespace ObteVel.DAL
                 proxyIds.Add(int.Parse(row["ProxyID"].ToString()));
             }
             StringBuilder cmdText = new StringBuilder();
-            cmdText.Append("select * from vProxyPlayerTax where 1=1 ");
+            cmdText.Append("select sum(totalScore) as totalScore,sum(totalMembers) as totalMembers from vProxyPlayerTax where 1=1 ");
             if (!string.IsNullOrWhiteSpace(lowerProxyAccount))
             {
                 cmdText.Append(" and Account=@lowerProxy ");
@@ -841,7 +841,7 @@ namespace ObteVel.DAL
         {
             string result = string.Empty;
             StringBuilder strSql = new StringBuilder();
-            strSql.Append("select proxyLevelName from dbo.ProxyLevel");
+            strSql.Append("select proxyLevelName from ProxyLevel");
             strSql.Append(" where id=@id");
             Database db = (Database)DatabaseFactory.CreateDatabase();
 

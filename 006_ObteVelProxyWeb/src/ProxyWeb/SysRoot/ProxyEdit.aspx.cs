@@ -145,7 +145,7 @@ namespace ObteVel.ProxyWeb.SysRoot
                 {
                     if (string.IsNullOrEmpty(s))
                     {
-                        base.Response.Redirect("index.aspx", true);
+                        base.Response.Redirect("Index.aspx", true);
                     }
                     if (PageValidate.IsNumber(s))
                     {

@@ -8,6 +8,8 @@ namespace ObteVel.Model
     [Serializable]
     public class OperateRecord
     {
+        public int operateRId { get; set; }
+
         public int userId { get; set; }
 
         public string operateType { get; set; }

@@ -29,6 +29,7 @@ namespace ObteVel.DAL
                 strSql.Append("userId,operateType,operateContent,operateIp,beOperatePerson,operateTime)");
                 strSql.Append(" values (");
                 strSql.Append("@userId,@operateType,@operateContent,@operateIp,@beOperatePerson,@operateTime)");
+                strSql.Append(";select @@IDENTITY");
                 dbCommand = dataBase.GetSqlStringCommand(strSql.ToString());
              
                 dataBase.AddInParameter(dbCommand, "@userId", DbType.Int32,model.userId);
@@ -69,6 +70,7 @@ namespace ObteVel.DAL
                 dataBase.AddInParameter(dbCommand, "@operateIp", DbType.AnsiString,model.operateIp);
                 dataBase.AddInParameter(dbCommand, "@beOperatePerson", DbType.String,model.beOperatePerson);
                 dataBase.AddInParameter(dbCommand, "@operateTime", DbType.DateTime,model.operateTime);
+                dataBase.AddInParameter(dbCommand, "@operateRId", DbType.Int32, model.operateRId);
                 int count = dataBase.ExecuteNonQuery(dbCommand);
                 if (count > 0)
                 {
@@ -80,13 +82,14 @@ namespace ObteVel.DAL
         /// <summary>
         /// 删除一条数据
         /// </summary>
-        public bool Delete()
+        public bool Delete(int operateRId)
         {
             StringBuilder strSql=new StringBuilder();
             strSql.Append("delete from OperateRecord ");
             strSql.Append(" where operateRId=@operateRId");
             Database dataBase= DatabaseFactory.CreateDatabase() as Database;
             DbCommand dbCommand=dataBase.GetSqlStringCommand(strSql.ToString());
+            dataBase.AddInParameter(dbCommand, "@operateRId", DbType.Int32, operateRId);
             int rows = dataBase.ExecuteNonQuery(dbCommand);
             if (rows > 0)
             {
@@ -103,13 +106,14 @@ namespace ObteVel.DAL
         /// <summary>
         /// 得到一个对象实体
         /// </summary>
-        public ObteVel.Model.OperateRecord GetModel()
+        public ObteVel.Model.OperateRecord GetModel(int operateRId)
         {
             StringBuilder strSql=new StringBuilder();
-            strSql.Append("select top 1 userId,operateType,operateContent,operateIp,beOperatePerson,operateTime from OperateRecord ");
-            strSql.Append(" where operateRId=@operateRId");
+            strSql.Append("select userId,operateType,operateContent,operateIp,beOperatePerson,operateTime from OperateRecord ");
+            strSql.Append(" where operateRId=@operateRId limit 1");
              Database dataBase= DatabaseFactory.CreateDatabase();
             DbCommand dbCommand=(DbCommand)dataBase.GetSqlStringCommand(strSql.ToString());
+            dataBase.AddInParameter(dbCommand, "@operateRId", DbType.Int32, operateRId);
             ObteVel.Model.OperateRecord model = null;
             using (IDataReader dataReader = dataBase.ExecuteReader(dbCommand))
             {

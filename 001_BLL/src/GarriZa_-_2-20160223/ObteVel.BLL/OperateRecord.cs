@@ -35,31 +35,31 @@ namespace ObteVel.BLL
 		/// <summary>
 		/// 删除一条数据
 		/// </summary>
-		public bool Delete()
+		public bool Delete(int operateRId)
 		{
-			return dal.Delete();
+			return dal.Delete(operateRId);
 		}
 		/// <summary>
 		/// 得到一个对象实体
 		/// </summary>
-		public ObteVel.Model.OperateRecord GetModel()
+		public ObteVel.Model.OperateRecord GetModel(int operateRId)
 		{
-			return dal.GetModel();
+			return dal.GetModel(operateRId);
 		}
 
 		/// <summary>
 		/// 得到一个对象实体，从缓存中
 		/// </summary>
-		public ObteVel.Model.OperateRecord GetModelByCache()
+		public ObteVel.Model.OperateRecord GetModelByCache(int operateRId)
 		{
 			
-			string CacheKey = "OperateRecordModel-";
+			string CacheKey = "OperateRecordModel-" + operateRId;
 			object objModel = ObteVel.Common.DataCache.GetCache(CacheKey);
 			if (objModel == null)
 			{
 				try
 				{
-					objModel = dal.GetModel();
+					objModel = dal.GetModel(operateRId);
 					if (objModel != null)
 					{
 						int ModelCache = ObteVel.Common.ConfigHelper.GetConfigInt("ModelCache");

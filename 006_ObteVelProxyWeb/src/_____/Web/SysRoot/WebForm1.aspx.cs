@@ -42,7 +42,7 @@ namespace ObteVel.ProxyWeb.SysRoot
         {
             try
             {
-                SocketAPI s = new SocketAPI("127.0.0.1",8310);
+                SocketAPI s = new SocketAPI(SystemSetHelper.GetSocketIp(), SystemSetHelper.GetSocketPort());
                 Model.ProxyInfo Proxy = ProxyAuth.GetPermission();
                 //账号操作通知
                 s.SocketGameControl("", "",16053, 19921204, "YOUR_CONTROL_KEY", 0, 0, 2);

@@ -336,7 +336,7 @@ namespace ObteVel.Tests
             foreach (string page in new[] { "MemberScoreList.aspx", "ProxyScoreList.aspx", "MemberTaxList.aspx", "ProxyTaxList.aspx?pid=x", "ProxyScoreList.aspx?pid=1&op=query" })
             {
                 browser.Get("/SysRoot/" + page);
-                Assert.Equal("/SysRoot/index.aspx", browser.Url.AbsolutePath);
+                Assert.Equal("/SysRoot/Index.aspx", browser.Url.AbsolutePath);
             }
         }
     }

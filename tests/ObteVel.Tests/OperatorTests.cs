@@ -248,7 +248,7 @@ namespace ObteVel.Tests
             Assert.Contains("20,000", browser.Page);
 
             browser.Get("/SysRoot/ProxyOperateProxyScoreList.aspx?op=1");
-            Assert.Equal("/SysRoot/index.aspx", browser.Url.AbsolutePath);
+            Assert.Equal("/SysRoot/Index.aspx", browser.Url.AbsolutePath);
         }
 
         // ---------------- J18 ----------------

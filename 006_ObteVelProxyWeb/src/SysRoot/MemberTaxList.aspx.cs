@@ -45,7 +45,7 @@ namespace ObteVel.ProxyWeb.SysRoot
             string s = base.Request.QueryString["uid"];
             if (!PageValidate.IsNumber(s))
             {
-                base.Response.Redirect("/SysRoot/index.aspx", true);
+                base.Response.Redirect("/SysRoot/Index.aspx", true);
             }
             else
             {

@@ -130,7 +130,7 @@ namespace ObteVel.QPProxyWeb
             {
                 case "proxyId=4598": return "proxyId";
                 case "op4718": return "op";
-                case "/SysRoot/Admin.aspx?ERror=404": return "/SysRoot/index.aspx";     // 无 Admin.aspx 页面，参数错误回首页
+                case "/SysRoot/Admin.aspx?ERror=404": return "/SysRoot/Index.aspx";     // 无 Admin.aspx 页面，参数错误回首页
                 case "parentProxyQueryType": return "ddlParentProxyQueryType";
                 case "parentQueryContent": return "txtParentProxyId";
                 case "queryType": return "ddlProxyQueryType";

@@ -17,7 +17,7 @@ namespace FDcD2OY4SH0yZ2FUhh
                 case 2762: return "待处理";
                 case 2772: return "完成";
                 case 4598: return "op";                     // 查询键：上分/下分
-                case 4606: return "/SysRoot/index.aspx";    // 参数错误时跳转
+                case 4606: return "/SysRoot/Index.aspx";    // 参数错误时跳转
                 case 4662: return "rblOrderStatus";         // 查询键：订单状态
                 case 4694: return "取消订单";
                 case 4706: return "(";

@@ -49,7 +49,7 @@ namespace ObteVel.ProxyWeb.SysRoot
             string text2 = base.Request.QueryString["op"];
             if (!PageValidate.IsNumber(text) || !PageValidate.IsNumber(text2))
             {
-                base.Response.Redirect("/SysRoot/index.aspx", true);
+                base.Response.Redirect("/SysRoot/Index.aspx", true);
             }
             else
             {

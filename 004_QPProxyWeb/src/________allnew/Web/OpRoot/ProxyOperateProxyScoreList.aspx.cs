@@ -72,7 +72,7 @@ namespace ObteVel.QPProxyWeb.OpRoot
             switch (key)
             {
                 case "OpRoot.CommonWord.DataId": return "proxyId";
-                case "jalsario.Error.Global.RequestFail": return "/SysRoot/index.aspx";
+                case "jalsario.Error.Global.RequestFail": return "/SysRoot/Index.aspx";
                 default: throw new ArgumentOutOfRangeException("key");
             }
         }

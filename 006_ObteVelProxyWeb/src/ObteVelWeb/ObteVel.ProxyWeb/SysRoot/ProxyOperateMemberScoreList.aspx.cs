@@ -40,7 +40,7 @@ namespace ObteVel.ProxyWeb.SysRoot
             string operateType = base.Request.QueryString["op"];
             if (!PageValidate.IsNumber(proxyId) || !PageValidate.IsNumber(operateType))
             {
-                Response.Redirect("/SysRoot/index.aspx");
+                Response.Redirect("/SysRoot/Index.aspx");
                 return;
             }
             this.hdproxyId.Value = proxyId;

@@ -24,7 +24,7 @@ namespace ObteVel.ProxyWeb.SysRoot
                 int oid = 0;
                 string strOid = Request.QueryString["oid"];
                 if (String.IsNullOrEmpty(strOid))
-                    Response.Redirect("index.aspx");
+                    Response.Redirect("Index.aspx");
                 if (PageValidate.IsNumber(strOid))
                 {
                     oid = Convert.ToInt32(strOid);

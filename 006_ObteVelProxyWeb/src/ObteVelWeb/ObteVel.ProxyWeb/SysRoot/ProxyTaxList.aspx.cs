@@ -40,7 +40,7 @@ namespace ObteVel.ProxyWeb.SysRoot
             string proxyId = base.Request.QueryString["pid"];
             if (!PageValidate.IsNumber(proxyId))
             {
-                Response.Redirect("/SysRoot/index.aspx");
+                Response.Redirect("/SysRoot/Index.aspx");
                 return;
             }
             this.hdpid.Value = proxyId;
@@ -60,7 +60,7 @@ namespace ObteVel.ProxyWeb.SysRoot
         {
             if (!PageValidate.IsNumber(Request.QueryString["pid"]))
             {
-                Response.Redirect("/SysRoot/index.aspx");
+                Response.Redirect("/SysRoot/Index.aspx");
                 return;
             }
             int proxyId = Convert.ToInt32(Request.QueryString["pid"]);

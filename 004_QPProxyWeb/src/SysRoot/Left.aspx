@@ -9,17 +9,15 @@
             <li><a href="Members.aspx" target="right">会员管理</a></li>
             <li><a href="MemberAdd.aspx" target="right">添加会员</a></li>
             <li><a href="UpDownScore.aspx" target="right">会员上下分</a></li>
-            <li><a href="MemberScoreList.aspx" target="right">会员上下分记录</a></li>
-            <li><a href="MemberTaxList.aspx" target="right">会员水位记录</a></li>
             <li><a href="ProxyManage.aspx" target="right">代理管理</a></li>
             <li><a href="ProxyAdd.aspx" target="right">添加代理</a></li>
             <li><a href="ProxyUpScore.aspx" target="right">代理上下分</a></li>
-            <li><a href="ProxyScoreList.aspx" target="right">代理上下分记录</a></li>
-            <li><a href="ProxyTaxList.aspx" target="right">代理水位记录</a></li>
+            <li><a href="ProxyScoreList.aspx?pid=<%= ObteVel.QPProxyWeb.ProxyAuth.GetCurrentProxyId() %>&op=1" target="right">代理上下分记录</a></li>
+            <li><a href="ProxyTaxList.aspx?pid=<%= ObteVel.QPProxyWeb.ProxyAuth.GetCurrentProxyId() %>" target="right">代理水位记录</a></li>
             <li><a href="ProxySet.aspx" target="right">代理级别设置</a></li>
             <li><a href="ProxyOperatorManage.aspx" target="right">操作员管理</a></li>
-            <li><a href="ProxyOperateMemberScoreList.aspx" target="right">会员上下分审计</a></li>
-            <li><a href="ProxyOperateProxyScoreList.aspx" target="right">代理上下分审计</a></li>
+            <li><a href="ProxyOperateMemberScoreList.aspx?proxyId=<%= ObteVel.QPProxyWeb.ProxyAuth.GetCurrentProxyId() %>&op=1" target="right">会员上下分审计</a></li>
+            <li><a href="ProxyOperateProxyScoreList.aspx?proxyId=<%= ObteVel.QPProxyWeb.ProxyAuth.GetCurrentProxyId() %>&op=1" target="right">代理上下分审计</a></li>
             <li><a href="PayOrderManage.aspx" target="right">充值提现订单</a></li>
             <li><a href="PayOrders.aspx" target="right">订单统计</a></li>
             <li><a href="ProxyProfit.aspx" target="right">代理分红</a></li>

@@ -52,13 +52,13 @@ namespace ObteVel.ProxyWeb.OpRoot
             int PayType = int.Parse(rblOrderStatus.SelectedValue);
             int BankCode = 0;
             //已经绑定到列表中的记录数
-            int countRecord = int.Parse(bllOrder.GetUserPayOrders(0, PayType, 0, 0, null, BankCode, 1,Proxy.ProxyID).Tables[0].Rows[0][0].ToString());
+            int countRecord = int.Parse(bllOrder.GetUserPayOrders(BankCode, PayType, 0, 0, null, 0, 1,Proxy.ProxyID).Tables[0].Rows[0][0].ToString());
             anpDataPager.RecordCount = countRecord;
             int iStartRecordIndex = anpDataPager.StartRecordIndex;
             int iEndRecordIndex = anpDataPager.EndRecordIndex;
 
             //重新设置数据绑定起始行和终止行
-            DataSet ds = bllOrder.GetUserPayOrders(0, PayType, iStartRecordIndex, iEndRecordIndex, null, BankCode, 0, Proxy.ProxyID, 0, GetOrderByStr());
+            DataSet ds = bllOrder.GetUserPayOrders(BankCode, PayType, iStartRecordIndex, iEndRecordIndex, null, 0, 0, Proxy.ProxyID, 0, GetOrderByStr());
             reptDataPager.DataSource = ds;
             reptDataPager.DataBind();
         }

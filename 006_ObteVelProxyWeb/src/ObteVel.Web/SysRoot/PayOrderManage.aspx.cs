@@ -42,13 +42,13 @@ namespace ObteVel.ProxyWeb.SysRoot
             int _userid = 0;
 
             //获得总记录数
-            int recordCount = Int32.Parse(bllOrder.GetUserPayOrders(0, _queryState, 0, 0, null, _userid, 1, Proxy.ProxyID, 0, null).Tables[0].Rows[0][0].ToString());
+            int recordCount = Int32.Parse(bllOrder.GetUserPayOrders(_userid, _queryState, 0, 0, null, 0, 1, Proxy.ProxyID, 0, null).Tables[0].Rows[0][0].ToString());
 
             anpDataPager.RecordCount = recordCount;
             int start = anpDataPager.StartRecordIndex;
             int end = anpDataPager.EndRecordIndex;
 
-            DataSet ds = bllOrder.GetUserPayOrders(0, _queryState, start, end, null, _userid, 0, Proxy.ProxyID, 0, GetOrderByStr());
+            DataSet ds = bllOrder.GetUserPayOrders(_userid, _queryState, start, end, null, 0, 0, Proxy.ProxyID, 0, GetOrderByStr());
 
             this.reptDataPager.DataSource = ds;
             this.reptDataPager.DataBind();

@@ -129,7 +129,7 @@ namespace ObteVel.DAL
         public DataSet GetOnLinePayOrder(string orderId = null)
         {
             StringBuilder strSql = new StringBuilder();
-            strSql.Append("select OrderID,Accounts,CardTypeID,CardTotal,OrderAmount,InputDate, datediff(minute,getdate(),InputDate) Minute  from OnLinePayOrder with(nolock) where OrderStatus = 0 and DATEDIFF(DAY,InputDate,GETDATE())= 0 ");
+            strSql.Append("select OrderID,Accounts,CardTypeID,CardTotal,OrderAmount,OrderStatus,InputDate, timestampdiff(minute,now(),InputDate) Minute  from OnLinePayOrder where OrderStatus = 0 and datediff(now(),InputDate)= 0 ");
             if (!string.IsNullOrWhiteSpace(orderId)) {
                 strSql.Append(" and OrderID = @OrderID ");
             }
@@ -222,7 +222,7 @@ namespace ObteVel.DAL
         public int GetMinPayAmount()
         {
             StringBuilder strSql = new StringBuilder();
-            strSql.Append("select Score from 表 ");
+            strSql.Append("select Score from OnLinePayConfig ");
             Database database = DatabaseFactory.CreateDatabase();
             DbCommand dbCommand = database.GetSqlStringCommand(strSql.ToString());
             DataSet ds = database.ExecuteDataSet(dbCommand);
@@ -235,15 +235,15 @@ namespace ObteVel.DAL
             Database database = DatabaseFactory.CreateDatabase();
 
             StringBuilder strSql = new StringBuilder();
-            strSql.Append(" SELECT UserID,PassWord,BankPassword,IsRobot,Tourist AS AgentID,PhoneNumber,RegisterMobile,Disabled ");
-            strSql.Append("  FROM GameScoreInfo WITH (NOLOCK) WHERE ");
+            strSql.Append(" SELECT UserID,UserName,PassWord,BankPassword,IsRobot,Tourist AS AgentID,PhoneNumber,RegisterMobile,Disabled ");
+            strSql.Append("  FROM GameScoreInfo WHERE ");
             if (UserId != null)
             {
                 strSql.Append(" UserID  = @UserID ");
             }
             if (!string.IsNullOrWhiteSpace(account))
             {
-                strSql.Append(" Accounts = @Accounts ");
+                strSql.Append(UserId != null ? " AND Accounts = @Accounts " : " Accounts = @Accounts ");
             }
 
             DbCommand dbCommand = database.GetSqlStringCommand(strSql.ToString());

@@ -19,7 +19,7 @@ namespace ObteVel.DAL
         {
             string sql = @"bp_B_GetWapNewsById";
             Database db = DatabaseFactory.CreateDatabase();
-            DbCommand cmd = db.GetSqlStringCommand(sql);
+            DbCommand cmd = db.GetStoredProcCommand(sql);
             db.AddInParameter(cmd, "@Id", DbType.Int32, newId);
 
             return db.ExecuteDataSet(cmd);
@@ -39,10 +39,8 @@ namespace ObteVel.DAL
             int end = pageIndex * pageSize;
 
             StringBuilder sb = new StringBuilder();
-            sb.Append(@"DECLARE @TempTable TABLE(ID INT IDENTITY(1,1), NewId INT , N_Title nvarchar(500), N_Summary nvarchar(500), DateTime datetime, Url nvarchar(100), N_ShowType int, ImageUrl nvarchar(200))
-
-INSERT INTO @TempTable 
-  SELECT NewId , N_Title, N_Summary, DateTime, Url , N_ShowType , ImageUrl  FROM [ElraVelForeign_Web].[dbo].[VIEW_GetWapNews] ");
+            sb.Append(@"SELECT * FROM (
+  SELECT ROW_NUMBER() OVER (ORDER BY NewId DESC) AS ID, NewId , N_Title, N_Summary, DateTime, Url , N_ShowType , ImageUrl  FROM [VIEW_GetWapNews] ");
 
             if (classId.HasValue && classId > 0)
             {
@@ -55,7 +53,7 @@ INSERT INTO @TempTable
             }
 
             sb.Append(@"
-SELECT * FROM @TempTable WHERE ID BETWEEN @Start AND @End ORDER BY NewId DESC");
+) AS T WHERE ID BETWEEN @Start AND @End ORDER BY NewId DESC");
 
 
             Database db = DatabaseFactory.CreateDatabase();
@@ -82,7 +80,8 @@ SELECT * FROM @TempTable WHERE ID BETWEEN @Start AND @End ORDER BY NewId DESC");
         public DataSet GetAllKinds()
         {
             StringBuilder sb = new StringBuilder();
-            sb.Append("SELECT").Append(" ").Append("k.[Id],").Append("k.[WapKindId],").Append("wk.[WapKindName],").Append("k.[WebSite],").Append("k.[JoinTime],").Append("k.[Sort],").AppendFormat("w.[WebSiteName],").Append("k.[Deleted],");
+            sb.Append("SELECT").Append(" ").Append("k.[Id],").Append("k.[WapKindId],").Append("wk.[WapKindName],").Append("k.[WebSite],").Append("k.[JoinTime],").Append("k.[Sort],").AppendFormat("w.[WebSiteName],").Append("k.[Deleted]");
+            sb.Append(" FROM [WapKindSite] k INNER JOIN [WapKind] wk ON wk.[Id]=k.[WapKindId] INNER JOIN [WapWebSite] w ON w.[Id]=k.[WebSite] ORDER BY k.[Sort]");
 
             Database db = DatabaseFactory.CreateDatabase();
             DbCommand cmd = db.GetSqlStringCommand(sb.ToString());

@@ -57,10 +57,8 @@ namespace ObteVel.DAL
             int end = pageIndex * pageSize;
 
             StringBuilder sb = new StringBuilder();
-            sb.Append(@"DECLARE @TempTable TABLE(ID INT IDENTITY(1,1), NewId INT , N_Title nvarchar(500), N_Summary nvarchar(500), DateTime datetime, Url nvarchar(100), N_ShowType int, ImageUrl nvarchar(200))
-
-INSERT INTO @TempTable 
-  SELECT NewId , N_Title, N_Summary, DateTime, Url , N_ShowType , ImageUrl  FROM [ElraVelForeign_Web].[dbo].[VIEW_GetWapNews] ");
+            sb.Append(@"SELECT * FROM (
+  SELECT ROW_NUMBER() OVER (ORDER BY NewId DESC) AS ID, NewId , N_Title, N_Summary, DateTime, Url , N_ShowType , ImageUrl  FROM [VIEW_GetWapNews] ");
 
             if (classId.HasValue && classId > 0)
             {
@@ -73,7 +71,7 @@ INSERT INTO @TempTable
             }
 
             sb.Append(@"
-SELECT * FROM @TempTable WHERE ID BETWEEN @Start AND @End ORDER BY NewId DESC");
+) AS T WHERE ID BETWEEN @Start AND @End ORDER BY NewId DESC");
 
 
             Database db = DatabaseFactory.CreateDatabase();
@@ -110,7 +108,7 @@ SELECT * FROM @TempTable WHERE ID BETWEEN @Start AND @End ORDER BY NewId DESC");
             sb.Append("r.[LimitFrequency],");
             sb.Append("r.[LimitLv],");
             sb.Append("count(u.Id) AS UserLuckTimes ");
-            sb.Append(" FROM [QPAccountsDB].[dbo].[QPRouletteConfigInfo] as r left join [QPAccountsDB].[dbo].[QPLuckDrawInfo] as u on u.RouletteId=r.Id");
+            sb.Append(" FROM [QPRouletteConfigInfo] as r left join [QPLuckDrawInfo] as u on u.RouletteId=r.Id");
             sb.Append("  WHERE  r.WebSite='4' and  r.[Count]>0 group by r.[Id],r.WebSite,r.[GiftName],r.[GiftSetId],r.[GiftCount],r.[Count],r.[RouletteName],r.[PicPath],r.[LimitFrequency],r.[LimitLv]");
 
             Database db = DatabaseFactory.CreateDatabase();
@@ -150,7 +148,7 @@ SELECT * FROM @TempTable WHERE ID BETWEEN @Start AND @End ORDER BY NewId DESC");
 
             if (userId > 0)
             {
-                sql += string.IsNullOrWhiteSpace(account) ? " where pi.UserId=@UserId" : " and pi.UserId=@UserId";
+                sql += string.IsNullOrWhiteSpace(account) ? " where ai.UserId=@UserId" : " and ai.UserId=@UserId";
             }
 
             DbCommand dbc = db.GetSqlStringCommand(sql);

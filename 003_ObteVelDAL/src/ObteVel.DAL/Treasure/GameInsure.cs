@@ -86,7 +86,7 @@ namespace ObteVel.DAL.Treasure
             {
                 GameScoreInfo gsi = new GameScoreInfo();
                 List<ObteVel.Model.Treasure.GameScoreInfo> list = new List<ObteVel.Model.Treasure.GameScoreInfo>();
-                while (dataReader.NextResult())
+                while (dataReader.Read())
                 {
                     list.Add(gsi.ReaderBind(dataReader));
                 }
@@ -141,7 +141,7 @@ namespace ObteVel.DAL.Treasure
             {
                 GameScoreInfo gsi = new GameScoreInfo();
                 List<ObteVel.Model.Treasure.GameScoreInfo> list = new List<ObteVel.Model.Treasure.GameScoreInfo>();
-                while (dataReader.NextResult())
+                while (dataReader.Read())
                 {
                     list.Add(gsi.ReaderBind(dataReader));
                 }
@@ -221,10 +221,10 @@ namespace ObteVel.DAL.Treasure
         public List<ObteVel.Model.Treasure.RecordInsure> GetInsureTradeRecord(int userId, int tradeType, int pageIndex, int pageSize)
         {
             StringBuilder sb = new StringBuilder();
-            sb.Append("DECLARE    @ptTableName VARCHAR(128)");
-            sb.Append("  SELECT   @ptTableName = TableName  FROM  [RecordDB].dbo.JalsarioUserScoreTableInfo  WITH(NOLOCK)");
-            sb.Append("  WHERE    UserID = @iUserID");
-            sb.Append("EXECUTE ('SELECT  * FROM (SELECT  *,row_number() over(order by RecordID DESC) as tempno FROM (Select  * FROM RecordDB.dbo.'+@ptTableName+' where SourceUserID = @iUserID or TargetUserID = @iUserID) as S ) as U where tempno between '+@iPageIndex+' and '+@iPageSize+'');");
+            sb.Append("BEGIN NOT ATOMIC DECLARE ptTableName VARCHAR(128);");
+            sb.Append("  SELECT   TableName INTO ptTableName FROM  JalsarioUserScoreTableInfo");
+            sb.Append("  WHERE    UserID = @iUserID;");
+            sb.Append(" EXECUTE IMMEDIATE CONCAT('SELECT  * FROM (SELECT  *,row_number() over(order by RecordID DESC) as tempno FROM (Select  * FROM ', ptTableName, ' where (SourceUserID = ? or TargetUserID = ?) and (? = -1 or TradeType = ?)) as S ) as U where tempno between ? and ?') USING @iUserID, @iUserID, @TradeType, @TradeType, @iPageIndex, @iPageSize; END");
             int startNumber = (pageIndex - 1) * pageSize + 1;
             int lastNumber = pageIndex * pageSize;
 
@@ -262,10 +262,10 @@ namespace ObteVel.DAL.Treasure
         public List<ObteVel.Model.Treasure.RecordInsure> GetInsureTradeRecordByRecive(int userId, int tradeType, int pageIndex, int pageSize)
         {
             StringBuilder sb = new StringBuilder();
-            sb.Append("DECLARE    @ptTableName VARCHAR(128)");
-            sb.Append("  SELECT   @ptTableName = TableName  FROM  [RecordDB].dbo.JalsarioUserScoreTableInfo  WITH(NOLOCK)");
-            sb.Append("  WHERE    UserID = @iUserID");
-            sb.Append("EXECUTE ('SELECT  * FROM (SELECT  *,row_number() over(order by RecordID DESC) as tempno FROM (Select  * FROM RecordDB.dbo.'+@ptTableName+' where SourceUserID = @iUserID or TargetUserID = @iUserID) as S ) as U where tempno between '+@iPageIndex+' and '+@iPageSize+'');");
+            sb.Append("BEGIN NOT ATOMIC DECLARE ptTableName VARCHAR(128);");
+            sb.Append("  SELECT   TableName INTO ptTableName FROM  JalsarioUserScoreTableInfo");
+            sb.Append("  WHERE    UserID = @iUserID;");
+            sb.Append(" EXECUTE IMMEDIATE CONCAT('SELECT  * FROM (SELECT  *,row_number() over(order by RecordID DESC) as tempno FROM (Select  * FROM ', ptTableName, ' where TargetUserID = ? and (? = -1 or TradeType = ?)) as S ) as U where tempno between ? and ?') USING @iUserID, @TradeType, @TradeType, @iPageIndex, @iPageSize; END");
             int startNumber = (pageIndex - 1) * pageSize + 1;
             int lastNumber = pageIndex * pageSize;
             Microsoft.Practices.EnterpriseLibrary.Data.Database database = DatabaseFactory.CreateDatabase(ConfigDb);

@@ -542,7 +542,7 @@ namespace ObteVel.DAL
         public DataSet GetMemberGameStat(int proxyId, int userid, string userName, int gameId, DateTime beginTime, DateTime endTime)
         {
             StringBuilder strSql = new StringBuilder();
-            strSql.Append("[TMG_PROXY_REPORT_USER_GAME_Stat]");
+            strSql.Append("select a.UserID,a.UserName,a.ProxyId,a.KindID,a.KindName,count(*) GameCount,sum(a.BetScore) BetScore,sum(a.ChangeMoney) WinScore,sum(a.Revenue) Revenue from [TMG_PROXY_REPORT_USER_GAME_Stat] a where a.RecordTime between @BeginTime and @EndTime");
             if (userid > 0)
             {
                 strSql.Append(" and a.UserID=@UserId");
@@ -559,6 +559,7 @@ namespace ObteVel.DAL
             {
                 strSql.Append(" and a.KindID=@Kindid");
             }
+            strSql.Append(" group by a.UserID,a.UserName,a.ProxyId,a.KindID,a.KindName");
             Database db = DatabaseFactory.CreateDatabase();
             DbCommand dbStoredProcCommonad = db.GetSqlStringCommand(strSql.ToString());
             if (!string.IsNullOrWhiteSpace(userName))
@@ -1026,11 +1027,10 @@ namespace ObteVel.DAL
         public DataSet GetScoreRanking(int userId)
         {
             StringBuilder strSql = new StringBuilder();
-            strSql.Append("USE FH9420GameScoreDB ");
-            strSql.Append("EXEC GSP_WEB_ScoreRanking_A ");
+            strSql.Append("CALL GSP_WEB_ScoreRanking_A(); ");
             if (userId > 0)
             {
-                strSql.AppendFormat("EXEC GSP_WEB_ScoreRanking_B {0} ", userId);
+                strSql.AppendFormat("CALL GSP_WEB_ScoreRanking_B({0}); ", userId);
             }
 
             Database db = DatabaseFactory.CreateDatabase();

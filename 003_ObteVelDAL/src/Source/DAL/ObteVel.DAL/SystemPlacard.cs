@@ -80,7 +80,7 @@ namespace ObteVel.DAL
 		public ObteVel.Model.SystemPlacard GetModel()
 		{
 			StringBuilder strSql=new StringBuilder();
-			strSql.Append("select top 1 * from SystemPlacard ");
+			strSql.Append("select * from SystemPlacard limit 1 ");
 			Database db = DatabaseFactory.CreateDatabase();
 			DbCommand dbCommand = db.GetSqlStringCommand(strSql.ToString());
 			using (IDataReader dataReader = db.ExecuteReader(dbCommand))

@@ -109,7 +109,7 @@ namespace ObteVel.DAL
             sb.Append("r.[LimitFrequency],");
             sb.Append("r.[LimitLv],");
             sb.Append("count(u.Id) AS UserLuckTimes ");
-            sb.Append(" FROM [QPAccountsDB].[dbo].[QPRouletteConfigInfo] as r left join [QPAccountsDB].[dbo].[QPLuckDrawInfo] as u on u.RouletteId=r.Id");
+            sb.Append(" FROM [QPRouletteConfigInfo] as r left join [QPLuckDrawInfo] as u on u.RouletteId=r.Id");
             sb.Append("  WHERE  r.WebSite='4' and  r.[Count]>0 group by r.[Id],r.WebSite,r.[GiftName],r.[GiftSetId],r.[GiftCount],r.[Count],r.[RouletteName],r.[PicPath],r.[LimitFrequency],r.[LimitLv]");
 
             Database db = DatabaseFactory.CreateDatabase();
@@ -149,7 +149,7 @@ namespace ObteVel.DAL
 
             if (userId > 0)
             {
-                sql += string.IsNullOrWhiteSpace(account) ? " where pi.UserId=@UserId" : " and pi.UserId=@UserId";
+                sql += string.IsNullOrWhiteSpace(account) ? " where ai.UserId=@UserId" : " and ai.UserId=@UserId";
             }
 
             DbCommand dbc = db.GetSqlStringCommand(sql);

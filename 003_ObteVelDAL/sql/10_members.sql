@@ -48,6 +48,7 @@ delimiter //
 
 -- 代理概况：modelType 0 本代理（直属会员与直属下级代理），1 含全部下级代理
 -- 活跃会员：近7日有游戏记录的会员；在线会员：游戏服务器标记在线的会员
+-- 今日注册会员、充值与提现单数及其中已完成的单数（手机版母版页读）
 create procedure USP_DealProxyOutlook(in ProxyId int, in modelType int)
 begin
     declare pid int default ProxyId;
@@ -69,7 +70,17 @@ begin
            (select count(*) from Members m join tmp_outlook_proxy t on t.ProxyID = m.belongsAgent
             where (modelType = 1 or m.belongsAgent = pid) and m.IsOnLine) as OnlineMembers,
            (select cast(ifnull(sum(m.Score + m.InsureScore), 0) as signed) from Members m join tmp_outlook_proxy t on t.ProxyID = m.belongsAgent
-            where modelType = 1 or m.belongsAgent = pid) as MemberTotalScore;
+            where modelType = 1 or m.belongsAgent = pid) as MemberTotalScore,
+           (select count(*) from Members m join tmp_outlook_proxy t on t.ProxyID = m.belongsAgent
+            where (modelType = 1 or m.belongsAgent = pid) and m.RegisterDate >= curdate()) as AddMemberCount,
+           (select count(*) from PayOrder o join tmp_outlook_proxy t on t.ProxyID = o.ProxyId where (modelType = 1 or o.ProxyId = pid)
+            and o.OrderType = 200 and o.OrderTime >= curdate()) as RechargeCount,
+           (select count(*) from PayOrder o join tmp_outlook_proxy t on t.ProxyID = o.ProxyId where (modelType = 1 or o.ProxyId = pid)
+            and o.OrderType = 200 and o.OrderStatus = 1 and o.OrderTime >= curdate()) as RechargeSuccessCount,
+           (select count(*) from PayOrder o join tmp_outlook_proxy t on t.ProxyID = o.ProxyId where (modelType = 1 or o.ProxyId = pid)
+            and o.OrderType = 201 and o.OrderTime >= curdate()) as WithdrawCount,
+           (select count(*) from PayOrder o join tmp_outlook_proxy t on t.ProxyID = o.ProxyId where (modelType = 1 or o.ProxyId = pid)
+            and o.OrderType = 201 and o.OrderStatus = 1 and o.OrderTime >= curdate()) as WithdrawSuccessCount;
     drop temporary table tmp_outlook_proxy;
 end //
 

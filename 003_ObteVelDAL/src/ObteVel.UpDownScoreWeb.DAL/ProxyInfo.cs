@@ -1029,10 +1029,10 @@ namespace ObteVel.DAL
                 sql.Append("select * ");
             sql.Append("from ( ");
             if (!string.IsNullOrWhiteSpace(orderByStr) && Regex.IsMatch(orderByStr, @"^[\w\s,\.\[\]]+$"))
-                sql.AppendFormat("select Serial,row_number() over(order by {0})RowId, ", orderByStr);
+                sql.AppendFormat("select row_number() over(order by {0})RowId, ", orderByStr);
             else
-                sql.Append("select Serial,row_number() over(order by createtime desc)RowId, ");
-            sql.Append("* from ProxyMarqueeMsg where createUserId=@createUserId ");
+                sql.Append("select row_number() over(order by createtime desc)RowId, ");
+            sql.Append("ProxyMarqueeMsg.* from ProxyMarqueeMsg where createUserId=@createUserId ");
             if (startTime.HasValue)
                 sql.Append("and   createtime>=@starttime ");
             if (endTime.HasValue)

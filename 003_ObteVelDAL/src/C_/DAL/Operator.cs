@@ -447,11 +447,11 @@ namespace ObteVel.DAL
 		/// <summary>
 		/// 得到反馈列表
 		/// </summary>
-		/// <param name="State">反馈状态，只返回该状态的反馈</param>
+		/// <param name="State">反馈状态，只返回该状态的反馈；1 先关闭所有未处理（0）的反馈</param>
 		public DataSet Getfankui(int State)
 		{
             Database database = DatabaseFactory.CreateDatabase();
-            DbCommand cmd = database.GetSqlStringCommand("select * from [fankui] where [State]=@State");
+            DbCommand cmd = database.GetSqlStringCommand((State == 1 ? "update [fankui] set [State]=1 where [State]=0;" : "") + "select * from [fankui] where [State]=@State");
             database.AddInParameter(cmd, "@State", DbType.Int32, State);
             return database.ExecuteDataSet(cmd);
 		}

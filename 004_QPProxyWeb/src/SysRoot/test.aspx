@@ -1,0 +1,9 @@
+<%@ Page Language="C#" AutoEventWireup="true" Inherits="ObteVel.ProxyWeb.SysRoot.test" %>
+<!DOCTYPE html>
+<html>
+<head runat="server"><title>test</title></head>
+<body>
+    <form id="form1" runat="server">
+    </form>
+</body>
+</html>

@@ -31,6 +31,11 @@
             <li><a href="MarqueeManager.aspx" target="right">跑马灯</a></li>
             <li><a href="SystemSet.aspx" target="right">计划任务设置</a></li>
             <li><a href="ModifyPassword.aspx" target="right">修改密码</a></li>
+            <li><a href="WebForm1.aspx" target="right">操作员列表</a></li>
+            <li><a href="shouquan.aspx" target="right">代理授权（总代理）</a></li>
+            <li><a href="mimadongjie.aspx" target="right">密码冻结（总代理）</a></li>
+            <li><a href="WebForm2.aspx" target="right">意见反馈（总代理）</a></li>
+            <li><a href="zjh.aspx" target="right">炸金花统计（总代理）</a></li>
             <li><a href="../LoginOut.aspx" target="_top">退出</a></li>
         </ul>
     </form>

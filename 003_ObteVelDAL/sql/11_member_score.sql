@@ -112,6 +112,7 @@ end //
 
 -- 代理给会员上下分：Amount 为正上分（代理分数转给会员），为负下分（会员分数转回代理），写上下分记录（Type 0，Calculated 0 上分 1 下分）
 -- ReturnValue 1 接收人（会员）不存在，2 代理ID错误（代理不存在或会员不属于该代理），3 上分时代理、下分时会员分数不够，4 成功，5 金额为0
+-- 操作人为该代理的操作员时，上分受其额度 QuotaScore 限制并扣减额度：11 额度不足
 create procedure TMG_WEB_UP_DOWN_SCORE_OPERATE_BY_TIMES(in SerialNumber varchar(50), in UserId int, in ToUserId int, in Amount bigint,
                                                         in IP varchar(50), in Times int, in HandlerUserAccount varchar(50),
                                                         out ReturnValue smallint)
@@ -122,6 +123,7 @@ begin
     declare magent int;
     declare mother varchar(50);
     declare mname varchar(50);
+    declare quota bigint default null;
     declare exit handler for sqlexception
     begin
         rollback;
@@ -131,16 +133,20 @@ begin
     select p.score, p.account into pscore, paccount from Proxy p where p.ProxyID = UserId for update;
     select m.Score, m.belongsAgent, m.OtherOperator, m.UserName into mscore, magent, mother, mname
     from Members m where m.UserID = ToUserId for update;
+    set quota = (select o.QuotaScore from Operator o where o.Account = HandlerUserAccount and o.ProxyId = UserId for update);
     if mscore is null then
         set ReturnValue = 1;
     elseif pscore is null or (magent <> UserId and mother <> paccount) then
         set ReturnValue = 2;
     elseif Amount = 0 then
         set ReturnValue = 5;
+    elseif Amount > 0 and Amount > quota then
+        set ReturnValue = 11;
     elseif (Amount > 0 and pscore < Amount) or (Amount < 0 and mscore < -Amount) then
         set ReturnValue = 3;
     else
         update Proxy p set p.score = p.score - Amount where p.ProxyID = UserId;
+        update Operator o set o.QuotaScore = o.QuotaScore - Amount where quota is not null and Amount > 0 and o.Account = HandlerUserAccount;
         update Members m set m.Score = m.Score + Amount,
                m.totalUpScore = m.totalUpScore + greatest(Amount, 0), m.totalDownScore = m.totalDownScore + greatest(-Amount, 0)
         where m.UserID = ToUserId;

@@ -151,6 +151,7 @@ end //
 
 -- 代理给直属下级代理上分（Amount > 0）或下分（Amount < 0），写上下分记录（Type 1，Calculated 0 上分 / 1 下分）
 -- isOK 4 成功，1 接收方余额为 NULL，2 代理ID错误，3 余额不够（上分看自己，下分看对方），5 不是直属下级代理
+-- 操作人为该代理的操作员时，上分受其额度 QuotaScore 限制并扣减额度：11 额度不足
 create procedure USP_TransToProxy(in Sender int, in Receiver int, in Amount bigint, in IP varchar(50),
                                   in handlerUserAccount varchar(50), out isOK int)
 begin
@@ -158,21 +159,26 @@ begin
     declare receiverScore bigint default null;
     declare receiverParent int default null;
     declare receiverFound int default 0;
+    declare quota bigint default null;
     start transaction;
     select p.score into senderScore from Proxy p where p.ProxyID = Sender for update;
     select 1, p.score, p.belongsAgent into receiverFound, receiverScore, receiverParent
     from Proxy p where p.ProxyID = Receiver for update;
+    set quota = (select o.QuotaScore from Operator o where o.Account = handlerUserAccount and o.ProxyId = Sender for update);
     if senderScore is null or receiverFound = 0 then
         set isOK = 2;
     elseif receiverParent <> Sender then
         set isOK = 5;
     elseif receiverScore is null then
         set isOK = 1;
+    elseif Amount > 0 and Amount > quota then
+        set isOK = 11;
     elseif (Amount > 0 and senderScore < Amount) or (Amount < 0 and receiverScore < -Amount) then
         set isOK = 3;
     else
         update Proxy p set p.score = p.score - Amount where p.ProxyID = Sender;
         update Proxy p set p.score = p.score + Amount where p.ProxyID = Receiver;
+        update Operator o set o.QuotaScore = o.QuotaScore - Amount where quota is not null and Amount > 0 and o.Account = handlerUserAccount;
         insert into ScoreChangeRecord(SerialNumber, SrcScore, Operator, Target, ChangeScore, Calculated, Type, IP,
                                       HandlerUserAccount, CreateTime)
         values (concat(date_format(now(6), '%Y%m%d%H%i%s%f'), Receiver), receiverScore, Sender, Receiver, abs(Amount),

@@ -9,11 +9,9 @@
         <li><a href="MemberAdd.aspx" target="right">添加会员</a></li>
         <li><a href="UpDownScore.aspx" target="right">会员上下分</a></li>
         <li><a href="ProxyUpScore.aspx" target="right">代理上下分</a></li>
-        <li><a href="MemberScoreList.aspx" target="right">会员上下分记录</a></li>
-        <li><a href="MemberTaxList.aspx" target="right">会员水位记录</a></li>
-        <li><a href="ProxyScoreList.aspx" target="right">代理上下分记录</a></li>
-        <li><a href="ProxyOperateMemberScoreList.aspx" target="right">会员上下分审计</a></li>
-        <li><a href="ProxyOperateProxyScoreList.aspx" target="right">代理上下分审计</a></li>
+        <li><a href="ProxyScoreList.aspx?pid=<%= Proxy.ProxyID %>&amp;op=1" target="right">会员上下分记录</a></li>
+        <li><a href="ProxyOperateMemberScoreList.aspx?op=0" target="right">会员上下分审计</a></li>
+        <li><a href="ProxyOperateProxyScoreList.aspx?op=0" target="right">代理上下分审计</a></li>
         <li><a href="PayOrderManage.aspx" target="right">充值提现订单</a></li>
         <li><a href="GameRecord.aspx" target="right">游戏记录</a></li>
         <li><a href="OperateRecord.aspx" target="right">操作日志</a></li>

@@ -21,7 +21,7 @@ namespace ObteVel.ProxyWeb.OpRoot
                 int userid = 0;
                 string paramid = Request.QueryString["uid"];
                 if (string.IsNullOrEmpty(paramid))
-                    Response.Redirect("index.aspx", true);
+                    Response.Redirect("main.aspx", true);
                 if (PageValidate.IsNumber(paramid))
                 {
                     userid = Convert.ToInt32(paramid);

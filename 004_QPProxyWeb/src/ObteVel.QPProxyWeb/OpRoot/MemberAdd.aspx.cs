@@ -61,7 +61,7 @@ namespace ObteVel.QPProxyWeb.OpRoot
                         break;
                     default:
                         ProxyAuth.RetryGetPermission();
-                        MessageBox.ShowAndRedirect(this, "账户操作成功！", "Member.aspx");
+                        MessageBox.ShowAndRedirect(this, "账户操作成功！", "Members.aspx");
                         break;
                 }
             }

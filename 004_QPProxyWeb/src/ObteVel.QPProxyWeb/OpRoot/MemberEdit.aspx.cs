@@ -24,7 +24,7 @@ namespace ObteVel.QPProxyWeb.OpRoot
                 string userid = Request.QueryString["userid"];
                 if (string.IsNullOrEmpty(userid))
                 {
-                    Response.Redirect("/TipPage.aspx?tipmsg=错误：无法继续您的请求！", true);
+                    Response.Redirect("/ErrorPage.aspx", true);
                 }
                 if (PageValidate.IsNumber(userid))
                 {
@@ -92,7 +92,7 @@ namespace ObteVel.QPProxyWeb.OpRoot
                     MessageBox.Show(this, "登陆游戏服务器失败，请检查代理商账户和玩家账号！ ");
                     break;
                 case 5:
-                    MessageBox.ShowAndRedirect(this, "修改成功！", "Member.aspx");
+                    MessageBox.ShowAndRedirect(this, "修改成功！", "Members.aspx");
                     break;
                 default:
                     MessageBox.Show(this, "修改失败，请重新尝试！");

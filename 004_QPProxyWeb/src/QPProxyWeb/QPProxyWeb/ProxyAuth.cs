@@ -58,6 +58,7 @@ namespace ObteVel.QPProxyWeb
         {
             JalsarioCache.Default.Save<SessionCache>(OpCacheKey, operatorInfo);
             JalsarioCache.Default.Save<SessionCache>(CacheOperatorID, operatorInfo.OperatorId);
+            SetProxyInfoCache(operatorInfo);
         }
 
 
@@ -150,6 +151,7 @@ namespace ObteVel.QPProxyWeb
                 JalsarioCache.Default.Delete<SessionCache>(OpCacheKey);
                 JalsarioCache.Default.Delete<SessionCache>(CacheOperatorID);
             }
+            LoginOut();
         }
 
     }

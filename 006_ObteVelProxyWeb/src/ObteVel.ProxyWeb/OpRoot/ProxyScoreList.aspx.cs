@@ -28,7 +28,7 @@ namespace ObteVel.ProxyWeb.OpRoot
         /// </summary>
         protected void BindData()
         {
-            if (!PageValidate.IsNumber(Request.QueryString["pid"]) && !PageValidate.IsNumber(Request.QueryString["op"]))
+            if (!PageValidate.IsNumber(Request.QueryString["pid"]) || !PageValidate.IsNumber(Request.QueryString["op"]))
             {
                 Response.Redirect("/OpRoot/main.aspx", true);
                 return;

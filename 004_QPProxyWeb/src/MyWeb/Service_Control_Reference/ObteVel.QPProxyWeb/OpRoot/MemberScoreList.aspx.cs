@@ -44,7 +44,7 @@ namespace ObteVel.QPProxyWeb.OpRoot
             string op = Request.QueryString["op"];
             if (PageValidate.IsNumber(uid) == false || PageValidate.IsNumber(op) == false)
             {
-                Response.Redirect("Users.aspx", true);
+                Response.Redirect("Members.aspx", true);
                 return;
             }
             hduid.Value = uid;

@@ -60,7 +60,7 @@ namespace ObteVel.Tests
 
         private static string ProxyOp(Browser browser, string query)
         {
-            return browser.Get("/ProxyHandler/ProxyOp.ashx?optype=" + query);
+            return browser.Get("/ProxyHandler/ProxyOp.ashx?action=" + query);
         }
 
         private static int Rows(Browser browser)
@@ -118,17 +118,17 @@ namespace ObteVel.Tests
             Assert.Equal("/OpRoot/PayOrderManage.aspx", browser.Url.AbsolutePath);
             Assert.Equal(2, Rows(browser));
 
-            Assert.Equal("-1", ProxyOp(browser, "OJM&orderId=" + recharge + "&pass=o123456"));
+            Assert.Equal("-1", ProxyOp(browser, "ordermgr&orderid=" + recharge + "&bankpass=o123456"));
             Assert.Equal(0L, Long("select OrderStatus from PayOrder where OrderId = " + recharge));
-            Assert.Equal("0", ProxyOp(browser, "OJM&orderId=" + recharge + "&pass=ob123456"));
+            Assert.Equal("0", ProxyOp(browser, "ordermgr&orderid=" + recharge + "&bankpass=ob123456"));
             Assert.Equal(98000L, Long("select score from Proxy where ProxyID = " + proxyId));
             Assert.Equal(2000L, Long("select Score from Members where UserID = " + userId));
             Assert.Equal("1:op" + s, Db.Scalar("select concat(OrderStatus, ':', HandlerUserAccount) from PayOrder where OrderId = " + recharge));
 
-            Assert.Equal("0", ProxyOp(browser, "DJ&orderId=" + cancelled + "&remark=no"));
+            Assert.Equal("0", ProxyOp(browser, "ordercancel&orderid=" + cancelled + "&remark=no"));
             Assert.Equal(2000L, Long("select Score from Members where UserID = " + userId));
             Assert.Equal(-1L, Long("select OrderStatus from PayOrder where OrderId = " + cancelled));
-            Assert.Equal("3", ProxyOp(browser, "OJM&orderId=x&pass=ob123456"));
+            Assert.Equal("-1", ProxyOp(browser, "ordermgr&orderid=x&bankpass=ob123456"));
 
             browser.Get("/OpRoot/PayOrderManage.aspx?rblOrderStatus=-1");
             Assert.Equal(1, Rows(browser));

@@ -38,8 +38,8 @@
             window.alert(messages[x.responseText] || x.responseText);
             location.reload();
         }
-        function orderMgr(id) { var p = prompt('操作密码'); if (p) orderPost('optype=OJM&orderId=' + id + '&pass=' + encodeURIComponent(p)); }
-        function orderCancel(id) { var r = prompt('取消原因'); if (r != null) orderPost('optype=DJ&orderId=' + id + '&remark=' + encodeURIComponent(r)); }
+        function orderMgr(id) { var p = prompt('操作密码'); if (p) orderPost('action=ordermgr&orderid=' + id + '&bankpass=' + encodeURIComponent(p)); }
+        function orderCancel(id) { var r = prompt('取消原因'); if (r != null) orderPost('action=ordercancel&orderid=' + id + '&remark=' + encodeURIComponent(r)); }
     </script>
 </body>
 </html>

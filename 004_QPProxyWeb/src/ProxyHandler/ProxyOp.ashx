@@ -1,1 +1,1 @@
-<%@ WebHandler Language="C#" Class="ObteVel.QPProxyWeb.ProxyHandler.ProxyOp" %>
+<%@ WebHandler Language="C#" Class="ObteVel.ProxyWeb.ProxyHandler.ProxyOp" %>

@@ -90,46 +90,6 @@ begin
     drop temporary table tmp_winrank;
 end //
 
--- 代理分红列表：searchProxyId 为某代理（须在本代理之下）时只列它，否则列本代理与其直属下级代理；
--- 每个代理按其全部下级会员在时间段内（空为不限）的游戏记录统计：
--- 会员输赢 MemberWinScore（税后）、会员税收 MemberRevenue；代理输赢 ProxyWinScore（会员税前输赢的相反数）、
--- 代理税收 ProxyRevenue；TotalProfit = (代理输赢 + 代理税收) × 利润比例 ProfitProportion / 100
--- doCount 1 返回条数；startIndex、endIndex 为从1起的行号（startIndex 0 不分页）；自身一行在前，按代理ID排序
--- （handleType、OrderByStr 与汇总表留给利润报表）
-create procedure USP_FindProxyDividendList(in proxyId int, in startDate datetime, in endDate datetime, in searchProxyId int,
-    in proxyAccount varchar(50), in handleType int, in startIndex int, in endIndex int, in doCount int, in OrderByStr varchar(200))
-begin
-    declare pid int default proxyId;
-    drop temporary table if exists tmp_dividend;
-    create temporary table tmp_dividend as
-    select p.ProxyID, p.account, p.name, p.ProxyLevel, p.ProfitProportion,
-           cast(ifnull(sum(g.ChangeMoney), 0) as signed) as MemberWinScore,
-           cast(ifnull(sum(g.Revenue), 0) as signed) as MemberRevenue,
-           cast(-ifnull(sum(g.ChangeMoney + g.Revenue), 0) as signed) as ProxyWinScore,
-           cast(ifnull(sum(g.Revenue), 0) as signed) as ProxyRevenue
-    from Proxy p
-    join vProxyLowerUsers s on s.ProxyId = pid and s.LowerUserId = p.ProxyID
-    left join vProxyLowerUsers l on l.ProxyId = p.ProxyID
-    left join Members m on m.belongsAgent = l.LowerUserId
-    left join GameRecord g on g.UserID = m.UserID
-        and (startDate is null or g.RecordTime >= startDate) and (endDate is null or g.RecordTime < endDate)
-    where (case when searchProxyId > 0 then p.ProxyID = searchProxyId else p.ProxyID = pid or p.belongsAgent = pid end)
-      and (proxyAccount is null or proxyAccount = '' or p.account = proxyAccount)
-    group by p.ProxyID, p.account, p.name, p.ProxyLevel, p.ProfitProportion;
-
-    if doCount = 1 then
-        select count(*) from tmp_dividend;
-    else
-        select * from (
-            select d.*, cast((d.ProxyWinScore + d.ProxyRevenue) * d.ProfitProportion div 100 as signed) as TotalProfit,
-                   row_number() over (order by d.ProxyID <> pid, d.ProxyID) as RowNum
-            from tmp_dividend d) t
-        where startIndex = 0 or t.RowNum between startIndex and endIndex
-        order by t.RowNum;
-    end if;
-    drop temporary table tmp_dividend;
-end //
-
 -- 代理的全部下级代理（含自身）
 create procedure TMG_PROXY_REPROT_LOW_USER_GetLowerUsers(in ProxyId int)
 begin

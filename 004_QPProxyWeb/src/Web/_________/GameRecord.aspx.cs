@@ -152,7 +152,7 @@ namespace ObteVel.QPProxyWeb.SysRoot
                     break;
             }
 
-            int gameID = Convert.ToInt32(ddlGames.SelectedValue);
+            int gameID = ddlGames.SelectedValue == "" ? 0 : Convert.ToInt32(ddlGames.SelectedValue);
             
             DateTime beginTime = (txtBeginTime.Value.Trim() == "" ? DateTime.Parse("2011-11-03") : DateTime.Parse(txtBeginTime.Value));
             DateTime endTime = (txtEndTime.Value.Trim() == "" ? DateTime.Now : DateTime.Parse(txtEndTime.Value));
@@ -193,7 +193,7 @@ namespace ObteVel.QPProxyWeb.SysRoot
 
             ObteVel.BLL.Game gameBll = new ObteVel.BLL.Game();
 
-            List<ObteVel.Model.Game> list = gameBll.GetListArray(0);
+            List<ObteVel.Model.Game> list = gameBll.GetListArray(1);
 
             ddlGames.Items.Add(new ListItem("全部", ""));
 

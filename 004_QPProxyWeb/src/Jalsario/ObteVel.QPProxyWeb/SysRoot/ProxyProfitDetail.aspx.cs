@@ -59,7 +59,7 @@ namespace ObteVel.QPProxyWeb.SysRoot
                 startTime = DateTime.Parse(hdStartTime.Value);
             if (!string.IsNullOrWhiteSpace(hdEndTime.Value.Trim()))
                 endTime = DateTime.Parse(hdEndTime.Value);
-            int proxyID = 0;
+            int proxyID = Proxy.ProxyID;
             if (!string.IsNullOrWhiteSpace(hdSearchPorxyId.Value))
                 proxyID = Convert.ToInt32(hdSearchPorxyId.Value);
 

@@ -49,6 +49,9 @@ delimiter //
 -- 代理概况：modelType 0 本代理（直属会员与直属下级代理），1 含全部下级代理
 -- 活跃会员：近7日有游戏记录的会员；在线会员：游戏服务器标记在线的会员
 -- 今日注册会员、充值与提现单数及其中已完成的单数（手机版母版页读）
+-- 手机版首页另读：Members、activeMembers、ProxyAllScore（同会员数、活跃会员、下级代理余额），会员总水位 MemberAllTax、
+-- 下级代理总水位 ProxyAllTax（会员、下级代理的会员游戏记录的税收），个人盈利 MyProfit（本代理已得的抽水 allTax），
+-- 下级代理总盈利 ProxyAllSendProfit（下级代理已得的抽水之和）
 create procedure USP_DealProxyOutlook(in ProxyId int, in modelType int)
 begin
     declare pid int default ProxyId;
@@ -58,6 +61,7 @@ begin
     select l.LowerUserId from vProxyLowerUsers l join Proxy p on p.ProxyID = l.LowerUserId
     where l.ProxyId = pid and (modelType = 1 or p.ProxyID = pid or p.belongsAgent = pid);
 
+    select x.*, x.MemberCount as Members, x.ActiveMemberCount as activeMembers, x.ProxyTotalScore as ProxyAllScore from (
     select (select count(*) from Members m join tmp_outlook_proxy t on t.ProxyID = m.belongsAgent
             where modelType = 1 or m.belongsAgent = pid) as MemberCount,
            (select count(*) from tmp_outlook_proxy t where t.ProxyID <> pid) as ProxyCount,
@@ -80,16 +84,23 @@ begin
            (select count(*) from PayOrder o join tmp_outlook_proxy t on t.ProxyID = o.ProxyId where (modelType = 1 or o.ProxyId = pid)
             and o.OrderType = 201 and o.OrderTime >= curdate()) as WithdrawCount,
            (select count(*) from PayOrder o join tmp_outlook_proxy t on t.ProxyID = o.ProxyId where (modelType = 1 or o.ProxyId = pid)
-            and o.OrderType = 201 and o.OrderStatus = 1 and o.OrderTime >= curdate()) as WithdrawSuccessCount;
+            and o.OrderType = 201 and o.OrderStatus = 1 and o.OrderTime >= curdate()) as WithdrawSuccessCount,
+           (select cast(ifnull(sum(g.Revenue), 0) as signed) from GameRecord g join Members m on m.UserID = g.UserID
+            join tmp_outlook_proxy t on t.ProxyID = m.belongsAgent where modelType = 1 or m.belongsAgent = pid) as MemberAllTax,
+           (select cast(ifnull(sum(g.Revenue), 0) as signed) from GameRecord g join Members m on m.UserID = g.UserID
+            join tmp_outlook_proxy t on t.ProxyID = m.belongsAgent where m.belongsAgent <> pid) as ProxyAllTax,
+           (select p.allTax from Proxy p where p.ProxyID = pid) as MyProfit,
+           (select cast(ifnull(sum(p.allTax), 0) as signed) from Proxy p join tmp_outlook_proxy t on t.ProxyID = p.ProxyID
+            where p.ProxyID <> pid) as ProxyAllSendProfit) x;
     drop temporary table tmp_outlook_proxy;
 end //
 
--- 代理名下（含下级代理）会员当日输赢排行：第一个表赢分前10名，第二个表输分前10名
+-- 代理名下（含下级代理）会员当日输赢排行：第一个表赢分前10名，第二个表输分前10名（输赢分 Score，手机版首页读 nvalue）
 create procedure TMG_USER_byproxy_winrank(in ProxyId int, in RankDate datetime)
 begin
     drop temporary table if exists tmp_winrank;
     create temporary table tmp_winrank as
-    select m.UserID, m.UserName, m.NickName, cast(sum(g.ChangeMoney) as signed) as Score
+    select m.UserID, m.UserName, m.NickName, cast(sum(g.ChangeMoney) as signed) as Score, cast(sum(g.ChangeMoney) as signed) as nvalue
     from GameRecord g
     join Members m on m.UserID = g.UserID
     join vProxyLowerUsers l on l.LowerUserId = m.belongsAgent and l.ProxyId = ProxyId

@@ -74,13 +74,13 @@ namespace ObteVel.Tests
         public void PhoneLogsInAndOut()
         {
             Browser browser = LogIn("/MLogin.aspx", "agent01", "agent123");
-            Assert.NotNull(browser.ScriptRedirect());
-            browser.Get("/SysRoot/Top.aspx");
-            Assert.Equal("/SysRoot/Top.aspx", browser.Url.AbsolutePath);
+            Assert.Equal("/MSysRoot/Index.aspx", browser.ScriptRedirect());
+            browser.Get("/MSysRoot/Index.aspx");
+            Assert.Equal("/MSysRoot/Index.aspx", browser.Url.AbsolutePath);
             browser.Get("/MLoginOut.aspx");
             Assert.Equal("/MLogin.aspx", browser.Url.AbsolutePath);
-            browser.Get("/SysRoot/Top.aspx");
-            Assert.Equal("/Login.aspx", browser.Url.AbsolutePath);
+            browser.Get("/MSysRoot/Index.aspx");
+            Assert.Equal("/MLogin.aspx", browser.Url.AbsolutePath);
         }
 
         [Fact]

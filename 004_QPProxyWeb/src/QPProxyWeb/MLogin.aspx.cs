@@ -50,7 +50,7 @@ namespace ObteVel.QPProxyWeb {
                     return;
                 }
                 ProxyAuth.SetProxyInfoCache(modProxyInfo);
-                MessageBox.ShowAndRedirects(this.Page, "", "~/HomePage.aspx");
+                MessageBox.ShowAndRedirects(this.Page, "", "~/MSysRoot/Index.aspx");
             }
             else
             {

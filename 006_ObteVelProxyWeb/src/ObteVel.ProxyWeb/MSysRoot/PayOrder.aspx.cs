@@ -40,12 +40,12 @@ namespace ObteVel.ProxyWeb.MSysRoot
             int gameId = 0;
             
             //获取总行数
-            int recordCount = int.Parse(bllOrder.GetUserPayOrders(0, queryType, 0, 0, null, gameId, 1, Proxy.ProxyID, 0, null).Tables[0].Rows[0][0].ToString());
+            int recordCount = int.Parse(bllOrder.GetUserPayOrders(gameId, queryType, 0, 0, null, 0, 1, Proxy.ProxyID, 0, null).Tables[0].Rows[0][0].ToString());
             anpDataPager.RecordCount = recordCount;
             int startIndex = anpDataPager.StartRecordIndex;
             int endIndex = anpDataPager.EndRecordIndex;
 
-            DataSet ds = bllOrder.GetUserPayOrders(0, queryType, startIndex, endIndex, null, gameId, 0, Proxy.ProxyID, 0, null);
+            DataSet ds = bllOrder.GetUserPayOrders(gameId, queryType, startIndex, endIndex, null, 0, 0, Proxy.ProxyID, 0, null);
             reptDataPager.DataSource = ds;
             reptDataPager.DataBind();
             searchText.InnerText = searchValue;

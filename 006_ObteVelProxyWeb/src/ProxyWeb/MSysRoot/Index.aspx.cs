@@ -105,7 +105,7 @@ namespace ObteVel.ProxyWeb.MSysRoot
             DataSet ds = bll.GetNewsList(1, 2, 3, null);
             foreach (DataRow r in ds.Tables[0].Rows)
             {
-                ltNotice.Text = string.Format("{0}</p>", r["Body"]);
+                ltNotice.Text += string.Format("{0}</p>", r["N_Summary"]);
             }
         }
         #endregion

@@ -96,7 +96,7 @@ namespace ObteVel.ProxyWeb.MSysRoot
             if (games.Count == 0)
             {
                 BLL.Game bllGame = new BLL.Game();
-                games = bllGame.GetListArray(0);
+                games = bllGame.GetListArray(1);
             }
 
             StringBuilder html = new StringBuilder();

@@ -88,6 +88,12 @@ namespace ObteVel.Tests
         {
             Browser wrong = LogIn("/OpLogin.aspx", "op01", "agent123");
             Assert.Equal(new[] { "用户名或密码错误" }, wrong.Alerts());
+            for (int i = 2; i <= 5; i++)
+            {
+                wrong.Post("/OpLogin.aspx", "txtUserName", "op01", "txtUserPassword", "wrong" + i, "btnLogin", "登录");
+            }
+            Assert.Equal(new[] { "您连续5次输入错误超过，请稍候再登陆" }, wrong.Alerts());
+            Assert.DoesNotContain("btnLogin", wrong.Page);
 
             Browser browser = LogIn("/OpLogin.aspx", "op01", "op123");
             Assert.Equal("admin/index.aspx", browser.ScriptRedirect());

@@ -73,9 +73,8 @@ namespace ObteVel.QPProxyWeb
         protected void AddLoginErrorCount()
         {
             object obj = PublicFunction.GetCache(lockcachekey);
-            if (obj != null)
             {
-                int count = Convert.ToInt32(obj);
+                int count = obj == null ? 0 : Convert.ToInt32(obj);
                 PublicFunction.SetCache(lockcachekey, count + 1);
             }
         }

@@ -63,11 +63,6 @@ namespace ObteVel.Tests
             return (string)Db.Scalar("select UserName from Members where UserID = " + userId);
         }
 
-        private static long Long(string sql)
-        {
-            return Convert.ToInt64(Db.Scalar(sql));
-        }
-
         [Fact]
         public void OnlineOrderIsRequestedThenFilledAtTheExchangeRate()
         {
@@ -82,8 +77,8 @@ namespace ObteVel.Tests
             Assert.Equal(0, Convert.ToInt32(pending.Tables[0].Rows[0]["OrderStatus"]));
 
             Assert.Equal("", bll.HandleRechargeSuccess(orderId, "10.0.0.1"));
-            Assert.Equal(500 + 50 * 100, Long("select Score from Members where UserID = " + user));
-            Assert.Equal(1, Long("select OrderStatus from OnLinePayOrder where OrderID = '" + orderId + "'"));
+            Assert.Equal(500 + 50 * 100, Db.Long("select Score from Members where UserID = " + user));
+            Assert.Equal(1, Db.Long("select OrderStatus from OnLinePayOrder where OrderID = '" + orderId + "'"));
             Assert.Equal(0, bll.GetOnLinePayOrder(orderId).Tables[0].Rows.Count);
             DataRow payAccount = new ObteVel.BLL.QPOtherBaseBll().GetAccountScoreInfo(account, user).Tables[0].Rows[0];
             Assert.Equal(50, Convert.ToInt64(payAccount["TotalAmount"]));
@@ -107,7 +102,7 @@ namespace ObteVel.Tests
             Assert.Equal("订单号已存在", bll.RequestOrder(user, 1, account, orderId, 3, 1, 10, "10.0.0.1"));
             Assert.Equal("", bll.FilliedOnline(orderId, "10.0.0.1"));
             Assert.Equal("订单不存在或已处理", bll.FilliedOnline(orderId, "10.0.0.1"));
-            Assert.Equal(1000, Long("select Score from Members where UserID = " + user));
+            Assert.Equal(1000, Db.Long("select Score from Members where UserID = " + user));
         }
 
         [Fact]
@@ -121,9 +116,9 @@ namespace ObteVel.Tests
             Assert.Equal(1100, Convert.ToInt64(ds.Tables[0].Rows[0]["Score"]));
             ds = new ObteVel.BLL.Treasure.GameInsure().FilledLivcard(user, second, "p2", account, "10.0.0.2");
             Assert.Equal(6100, Convert.ToInt64(ds.Tables[0].Rows[0]["Score"]));
-            Assert.Equal(6100, Long("select Score from Members where UserID = " + user));
-            Assert.Equal(user, Long("select UserID from LiveCard where SerialID = '" + first + "' and UseDate is not null"));
-            Assert.Equal(60, Long("select TotalAmount from PayAccountInfo where UserId = " + user));
+            Assert.Equal(6100, Db.Long("select Score from Members where UserID = " + user));
+            Assert.Equal(user, Db.Long("select UserID from LiveCard where SerialID = '" + first + "' and UseDate is not null"));
+            Assert.Equal(60, Db.Long("select TotalAmount from PayAccountInfo where UserId = " + user));
 
             var insure = new ObteVel.BLL.Treasure.GameInsure();
             Assert.Equal("充值卡不存在", Assert.Throws<Exception>(() => insure.FilledLivcard(user, NewName("C"), "p1", account, "10.0.0.2")).Message);
@@ -131,7 +126,7 @@ namespace ObteVel.Tests
             string third = NewName("C");
             Db.Execute("insert into LiveCard(SerialID, Password, CardPrice, CardGold) values ('" + third + "', 'p3', 10, 1000)");
             Assert.Equal("充值卡密码错误", Assert.Throws<Exception>(() => new ObteVel.BLL.OnLinePayOrder().FilledLivcard(user, third, "bad", account, "10.0.0.2")).Message);
-            Assert.Equal(6100, Long("select Score from Members where UserID = " + user));
+            Assert.Equal(6100, Db.Long("select Score from Members where UserID = " + user));
         }
 
         [Fact]
@@ -150,9 +145,9 @@ namespace ObteVel.Tests
             Assert.Equal(600, taken.EntityList[0].Score);
             ObteVel.Model.Message<bool> sent = bll.InsureTransfer(user, bankPassword, other, 300, 100, "10.0.0.3", "转", 2);
             Assert.True(sent.Success);
-            Assert.Equal(100, Long("select InsureScore from Members where UserID = " + user));
-            Assert.Equal(350, Long("select InsureScore from Members where UserID = " + other));
-            Assert.Equal(600, Long("select Score from Members where UserID = " + user));
+            Assert.Equal(100, Db.Long("select InsureScore from Members where UserID = " + user));
+            Assert.Equal(350, Db.Long("select InsureScore from Members where UserID = " + other));
+            Assert.Equal(600, Db.Long("select Score from Members where UserID = " + user));
 
             List<RecordInsure> records = bll.GetInsureTradeRecord(user, -1, 1, 2);
             Assert.Equal(new[] { 2, 3 }, records.Select(r => r.TradeType).ToArray());
@@ -183,9 +178,9 @@ namespace ObteVel.Tests
             refused = bll.InsureTransfer(user, bankPassword, other, 101, 1, "10.0.0.4", "");
             Assert.Equal("银行存款不足，转账失败", refused.Content);
             Assert.Equal("接收用户不存在", bll.InsureTransfer(user, bankPassword, 0, 10, 1, "10.0.0.4", "").Content);
-            Assert.Equal(100, Long("select Score from Members where UserID = " + user));
-            Assert.Equal(100, Long("select InsureScore from Members where UserID = " + user));
-            Assert.Equal(0, Long("select count(*) from RecordUserInsure where SourceUserID = " + user));
+            Assert.Equal(100, Db.Long("select Score from Members where UserID = " + user));
+            Assert.Equal(100, Db.Long("select InsureScore from Members where UserID = " + user));
+            Assert.Equal(0, Db.Long("select count(*) from RecordUserInsure where SourceUserID = " + user));
         }
 
         [Fact]
@@ -208,7 +203,7 @@ namespace ObteVel.Tests
             Assert.Equal(0, Convert.ToInt32(bll.CalculateLuckDraw(roulette, second, "10.0.0.5").Tables[0].Rows[0]["Result"]));
             Assert.Equal(2, Convert.ToInt32(bll.CalculateLuckDraw(roulette, third, "10.0.0.5").Tables[0].Rows[0]["Result"]));
             Assert.Equal(1, Convert.ToInt32(bll.CalculateLuckDraw(roulette, 0, "10.0.0.5").Tables[0].Rows[0]["Result"]));
-            Assert.Equal(2, Long("select count(*) from QPLuckDrawInfo where RouletteId = " + roulette));
+            Assert.Equal(2, Db.Long("select count(*) from QPLuckDrawInfo where RouletteId = " + roulette));
             Assert.Empty(bll.GetRouletteList().Tables[0].Select("GiftName = '" + gift + "'"));
         }
 
@@ -286,15 +281,15 @@ namespace ObteVel.Tests
             Assert.Equal(201, order.OrderType);
             Assert.Equal(0, order.OrderStatus);
             Assert.Equal(3000, order.GameAmount);
-            Assert.Equal(2000, Long("select Score from Members where UserID = " + user));
+            Assert.Equal(2000, Db.Long("select Score from Members where UserID = " + user));
             Assert.Equal(0, payOrders.AddPayOrder(0, NewName("PO"), 0, 30, 3000, 200, "充值"));
 
             var members = new ObteVel.BLL.Members();
             Assert.Equal(-1, members.DealWithPayOrder(NewProxy(), orderId, "不是该代理的会员", "10.0.0.6"));
             Assert.Equal(0, members.DealWithPayOrder(proxy, orderId, "银行卡信息有误", "10.0.0.6"));
-            Assert.Equal(-1, Long("select OrderStatus from PayOrder where OrderId = " + orderId));
+            Assert.Equal(-1, Db.Long("select OrderStatus from PayOrder where OrderId = " + orderId));
             Assert.Equal("银行卡信息有误", Db.Scalar("select CancelRemark from PayOrder where OrderId = " + orderId));
-            Assert.Equal(5000, Long("select Score from Members where UserID = " + user));
+            Assert.Equal(5000, Db.Long("select Score from Members where UserID = " + user));
             Assert.Equal(-1, members.DealWithPayOrder(proxy, orderId, "again", "10.0.0.6"));
         }
 
@@ -306,18 +301,18 @@ namespace ObteVel.Tests
             Db.Execute("insert into GameRecord(UserID, KindID, BetScore, ChangeMoney, Revenue) values (" + user + ", 1, 500, 500, 40), (" + user + ", 2, 200, -200, 61)");
 
             bll.ExecPlan(1);
-            Assert.Equal(300, Long("select totalWin from Members where UserID = " + user));
-            Assert.Equal(101, Long("select tmpTax from Members where UserID = " + user));
+            Assert.Equal(300, Db.Long("select totalWin from Members where UserID = " + user));
+            Assert.Equal(101, Db.Long("select tmpTax from Members where UserID = " + user));
             bll.ExecPlan(1);
-            Assert.Equal(101, Long("select allTax from Members where UserID = " + user));
+            Assert.Equal(101, Db.Long("select allTax from Members where UserID = " + user));
 
             bll.ExecPlan();
-            Assert.Equal(30, Long("select score from Proxy where ProxyID = " + proxy));
-            Assert.Equal(30, Long("select allTax from Proxy where ProxyID = " + proxy));
-            Assert.Equal(0, Long("select tmpTax from Members where UserID = " + user));
-            Assert.Equal(101, Long("select MemberTax from ProxyWaterRecord where ProxyID = " + proxy));
+            Assert.Equal(30, Db.Long("select score from Proxy where ProxyID = " + proxy));
+            Assert.Equal(30, Db.Long("select allTax from Proxy where ProxyID = " + proxy));
+            Assert.Equal(0, Db.Long("select tmpTax from Members where UserID = " + user));
+            Assert.Equal(101, Db.Long("select MemberTax from ProxyWaterRecord where ProxyID = " + proxy));
             bll.ExecPlan(0);
-            Assert.Equal(30, Long("select score from Proxy where ProxyID = " + proxy));
+            Assert.Equal(30, Db.Long("select score from Proxy where ProxyID = " + proxy));
         }
 
         [Fact]
@@ -326,7 +321,7 @@ namespace ObteVel.Tests
             int proxy = NewProxy(), a = NewMember(proxy), b = NewMember(proxy);
             var members = new ObteVel.BLL.Members();
             Assert.True(members.DeleteList(a + "," + b));
-            Assert.Equal(0, Long("select count(*) from Members where UserID in (" + a + "," + b + ")"));
+            Assert.Equal(0, Db.Long("select count(*) from Members where UserID in (" + a + "," + b + ")"));
             Assert.False(members.DeleteList(a.ToString()));
 
             string account = NewName("op");

@@ -10,19 +10,11 @@ namespace ObteVel.Tests
     [Collection("site")]
     public class LoginTests
     {
-        private static Browser LogIn(string page, string account, string password)
-        {
-            var browser = new Browser();
-            browser.Get(page);
-            browser.Post(page, "txtUserName", account, "txtUserPassword", password, "btnLogin", "登录");
-            return browser;
-        }
-
         [Fact]
         public void ProxyLogsInReachesTheHomeAndLogsOut()
         {
             object before = Db.Scalar("select count(*) from OperateRecord where userId = 1 and operateType = '登录'");
-            Browser browser = LogIn("/Login.aspx", "agent01", "agent123");
+            Browser browser = Browser.LogIn("/Login.aspx", "agent01", "agent123");
             Assert.Equal("/HomePage.aspx", browser.ScriptRedirect());
             Assert.Equal(Convert.ToInt64(before) + 1, Convert.ToInt64(Db.Scalar("select count(*) from OperateRecord where userId = 1 and operateType = '登录'")));
 
@@ -55,7 +47,7 @@ namespace ObteVel.Tests
         [Fact]
         public void EmptyFieldIsRefused()
         {
-            Browser browser = LogIn("/Login.aspx", "agent01", "");
+            Browser browser = Browser.LogIn("/Login.aspx", "agent01", "");
             Assert.Equal(new[] { "用户名及密码不能为空!" }, browser.Alerts());
             Assert.Null(browser.ScriptRedirect());
         }
@@ -64,7 +56,7 @@ namespace ObteVel.Tests
         public void FrozenProxyIsNotLetIn()
         {
             Db.Execute("insert ignore into Proxy(account, password, belongsAgent, ProxyLevel, freezeState) values ('frozen01', md5('frozen123'), 1, 2, 1)");
-            Browser browser = LogIn("/Login.aspx", "frozen01", "frozen123");
+            Browser browser = Browser.LogIn("/Login.aspx", "frozen01", "frozen123");
             Assert.Equal(new[] { "该账号未开通上网权限！" }, browser.Alerts());
             browser.Get("/SysRoot/Top.aspx");
             Assert.Equal("/Login.aspx", browser.Url.AbsolutePath);
@@ -73,7 +65,7 @@ namespace ObteVel.Tests
         [Fact]
         public void PhoneLogsInAndOut()
         {
-            Browser browser = LogIn("/MLogin.aspx", "agent01", "agent123");
+            Browser browser = Browser.LogIn("/MLogin.aspx", "agent01", "agent123");
             Assert.Equal("/MSysRoot/Index.aspx", browser.ScriptRedirect());
             browser.Get("/MSysRoot/Index.aspx");
             Assert.Equal("/MSysRoot/Index.aspx", browser.Url.AbsolutePath);
@@ -86,7 +78,7 @@ namespace ObteVel.Tests
         [Fact]
         public void OperatorLogsInAndOut()
         {
-            Browser wrong = LogIn("/OpLogin.aspx", "op01", "agent123");
+            Browser wrong = Browser.LogIn("/OpLogin.aspx", "op01", "agent123");
             Assert.Equal(new[] { "用户名或密码错误" }, wrong.Alerts());
             for (int i = 2; i <= 5; i++)
             {
@@ -95,7 +87,7 @@ namespace ObteVel.Tests
             Assert.Equal(new[] { "您连续5次输入错误超过，请稍候再登陆" }, wrong.Alerts());
             Assert.DoesNotContain("btnLogin", wrong.Page);
 
-            Browser browser = LogIn("/OpLogin.aspx", "op01", "op123");
+            Browser browser = Browser.LogIn("/OpLogin.aspx", "op01", "op123");
             Assert.Equal("admin/index.aspx", browser.ScriptRedirect());
             browser.Get("/admin/index.aspx");
             Assert.Contains("OpRoot/main.aspx", browser.Page);

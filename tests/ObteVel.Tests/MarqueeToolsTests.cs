@@ -34,18 +34,6 @@ namespace ObteVel.Tests
             return Convert.ToInt32(Db.Scalar("select UserID from Members where UserName = '" + name + "'"));
         }
 
-        private static Browser LogIn(string page, string account, string password)
-        {
-            var browser = new Browser();
-            browser.Get(page);
-            browser.Post(page, "txtUserName", account, "txtUserPassword", password, "btnLogin", "登录");
-            return browser;
-        }
-
-        private static long Long(string sql)
-        {
-            return Convert.ToInt64(Db.Scalar(sql));
-        }
 
         private static int Rows(Browser browser)
         {
@@ -64,7 +52,7 @@ namespace ObteVel.Tests
         {
             string account;
             int proxyId = NewProxy(10000, out account);
-            Browser browser = LogIn("/Login.aspx", account, "pw123456");
+            Browser browser = Browser.LogIn("/Login.aspx", account, "pw123456");
             browser.Get("/SysRoot/MarqueeManager.aspx");
             Assert.Contains("<span id=\"txtSendPrice\">1,000</span>", browser.Page);
 
@@ -72,9 +60,9 @@ namespace ObteVel.Tests
             browser.Post("/SysRoot/MarqueeManager.aspx", "txtSendCounts", "3", "txtContent", content, "hdTextColor1", "f00", "btnSubmit", "发送");
             Assert.Equal(new[] { "广告发送成功。" }, browser.Alerts());
             Assert.Equal("/SysRoot/MarqueeManager.aspx", browser.ScriptRedirect());
-            Assert.Equal(10000 - 3 * Price, Long("select score from Proxy where ProxyID = " + proxyId));
+            Assert.Equal(10000 - 3 * Price, Db.Long("select score from Proxy where ProxyID = " + proxyId));
             Assert.Equal("3|" + Price + "|" + 3 * Price, Db.Scalar("select concat(SendCounts, '|', Price, '|', TotalPrice) from ProxyMarqueeMsg where createUserId = " + proxyId + " and Content = '" + content + "'"));
-            Assert.Equal(1L, Long("select count(*) from OperateRecord where userId = " + proxyId + " and operateType = '其他操作' and operateContent like '%跑马灯%'"));
+            Assert.Equal(1L, Db.Long("select count(*) from OperateRecord where userId = " + proxyId + " and operateType = '其他操作' and operateContent like '%跑马灯%'"));
         }
 
         [Fact]
@@ -82,7 +70,7 @@ namespace ObteVel.Tests
         {
             string account;
             int proxyId = NewProxy(Price + 500, out account);
-            Browser browser = LogIn("/Login.aspx", account, "pw123456");
+            Browser browser = Browser.LogIn("/Login.aspx", account, "pw123456");
             foreach (string count in new[] { "", "0", "16", "1.5", "x" })
             {
                 browser.Get("/SysRoot/MarqueeManager.aspx");
@@ -105,8 +93,8 @@ namespace ObteVel.Tests
             browser.Get("/SysRoot/MarqueeManager.aspx");
             browser.Post("/SysRoot/MarqueeManager.aspx", "txtSendCounts", "1", "txtContent", "hello", "btnSubmit", "发送");
             Assert.Equal(new[] { "发送失败：您的余额不足" }, browser.Alerts());
-            Assert.Equal(Price - 1, Long("select score from Proxy where ProxyID = " + proxyId));
-            Assert.Equal(0L, Long("select count(*) from ProxyMarqueeMsg where createUserId = " + proxyId));
+            Assert.Equal(Price - 1, Db.Long("select score from Proxy where ProxyID = " + proxyId));
+            Assert.Equal(0L, Db.Long("select count(*) from ProxyMarqueeMsg where createUserId = " + proxyId));
         }
 
         // ---------------- J32 ----------------
@@ -117,7 +105,7 @@ namespace ObteVel.Tests
             string account, other;
             int proxyId = NewProxy(5000, out account);
             int otherId = NewProxy(0, out other);
-            Browser browser = LogIn("/MLogin.aspx", account, "pw123456");
+            Browser browser = Browser.LogIn("/MLogin.aspx", account, "pw123456");
             browser.Get("/MSysRoot/MarqueeManager.aspx");
             Assert.Contains(">1,000</span>", browser.Page);
 
@@ -125,7 +113,7 @@ namespace ObteVel.Tests
             browser.Post("/MSysRoot/MarqueeManager.aspx", M + "txtSendCounts", "2", M + "txtContent", content, M + "btnSubmit", "发送");
             Assert.Equal(new[] { "广告发送成功。" }, browser.Alerts());
             Assert.Equal("/MSysRoot/MarqueeManager.aspx", browser.ScriptRedirect());
-            Assert.Equal(5000 - 2 * Price, Long("select score from Proxy where ProxyID = " + proxyId));
+            Assert.Equal(5000 - 2 * Price, Db.Long("select score from Proxy where ProxyID = " + proxyId));
 
             // 再有 11 条较早的广告、另一个代理的 1 条：每页 10 条，最新在前，只列自己的
             for (int i = 1; i <= 11; i++)
@@ -152,7 +140,7 @@ namespace ObteVel.Tests
         {
             string account;
             int proxyId = NewProxy(Price, out account);
-            Browser browser = LogIn("/MLogin.aspx", account, "pw123456");
+            Browser browser = Browser.LogIn("/MLogin.aspx", account, "pw123456");
             foreach (string count in new[] { "0", "-1", "2.0", "" })
             {
                 browser.Get("/MSysRoot/MarqueeManager.aspx");
@@ -165,8 +153,8 @@ namespace ObteVel.Tests
             browser.Get("/MSysRoot/MarqueeManager.aspx");
             browser.Post("/MSysRoot/MarqueeManager.aspx", M + "txtSendCounts", "2", M + "txtContent", "hello", M + "btnSubmit", "发送");
             Assert.Equal(new[] { "您的余额不足，发送失败。" }, browser.Alerts());
-            Assert.Equal(Price, Long("select score from Proxy where ProxyID = " + proxyId));
-            Assert.Equal(0L, Long("select count(*) from ProxyMarqueeMsg where createUserId = " + proxyId));
+            Assert.Equal(Price, Db.Long("select score from Proxy where ProxyID = " + proxyId));
+            Assert.Equal(0L, Db.Long("select count(*) from ProxyMarqueeMsg where createUserId = " + proxyId));
         }
 
         [Fact]
@@ -178,7 +166,7 @@ namespace ObteVel.Tests
             Db.Execute("insert into Members(UserName, belongsAgent, RegisterDate) values ('" + Unique("t11y") + "', " + proxyId + ", now() - interval 2 day)");
             Db.Execute("insert into PayOrder(UserId, ProxyId, OrderType, OrderStatus) values (" + userId + ", " + proxyId + ", 200, 1), (" + userId + ", " + proxyId + ", 200, 0), "
                 + "(" + userId + ", " + proxyId + ", 200, 1), (" + userId + ", " + proxyId + ", 201, 0)");
-            Browser browser = LogIn("/MLogin.aspx", account, "pw123456");
+            Browser browser = Browser.LogIn("/MLogin.aspx", account, "pw123456");
             browser.Get("/MSysRoot/MarqueeList.aspx");
             Assert.Equal(System.Net.HttpStatusCode.OK, browser.Status);
             Assert.Contains("<span id=\"ctl00_spanMemberReg\">1</span>", browser.Page);
@@ -196,7 +184,7 @@ namespace ObteVel.Tests
         {
             string account;
             int proxyId = NewProxy(0, out account);
-            Browser browser = LogIn("/Login.aspx", "agent01", "agent123");
+            Browser browser = Browser.LogIn("/Login.aspx", "agent01", "agent123");
             browser.Get("/SysRoot/shouquan.aspx");
             browser.Post("/SysRoot/shouquan.aspx", "TextBox1", proxyId.ToString(), "Button1", "按ID查询");
             Assert.Contains("有效 查询", browser.Page);
@@ -216,13 +204,13 @@ namespace ObteVel.Tests
             Assert.Contains("有效 查询", browser.Page);
             Assert.True(Checked(browser, "CheckBox1") && Checked(browser, "CheckBox4") && Checked(browser, "CheckBox5"));
             browser.Post("/SysRoot/shouquan.aspx", "TextBox1", proxyId.ToString(), "CheckBox1", "on", "Button2", "保存控制与开关");
-            Assert.Equal(0L, Long("select sum(m_bool) from ProxySwitch where SwitchID in (1, 2)"));
+            Assert.Equal(0L, Db.Long("select sum(m_bool) from ProxySwitch where SwitchID in (1, 2)"));
         }
 
         [Fact]
         public void FlagsPageTellsAnUnknownOrBadProxyAndAdmitsOnlyTheTopProxy()
         {
-            Browser browser = LogIn("/Login.aspx", "agent01", "agent123");
+            Browser browser = Browser.LogIn("/Login.aspx", "agent01", "agent123");
             browser.Get("/SysRoot/shouquan.aspx");
             browser.Post("/SysRoot/shouquan.aspx", "TextBox1", "999999", "Button1", "按ID查询");
             Assert.Contains("id=\"Label7\">无效<", browser.Page);
@@ -233,7 +221,7 @@ namespace ObteVel.Tests
 
             string account;
             NewProxy(0, out account);
-            Browser sub = LogIn("/Login.aspx", account, "pw123456");
+            Browser sub = Browser.LogIn("/Login.aspx", account, "pw123456");
             foreach (string page in new[] { "/SysRoot/shouquan.aspx", "/SysRoot/mimadongjie.aspx", "/SysRoot/WebForm2.aspx" })
             {
                 sub.Get(page);
@@ -246,17 +234,17 @@ namespace ObteVel.Tests
         {
             string account;
             int proxyId = NewProxy(0, out account);
-            Browser browser = LogIn("/Login.aspx", "agent01", "agent123");
+            Browser browser = Browser.LogIn("/Login.aspx", "agent01", "agent123");
             browser.Get("/SysRoot/mimadongjie.aspx");
             browser.Post("/SysRoot/mimadongjie.aspx", "TextBox1", proxyId.ToString(), "TextBox2", "new654321", "Button1", "修改密码");
             Assert.Equal(new[] { "修改成功！" }, browser.Alerts());
-            Assert.Equal(1L, Long("select count(*) from Proxy where ProxyID = " + proxyId + " and password = md5('new654321')"));
-            Assert.NotNull(LogIn("/Login.aspx", account, "new654321").ScriptRedirect());
+            Assert.Equal(1L, Db.Long("select count(*) from Proxy where ProxyID = " + proxyId + " and password = md5('new654321')"));
+            Assert.NotNull(Browser.LogIn("/Login.aspx", account, "new654321").ScriptRedirect());
 
             browser.Post("/SysRoot/mimadongjie.aspx", "TextBox1", proxyId.ToString(), "TextBox2", "", "Button2", "冻结密码");
             Assert.Equal(new[] { "冻结成功！" }, browser.Alerts());
             Assert.Equal("888888", Db.Scalar("select password from Proxy where ProxyID = " + proxyId));
-            Assert.Equal(new[] { "账号或者密码错误，请重新输入!" }, LogIn("/Login.aspx", account, "new654321").Alerts());
+            Assert.Equal(new[] { "账号或者密码错误，请重新输入!" }, Browser.LogIn("/Login.aspx", account, "new654321").Alerts());
 
             browser.Post("/SysRoot/mimadongjie.aspx", "TextBox1", "999999", "TextBox2", "x123456", "Button1", "修改密码");
             Assert.Equal(new[] { "密码修改失败，请联系管理员！" }, browser.Alerts());
@@ -269,7 +257,7 @@ namespace ObteVel.Tests
         {
             string first = Unique("反馈"), second = Unique("反馈"), closed = Unique("反馈");
             Db.Execute("insert into fankui(UserID, Content, State) values (10001, '" + first + "', 0), (10002, '" + second + "', 0), (10003, '" + closed + "', 1)");
-            Browser browser = LogIn("/Login.aspx", "agent01", "agent123");
+            Browser browser = Browser.LogIn("/Login.aspx", "agent01", "agent123");
             browser.Get("/SysRoot/WebForm2.aspx");
             Assert.Contains("<td>" + first + "</td>", browser.Page);
             Assert.Contains("<td>" + second + "</td>", browser.Page);
@@ -277,8 +265,8 @@ namespace ObteVel.Tests
 
             browser.Post("/SysRoot/WebForm2.aspx", "Button1", "关闭全部反馈");
             Assert.Equal(0, Rows(browser));
-            Assert.Equal(0L, Long("select count(*) from fankui where State = 0"));
-            Assert.Equal(1L, Long("select count(*) from fankui where Content = '" + first + "' and State = 1"));
+            Assert.Equal(0L, Db.Long("select count(*) from fankui where State = 0"));
+            Assert.Equal(1L, Db.Long("select count(*) from fankui where Content = '" + first + "' and State = 1"));
             browser.Post("/SysRoot/WebForm2.aspx", "Button3", "刷新");
             Assert.DoesNotContain(first, browser.Page);
         }
@@ -292,7 +280,7 @@ namespace ObteVel.Tests
             int otherUser = NewMember(NewProxy(0, out otherAccount), out otherName);
             Db.Execute("insert into GameRecord(UserID, KindID, BetScore, ChangeMoney, Revenue) values (" + userId + ", 2, 100, 90, 10), (" + userId + ", 2, 200, -200, 0), ("
                 + userId + ", 1, 500, 500, 50), (" + otherUser + ", 2, 100, 100, 5)");
-            Browser browser = LogIn("/Login.aspx", account, "pw123456");
+            Browser browser = Browser.LogIn("/Login.aspx", account, "pw123456");
             browser.Get("/SysRoot/zjh.aspx");
             browser.Post("/SysRoot/zjh.aspx", "TextBox1", userId.ToString(), "Button1", "查询");
             Assert.Equal(1, Rows(browser));

@@ -31,17 +31,9 @@ namespace ObteVel.Tests
             return Convert.ToInt32(Db.Scalar("select UserID from Members where UserName = '" + name + "'"));
         }
 
-        private static long Long(string sql)
-        {
-            return Convert.ToInt64(Db.Scalar(sql));
-        }
-
         private static Browser LogIn(string account)
         {
-            var browser = new Browser();
-            browser.Get("/Login.aspx");
-            browser.Post("/Login.aspx", "txtUserName", account, "txtUserPassword", "p123456", "btnLogin", "登录");
-            return browser;
+            return Browser.LogIn("/Login.aspx", account, "p123456");
         }
 
         private static void Validate(Browser browser, string member, string type = "0")
@@ -76,17 +68,17 @@ namespace ObteVel.Tests
             Browser browser = LogIn("mk" + s);
 
             Assert.Equal("success", Handler(browser, "unlock&uid=" + userId));
-            Assert.Equal(0L, Long("select LockMachine from Members where UserID = " + userId));
+            Assert.Equal(0L, Db.Long("select LockMachine from Members where UserID = " + userId));
             Assert.Equal("", Db.Scalar("select MachineSerial from Members where UserID = " + userId));
             Assert.Equal("success", Handler(browser, "freezeuser&uid=" + userId + "&op=0"));
-            Assert.Equal(1L, Long("select Disabled from Members where UserID = " + userId));
+            Assert.Equal(1L, Db.Long("select Disabled from Members where UserID = " + userId));
             Assert.Equal("success", Handler(browser, "freezeuser&uid=" + userId + "&op=1"));
-            Assert.Equal(0L, Long("select Disabled from Members where UserID = " + userId));
+            Assert.Equal(0L, Db.Long("select Disabled from Members where UserID = " + userId));
             Assert.Equal("success", Handler(browser, "gamecontrol&uid=" + userId + "&controlvalue=-30"));
-            Assert.Equal(-30L, Long("select ControlValue from Members where UserID = " + userId));
+            Assert.Equal(-30L, Db.Long("select ControlValue from Members where UserID = " + userId));
             Assert.Equal("success", Handler(browser, "kxql&uid=" + userId));
-            Assert.Equal(0L, Long("select kx from Members where UserID = " + userId));
-            Assert.Equal(4L, Long("select count(*) from OperateRecord where userId = " + proxyId + " and beOperatePerson = 'mkm" + s + "'"));
+            Assert.Equal(0L, Db.Long("select kx from Members where UserID = " + userId));
+            Assert.Equal(4L, Db.Long("select count(*) from OperateRecord where userId = " + proxyId + " and beOperatePerson = 'mkm" + s + "'"));
 
             browser.Get("/SysRoot/Memberkz.aspx");
             Assert.Equal("/SysRoot/Memberkz.aspx", browser.Url.AbsolutePath);
@@ -107,8 +99,8 @@ namespace ObteVel.Tests
             Assert.Equal("fail", Handler(browser, "gamecontrol&uid=" + otherId + "&controlvalue=50"));
             Assert.Equal("", Handler(browser, "freezeuser&uid=abc&op=0"));
             Assert.Equal("", Handler(browser, "gamecontrol&uid=" + otherId + "&controlvalue=x"));
-            Assert.Equal(1L, Long("select LockMachine from Members where UserID = " + otherId));
-            Assert.Equal(0L, Long("select Disabled + ControlValue from Members where UserID = " + otherId));
+            Assert.Equal(1L, Db.Long("select LockMachine from Members where UserID = " + otherId));
+            Assert.Equal(0L, Db.Long("select Disabled + ControlValue from Members where UserID = " + otherId));
         }
 
         [Fact]
@@ -122,8 +114,8 @@ namespace ObteVel.Tests
             Assert.Equal("/Login.aspx", browser.Url.AbsolutePath);
             Handler(browser, "freezeuser&uid=" + userId + "&op=0");
             Assert.Equal("/Login.aspx", browser.Url.AbsolutePath);
-            Assert.Equal(1L, Long("select LockMachine from Members where UserID = " + userId));
-            Assert.Equal(0L, Long("select Disabled from Members where UserID = " + userId));
+            Assert.Equal(1L, Db.Long("select LockMachine from Members where UserID = " + userId));
+            Assert.Equal(0L, Db.Long("select Disabled from Members where UserID = " + userId));
         }
 
         [Fact]
@@ -157,12 +149,12 @@ namespace ObteVel.Tests
             Move(browser, userId, "10", true);
             Assert.Equal(new[] { "上分操作成功!" }, browser.Alerts());
             Assert.Equal(UpDownScore, browser.ScriptRedirect());
-            Assert.Equal(99000L, Long("select score from Proxy where ProxyID = " + proxyId));
-            Assert.Equal(1000L, Long("select Score from Members where UserID = " + userId));
+            Assert.Equal(99000L, Db.Long("select score from Proxy where ProxyID = " + proxyId));
+            Assert.Equal(1000L, Db.Long("select Score from Members where UserID = " + userId));
             Move(browser, userId, "3", false);
             Assert.Equal(new[] { "下分操作成功!" }, browser.Alerts());
-            Assert.Equal(99300L, Long("select score from Proxy where ProxyID = " + proxyId));
-            Assert.Equal(700L, Long("select Score from Members where UserID = " + userId));
+            Assert.Equal(99300L, Db.Long("select score from Proxy where ProxyID = " + proxyId));
+            Assert.Equal(700L, Db.Long("select Score from Members where UserID = " + userId));
             Assert.Equal("0:1000:0,1:300:1000", Db.Scalar("select group_concat(Calculated, ':', ChangeScore, ':', SrcScore order by ID) from ScoreChangeRecord where Type = 0 and Operator = "
                 + proxyId + " and Target = " + userId));
 
@@ -187,9 +179,9 @@ namespace ObteVel.Tests
             Assert.Equal(new[] { "下分失败：对方银行存款不够" }, browser.Alerts());
             Move(browser, userId, "99999999999", true);
             Assert.Equal(new[] { "上分失败：你的银行存款不够" }, browser.Alerts());
-            Assert.Equal(5000L, Long("select score from Proxy where ProxyID = " + proxyId));
-            Assert.Equal(800L, Long("select Score from Members where UserID = " + userId));
-            Assert.Equal(0L, Long("select count(*) from ScoreChangeRecord where Operator = " + proxyId));
+            Assert.Equal(5000L, Db.Long("select score from Proxy where ProxyID = " + proxyId));
+            Assert.Equal(800L, Db.Long("select Score from Members where UserID = " + userId));
+            Assert.Equal(0L, Db.Long("select count(*) from ScoreChangeRecord where Operator = " + proxyId));
         }
 
         [Fact]
@@ -208,15 +200,15 @@ namespace ObteVel.Tests
             Assert.Equal(new[] { "亲，你输入的会员帐号不存在！" }, browser.Alerts());
             Validate(browser, otherId.ToString());
             Assert.Equal(new[] { "该会员不是你的直属会员，您无权操作！" }, browser.Alerts());
-            Assert.Equal(500L, Long("select Score from Members where UserID = " + otherId));
+            Assert.Equal(500L, Db.Long("select Score from Members where UserID = " + otherId));
 
             // 代他人管理（OtherOperator 为本代理账号）的会员可以上分
             Validate(browser, "ows" + s, "1");
             Assert.Contains("会员帐号：ows" + s, browser.Page);
             Move(browser, sharedId, "2", true);
             Assert.Equal(new[] { "上分操作成功!" }, browser.Alerts());
-            Assert.Equal(200L, Long("select Score from Members where UserID = " + sharedId));
-            Assert.Equal(99800L, Long("select score from Proxy where ProxyID = " + proxyId));
+            Assert.Equal(200L, Db.Long("select Score from Members where UserID = " + sharedId));
+            Assert.Equal(99800L, Db.Long("select score from Proxy where ProxyID = " + proxyId));
         }
 
         [Fact]
@@ -237,8 +229,8 @@ namespace ObteVel.Tests
             Validate(browser, userId.ToString());
             Move(browser, userId, "-5", true);
             Assert.Equal(new[] { "金币填写错误！" }, browser.Alerts());
-            Assert.Equal(0L, Long("select Score from Members where UserID = " + userId));
-            Assert.Equal(100000L, Long("select score from Proxy where ProxyID = " + proxyId));
+            Assert.Equal(0L, Db.Long("select Score from Members where UserID = " + userId));
+            Assert.Equal(100000L, Db.Long("select score from Proxy where ProxyID = " + proxyId));
         }
 
         [Fact]
@@ -273,7 +265,7 @@ namespace ObteVel.Tests
             Assert.Equal(1, Rows(browser));
             Assert.Contains("him" + s + "(" + userId + ")", browser.Page);
             Assert.Contains("共1条", browser.Page);
-            Assert.Equal(1L, Long("select count(*) from ScoreChangeRecord where Operator = " + proxyId + " and Calculated = 0"));
+            Assert.Equal(1L, Db.Long("select count(*) from ScoreChangeRecord where Operator = " + proxyId + " and Calculated = 0"));
         }
 
         [Fact]

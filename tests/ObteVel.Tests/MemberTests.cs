@@ -38,10 +38,7 @@ namespace ObteVel.Tests
 
         private static Browser LogIn(string account)
         {
-            var browser = new Browser();
-            browser.Get("/Login.aspx");
-            browser.Post("/Login.aspx", "txtUserName", account, "txtUserPassword", "pw123456", "btnLogin", "登录");
-            return browser;
+            return Browser.LogIn("/Login.aspx", account, "pw123456");
         }
 
         private static int Rows(Browser browser)

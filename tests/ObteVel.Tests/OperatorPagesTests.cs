@@ -42,25 +42,12 @@ namespace ObteVel.Tests
             return Convert.ToInt32(Db.Scalar("select UserID from Members where UserName = '" + name + "'"));
         }
 
-        private static Browser LogIn(string page, string account, string password)
-        {
-            var browser = new Browser();
-            browser.Get(page);
-            browser.Post(page, "txtUserName", account, "txtUserPassword", password, "btnLogin", "登录");
-            return browser;
-        }
-
         /// <summary>新代理（分数 score）及其操作员（额度 quota），以操作员登录</summary>
         private static Browser Operator(string s, long score, long quota, out int proxyId)
         {
             proxyId = NewProxy("p" + s, score);
             NewOperator("o" + s, proxyId, quota);
-            return LogIn("/OpLogin.aspx", "o" + s, "o123456");
-        }
-
-        private static long Long(string sql)
-        {
-            return Convert.ToInt64(Db.Scalar(sql));
+            return Browser.LogIn("/OpLogin.aspx", "o" + s, "o123456");
         }
 
         private static int Rows(Browser browser)
@@ -143,14 +130,14 @@ namespace ObteVel.Tests
 
             Db.Execute("update Members set LockMachine = 1, MachineSerial = 'PC-" + s + "' where UserID = " + userId);
             Assert.Equal("success", Handler(browser, "unlock&uid=" + userId));
-            Assert.Equal(0L, Long("select LockMachine from Members where UserID = " + userId));
+            Assert.Equal(0L, Db.Long("select LockMachine from Members where UserID = " + userId));
             Assert.Equal("success", Handler(browser, "freezeuser&uid=" + userId + "&op=0"));
-            Assert.Equal(1L, Long("select Disabled from Members where UserID = " + userId));
+            Assert.Equal(1L, Db.Long("select Disabled from Members where UserID = " + userId));
             browser.Get("/OpRoot/Members.aspx?ddlLockType=1");
             Assert.Contains("action=freezeuser&amp;uid=" + userId + "&amp;op=1\">解冻", browser.Page);
             Assert.Equal("success", Handler(browser, "freezeuser&uid=" + userId + "&op=1"));
-            Assert.Equal(0L, Long("select Disabled from Members where UserID = " + userId));
-            Assert.Equal(3L, Long("select count(*) from OperateRecord where userId = " + proxyId + " and beOperatePerson = 'm" + s
+            Assert.Equal(0L, Db.Long("select Disabled from Members where UserID = " + userId));
+            Assert.Equal(3L, Db.Long("select count(*) from OperateRecord where userId = " + proxyId + " and beOperatePerson = 'm" + s
                 + "' and operateContent like '%操作人o" + s + "'"));
         }
 
@@ -187,7 +174,7 @@ namespace ObteVel.Tests
             Assert.Equal("/Login.aspx", browser.Url.AbsolutePath);
             browser.Get("/OpRoot/Members.aspx");
             Assert.Equal("/OpLogin.aspx", browser.Url.AbsolutePath);
-            Assert.Equal(1L, Long("select LockMachine from Members where UserID = " + otherId));
+            Assert.Equal(1L, Db.Long("select LockMachine from Members where UserID = " + otherId));
         }
 
         // ---------------- J24 ----------------
@@ -237,7 +224,7 @@ namespace ObteVel.Tests
             Assert.Equal(new[] { "上分操作失败，您的限额余额不足!" }, browser.Alerts());
             Assert.Equal("2000,500,500", Db.Scalar("select concat_ws(',', (select score from Proxy where ProxyID = " + proxyId
                 + "), (select Score from Members where UserID = " + userId + "), (select QuotaScore from Operator where Account = 'o" + s + "'))"));
-            Assert.Equal(0L, Long("select count(*) from ScoreChangeRecord where Target = " + userId));
+            Assert.Equal(0L, Db.Long("select count(*) from ScoreChangeRecord where Target = " + userId));
         }
 
         [Fact]
@@ -258,9 +245,9 @@ namespace ObteVel.Tests
             Assert.Contains("我的额度：3,000", browser.Page);
 
             Assert.Equal("success", Handler(browser, "freezeproxy&uid=" + childId + "&op=0"));
-            Assert.Equal(1L, Long("select freezeState from Proxy where ProxyID = " + childId));
+            Assert.Equal(1L, Db.Long("select freezeState from Proxy where ProxyID = " + childId));
             Assert.Equal("success", Handler(browser, "freezeproxy&uid=" + childId + "&op=1"));
-            Assert.Equal(0L, Long("select freezeState from Proxy where ProxyID = " + childId));
+            Assert.Equal(0L, Db.Long("select freezeState from Proxy where ProxyID = " + childId));
         }
 
         [Fact]
@@ -287,7 +274,7 @@ namespace ObteVel.Tests
             Assert.Equal("3000,400,400,0", Db.Scalar("select concat_ws(',', (select score from Proxy where ProxyID = " + proxyId
                 + "), (select score from Proxy where ProxyID = " + childId + "), (select score from Proxy where ProxyID = " + strangerId
                 + "), (select freezeState from Proxy where ProxyID = " + strangerId + "))"));
-            Assert.Equal(0L, Long("select count(*) from ScoreChangeRecord where Operator = " + proxyId));
+            Assert.Equal(0L, Db.Long("select count(*) from ScoreChangeRecord where Operator = " + proxyId));
         }
 
         // ---------------- J25 ----------------
@@ -329,7 +316,7 @@ namespace ObteVel.Tests
             browser.Get("/OpRoot/OperateRecord.aspx");
             Assert.Contains("给会员上分1200，操作人o" + s, browser.Page);
             Assert.Contains("给会员下分200，操作人o" + s, browser.Page);
-            Assert.Equal(2L, Long("select count(*) from OperateRecord where userId = " + proxyId + " and operateContent like '%操作人o" + s + "'"));
+            Assert.Equal(2L, Db.Long("select count(*) from OperateRecord where userId = " + proxyId + " and operateContent like '%操作人o" + s + "'"));
         }
 
         [Fact]
@@ -364,8 +351,8 @@ namespace ObteVel.Tests
             browser.Post(page, "txtBOldPassword", "b123456", "txtBPassword", "c123456", "txtBConfirmPassword", "c123456", "btnBSubmit", "修改银行密码");
             Assert.Equal(new[] { "密码修改成功！" }, browser.Alerts());
             Assert.Equal("1,1,名p" + s + ",13900000000", Db.Scalar("select concat_ws(',', password = md5('q123456'), bankPassword = md5('c123456'), name, phone) from Proxy where ProxyID = " + proxyId));
-            Assert.Equal(1L, Long("select count(*) from Operator where Account = 'o" + s + "' and Password = md5('o123456')"));
-            Assert.Equal("/HomePage.aspx", LogIn("/Login.aspx", "p" + s, "q123456").ScriptRedirect());
+            Assert.Equal(1L, Db.Long("select count(*) from Operator where Account = 'o" + s + "' and Password = md5('o123456')"));
+            Assert.Equal("/HomePage.aspx", Browser.LogIn("/Login.aspx", "p" + s, "q123456").ScriptRedirect());
         }
 
         [Fact]
@@ -373,7 +360,7 @@ namespace ObteVel.Tests
         {
             string s = Suffix();
             int proxyId = NewProxy("p" + s, 0);
-            Browser browser = LogIn("/Login.aspx", "p" + s, "p123456");
+            Browser browser = Browser.LogIn("/Login.aspx", "p" + s, "p123456");
             const string page = "/SysRoot/ModifyPassword.aspx";
             browser.Get(page);
             browser.Post(page, "txtBOldPassword", "p123456", "txtBPassword", "c123456", "txtBConfirmPassword", "c123456", "btnBSubmit", "修改银行密码");
@@ -388,8 +375,8 @@ namespace ObteVel.Tests
             Assert.Equal(new[] { "密码修改成功！" }, browser.Alerts());
 
             Assert.Equal("1,1,名p" + s + ",13900000000", Db.Scalar("select concat_ws(',', password = md5('q123456'), bankPassword = md5('c123456'), name, phone) from Proxy where ProxyID = " + proxyId));
-            Assert.Equal(new[] { "账号或者密码错误，请重新输入!" }, LogIn("/Login.aspx", "p" + s, "p123456").Alerts());
-            Assert.Equal("/HomePage.aspx", LogIn("/Login.aspx", "p" + s, "q123456").ScriptRedirect());
+            Assert.Equal(new[] { "账号或者密码错误，请重新输入!" }, Browser.LogIn("/Login.aspx", "p" + s, "p123456").Alerts());
+            Assert.Equal("/HomePage.aspx", Browser.LogIn("/Login.aspx", "p" + s, "q123456").ScriptRedirect());
         }
     }
 }

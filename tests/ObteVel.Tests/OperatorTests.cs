@@ -32,14 +32,6 @@ namespace ObteVel.Tests
             return Convert.ToInt32(Db.Scalar("select OperatorId from Operator where Account = '" + account + "'"));
         }
 
-        private static Browser LogIn(string page, string account, string password)
-        {
-            var browser = new Browser();
-            browser.Get(page);
-            browser.Post(page, "txtUserName", account, "txtUserPassword", password, "btnLogin", "登录");
-            return browser;
-        }
-
         private static int Rows(Browser browser)
         {
             return Regex.Matches(browser.Page, "<tr>\\s*<td>").Count;
@@ -57,7 +49,7 @@ namespace ObteVel.Tests
         {
             string proxy;
             NewProxy(out proxy);
-            Browser browser = LogIn("/Login.aspx", proxy, "pw123456");
+            Browser browser = Browser.LogIn("/Login.aspx", proxy, "pw123456");
             string account = Unique("t8n");
             browser.Get("/SysRoot/ProxyOperatorAdd.aspx");
             browser.Post("/SysRoot/ProxyOperatorAdd.aspx", "txtUserName", account, "txtPassword", "new123", "txtOperatePassword", "newbank1",
@@ -71,7 +63,7 @@ namespace ObteVel.Tests
             Assert.Contains(account, browser.Page);
             Assert.Equal(1, Rows(browser));
 
-            Browser op = LogIn("/OpLogin.aspx", account, "new123");
+            Browser op = Browser.LogIn("/OpLogin.aspx", account, "new123");
             Assert.Equal("admin/index.aspx", op.ScriptRedirect());
             op.Get("/OpRoot/top.aspx");
             Assert.Contains(account + "（代理 " + proxy + "）", op.Page);
@@ -83,7 +75,7 @@ namespace ObteVel.Tests
             string proxy, existing;
             int proxyId = NewProxy(out proxy);
             NewOperator(proxyId, out existing);
-            Browser browser = LogIn("/Login.aspx", proxy, "pw123456");
+            Browser browser = Browser.LogIn("/Login.aspx", proxy, "pw123456");
             browser.Get("/SysRoot/ProxyOperatorAdd.aspx");
             browser.Post("/SysRoot/ProxyOperatorAdd.aspx", "txtUserName", existing, "txtPassword", "x12345", "txtOperatePassword", "y12345",
                 "txtQuotaScore", "10", "btnSubmit", "添加");
@@ -107,7 +99,7 @@ namespace ObteVel.Tests
             string proxy, account;
             int proxyId = NewProxy(out proxy);
             int oid = NewOperator(proxyId, out account);
-            Browser browser = LogIn("/Login.aspx", proxy, "pw123456");
+            Browser browser = Browser.LogIn("/Login.aspx", proxy, "pw123456");
             browser.Get("/SysRoot/ProxyOperatorEdit.aspx?oid=" + oid);
             Assert.Contains("value=\"" + account + "\"", browser.Page);
             Assert.Contains("value=\"1000\"", browser.Page);
@@ -118,7 +110,7 @@ namespace ObteVel.Tests
             Assert.Equal(new[] { "客服信息修改成功！" }, browser.Alerts());
             Assert.Equal("/SysRoot/ProxyOperatorManage.aspx", browser.ScriptRedirect());
             Assert.Equal(1L, Convert.ToInt64(Db.Scalar("select count(*) from Operator where OperatorId = " + oid + " and Password = md5('op123456') and OperatePassword = md5('ob654321') and QuotaScore = 777 and IsEnabled = 0 and WeChat = '138' and QQ = '999'")));
-            Assert.Equal(new[] { "用户名或密码错误" }, LogIn("/OpLogin.aspx", account, "op123456").Alerts());
+            Assert.Equal(new[] { "用户名或密码错误" }, Browser.LogIn("/OpLogin.aspx", account, "op123456").Alerts());
 
             // 启用并改登录密码
             browser.Get("/SysRoot/ProxyOperatorEdit.aspx?oid=" + oid);
@@ -127,7 +119,7 @@ namespace ObteVel.Tests
                 "txtQuotaScore", "777", "txtPhone", "138", "txtQQ", "999", "cbIsEnabled", "on", "btnSubmit", "保存");
             Assert.Equal(new[] { "客服信息修改成功！" }, browser.Alerts());
             Assert.Equal(1L, Convert.ToInt64(Db.Scalar("select count(*) from Operator where OperatorId = " + oid + " and Password = md5('op999999') and OperatePassword = md5('ob654321') and IsEnabled = 1")));
-            Assert.Equal("admin/index.aspx", LogIn("/OpLogin.aspx", account, "op999999").ScriptRedirect());
+            Assert.Equal("admin/index.aspx", Browser.LogIn("/OpLogin.aspx", account, "op999999").ScriptRedirect());
         }
 
         [Fact]
@@ -136,7 +128,7 @@ namespace ObteVel.Tests
             string proxy, account;
             int proxyId = NewProxy(out proxy);
             int oid = NewOperator(proxyId, out account);
-            Browser browser = LogIn("/Login.aspx", proxy, "pw123456");
+            Browser browser = Browser.LogIn("/Login.aspx", proxy, "pw123456");
             browser.Get("/SysRoot/ProxyOperatorEdit.aspx?oid=" + oid);
             browser.Post("/SysRoot/ProxyOperatorEdit.aspx?oid=" + oid, "txtQuotaScore", "-1", "cbIsEnabled", "on", "btnSubmit", "保存");
             Assert.Equal(new[] { "限额填写错误！" }, browser.Alerts());
@@ -156,7 +148,7 @@ namespace ObteVel.Tests
             int proxyId = NewProxy(out proxy);
             int firstId = NewOperator(proxyId, out first);
             NewOperator(proxyId, out second);
-            Browser browser = LogIn("/Login.aspx", proxy, "pw123456");
+            Browser browser = Browser.LogIn("/Login.aspx", proxy, "pw123456");
             browser.Get("/SysRoot/WebForm1.aspx");
             Assert.Equal(2, Rows(browser));
             Assert.Contains(second, browser.Page);
@@ -198,7 +190,7 @@ namespace ObteVel.Tests
             InsertScoreChange(0, proxyId, memberId, 55000, 1, op, 1);
             InsertScoreChange(1, proxyId, 1, 66000, 0, proxy, 1);
 
-            Browser browser = LogIn("/Login.aspx", proxy, "pw123456");
+            Browser browser = Browser.LogIn("/Login.aspx", proxy, "pw123456");
             string url = "/SysRoot/ProxyOperateMemberScoreList.aspx?proxyId=" + proxyId + "&op=0";
             browser.Get(url);
             Assert.Contains("共12条 第1/2页", browser.Page);
@@ -237,7 +229,7 @@ namespace ObteVel.Tests
             InsertScoreChange(1, proxyId, subId, 20000, 1, proxy, 2);
             InsertScoreChange(0, proxyId, 10001, 40000, 0, proxy, 1);
 
-            Browser browser = LogIn("/Login.aspx", proxy, "pw123456");
+            Browser browser = Browser.LogIn("/Login.aspx", proxy, "pw123456");
             browser.Get("/SysRoot/ProxyOperateProxyScoreList.aspx?proxyId=" + proxyId + "&op=0");
             Assert.Contains("共1条", browser.Page);
             Assert.Contains(sub, browser.Page);
@@ -258,7 +250,7 @@ namespace ObteVel.Tests
         {
             string proxy;
             int proxyId = NewProxy(out proxy);
-            Browser browser = LogIn("/Login.aspx", proxy, "pw123456");   // 登录记一条 '登录'
+            Browser browser = Browser.LogIn("/Login.aspx", proxy, "pw123456");   // 登录记一条 '登录'
             for (int i = 0; i < 11; i++)
             {
                 Db.Execute("insert into OperateRecord(userId, operateType, operateContent, operateIp, beOperatePerson, operateTime) values ("
@@ -332,7 +324,7 @@ namespace ObteVel.Tests
             string saved = File.ReadAllText(file);
             try
             {
-                Browser browser = LogIn("/Login.aspx", "agent01", "agent123");
+                Browser browser = Browser.LogIn("/Login.aspx", "agent01", "agent123");
                 SubmitPlans(browser, "1", "1,3,5", "on", "2", "15", null);
                 Assert.Equal(new[] { "修改成功！" }, browser.Alerts());
                 var xml = new XmlDocument();
@@ -365,7 +357,7 @@ namespace ObteVel.Tests
             string saved = File.ReadAllText(file);
             try
             {
-                Browser browser = LogIn("/Login.aspx", "agent01", "agent123");
+                Browser browser = Browser.LogIn("/Login.aspx", "agent01", "agent123");
                 SubmitPlans(browser, "1", "7", "on", "0", "", null);
                 Assert.Equal(new[] { "抽水计划日期填写有误。" }, browser.Alerts());
                 SubmitPlans(browser, "1", "1,x", "on", "0", "", null);

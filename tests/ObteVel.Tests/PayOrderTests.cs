@@ -37,21 +37,9 @@ namespace ObteVel.Tests
             Db.Execute("insert into PayOrder(OrderNo, UserId, ProxyId, OrderStatus, PayAmount, GameAmount, OrderType, orderCategory, OrderTime) values ('"
                 + orderNo + "', " + userId + ", " + proxyId + ", " + status + ", " + rmb + ", " + rmb * 100 + ", " + type + ", " + category + ", "
                 + (time == null ? "now()" : "'" + time + "'") + ")");
-            return Long("select OrderId from PayOrder where OrderNo = '" + orderNo + "'");
+            return Db.Long("select OrderId from PayOrder where OrderNo = '" + orderNo + "'");
         }
 
-        private static long Long(string sql)
-        {
-            return Convert.ToInt64(Db.Scalar(sql));
-        }
-
-        private static Browser LogIn(string page, string account, string password)
-        {
-            var browser = new Browser();
-            browser.Get(page);
-            browser.Post(page, "txtUserName", account, "txtUserPassword", password, "btnLogin", "登录");
-            return browser;
-        }
 
         private static string Member(Browser browser, string query)
         {
@@ -76,7 +64,7 @@ namespace ObteVel.Tests
             int userId = NewMember("pom" + s, proxyId, 700);
             long recharge = NewOrder("R" + s, userId, proxyId, 200, 50);
             long withdrawal = NewOrder("W" + s, userId, proxyId, 201, 3);
-            Browser browser = LogIn("/Login.aspx", "po" + s, "p123456");
+            Browser browser = Browser.LogIn("/Login.aspx", "po" + s, "p123456");
 
             browser.Get(Manage);
             Assert.Equal(2, Rows(browser));
@@ -85,14 +73,14 @@ namespace ObteVel.Tests
             Assert.Contains(proxyId + "(po" + s + ")", browser.Page);
 
             Assert.Equal("0", Member(browser, "ordermgr&orderid=" + recharge + "&bankpass=b123456"));
-            Assert.Equal(95000L, Long("select score from Proxy where ProxyID = " + proxyId));
-            Assert.Equal(5700L, Long("select Score from Members where UserID = " + userId));
+            Assert.Equal(95000L, Db.Long("select score from Proxy where ProxyID = " + proxyId));
+            Assert.Equal(5700L, Db.Long("select Score from Members where UserID = " + userId));
             Assert.Equal("1:po" + s, Db.Scalar("select concat(OrderStatus, ':', HandlerUserAccount) from PayOrder where OrderId = " + recharge));
             Assert.Equal("0:5000:700", Db.Scalar("select concat(Calculated, ':', ChangeScore, ':', SrcScore) from ScoreChangeRecord where Type = 0 and Operator = " + proxyId));
 
             Assert.Equal("0", Member(browser, "ordercancel&orderid=" + withdrawal + "&remark=" + Uri.EscapeDataString("卡号有误")));
-            Assert.Equal(6000L, Long("select Score from Members where UserID = " + userId));
-            Assert.Equal(95000L, Long("select score from Proxy where ProxyID = " + proxyId));
+            Assert.Equal(6000L, Db.Long("select Score from Members where UserID = " + userId));
+            Assert.Equal(95000L, Db.Long("select score from Proxy where ProxyID = " + proxyId));
             Assert.Equal("-1:卡号有误", Db.Scalar("select concat(OrderStatus, ':', CancelRemark) from PayOrder where OrderId = " + withdrawal));
             Assert.Equal("订单处理,取消订单", Db.Scalar("select group_concat(operateType order by operateRId) from OperateRecord where userId = " + proxyId + " and operateType <> '登录'"));
 
@@ -112,22 +100,22 @@ namespace ObteVel.Tests
             Db.Execute("insert into Operator(ProxyId, Account, Password, OperatePassword) values (" + proxyId + ", 'op" + s + "', md5('o123456'), md5('ob123456'))");
             long recharge = NewOrder("OR" + s, userId, proxyId, 200, 20);
             long cancelled = NewOrder("OC" + s, userId, proxyId, 200, 10);
-            Browser browser = LogIn("/OpLogin.aspx", "op" + s, "o123456");
+            Browser browser = Browser.LogIn("/OpLogin.aspx", "op" + s, "o123456");
 
             browser.Get("/OpRoot/PayOrderManage.aspx");
             Assert.Equal("/OpRoot/PayOrderManage.aspx", browser.Url.AbsolutePath);
             Assert.Equal(2, Rows(browser));
 
             Assert.Equal("-1", ProxyOp(browser, "ordermgr&orderid=" + recharge + "&bankpass=o123456"));
-            Assert.Equal(0L, Long("select OrderStatus from PayOrder where OrderId = " + recharge));
+            Assert.Equal(0L, Db.Long("select OrderStatus from PayOrder where OrderId = " + recharge));
             Assert.Equal("0", ProxyOp(browser, "ordermgr&orderid=" + recharge + "&bankpass=ob123456"));
-            Assert.Equal(98000L, Long("select score from Proxy where ProxyID = " + proxyId));
-            Assert.Equal(2000L, Long("select Score from Members where UserID = " + userId));
+            Assert.Equal(98000L, Db.Long("select score from Proxy where ProxyID = " + proxyId));
+            Assert.Equal(2000L, Db.Long("select Score from Members where UserID = " + userId));
             Assert.Equal("1:op" + s, Db.Scalar("select concat(OrderStatus, ':', HandlerUserAccount) from PayOrder where OrderId = " + recharge));
 
             Assert.Equal("0", ProxyOp(browser, "ordercancel&orderid=" + cancelled + "&remark=no"));
-            Assert.Equal(2000L, Long("select Score from Members where UserID = " + userId));
-            Assert.Equal(-1L, Long("select OrderStatus from PayOrder where OrderId = " + cancelled));
+            Assert.Equal(2000L, Db.Long("select Score from Members where UserID = " + userId));
+            Assert.Equal(-1L, Db.Long("select OrderStatus from PayOrder where OrderId = " + cancelled));
             Assert.Equal("-1", ProxyOp(browser, "ordermgr&orderid=x&bankpass=ob123456"));
 
             browser.Get("/OpRoot/PayOrderManage.aspx?rblOrderStatus=-1");
@@ -142,12 +130,12 @@ namespace ObteVel.Tests
             int proxyId = NewProxy("pw" + s, 1000);
             int userId = NewMember("pwm" + s, proxyId, 200);
             long withdrawal = NewOrder("PW" + s, userId, proxyId, 201, 8);
-            Browser browser = LogIn("/Login.aspx", "pw" + s, "p123456");
+            Browser browser = Browser.LogIn("/Login.aspx", "pw" + s, "p123456");
 
             Assert.Equal("0", Member(browser, "ordermgr&orderid=" + withdrawal + "&bankpass=b123456"));
-            Assert.Equal(1800L, Long("select score from Proxy where ProxyID = " + proxyId));
-            Assert.Equal(200L, Long("select Score from Members where UserID = " + userId));
-            Assert.Equal(800L, Long("select totalDownScore from Members where UserID = " + userId));
+            Assert.Equal(1800L, Db.Long("select score from Proxy where ProxyID = " + proxyId));
+            Assert.Equal(200L, Db.Long("select Score from Members where UserID = " + userId));
+            Assert.Equal(800L, Db.Long("select totalDownScore from Members where UserID = " + userId));
             Assert.Equal("2:800", Db.Scalar("select concat(Calculated, ':', ChangeScore) from ScoreChangeRecord where Type = 0 and Operator = " + proxyId));
         }
 
@@ -161,7 +149,7 @@ namespace ObteVel.Tests
             long done = NewOrder("PD" + s, userId, proxyId, 201, 2, 1);
             long cancelled = NewOrder("PC" + s, userId, proxyId, 201, 2, -1);
             long others = NewOrder("PO" + s, NewMember("pro" + s, 1, 0), 1, 200, 1);
-            Browser browser = LogIn("/Login.aspx", "pr" + s, "p123456");
+            Browser browser = Browser.LogIn("/Login.aspx", "pr" + s, "p123456");
 
             Assert.Equal("-1", Member(browser, "ordermgr&orderid=" + big + "&bankpass=wrong"));
             Assert.Equal("-1", Member(browser, "ordermgr&orderid=abc&bankpass=b123456"));
@@ -172,10 +160,10 @@ namespace ObteVel.Tests
             Assert.Equal("3", Member(browser, "ordermgr&orderid=" + others + "&bankpass=b123456"));
             Assert.Equal("3", Member(browser, "ordercancel&orderid=" + (others + 100000)));
 
-            Assert.Equal(1000L, Long("select score from Proxy where ProxyID = " + proxyId));
-            Assert.Equal(0L, Long("select Score from Members where UserID = " + userId));
+            Assert.Equal(1000L, Db.Long("select score from Proxy where ProxyID = " + proxyId));
+            Assert.Equal(0L, Db.Long("select Score from Members where UserID = " + userId));
             Assert.Equal("0,1,-1,0", Db.Scalar("select group_concat(OrderStatus order by OrderId) from PayOrder where OrderId in (" + big + "," + done + "," + cancelled + "," + others + ")"));
-            Assert.Equal(0L, Long("select count(*) from OperateRecord where userId = " + proxyId + " and operateType <> '登录'"));
+            Assert.Equal(0L, Db.Long("select count(*) from OperateRecord where userId = " + proxyId + " and operateType <> '登录'"));
         }
 
         /// <summary>回发订单查询页，带上页面显示的当天时间段</summary>
@@ -207,7 +195,7 @@ namespace ObteVel.Tests
             NewOrder("SO" + s, otherId, proxyId, 201, 9, 1, 100, today + " 11:00:00");
             NewOrder("SY" + s, userId, proxyId, 200, 500, 1, 101, DateTime.Now.AddDays(-1).ToString("yyyy-MM-dd") + " 11:00:00");
             Db.Execute("update PayOrder set HandlerUserAccount = 'h" + s + "' where OrderNo = 'SW" + s + "'");
-            Browser browser = LogIn("/Login.aspx", "ps" + s, "p123456");
+            Browser browser = Browser.LogIn("/Login.aspx", "ps" + s, "p123456");
 
             browser.Get("/SysRoot/PayOrders.aspx");
             Assert.Equal(10, Rows(browser));

@@ -44,15 +44,7 @@ namespace ObteVel.Tests
 
         private static Browser LogIn(string account)
         {
-            var browser = new Browser();
-            browser.Get("/MLogin.aspx");
-            browser.Post("/MLogin.aspx", "txtUserName", account, "txtUserPassword", "pw123456", "btnLogin", "登录");
-            return browser;
-        }
-
-        private static long Long(string sql)
-        {
-            return Convert.ToInt64(Db.Scalar(sql));
+            return Browser.LogIn("/MLogin.aspx", account, "pw123456");
         }
 
         /// <summary>标题格 label 之后一格的内容</summary>
@@ -134,7 +126,7 @@ namespace ObteVel.Tests
             browser.Post("/MSysRoot/MemberAdd.aspx", M + "txtUserName", name, M + "txtPassword", "abc123", "sex", "sexwoman", M + "btnAdd", "添加");
             Assert.Equal(new[] { "会员添加成功！" }, browser.Alerts());
             Assert.Equal("/MSysRoot/Members.aspx", browser.ScriptRedirect());
-            Assert.Equal(1L, Long("select count(*) from Members where UserName = '" + name + "' and belongsAgent = " + proxyId
+            Assert.Equal(1L, Db.Long("select count(*) from Members where UserName = '" + name + "' and belongsAgent = " + proxyId
                                   + " and Password = md5('abc123') and Sex = 1 and RecommendUserName = '" + account + "'"));
             int userId = Convert.ToInt32(Db.Scalar("select UserID from Members where UserName = '" + name + "'"));
 
@@ -181,7 +173,7 @@ namespace ObteVel.Tests
                 browser.Post("/MSysRoot/MemberAdd.aspx", M + "txtUserName", c[0], M + "txtPassword", c[1], "sex", "sexman", M + "btnAdd", "添加");
                 Assert.Equal(new[] { c[2] }, browser.Alerts());
             }
-            Assert.Equal(1L, Long("select count(*) from Members where belongsAgent = " + proxyId));
+            Assert.Equal(1L, Db.Long("select count(*) from Members where belongsAgent = " + proxyId));
         }
 
         /// <summary>会员上下分：先匹配会员，再上分或下分（金额为元，按兑换比例 100 换成分数）</summary>
@@ -211,14 +203,14 @@ namespace ObteVel.Tests
             MemberScore(browser, "0", userId.ToString(), "30", "btnUserUpScore");
             Assert.Equal(new[] { "上分操作成功!" }, browser.Alerts());
             Assert.Equal("/MSysRoot/MemberUpDownScore.aspx", browser.ScriptRedirect());
-            Assert.Equal(7000L, Long("select score from Proxy where ProxyID = " + proxyId));
-            Assert.Equal(3000L, Long("select Score from Members where UserID = " + userId));
+            Assert.Equal(7000L, Db.Long("select score from Proxy where ProxyID = " + proxyId));
+            Assert.Equal(3000L, Db.Long("select Score from Members where UserID = " + userId));
 
             MemberScore(browser, "1", name, "10", "btnUserDownScore");
             Assert.Equal(new[] { "下分操作成功!" }, browser.Alerts());
-            Assert.Equal(8000L, Long("select score from Proxy where ProxyID = " + proxyId));
-            Assert.Equal(2000L, Long("select Score from Members where UserID = " + userId));
-            Assert.Equal(2L, Long("select count(*) from ScoreChangeRecord where Type = 0 and Operator = " + proxyId + " and Target = " + userId));
+            Assert.Equal(8000L, Db.Long("select score from Proxy where ProxyID = " + proxyId));
+            Assert.Equal(2000L, Db.Long("select Score from Members where UserID = " + userId));
+            Assert.Equal(2L, Db.Long("select count(*) from ScoreChangeRecord where Type = 0 and Operator = " + proxyId + " and Target = " + userId));
 
             browser.Get("/MSysRoot/MemberUpDownScore.aspx");
             Assert.Equal("8,000", Span(browser, "spGoldCoin"));
@@ -250,9 +242,9 @@ namespace ObteVel.Tests
             Assert.Equal(new[] { "上分失败：你的银行存款不够" }, browser.Alerts());
             MemberScore(browser, "0", userId.ToString(), "6", "btnUserDownScore");
             Assert.Equal(new[] { "下分失败：对方银行存款不够" }, browser.Alerts());
-            Assert.Equal(1000L, Long("select score from Proxy where ProxyID = " + proxyId));
-            Assert.Equal(500L, Long("select Score from Members where UserID = " + userId));
-            Assert.Equal(0L, Long("select Score from Members where UserID = " + otherUser));
+            Assert.Equal(1000L, Db.Long("select score from Proxy where ProxyID = " + proxyId));
+            Assert.Equal(500L, Db.Long("select Score from Members where UserID = " + userId));
+            Assert.Equal(0L, Db.Long("select Score from Members where UserID = " + otherUser));
         }
 
         // ---------------- J30 ----------------
@@ -269,7 +261,7 @@ namespace ObteVel.Tests
                          "authority", "YAuthority", M + "btnAdd", "添加");
             Assert.Equal(new[] { "代理添加成功！" }, browser.Alerts());
             Assert.Equal("/MSysRoot/ProxyManage.aspx", browser.ScriptRedirect());
-            Assert.Equal(1L, Long("select count(*) from Proxy where account = '" + sub + "' and belongsAgent = " + proxyId
+            Assert.Equal(1L, Db.Long("select count(*) from Proxy where account = '" + sub + "' and belongsAgent = " + proxyId
                                   + " and password = md5('abc123') and assignProportion = 30 and authority = 1 and ProxyLevel = 3"));
             int subId = Convert.ToInt32(Db.Scalar("select ProxyID from Proxy where account = '" + sub + "'"));
 
@@ -298,7 +290,7 @@ namespace ObteVel.Tests
                              "authority", "NAuthority", M + "btnAdd", "添加");
                 Assert.Equal(new[] { c[3] }, browser.Alerts());
             }
-            Assert.Equal(0L, Long("select count(*) from Proxy where belongsAgent = " + proxyId));
+            Assert.Equal(0L, Db.Long("select count(*) from Proxy where belongsAgent = " + proxyId));
         }
 
         private static void ProxyScore(Browser browser, string type, string key, string amount, string button)
@@ -325,14 +317,14 @@ namespace ObteVel.Tests
             ProxyScore(browser, "0", subId.ToString(), "40", "btnProxyUpScore");
             Assert.Equal(new[] { "上分操作成功!" }, browser.Alerts());
             Assert.Equal("/MSysRoot/ProxyUpDownScore.aspx", browser.ScriptRedirect());
-            Assert.Equal(6000L, Long("select score from Proxy where ProxyID = " + proxyId));
-            Assert.Equal(4000L, Long("select score from Proxy where ProxyID = " + subId));
+            Assert.Equal(6000L, Db.Long("select score from Proxy where ProxyID = " + proxyId));
+            Assert.Equal(4000L, Db.Long("select score from Proxy where ProxyID = " + subId));
 
             ProxyScore(browser, "1", sub, "15", "btnProxyDownScore");
             Assert.Equal(new[] { "下分操作成功!" }, browser.Alerts());
-            Assert.Equal(7500L, Long("select score from Proxy where ProxyID = " + proxyId));
-            Assert.Equal(2500L, Long("select score from Proxy where ProxyID = " + subId));
-            Assert.Equal(2L, Long("select count(*) from ScoreChangeRecord where Type = 1 and Operator = " + proxyId + " and Target = " + subId));
+            Assert.Equal(7500L, Db.Long("select score from Proxy where ProxyID = " + proxyId));
+            Assert.Equal(2500L, Db.Long("select score from Proxy where ProxyID = " + subId));
+            Assert.Equal(2L, Db.Long("select count(*) from ScoreChangeRecord where Type = 1 and Operator = " + proxyId + " and Target = " + subId));
         }
 
         [Fact]
@@ -354,9 +346,9 @@ namespace ObteVel.Tests
             Assert.Equal(new[] { "上分失败：你的余额不够" }, browser.Alerts());
             ProxyScore(browser, "0", subId.ToString(), "6", "btnProxyDownScore");
             Assert.Equal(new[] { "下分失败：对方余额不够" }, browser.Alerts());
-            Assert.Equal(1000L, Long("select score from Proxy where ProxyID = " + proxyId));
-            Assert.Equal(500L, Long("select score from Proxy where ProxyID = " + subId));
-            Assert.Equal(0L, Long("select score from Proxy where ProxyID = " + grandId));
+            Assert.Equal(1000L, Db.Long("select score from Proxy where ProxyID = " + proxyId));
+            Assert.Equal(500L, Db.Long("select score from Proxy where ProxyID = " + subId));
+            Assert.Equal(0L, Db.Long("select score from Proxy where ProxyID = " + grandId));
         }
 
         // ---------------- J31 ----------------

@@ -25,10 +25,7 @@ namespace ObteVel.Tests
 
         private static Browser LogIn(string account, string password = "pass123")
         {
-            var browser = new Browser();
-            browser.Get("/Login.aspx");
-            browser.Post("/Login.aspx", "txtUserName", account, "txtUserPassword", password, "btnLogin", "登录");
-            return browser;
+            return Browser.LogIn("/Login.aspx", account, password);
         }
 
         private static long Score(int proxyId)

@@ -44,17 +44,9 @@ namespace ObteVel.Tests
             return Db.Scalar("select account from Proxy where ProxyID = " + proxyId).ToString();
         }
 
-        private static long Long(string sql)
-        {
-            return Convert.ToInt64(Db.Scalar(sql));
-        }
-
         private static Browser LogIn(string account)
         {
-            var browser = new Browser();
-            browser.Get("/Login.aspx");
-            browser.Post("/Login.aspx", "txtUserName", account, "txtUserPassword", "pass123", "btnLogin", "登录");
-            return browser;
+            return Browser.LogIn("/Login.aspx", account, "pass123");
         }
 
         /// <summary>首格为 first 的表格行的各格文字（没有这一行时为 null）</summary>
@@ -112,23 +104,23 @@ namespace ObteVel.Tests
             browser.Post("/SysRoot/ProxyProfit.aspx", "hfSubProxyId", tree.C1.ToString(), "btnSendBonus", "发放红利");
             Assert.Equal(new[] { "红利发送成功！" }, browser.Alerts());
             Assert.Equal("/SysRoot/ProxyProfit.aspx", browser.ScriptRedirect());
-            Assert.Equal(625L, Long("select score from Proxy where ProxyID = " + tree.Root));
-            Assert.Equal(475L, Long("select score from Proxy where ProxyID = " + tree.C1));
+            Assert.Equal(625L, Db.Long("select score from Proxy where ProxyID = " + tree.Root));
+            Assert.Equal(475L, Db.Long("select score from Proxy where ProxyID = " + tree.C1));
             Assert.Equal("1250,30,375,100", Db.Scalar("select concat_ws(',', WinLost, ProfitProportion, BonusScore, SrcScore) from ProxyBonusRecord where ProxyID = " + tree.C1));
-            Assert.Equal(1L, Long("select count(*) from OperateRecord where userId = " + tree.Root + " and operateType = '发红利' and beOperatePerson = '" + c1 + "'"));
+            Assert.Equal(1L, Db.Long("select count(*) from OperateRecord where userId = " + tree.Root + " and operateType = '发红利' and beOperatePerson = '" + c1 + "'"));
 
             // 已结算的时段不再发；之后的新输赢再发
             browser.Get("/SysRoot/ProxyProfit.aspx");
             browser.Post("/SysRoot/ProxyProfit.aspx", "hfSubProxyId", tree.C1.ToString(), "btnSendBonus", "发放红利");
             Assert.Empty(browser.Alerts());
-            Assert.Equal(625L, Long("select score from Proxy where ProxyID = " + tree.Root));
+            Assert.Equal(625L, Db.Long("select score from Proxy where ProxyID = " + tree.Root));
             // 一分钟后：之前的局与发放都早一分钟
             Db.Execute("update GameRecord set RecordTime = RecordTime - interval 1 minute where UserID in (" + tree.M1 + "," + tree.MG + ")");
             Db.Execute("update ProxyBonusRecord set EndTime = EndTime - interval 1 minute, CreateTime = CreateTime - interval 1 minute where ProxyID = " + tree.C1);
             Game(tree.MG, 2, -200, 20);
             browser.Post("/SysRoot/ProxyProfit.aspx", "hfSubProxyId", tree.C1.ToString(), "btnSendBonus", "发放红利");
             Assert.Equal(new[] { "红利发送成功！" }, browser.Alerts());
-            Assert.Equal(565L, Long("select score from Proxy where ProxyID = " + tree.Root));
+            Assert.Equal(565L, Db.Long("select score from Proxy where ProxyID = " + tree.Root));
 
             browser.Get("/SysRoot/SendBounsDetail.aspx?ProxyIdText=" + tree.C1);
             Assert.Contains("共2条", browser.Page);
@@ -160,9 +152,9 @@ namespace ObteVel.Tests
             browser.Get("/SysRoot/ProxyProfit.aspx");
             browser.Post("/SysRoot/ProxyProfit.aspx", "btnSendBonus", "发放红利");
             Assert.Empty(browser.Alerts());
-            Assert.Equal(10L, Long("select score from Proxy where ProxyID = " + tree.Root));
-            Assert.Equal(0L, Long("select count(*) from ProxyBonusRecord where belongsAgent = " + tree.Root));
-            Assert.Equal(3L, Long("begin not atomic declare r int; call USP_SendProxyBonus(" + tree.C2 + ", " + tree.Root + ", '', r); select r; end"));
+            Assert.Equal(10L, Db.Long("select score from Proxy where ProxyID = " + tree.Root));
+            Assert.Equal(0L, Db.Long("select count(*) from ProxyBonusRecord where belongsAgent = " + tree.Root));
+            Assert.Equal(3L, Db.Long("begin not atomic declare r int; call USP_SendProxyBonus(" + tree.C2 + ", " + tree.Root + ", '', r); select r; end"));
         }
 
         [Fact]
@@ -207,7 +199,7 @@ namespace ObteVel.Tests
         public void MemberStatisticsListMembersWhoPlayedInTheProxysTreeWithTotals()
         {
             var tree = new Tree();
-            Assert.Equal(0L, Long("begin not atomic declare r int; call USP_SendProxyBonus(" + tree.C1 + ", " + tree.G + ", '', r); select r; end"));
+            Assert.Equal(0L, Db.Long("begin not atomic declare r int; call USP_SendProxyBonus(" + tree.C1 + ", " + tree.G + ", '', r); select r; end"));
             string m1 = Db.Scalar("select UserName from Members where UserID = " + tree.M1).ToString();
             Browser browser = LogIn(Account(tree.Root));
 

@@ -87,6 +87,15 @@ namespace ObteVel.Tests
             }
         }
 
+        /// <summary>在登录页用账号和密码登录，返回这个浏览器会话</summary>
+        public static Browser LogIn(string page, string account, string password)
+        {
+            var browser = new Browser();
+            browser.Get(page);
+            browser.Post(page, "txtUserName", account, "txtUserPassword", password, "btnLogin", "登录");
+            return browser;
+        }
+
         /// <summary>最后一次请求（跟随跳转后）的地址</summary>
         public Uri Url { get; private set; }
 
@@ -149,6 +158,11 @@ namespace ObteVel.Tests
                 connection.Open();
                 return command.ExecuteScalar();
             }
+        }
+
+        public static long Long(string sql)
+        {
+            return Convert.ToInt64(Scalar(sql));
         }
 
         public static int Execute(string sql)

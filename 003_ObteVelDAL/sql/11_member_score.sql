@@ -185,16 +185,20 @@ begin
         StartIndex, EndIndex, DoCount, OrderByStr, 'CreateTime desc, ID desc');
 end //
 
+-- 会员的税收记录：游戏记录中税收大于0的局，带会员、所属代理与游戏名
+create view vMemberRevenueRecord as
+select g.RecordID, g.UserID, m.UserName, m.belongsAgent as ProxyID, p.account as ProxyAccount, g.KindID, k.ComName as GameName,
+       g.ServerID, g.BetScore, g.ChangeMoney, g.Revenue, g.RecordTime
+from GameRecord g join Members m on m.UserID = g.UserID left join Proxy p on p.ProxyID = m.belongsAgent
+left join GameGame k on k.KindID = g.KindID
+where g.Revenue > 0 //
+
 -- 会员税收记录（游戏记录中税收大于0的局）：UserID 0 查询全部
 create procedure TMG_REVENUE_RECORD_GetUserList(in UserID int, in StartIndex int, in EndIndex int, in DoCount smallint,
                                                in OrderByStr varchar(200))
 begin
     call TMG_PageQuery_MemberScore(concat(
-        'select g.RecordID, g.UserID, m.UserName, m.belongsAgent as ProxyID, p.account as ProxyAccount, g.KindID, k.ComName as GameName,',
-        ' g.ServerID, g.BetScore, g.ChangeMoney, g.Revenue, g.RecordTime',
-        ' from GameRecord g join Members m on m.UserID = g.UserID left join Proxy p on p.ProxyID = m.belongsAgent',
-        ' left join GameGame k on k.KindID = g.KindID',
-        ' where g.Revenue > 0 and (', coalesce(UserID, 0), ' = 0 or g.UserID = ', coalesce(UserID, 0), ')'),
+        'select * from vMemberRevenueRecord g where (', coalesce(UserID, 0), ' = 0 or g.UserID = ', coalesce(UserID, 0), ')'),
         StartIndex, EndIndex, DoCount, OrderByStr, 'RecordTime desc, RecordID desc');
 end //
 
@@ -203,11 +207,7 @@ create procedure TMG_REVENUE_RECORD_GetProxyList(in ProxyId int, in StartIndex i
                                                 in OrderByStr varchar(200))
 begin
     call TMG_PageQuery_MemberScore(concat(
-        'select g.RecordID, g.UserID, m.UserName, m.belongsAgent as ProxyID, p.account as ProxyAccount, g.KindID, k.ComName as GameName,',
-        ' g.ServerID, g.BetScore, g.ChangeMoney, g.Revenue, g.RecordTime',
-        ' from GameRecord g join Members m on m.UserID = g.UserID left join Proxy p on p.ProxyID = m.belongsAgent',
-        ' left join GameGame k on k.KindID = g.KindID',
-        ' where g.Revenue > 0 and (', coalesce(ProxyId, 0), ' = 0 or m.belongsAgent = ', coalesce(ProxyId, 0), ')'),
+        'select * from vMemberRevenueRecord g where (', coalesce(ProxyId, 0), ' = 0 or g.ProxyID = ', coalesce(ProxyId, 0), ')'),
         StartIndex, EndIndex, DoCount, OrderByStr, 'RecordTime desc, RecordID desc');
 end //
 

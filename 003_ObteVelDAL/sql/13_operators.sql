@@ -62,26 +62,17 @@ begin
     select * from Operator o where o.ProxyId = ProxyId order by o.OperatorId;
 end //
 
--- 代理（及其操作员）的上下分记录分页：recType 0 代理对会员，1 代理对下级代理；op 即 Calculated（0 上分，1 下分）；
--- doCount 1 只返回总数；startIndex/endIndex 为从 1 起的行号（含）；orderByStr 为页面给出的排序串（按结果列名）
+-- 代理（及其操作员）的上下分记录分页（经 TMG_PageQuery_MemberScore）：recType 0 代理对会员，1 代理对下级代理；
+-- op 即 Calculated（0 上分，1 下分）；orderByStr 为页面给出的排序串（按结果列名）
 create procedure USP_ScoreOperateRecordPage(in recType int, in pid int, in op boolean, in startIndex int, in endIndex int,
     in doCount smallint, in orderByStr varchar(200))
 begin
-    if doCount = 1 then
-        select count(*) from ScoreChangeRecord r where r.Type = recType and r.Operator = pid and r.Calculated = op;
-    else
-        set @sql = concat('select * from (select r.ID, r.SerialNumber, r.Operator, p.account as ProxyAccount, r.Target, ',
-            if(recType = 0, 'm.UserName', 't.account'), ' as TargetAccount, r.SrcScore, r.ChangeScore, r.Calculated, ',
-            'r.HandlerUserAccount, r.IP, r.CreateTime from ScoreChangeRecord r join Proxy p on p.ProxyID = r.Operator left join ',
-            if(recType = 0, 'Members m on m.UserID = r.Target', 'Proxy t on t.ProxyID = r.Target'),
-            ' where r.Type = ? and r.Operator = ? and r.Calculated = ?) a order by ',
-            coalesce(nullif(trim(orderByStr), ''), 'CreateTime desc, ID desc'), ' limit ?, ?');
-        set @recType = recType, @pid = pid, @op = op, @skip = greatest(startIndex - 1, 0),
-            @take = greatest(endIndex - startIndex + 1, 0);
-        prepare stmt from @sql;
-        execute stmt using @recType, @pid, @op, @skip, @take;
-        deallocate prepare stmt;
-    end if;
+    call TMG_PageQuery_MemberScore(concat('select r.ID, r.SerialNumber, r.Operator, p.account as ProxyAccount, r.Target, ',
+        if(recType = 0, 'm.UserName', 't.account'), ' as TargetAccount, r.SrcScore, r.ChangeScore, r.Calculated, ',
+        'r.HandlerUserAccount, r.IP, r.CreateTime from ScoreChangeRecord r join Proxy p on p.ProxyID = r.Operator left join ',
+        if(recType = 0, 'Members m on m.UserID = r.Target', 'Proxy t on t.ProxyID = r.Target'),
+        ' where r.Type = ', recType, ' and r.Operator = ', coalesce(pid, 0), ' and r.Calculated = ', coalesce(op, 0)),
+        startIndex, endIndex, doCount, orderByStr, 'CreateTime desc, ID desc');
 end //
 
 -- 代理（及其操作员）对会员的上下分记录

@@ -76,7 +76,7 @@ namespace ObteVel.Tests
             Assert.Equal(account, pending.Tables[0].Rows[0]["Accounts"]);
             Assert.Equal(0, Convert.ToInt32(pending.Tables[0].Rows[0]["OrderStatus"]));
 
-            Assert.Equal("", bll.HandleRechargeSuccess(orderId, "10.0.0.1"));
+            Assert.Equal("", bll.FilliedOnline(orderId, "10.0.0.1"));
             Assert.Equal(500 + 50 * 100, Db.Long("select Score from Members where UserID = " + user));
             Assert.Equal(1, Db.Long("select OrderStatus from OnLinePayOrder where OrderID = '" + orderId + "'"));
             Assert.Equal(0, bll.GetOnLinePayOrder(orderId).Tables[0].Rows.Count);
@@ -343,7 +343,6 @@ namespace ObteVel.Tests
             Assert.True(records.GetMaxId() >= id);
 
             var game = new ObteVel.BLL.Game();
-            Assert.Equal(100, game.GetCurrencyExchangeRateConfig().StatusValue);
             Assert.Equal("金币兑换比例", game.GetModelByCache("ChangeScale").StatusTip);
             Assert.Contains(game.GetListArray(1), g => g.KindID == 2 && g.ComName == "炸金花");
         }

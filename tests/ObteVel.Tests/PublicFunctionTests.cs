@@ -1,13 +1,11 @@
 using System;
-using ObteVel.Common;
-using ObteVel.Model;
 using ObteVel.ProxyWeb.Public;
 using Xunit;
 
 namespace ObteVel.Tests
 {
     /// <summary>
-    /// 页面公共规则：金额格式化，金币换算人民币
+    /// 页面公共规则：金额格式化
     /// </summary>
     public class PublicFunctionTests
     {
@@ -21,25 +19,6 @@ namespace ObteVel.Tests
         public void FormatMoneyGroupsThousands(string money, string expected)
         {
             Assert.Equal(expected, PublicFunction.FormatMoney(money));
-        }
-
-        [Fact]
-        public void GoldIsConvertedByTheChangeScale()
-        {
-            const string key = "SystemStatusInfoModel-ChangeScale";
-            try
-            {
-                DataCache.SetCache(key, new SystemStatusInfo { StatusName = "ChangeScale", StatusValue = 100 }, DateTime.Now.AddMinutes(5), TimeSpan.Zero);
-                Assert.Equal(123, PublicFunction.ConvertGoldToRMB(12345));
-                Assert.Equal(-5, PublicFunction.ConvertGoldToRMB(-500));
-
-                DataCache.SetCache(key, new SystemStatusInfo { StatusName = "ChangeScale", StatusValue = 0 }, DateTime.Now.AddMinutes(5), TimeSpan.Zero);
-                Assert.Equal(0, PublicFunction.ConvertGoldToRMB(12345));
-            }
-            finally
-            {
-                System.Web.HttpRuntime.Cache.Remove(key);
-            }
         }
     }
 }

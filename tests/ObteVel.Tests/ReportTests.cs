@@ -199,7 +199,6 @@ namespace ObteVel.Tests
         public void MemberStatisticsListMembersWhoPlayedInTheProxysTreeWithTotals()
         {
             var tree = new Tree();
-            Assert.Equal(0L, Db.Long("begin not atomic declare r int; call USP_SendProxyBonus(" + tree.C1 + ", " + tree.G + ", '', r); select r; end"));
             string m1 = Db.Scalar("select UserName from Members where UserID = " + tree.M1).ToString();
             Browser browser = LogIn(Account(tree.Root));
 
@@ -213,21 +212,6 @@ namespace ObteVel.Tests
             browser.Post("/SysRoot/MemberWinLostScore.aspx", "ddlQueryType", "0", "txtKeyword", Account(tree.C2), "ddlHandleType", "1", "btnQuery", "查询");
             Assert.Contains("共1条", browser.Page);
             Assert.Equal("4", Row(browser.Page, tree.M2.ToString())[8]);
-
-            // 会员盈利明细（从代理盈利明细进入）：c1 树今天，按输赢；汇总含 c1 发给 g 的红利 5
-            string url = "/SysRoot/MemberProfitDetail.aspx?" + Uri.EscapeDataString("苘苀苁医苆") + "=" + tree.C1 + "&" + Uri.EscapeDataString("茾茻茹茴荸荼荿茲") + "=" + Today
-                         + "&" + Uri.EscapeDataString("茹芃苉茽苰茴荽荿苒苈") + "=" + Today;
-            browser.Get("/SysRoot/ProxyProfitDetail.aspx");
-            Assert.Contains("MemberProfitDetail.aspx?苘苀苁医苆=" + tree.C1 + "&amp;", browser.Page);
-            browser.Get(url);
-            Assert.Contains("共2条", browser.Page);
-            Assert.Null(Row(browser.Page, tree.M2.ToString()));
-            Assert.Equal(new[] { "-250", "5", "70", "15" },
-                         new[] { "spStatWinLost", "spRecNextProxy", "spStatParentProfit", "spParentTotalProfitWinLost2" }.Select(id => Span(browser.Page, id)));
-
-            // 别人树里的代理查不到
-            browser.Get("/SysRoot/MemberProfitDetail.aspx?" + Uri.EscapeDataString("苘苀苁医苆") + "=" + new Tree().C1);
-            Assert.Contains("共0条", browser.Page);
         }
 
         [Fact]

@@ -118,10 +118,10 @@ namespace ObteVel.QPProxyWeb.SysRoot
             }
 
             DataRow row1 = set1.Tables[1].Rows[0];
-            this.spStatWinLost.InnerText = this.FormatMoney(row1["WinGold"]);
-            this.spRecNextProxy.InnerText = this.FormatMoney(row1["DownBonus"]);
-            this.spStatParentProfit.InnerText = this.FormatMoney(row1["ParProfit"]);
-            this.spParentTotalProfitWinLost2.InnerText = this.FormatMoney(row1["winTaxGold"]);
+            this.spStatWinLost.InnerText = this.FormatMoney(row1["萎范葪萅萃"]);
+            this.spRecNextProxy.InnerText = this.FormatMoney(row1["荔荇荀荻莥莻"]);
+            this.spStatParentProfit.InnerText = this.FormatMoney(row1["莬莣莦茿莴萈"]);
+            this.spParentTotalProfitWinLost2.InnerText = this.FormatMoney(row1["萎萇萄蒀萀萈"]);
         }
 
         protected void anpDataPager_PageChanged(object sender, EventArgs e)

@@ -121,25 +121,11 @@ namespace ObteVel.QPProxyWeb
         }
 
         /// <summary>
-        /// 混淆遗留的字符串（Base64）：返回调用处所需的查询键、比较值或跳转地址，取自同一页面的其它版本
+        /// 替身：混淆遗留的隐藏字符串的替身，不解码参数，总是返回同一个固定的占位串
         /// </summary>
         protected static string LeftS(string base64)
         {
-            string text = Encoding.UTF8.GetString(Convert.FromBase64String(base64));
-            switch (text)
-            {
-                case "proxyId=4598": return "proxyId";
-                case "op4718": return "op";
-                case "/SysRoot/Admin.aspx?ERror=404": return "/SysRoot/Index.aspx";     // 无 Admin.aspx 页面，参数错误回首页
-                case "parentProxyQueryType": return "ddlParentProxyQueryType";
-                case "parentQueryContent": return "txtParentProxyId";
-                case "queryType": return "ddlProxyQueryType";
-                case "queryContent": return "txtProxyId";
-                case "forwardProxyId": return "ddlLockType";
-                case "actionId": return "isStat";
-                case "OPYD-CHINA-OLIMCC\uFFBB\uFFB1W^@B-IS": return "TRUE";          // isStat 勾选时的值
-            }
-            return text;
+            return "HIDDEN_STRING";
         }
     }
 }

@@ -149,7 +149,7 @@ begin
     end if;
 end //
 
--- 代理给直属下级代理上分（Amount > 0）或下分（Amount < 0），写上下分记录（Type 1，Calculated 0 上分 / 1 下分）
+-- 代理给直属下级代理上分（Amount > 0）或下分（Amount < 0），写上下分记录（Type 1，Calculated 0 上分 / 1 下分）与操作日志
 -- isOK 4 成功，1 接收方余额为 NULL，2 代理ID错误，3 余额不够（上分看自己，下分看对方），5 不是直属下级代理
 -- 操作人为该代理的操作员时，上分受其额度 QuotaScore 限制并扣减额度：11 额度不足
 create procedure USP_TransToProxy(in Sender int, in Receiver int, in Amount bigint, in IP varchar(50),
@@ -159,10 +159,11 @@ begin
     declare receiverScore bigint default null;
     declare receiverParent int default null;
     declare receiverFound int default 0;
+    declare receiverAccount varchar(50);
     declare quota bigint default null;
     start transaction;
     select p.score into senderScore from Proxy p where p.ProxyID = Sender for update;
-    select 1, p.score, p.belongsAgent into receiverFound, receiverScore, receiverParent
+    select 1, p.score, p.belongsAgent, p.account into receiverFound, receiverScore, receiverParent, receiverAccount
     from Proxy p where p.ProxyID = Receiver for update;
     set quota = (select o.QuotaScore from Operator o where o.Account = handlerUserAccount and o.ProxyId = Sender for update);
     if senderScore is null or receiverFound = 0 then
@@ -183,6 +184,10 @@ begin
                                       HandlerUserAccount, CreateTime)
         values (concat(date_format(now(6), '%Y%m%d%H%i%s%f'), Receiver), receiverScore, Sender, Receiver, abs(Amount),
                 case when Amount < 0 then 1 else 0 end, 1, coalesce(IP, ''), coalesce(handlerUserAccount, ''), now());
+        insert into OperateRecord(userId, operateType, operateContent, operateIp, beOperatePerson, operateTime)
+        values (Sender, case when Amount > 0 then '上分' else '下分' end,
+                concat(case when Amount > 0 then '给代理上分' else '给代理下分' end, abs(Amount), '，操作人', coalesce(handlerUserAccount, '')),
+                coalesce(IP, ''), receiverAccount, now());
         set isOK = 4;
     end if;
     commit;

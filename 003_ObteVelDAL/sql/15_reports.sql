@@ -1,7 +1,7 @@
 -- ObteVel database: profit and bonus reports, sending a dividend to a sub-proxy, game records, members' locked game score.
 -- Figures come from the game server's GameRecord rows: ChangeMoney 会员输赢（税后，赢为正），Revenue 税收。
 -- 代理一方：输赢 ProxyWinScore = -(ChangeMoney + Revenue)，税收 ProxyRevenue = Revenue，合计 = -ChangeMoney。
--- handleType（分红依据）：0 按输赢，1 按税收，其它（-1）输赢加税收；分红 = 依据 × 分红比例 ProfitProportion / 100（取整）。
+-- handleType（分红依据）：0 按输赢，1 按税收，其它（-1）输赢加税收；分红 = 依据 × 分红比例 assignProportion（代理页面录入）/ 100（取整）。
 -- 一个代理的数字含其全部下级代理的会员（vProxyLowerUsers）。
 
 -- 代理红利发放记录：上级代理 belongsAgent 给直属下级代理 ProxyID 发放，每次结算上次发放以来（StartTime 不含，NULL 为不限）
@@ -53,7 +53,7 @@ begin
     drop temporary table if exists tmp_dividend;
     create temporary table tmp_dividend as
     select d.*, cast(truncate(d.ProfitScore * d.ProfitProportion / 100, 0) as signed) as TotalProfit
-    from (select p.ProxyID, p.account, p.name, p.ProxyLevel, p.belongsAgent, p.ProfitProportion,
+    from (select p.ProxyID, p.account, p.name, p.ProxyLevel, p.belongsAgent, p.assignProportion as ProfitProportion,
                  cast(ifnull(sum(g.ChangeMoney), 0) as signed) as MemberWinScore,
                  cast(ifnull(sum(g.Revenue), 0) as signed) as MemberRevenue,
                  cast(-ifnull(sum(g.ChangeMoney + g.Revenue), 0) as signed) as ProxyWinScore,
@@ -67,7 +67,7 @@ begin
           left join GameRecord g on g.UserID = m.UserID
               and (startDate is null or g.RecordTime >= startDate) and (endDate is null or g.RecordTime < fn_ReportEnd(endDate))
           where s.ProxyId = pid
-          group by p.ProxyID, p.account, p.name, p.ProxyLevel, p.belongsAgent, p.ProfitProportion) d;
+          group by p.ProxyID, p.account, p.name, p.ProxyLevel, p.belongsAgent, p.assignProportion) d;
 
     set @dv_pid = pid, @dv_search = searchProxyId, @dv_account = ifnull(proxyAccount, ''), @dv_start = startIndex, @dv_end = endIndex;
     set @dv_from = ' from tmp_dividend d where case when @dv_search > 0 then d.ProxyID = @dv_search
@@ -132,7 +132,7 @@ begin
     call TMG_PageQuery_MemberScore('select * from tmp_member_stat', startIndex, endIndex, doCount, OrderByStr, 'ProfitScore desc, UserID');
     if doCount <> 1 then
         select cast(ifnull(sum(s.WinScore), 0) as signed) as WinGold, cast(ifnull(sum(s.Revenue), 0) as signed) as winTaxGold,
-               cast(truncate(ifnull(sum(s.ProfitScore), 0) * ifnull((select p.ProfitProportion from Proxy p where p.ProxyID = target), 0) / 100, 0)
+               cast(truncate(ifnull(sum(s.ProfitScore), 0) * ifnull((select p.assignProportion from Proxy p where p.ProxyID = target), 0) / 100, 0)
                     as signed) as ParProfit,
                cast(ifnull((select sum(b.BonusScore) from ProxyBonusRecord b where b.belongsAgent = target
                                 and (startDate is null or b.CreateTime >= startDate)
@@ -158,7 +158,7 @@ begin
     declare bonus bigint default 0;
     start transaction;
     select p.score into senderScore from Proxy p where p.ProxyID = Sender for update;
-    select p.ProfitProportion, p.belongsAgent, p.score, p.account into ratio, parent, receiverScore, receiverAccount
+    select p.assignProportion, p.belongsAgent, p.score, p.account into ratio, parent, receiverScore, receiverAccount
     from Proxy p where p.ProxyID = Receiver for update;
     if senderScore is null or parent is null or parent <> Sender or Receiver = Sender then
         set isOK = 3;

@@ -492,16 +492,16 @@ begin
     end if;
 end //
 
--- 自动发奖（夜间定时器）：代理按分成比例(ProfitProportion %)得到其会员未结算的税收，会员的未结算税收清零
+-- 自动发奖（夜间定时器）：代理按分成比例(assignProportion %)得到其会员未结算的税收，会员的未结算税收清零
 create procedure USP_DealWaterDataToProxy_Plan()
 begin
     drop temporary table if exists PlanWater;
     create temporary table PlanWater as
-    select p.ProxyID, sum(m.tmpTax) as MemberTax, p.ProfitProportion as Proportion,
-           floor(sum(m.tmpTax) * p.ProfitProportion / 100) as Bonus
+    select p.ProxyID, sum(m.tmpTax) as MemberTax, p.assignProportion as Proportion,
+           floor(sum(m.tmpTax) * p.assignProportion / 100) as Bonus
     from Members m join Proxy p on p.ProxyID = m.belongsAgent
     where m.tmpTax > 0
-    group by p.ProxyID, p.ProfitProportion;
+    group by p.ProxyID, p.assignProportion;
     insert into ProxyWaterRecord(ProxyID, MemberTax, Proportion, Bonus) select ProxyID, MemberTax, Proportion, Bonus from PlanWater;
     update Proxy p join PlanWater w on w.ProxyID = p.ProxyID set p.score = p.score + w.Bonus, p.allTax = p.allTax + w.Bonus;
     update Members m join PlanWater w on w.ProxyID = m.belongsAgent set m.tmpTax = 0 where m.tmpTax > 0;

@@ -46,7 +46,7 @@ namespace ObteVel.Tests
         private static int NewProxy(int profitProportion = 0)
         {
             string account = NewName("lp");
-            Db.Execute("insert into Proxy(account, password, belongsAgent, ProxyLevel, ProfitProportion) values ('" + account + "', md5('x'), 1, 2, " + profitProportion + ")");
+            Db.Execute("insert into Proxy(account, password, belongsAgent, ProxyLevel, assignProportion) values ('" + account + "', md5('x'), 1, 2, " + profitProportion + ")");
             return Convert.ToInt32(Db.Scalar("select ProxyID from Proxy where account = '" + account + "'"));
         }
 

@@ -19,7 +19,7 @@ namespace ObteVel.Tests
         /// <summary>新建一个代理（agent01 的下级或给定上级的下级），返回其ID</summary>
         private static int NewProxy(string account, int parent = 1, long score = 0)
         {
-            Db.Execute("insert into Proxy(account, password, belongsAgent, ProxyLevel, score, ProfitProportion) values ('" + account +
+            Db.Execute("insert into Proxy(account, password, belongsAgent, ProxyLevel, score, assignProportion) values ('" + account +
                        "', md5('pw123456'), " + parent + ", 2, " + score + ", 50)");
             return Convert.ToInt32(Db.Scalar("select ProxyID from Proxy where account = '" + account + "'"));
         }

@@ -316,7 +316,8 @@ namespace ObteVel.Tests
             browser.Get("/OpRoot/OperateRecord.aspx");
             Assert.Contains("给会员上分1200，操作人o" + s, browser.Page);
             Assert.Contains("给会员下分200，操作人o" + s, browser.Page);
-            Assert.Equal(2L, Db.Long("select count(*) from OperateRecord where userId = " + proxyId + " and operateContent like '%操作人o" + s + "'"));
+            Assert.Contains("给代理上分700，操作人o" + s, browser.Page);
+            Assert.Equal(3L, Db.Long("select count(*) from OperateRecord where userId = " + proxyId + " and operateContent like '%操作人o" + s + "'"));
         }
 
         [Fact]
@@ -330,7 +331,7 @@ namespace ObteVel.Tests
             foreach (string page in new[] { "MemberScoreList.aspx?uid=1", "MemberTaxList.aspx", "ProxyOperateMemberScoreList.aspx", "ProxyOperateProxyScoreList.aspx?op=x" })
             {
                 browser.Get("/OpRoot/" + page);
-                Assert.Equal("/SysRoot/index.aspx", browser.Url.AbsolutePath);
+                Assert.Equal("/SysRoot/Index.aspx", browser.Url.AbsolutePath);
             }
         }
 
@@ -367,7 +368,7 @@ namespace ObteVel.Tests
             Assert.Equal(new[] { "旧密码错误！" }, browser.Alerts());
             browser.Post(page, "txtBOldPassword", "b123456", "txtBPassword", "c123456", "txtBConfirmPassword", "c123456", "btnBSubmit", "修改银行密码");
             Assert.Equal(new[] { "密码修改成功！" }, browser.Alerts());
-            Assert.Equal("/SysRoot/index.aspx", browser.ScriptRedirect());
+            Assert.Equal("/SysRoot/Index.aspx", browser.ScriptRedirect());
             browser.Get(page);
             browser.Post(page, "txtOldPassword", "b123456", "txtPassword", "q123456", "txtConfirmPassword", "q123456", "btnSubmit", "修改登录密码");
             Assert.Equal(new[] { "旧密码错误！" }, browser.Alerts());

@@ -19,12 +19,12 @@ namespace ObteVel.Tests
             return prefix + Guid.NewGuid().ToString("N").Substring(0, 6);
         }
 
-        /// <summary>新建代理（登录密码 pw123456，下级分红比例 50%，分红比例 ratio%），返回其ID</summary>
+        /// <summary>新建代理（登录密码 pw123456，分红比例 ratio%），返回其ID</summary>
         private static int NewProxy(int parent, long score, out string account, int ratio = 50)
         {
             account = Unique("t13p");
-            Db.Execute("insert into Proxy(account, password, bankPassword, belongsAgent, ProxyLevel, score, assignProportion, ProfitProportion) values ('"
-                       + account + "', md5('pw123456'), md5('bk123456'), " + parent + ", 2, " + score + ", 50, " + ratio + ")");
+            Db.Execute("insert into Proxy(account, password, bankPassword, belongsAgent, ProxyLevel, score, assignProportion) values ('"
+                       + account + "', md5('pw123456'), md5('bk123456'), " + parent + ", 2, " + score + ", " + ratio + ")");
             return Convert.ToInt32(Db.Scalar("select ProxyID from Proxy where account = '" + account + "'"));
         }
 

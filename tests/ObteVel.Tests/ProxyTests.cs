@@ -280,6 +280,23 @@ namespace ObteVel.Tests
         }
 
         [Fact]
+        public void ScoreMoveToASubProxyIsShownInTheOperationLog()
+        {
+            string rootAccount = Unique("pa");
+            int root = NewProxy(rootAccount, 1, 100000);
+            string childAccount = Unique("pc");
+            int child = NewProxy(childAccount, root, 0, 3);
+            Browser browser = LogIn(rootAccount);
+            browser.Get("/SysRoot/ProxyUpScore.aspx?pid=" + child);
+            browser.Post("/SysRoot/ProxyUpScore.aspx?pid=" + child, "txtProxyId", child.ToString(), "btnValidateProxy", "验证");
+            browser.Post("/SysRoot/ProxyUpScore.aspx?pid=" + child, "txtProxyId", child.ToString(), "txtProxyOperateNumber", "100", "btnProxyUpScore", "上分");
+            Assert.Equal(new[] { "上分操作成功!" }, browser.Alerts());
+
+            browser.Get("/SysRoot/OperateRecord.aspx");
+            Assert.Matches("<td>上分</td>\\s*<td>给代理上分10000，操作人" + rootAccount + "</td>\\s*<td>" + childAccount + "</td>\\s*<td>127.0.0.1</td>", browser.Page);
+        }
+
+        [Fact]
         public void ScoreMoveRefusesShortBalanceOtherProxiesBadPasswordAndBadAmount()
         {
             string rootAccount = Unique("pa");

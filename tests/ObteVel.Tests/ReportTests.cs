@@ -21,7 +21,7 @@ namespace ObteVel.Tests
         /// <summary>建一个代理（登录密码 pass123），ratio 为分红比例</summary>
         private static int NewProxy(string account, int parent, int ratio, long score = 0)
         {
-            Db.Execute("insert into Proxy(account, password, bankPassword, name, belongsAgent, ProxyLevel, score, ProfitProportion) values ('"
+            Db.Execute("insert into Proxy(account, password, bankPassword, name, belongsAgent, ProxyLevel, score, assignProportion) values ('"
                        + account + "', md5('pass123'), md5('bank123'), '" + account + "', " + parent + ", 2, " + score + ", " + ratio + ")");
             return Convert.ToInt32(Db.Scalar("select ProxyID from Proxy where account = '" + account + "'"));
         }
@@ -135,10 +135,39 @@ namespace ObteVel.Tests
         }
 
         [Fact]
+        public void TheRatioEnteredForANewSubProxyDrivesItsDividendAndStaysWhenItIsEdited()
+        {
+            int root = NewProxy(Unique("rr"), 1, 60, 1000);
+            string child = Unique("rc");
+            Browser browser = LogIn(Account(root));
+            browser.Get("/SysRoot/ProxyAdd.aspx");
+            browser.Post("/SysRoot/ProxyAdd.aspx", "txtUserName", child, "txtPassword", "pass123", "txtAssignProportion", "25", "btnSubmit", "添加");
+            Assert.Equal(new[] { "代理添加成功！" }, browser.Alerts());
+            int childId = Convert.ToInt32(Db.Scalar("select ProxyID from Proxy where account = '" + child + "'"));
+            Game(NewMember(Unique("m"), childId), 2, -400, 0);
+
+            // 输赢 -400，分红 25% = 100
+            browser.Get("/SysRoot/ProxyProfitDetail.aspx?HandleType=0");
+            Assert.Equal(new[] { "25%", "100" }, Row(browser.Page, childId.ToString()).Skip(8).Take(2));
+            browser.Get("/SysRoot/ProxyProfit.aspx");
+            Assert.Contains("javascript:pickProxy(" + childId + ", '" + child + "', 25)", browser.Page);
+            browser.Post("/SysRoot/ProxyProfit.aspx", "hfSubProxyId", childId.ToString(), "btnSendBonus", "发放红利");
+            Assert.Equal(new[] { "红利发送成功！" }, browser.Alerts());
+            Assert.Equal(900L, Db.Long("select score from Proxy where ProxyID = " + root));
+            Assert.Equal(100L, Db.Long("select score from Proxy where ProxyID = " + childId));
+
+            browser.Get("/SysRoot/ProxyEdit.aspx?pid=" + childId);
+            browser.Post("/SysRoot/ProxyEdit.aspx?pid=" + childId, "txtRealName", "李四", "txtAssignProportion", "25", "btnSubmit", "保存");
+            Assert.Equal(new[] { "代理信息修改成功！" }, browser.Alerts());
+            browser.Get("/SysRoot/ProxyProfit.aspx");
+            Assert.Contains("javascript:pickProxy(" + childId + ", '" + child + "', 25)", browser.Page);
+        }
+
+        [Fact]
         public void DividendIsRefusedWithoutAShareRatioOrEnoughBalanceOrToOthersThanDirectSubProxies()
         {
             var tree = new Tree(rootScore: 10);
-            Db.Execute("update Proxy set ProfitProportion = 0 where ProxyID = " + tree.C2);
+            Db.Execute("update Proxy set assignProportion = 0 where ProxyID = " + tree.C2);
             Browser browser = LogIn(Account(tree.Root));
             browser.Get("/SysRoot/ProxyProfit.aspx");
             browser.Post("/SysRoot/ProxyProfit.aspx", "hfSubProxyId", tree.C2.ToString(), "btnSendBonus", "发放红利");

@@ -39,11 +39,11 @@
                         <td><%# Eval("name") %></td>
                         <td><%# Eval("BelongsAgentName") %></td>
                         <td><%# FormatMoney(Eval("score")) %></td>
-                        <td><%# Eval("ProfitProportion") %>%</td>
+                        <td><%# Eval("assignProportion") %>%</td>
                         <td><a href="ProxyProfitDetail.aspx?ProxyId=<%# Eval("ProxyID") %>&amp;ProxyAccount=<%# Eval("account") %>">盈利明细</a>
                             <a href="SendBounsDetail.aspx?ProxyIdText=<%# Eval("ProxyID") %>">发放记录</a>
                             <asp:PlaceHolder runat="server" Visible='<%# (int)Eval("belongsAgent") == Proxy.ProxyID %>'>
-                            <a href="javascript:pickProxy(<%# Eval("ProxyID") %>, '<%# Eval("account") %>', <%# Eval("ProfitProportion") %>)">选择</a>
+                            <a href="javascript:pickProxy(<%# Eval("ProxyID") %>, '<%# Eval("account") %>', <%# Eval("assignProportion") %>)">选择</a>
                             </asp:PlaceHolder></td>
                     </tr>
                 </ItemTemplate>

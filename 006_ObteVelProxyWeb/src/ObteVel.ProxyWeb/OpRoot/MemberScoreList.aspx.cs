@@ -36,7 +36,7 @@ namespace ObteVel.ProxyWeb.OpRoot
             var paramOp = Request.QueryString["op"];
             if (!PageValidate.IsNumber(paramUid) || !PageValidate.IsNumber(paramOp))
             {
-                Response.Redirect("/SysRoot/index.aspx", true);
+                Response.Redirect("/SysRoot/Index.aspx", true);
                 return;
             }
             hduid.Value = paramUid;

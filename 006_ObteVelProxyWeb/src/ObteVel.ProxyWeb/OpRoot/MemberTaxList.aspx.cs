@@ -33,7 +33,7 @@ namespace ObteVel.ProxyWeb.OpRoot
 
             if (!PageValidate.IsNumber(paramUid))
             {
-                Response.Redirect("/SysRoot/index.aspx", true);
+                Response.Redirect("/SysRoot/Index.aspx", true);
                 return;
             }
             hduid.Value = paramUid;

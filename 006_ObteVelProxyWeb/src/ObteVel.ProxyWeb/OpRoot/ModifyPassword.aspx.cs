@@ -41,7 +41,7 @@ namespace ObteVel.ProxyWeb.OpRoot
                 int rows = p.Update(Proxy.ProxyID,Proxy.password,Proxy.name,Proxy.phone,Proxy.qq, Proxy.assignProportion, IP, Proxy.account, Proxy.authority?1:0, null, Proxy.ProfitProportion);
                 if (rows == 0)
                 {
-                    MessageBox.ShowAndRedirect(this.Page, "密码修改成功！","/SysRoot/index.aspx");
+                    MessageBox.ShowAndRedirect(this.Page, "密码修改成功！","/SysRoot/Index.aspx");
                     ProxyAuth.RetryGetPermission();
                 }
                 else
@@ -73,7 +73,7 @@ namespace ObteVel.ProxyWeb.OpRoot
                 int rows = p.Update(Proxy.ProxyID, null, Proxy.name, Proxy.phone, Proxy.qq, Proxy.assignProportion, IP, Proxy.account, Proxy.authority ? 1 : 0, newPassword, Proxy.ProfitProportion);
                 if (rows == 0)
                 {
-                    MessageBox.ShowAndRedirect(this.Page, "密码修改成功！", "/SysRoot/index.aspx");
+                    MessageBox.ShowAndRedirect(this.Page, "密码修改成功！", "/SysRoot/Index.aspx");
                     ProxyAuth.RetryGetPermission();
                 }
                 else

@@ -36,7 +36,7 @@ namespace ObteVel.ProxyWeb.OpRoot
 
             if (!PageValidate.IsNumber(paramP))
             {
-                Response.Redirect("/SysRoot/index.aspx", true);
+                Response.Redirect("/SysRoot/Index.aspx", true);
                 return;
             }
             hdop.Value = paramP;

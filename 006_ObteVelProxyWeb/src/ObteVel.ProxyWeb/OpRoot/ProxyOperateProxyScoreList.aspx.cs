@@ -37,7 +37,7 @@ namespace ObteVel.ProxyWeb.OpRoot
             
             if (!PageValidate.IsNumber(paramOp))
             {
-                Response.Redirect("/SysRoot/index.aspx", true);
+                Response.Redirect("/SysRoot/Index.aspx", true);
                 return;
             }
             hdop.Value = paramOp;

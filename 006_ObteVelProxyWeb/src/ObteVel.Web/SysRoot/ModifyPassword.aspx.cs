@@ -35,7 +35,7 @@ namespace ObteVel.ProxyWeb.SysRoot
             int result = bllProxy.Update(Proxy.ProxyID, Proxy.password, Proxy.name, Proxy.phone, Proxy.qq, Proxy.assignProportion, registerIP, Proxy.account, Proxy.authority == true ? 1 : 0, null, Proxy.ProfitProportion);
             if (result == 0)
             { 
-                Common.MessageBox.ShowAndRedirect(this.Page, "密码修改成功！", "/SysRoot/index.aspx");
+                Common.MessageBox.ShowAndRedirect(this.Page, "密码修改成功！", "/SysRoot/Index.aspx");
                 ProxyAuth.RetryGetPermission();
             }
             else
@@ -64,7 +64,7 @@ namespace ObteVel.ProxyWeb.SysRoot
             int result = bllProxy.Update(Proxy.ProxyID, null, Proxy.name, Proxy.phone, Proxy.qq, Proxy.assignProportion, registerIP, Proxy.account, Proxy.authority == true?1:0, confirmPwd, Proxy.ProfitProportion);
             if (result == 0)
             {
-                Common.MessageBox.ShowAndRedirect(this.Page, "密码修改成功！", "/SysRoot/index.aspx");
+                Common.MessageBox.ShowAndRedirect(this.Page, "密码修改成功！", "/SysRoot/Index.aspx");
                 ProxyAuth.RetryGetPermission();
             }
             else

@@ -63,6 +63,7 @@ http {
     server {
         listen 127.0.0.1:$PORT;
         server_name localhost;
+        charset utf-8;
         root $WEBROOT;
         location / {
             index Login.aspx;

@@ -67,16 +67,24 @@ namespace ObteVel.Tests
             Db.Execute("update Members set LockMachine = 1, MachineSerial = 'PC-" + s + "', kx = 7 where UserID = " + userId);
             Browser browser = LogIn("mk" + s);
 
-            Assert.Equal("success", Handler(browser, "unlock&uid=" + userId));
+            // 会员列表（全部状态）每行的操作链接（游戏控制的链接由页面询问控制值后补在末尾）
+            Func<string, string, string> follow = (text, tail) =>
+            {
+                browser.Get("/SysRoot/Members.aspx?ddlLockType=-1");
+                string href = Regex.Match(browser.Page, "href=\"\\.\\./(ProxyHandler/Member\\.ashx\\?action=[^\"]*uid=" + userId + "(&amp;[^\"]*)?)\"[^>]*>" + text + "</a>").Groups[1].Value;
+                Assert.NotEqual("", href);
+                return browser.Get("/" + WebUtility.HtmlDecode(href) + tail);
+            };
+            Assert.Equal("success", follow("解锁机器", ""));
             Assert.Equal(0L, Db.Long("select LockMachine from Members where UserID = " + userId));
             Assert.Equal("", Db.Scalar("select MachineSerial from Members where UserID = " + userId));
-            Assert.Equal("success", Handler(browser, "freezeuser&uid=" + userId + "&op=0"));
+            Assert.Equal("success", follow("冻结", ""));
             Assert.Equal(1L, Db.Long("select Disabled from Members where UserID = " + userId));
-            Assert.Equal("success", Handler(browser, "freezeuser&uid=" + userId + "&op=1"));
+            Assert.Equal("success", follow("解冻", ""));
             Assert.Equal(0L, Db.Long("select Disabled from Members where UserID = " + userId));
-            Assert.Equal("success", Handler(browser, "gamecontrol&uid=" + userId + "&controlvalue=-30"));
+            Assert.Equal("success", follow("游戏控制", "-30"));
             Assert.Equal(-30L, Db.Long("select ControlValue from Members where UserID = " + userId));
-            Assert.Equal("success", Handler(browser, "kxql&uid=" + userId));
+            Assert.Equal("success", follow("kx清零", ""));
             Assert.Equal(0L, Db.Long("select kx from Members where UserID = " + userId));
             Assert.Equal(4L, Db.Long("select count(*) from OperateRecord where userId = " + proxyId + " and beOperatePerson = 'mkm" + s + "'"));
 

@@ -42,6 +42,7 @@ namespace ObteVel.Tests
             {
                 using (var client = new HttpClient { Timeout = TimeSpan.FromSeconds(10) })
                 {
+                    client.DefaultRequestHeaders.UserAgent.ParseAdd(Browser.UserAgent);
                     return client.GetAsync(BaseUrl + "/Login.aspx").Result.IsSuccessStatusCode;
                 }
             }
@@ -76,11 +77,15 @@ namespace ObteVel.Tests
     /// </summary>
     public class Browser
     {
+        /// <summary>台式机浏览器的标识（登录页把手机浏览器送去手机登录页）</summary>
+        public const string UserAgent = "Mozilla/5.0 (X11; Linux x86_64)";
+
         private readonly HttpClient client;
 
         public Browser(string host = null)
         {
             client = new HttpClient(new HttpClientHandler { CookieContainer = new CookieContainer() });
+            client.DefaultRequestHeaders.UserAgent.ParseAdd(UserAgent);
             if (host != null)
             {
                 client.DefaultRequestHeaders.Host = host;

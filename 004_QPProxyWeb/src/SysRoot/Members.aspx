@@ -44,7 +44,11 @@
                         <td><%# FormatMoney(Eval("UpScore")) %></td><td><%# FormatMoney(Eval("DownScore")) %></td>
                         <td><%# FormatMoney(Eval("Tax")) %></td><td><%# FormatMoney(Eval("TotalWin")) %></td>
                         <td><%# Eval("Disabled").ToString() == "0" ? "正常" : "冻结" %></td><td><%# Eval("RegisterDate") %></td>
-                        <td><a href="MemberEdit.aspx?uid=<%# Eval("UserID") %>">编辑</a></td>
+                        <td><a href="MemberEdit.aspx?uid=<%# Eval("UserID") %>">编辑</a>
+                            <a href="../ProxyHandler/Member.ashx?action=unlock&amp;uid=<%# Eval("UserID") %>">解锁机器</a>
+                            <a href="../ProxyHandler/Member.ashx?action=freezeuser&amp;uid=<%# Eval("UserID") %>&amp;op=<%# Eval("Disabled").ToString() == "0" ? "0" : "1" %>"><%# Eval("Disabled").ToString() == "0" ? "冻结" : "解冻" %></a>
+                            <a href="../ProxyHandler/Member.ashx?action=kxql&amp;uid=<%# Eval("UserID") %>">kx清零</a>
+                            <a href="../ProxyHandler/Member.ashx?action=gamecontrol&amp;uid=<%# Eval("UserID") %>&amp;controlvalue=" onclick="var v = prompt('游戏控制值'); if (v === null) return false; this.href += encodeURIComponent(v);">游戏控制</a></td>
                     </tr>
                 </ItemTemplate>
             </asp:Repeater>

@@ -43,10 +43,10 @@ namespace ObteVel.Tests
             return prefix + Guid.NewGuid().ToString("N").Substring(0, 10);
         }
 
-        private static int NewProxy(int profitProportion = 0)
+        private static int NewProxy(int assignProportion = 0)
         {
             string account = NewName("lp");
-            Db.Execute("insert into Proxy(account, password, belongsAgent, ProxyLevel, assignProportion) values ('" + account + "', md5('x'), 1, 2, " + profitProportion + ")");
+            Db.Execute("insert into Proxy(account, password, belongsAgent, ProxyLevel, assignProportion) values ('" + account + "', md5('x'), 1, 2, " + assignProportion + ")");
             return Convert.ToInt32(Db.Scalar("select ProxyID from Proxy where account = '" + account + "'"));
         }
 
@@ -297,7 +297,7 @@ namespace ObteVel.Tests
         public void NightlyPlansSettleMemberGamesThenPayTheProxiesTheirShareOfTax()
         {
             var bll = new ObteVel.BLL.ProxyInfo();
-            int proxy = NewProxy(profitProportion: 30), user = NewMember(proxy);
+            int proxy = NewProxy(assignProportion: 30), user = NewMember(proxy);
             Db.Execute("insert into GameRecord(UserID, KindID, BetScore, ChangeMoney, Revenue) values (" + user + ", 1, 500, 500, 40), (" + user + ", 2, 200, -200, 61)");
 
             bll.ExecPlan(1);

@@ -262,6 +262,8 @@ namespace ObteVel.Tests
             Assert.Equal(90000L, Score(root));
             Assert.Equal(10000L, Score(child));
             Assert.Equal("10000,0,1,0", Db.Scalar("select concat_ws(',', ChangeScore, Calculated, Type, SrcScore) from ScoreChangeRecord where Operator = " + root + " and Target = " + child));
+            browser.Get("/SysRoot/OperateRecord.aspx");
+            Assert.Matches("<td>上分</td>\\s*<td>给代理上分10000，操作人" + rootAccount + "</td>\\s*<td>" + childAccount + "</td>\\s*<td>127.0.0.1</td>", browser.Page);
 
             browser.Get("/SysRoot/ProxyUpScore.aspx?pid=" + child);
             browser.Post("/SysRoot/ProxyUpScore.aspx?pid=" + child, "txtProxyId", child.ToString(), "btnValidateProxy", "验证");
@@ -277,23 +279,6 @@ namespace ObteVel.Tests
             Assert.Contains("累计下分：3,000", browser.Page);
             browser.Get("/ProxyHandler/Proxy.ashx?action=showscore");
             Assert.Equal("{\"proxyid\":" + root + ",\"score\":93000}", browser.Page);
-        }
-
-        [Fact]
-        public void ScoreMoveToASubProxyIsShownInTheOperationLog()
-        {
-            string rootAccount = Unique("pa");
-            int root = NewProxy(rootAccount, 1, 100000);
-            string childAccount = Unique("pc");
-            int child = NewProxy(childAccount, root, 0, 3);
-            Browser browser = LogIn(rootAccount);
-            browser.Get("/SysRoot/ProxyUpScore.aspx?pid=" + child);
-            browser.Post("/SysRoot/ProxyUpScore.aspx?pid=" + child, "txtProxyId", child.ToString(), "btnValidateProxy", "验证");
-            browser.Post("/SysRoot/ProxyUpScore.aspx?pid=" + child, "txtProxyId", child.ToString(), "txtProxyOperateNumber", "100", "btnProxyUpScore", "上分");
-            Assert.Equal(new[] { "上分操作成功!" }, browser.Alerts());
-
-            browser.Get("/SysRoot/OperateRecord.aspx");
-            Assert.Matches("<td>上分</td>\\s*<td>给代理上分10000，操作人" + rootAccount + "</td>\\s*<td>" + childAccount + "</td>\\s*<td>127.0.0.1</td>", browser.Page);
         }
 
         [Fact]

@@ -1079,6 +1079,21 @@ namespace ObteVel.DAL
         }
 
         /// <summary>
+        /// 该代理是否是操作代理自身或其下级（含各级下级）代理
+        /// </summary>
+        /// <param name="ProxyID">操作代理ID</param>
+        /// <param name="LowerProxyID">被查看代理ID</param>
+        /// <returns>是自身或下级返回true，否则返回false</returns>
+        public bool IsLowerProxy(int ProxyID, int LowerProxyID)
+        {
+            Database db = DatabaseFactory.CreateDatabase();
+            DbCommand dbCommand = db.GetSqlStringCommand("select count(1) from vProxyLowerUsers where ProxyId=@ProxyID and LowerUserId=@LowerProxyID");
+            db.AddInParameter(dbCommand, "ProxyID", DbType.Int32, ProxyID);
+            db.AddInParameter(dbCommand, "LowerProxyID", DbType.Int32, LowerProxyID);
+            return Convert.ToInt32(db.ExecuteScalar(dbCommand)) > 0;
+        }
+
+        /// <summary>
         /// 按代理ID获取代理授权信息
         /// </summary>
         /// <param name="ProxyID">代理ID</param>

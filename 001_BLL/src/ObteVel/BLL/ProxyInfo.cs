@@ -402,6 +402,17 @@ namespace ObteVel.BLL
         }
 
         /// <summary>
+        /// 该代理是否是操作代理自身或其下级（含各级下级）代理
+        /// </summary>
+        /// <param name="proxyId">操作代理ID</param>
+        /// <param name="lowerProxyId">被查看代理ID</param>
+        /// <returns>是自身或下级返回true</returns>
+        public bool IsLowerProxy(int proxyId, int lowerProxyId)
+        {
+            return dal.IsLowerProxy(proxyId, lowerProxyId);
+        }
+
+        /// <summary>
         /// 按代理ID获取代理授权信息（ProxyID,kz,Authority,freezeState 及各开关的 m_bool，每个开关一行）
         /// </summary>
         /// <param name="proxyId">代理ID</param>

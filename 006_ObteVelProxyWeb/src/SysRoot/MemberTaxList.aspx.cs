@@ -30,6 +30,12 @@ namespace ObteVel.ProxyWeb.SysRoot
         protected void BindData()
         {
             int uid = Convert.ToInt32(base.Request.QueryString["uid"]);
+            ObteVel.Model.Members member = this.bllMember.GetModel(uid);
+            if ((member == null) || !new ProxyInfo().IsLowerProxy(base.Proxy.ProxyID, member.belongsAgent))
+            {
+                base.Response.Redirect("/SysRoot/Index.aspx", true);
+                return;
+            }
             string uName = base.Request.QueryString["uname"];
             int recordCount = int.Parse(this.bllMember.GetUserTaxList(uid, 0, 0, 1, null).Tables[0].Rows[0][0].ToString());
             this.anpDataPager.RecordCount = recordCount;

@@ -63,6 +63,12 @@ namespace ObteVel.QPProxyWeb.SysRoot
         protected void BindData()
         {
             int proxyId = Convert.ToInt32(hdproxyId.Value);
+            //只能查看本级及下级代理的记录
+            if (!bll.IsLowerProxy(Proxy.ProxyID, proxyId))
+            {
+                Response.Redirect("ProxyList.aspx", true);
+                return;
+            }
             int opId = Convert.ToInt32(hdop.Value);
             operate = opId == 0 ? false : true;
             int recordCount = int.Parse(bll.GetOperatorScoreList(proxyId, operate, 0, 0, 1, 1, null).Tables[0].Rows[0][0].ToString());

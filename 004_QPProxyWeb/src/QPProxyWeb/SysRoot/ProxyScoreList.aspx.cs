@@ -45,6 +45,12 @@ namespace ObteVel.QPProxyWeb.SysRoot
         protected void BindData()
         {
             int uid = Convert.ToInt32(hdpid.Value);
+            //只能查看本级及下级代理的记录
+            if (!new ObteVel.BLL.ProxyInfo().IsLowerProxy(Proxy.ProxyID, uid))
+            {
+                Response.Redirect("/SysRoot/ProxyScoreList.aspx?op=query&kw=", true);
+                return;
+            }
             int op = Convert.ToInt32(hdop.Value);
             operate = op == 0 ? false : true;
             DataSet ds =  bll.GetUserScoreList(0, operate, 0, 0, 1, uid, null);

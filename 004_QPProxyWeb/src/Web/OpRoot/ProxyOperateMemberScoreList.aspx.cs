@@ -36,6 +36,11 @@ namespace ObteVel.QPProxyWeb.OpRoot
 		{
 		    
 			int proxyId = Convert.ToInt32(hdproxyId.Value);
+			if (!bll.IsLowerProxy(Proxy.ProxyID, proxyId))
+			{
+				Response.Redirect(FDcD2OY4SH0yZ2FUhh.h3q306BbD5SIB2AiEl.Vx0HMUHMvB(4606), true);
+				return;
+			}
             int op = Convert.ToInt32(hdop.Value);
             if (op == 0)
                 operate = false;

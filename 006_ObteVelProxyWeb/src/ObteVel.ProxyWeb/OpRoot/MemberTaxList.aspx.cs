@@ -48,6 +48,13 @@ namespace ObteVel.ProxyWeb.OpRoot
         protected void BindData()
         {
             int uid = Convert.ToInt32(Request.QueryString["uid"]);
+            //只能查看本级及下级代理的会员
+            Model.Members member = bllMember.GetModel(uid);
+            if (member == null || !new BLL.ProxyInfo().IsLowerProxy(Proxy.ProxyID, member.belongsAgent))
+            {
+                Response.Redirect("/SysRoot/Index.aspx", true);
+                return;
+            }
             string uname = Request.QueryString["uname"];
 
             //已经绑定到列表中的记录数

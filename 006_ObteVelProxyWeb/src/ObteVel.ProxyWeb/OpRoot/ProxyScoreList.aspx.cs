@@ -28,7 +28,8 @@ namespace ObteVel.ProxyWeb.OpRoot
         /// </summary>
         protected void BindData()
         {
-            if (!PageValidate.IsNumber(Request.QueryString["pid"]) || !PageValidate.IsNumber(Request.QueryString["op"]))
+            if (!PageValidate.IsNumber(Request.QueryString["pid"]) || !PageValidate.IsNumber(Request.QueryString["op"])
+                || !new BLL.ProxyInfo().IsLowerProxy(Proxy.ProxyID, Convert.ToInt32(Request.QueryString["pid"])))
             {
                 Response.Redirect("/OpRoot/main.aspx", true);
                 return;

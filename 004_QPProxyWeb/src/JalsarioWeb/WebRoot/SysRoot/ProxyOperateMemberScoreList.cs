@@ -34,6 +34,11 @@ namespace ObteVel.QPProxyWeb.SysRoot
         protected void BindData()
         {
             int proxyId = Convert.ToInt32(this.hdproxyId.Value);
+            if (!this.proxyInfo.IsLowerProxy(base.Proxy.ProxyID, proxyId))
+            {
+                this.Response.Redirect(LeftS("L1N5c1Jvb3QvQWRtaW4uYXNweD9FUnJvcj00MDQ="), true);
+                return;
+            }
             int oj = Convert.ToInt32((string)(this.hdop.Value));
             this.operate = (oj == 0 ? 0 : 1) != 0;
             int recordCount = int.Parse(

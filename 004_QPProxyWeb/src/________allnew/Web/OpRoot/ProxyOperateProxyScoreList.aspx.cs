@@ -44,6 +44,11 @@ namespace ObteVel.QPProxyWeb.OpRoot
         protected void BindData()
         {
             int proxyId = Convert.ToInt32(hdproxyId.Value);
+            if (!proxyInfoBll.IsLowerProxy(Proxy.ProxyID, proxyId))
+            {
+                Response.Redirect(ResString("jalsario.Error.Global.RequestFail"), true);
+                return;
+            }
 
             int opType = System.Convert.ToInt32(hdop.Value);
             operate = opType == 0 ? false : true;

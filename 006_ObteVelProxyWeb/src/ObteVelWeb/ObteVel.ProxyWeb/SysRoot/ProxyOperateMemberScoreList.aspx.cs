@@ -59,6 +59,12 @@ namespace ObteVel.ProxyWeb.SysRoot
         protected void BindData()
         {
             int proxyId = Convert.ToInt32(Request.QueryString["proxyId"]);
+            //只能查看本级及下级代理的记录
+            if (!bllProxyInfo.IsLowerProxy(Proxy.ProxyID, proxyId))
+            {
+                Response.Redirect("/SysRoot/Index.aspx");
+                return;
+            }
 
             int operateType = Convert.ToInt32(Request.QueryString["op"]);
             operate = (operateType == 0 ? false : true);

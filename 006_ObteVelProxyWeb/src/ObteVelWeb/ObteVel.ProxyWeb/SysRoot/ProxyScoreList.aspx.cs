@@ -63,6 +63,12 @@ namespace ObteVel.ProxyWeb.SysRoot
         protected void BindData()
         {
             int proxyId = Convert.ToInt32(Request.QueryString["pid"]);
+            //只能查看本级及下级代理的记录
+            if (!new BLL.ProxyInfo().IsLowerProxy(Proxy.ProxyID, proxyId))
+            {
+                Response.Redirect("/SysRoot/Index.aspx");
+                return;
+            }
 
             int operateType = Convert.ToInt32(Request.QueryString["op"]);
             operate = (operateType == 0 ? false : true);

@@ -36,7 +36,7 @@ namespace ObteVel.QPProxyWeb.MSysRoot
             int TotalCount;
             DateTime? StartTime = string.IsNullOrWhiteSpace(hdStartTime.Value.Trim()) ? (DateTime?)null : DateTime.Parse(hdStartTime.Value);
             DateTime? EndTime = string.IsNullOrWhiteSpace(hdEndTime.Value.Trim()) ? (DateTime?)null : DateTime.Parse(hdEndTime.Value);
-            int pidx = (string.IsNullOrWhiteSpace(hdSearchPorxyId.Value) ? Proxy.ProxyID : Convert.ToInt32(hdSearchPorxyId.Value));
+            int pidx = (string.IsNullOrWhiteSpace(hdSearchPorxyId.Value) || !bllProxy.IsLowerProxy(Proxy.ProxyID, Convert.ToInt32(hdSearchPorxyId.Value)) ? Proxy.ProxyID : Convert.ToInt32(hdSearchPorxyId.Value));
             string uAccounts = string.Empty;
             int HandleType = (string.IsNullOrWhiteSpace(hdHandleType.Value) ? 0 : Convert.ToInt32(hdHandleType.Value));
             TotalCount = int.Parse(bllProxy.GetProxyProfitList(pidx, StartTime, EndTime, 0, uAccounts, HandleType, 0, 0, 1, null).Tables[0].Rows[0][0].ToString());

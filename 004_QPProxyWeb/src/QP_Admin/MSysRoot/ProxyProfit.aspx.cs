@@ -77,7 +77,8 @@ namespace ObteVel.QPProxyWeb.MSysRoot
             {
                 case "0":
                     if (this.txtKeyword.Value.Trim() != "" 
-                        && ObteVel.Common.PageValidate.IsNumber(this.txtKeyword.Value.Trim()))
+                        && ObteVel.Common.PageValidate.IsNumber(this.txtKeyword.Value.Trim())
+                        && this.bllProxy.IsLowerProxy(this.Proxy.ProxyID, Convert.ToInt32(this.txtKeyword.Value.Trim())))
                     {
                         proxyID = Convert.ToInt32(this.txtKeyword.Value.Trim());
                     }

@@ -60,7 +60,8 @@ namespace ObteVel.QPProxyWeb.SysRoot
             if (!string.IsNullOrWhiteSpace(hdEndTime.Value.Trim()))
                 endTime = DateTime.Parse(hdEndTime.Value);
             int proxyID = Proxy.ProxyID;
-            if (!string.IsNullOrWhiteSpace(hdSearchPorxyId.Value))
+            //只能查看本级及下级代理
+            if (!string.IsNullOrWhiteSpace(hdSearchPorxyId.Value) && bllProxyInfo.IsLowerProxy(Proxy.ProxyID, Convert.ToInt32(hdSearchPorxyId.Value)))
                 proxyID = Convert.ToInt32(hdSearchPorxyId.Value);
 
             string userName = string.Empty;

@@ -100,7 +100,7 @@ namespace ObteVel.QPProxyWeb.SysRoot
         {
             ObteVel.Model.Operator userInfo = bll.GetModel(userid);
 
-            if (userInfo != null)
+            if (userInfo != null && userInfo.ProxyId == Proxy.ProxyID)
             {
                 txtUserName.Value = userInfo.Account;
                 txtQuotaScore.Value = userInfo.QuotaScore.ToString();

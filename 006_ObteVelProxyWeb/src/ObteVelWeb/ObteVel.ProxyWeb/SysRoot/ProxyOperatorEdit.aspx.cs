@@ -96,7 +96,8 @@ namespace ObteVel.ProxyWeb.SysRoot
         protected void BindUserInfo(int userid)
         {
             Model.Operator model = bllOperator.GetModel(userid);
-            if (model != null)
+            //只显示本代理的操作员
+            if (model != null && model.ProxyId == Proxy.ProxyID)
             {
                 txtUserName.Value = model.Account;
                 txtQQ.Value = model.QQ;

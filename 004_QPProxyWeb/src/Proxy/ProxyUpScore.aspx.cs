@@ -57,7 +57,7 @@ namespace ObteVel.QPProxyWeb.OpRoot
                 ObteVel.BLL.ProxyInfo bll = new ObteVel.BLL.ProxyInfo();
                 try
                 {
-                    long ChangeScore = (operateType == 0 ? Convert.ToInt64(strNum) : -Convert.ToInt64(strNum)) * Convert.ToInt64(SystemSetHelper.GetChangeScale());
+                    long ChangeScore = checked((operateType == 0 ? Convert.ToInt64(strNum) : -Convert.ToInt64(strNum)) * Convert.ToInt64(SystemSetHelper.GetChangeScale()));
 
                     if (operateType == 0)
                     {

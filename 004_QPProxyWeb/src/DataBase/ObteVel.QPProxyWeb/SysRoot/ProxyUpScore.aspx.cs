@@ -46,7 +46,7 @@ namespace ObteVel.QPProxyWeb.SysRoot
             ObteVel.BLL.ProxyInfo mInfo = new ObteVel.BLL.ProxyInfo();
             try
             {
-                long num = (operateType == 0 ? Convert.ToInt64(number) : -Convert.ToInt64(number)) * Convert.ToInt64(SystemSetHelper.GetChangeScale());
+                long num = checked((operateType == 0 ? Convert.ToInt64(number) : -Convert.ToInt64(number)) * Convert.ToInt64(SystemSetHelper.GetChangeScale()));
                 int result = mInfo.TransProxyScore(Proxy.ProxyID, userId, num, Request.UserHostAddress, Proxy.account);
                 ShowResultInfo(result, operateType);
             }

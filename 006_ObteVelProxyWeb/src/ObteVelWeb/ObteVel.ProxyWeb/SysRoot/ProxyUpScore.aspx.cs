@@ -76,7 +76,7 @@ namespace ObteVel.ProxyWeb.SysRoot
 
                 try
                 {
-                    Int64 proxyOperateNumber = (operateType == (int)OperateType.Up ? Convert.ToInt64(proxyOperateNumberStr) : -Convert.ToInt64(proxyOperateNumberStr)) * Convert.ToInt64(SystemSetHelper.GetChangeScale());
+                    Int64 proxyOperateNumber = checked((operateType == (int)OperateType.Up ? Convert.ToInt64(proxyOperateNumberStr) : -Convert.ToInt64(proxyOperateNumberStr)) * Convert.ToInt64(SystemSetHelper.GetChangeScale()));
                     int result = proxyInfoBLL.TransProxyScore(Proxy.ProxyID, proxyId, proxyOperateNumber, Request.UserHostAddress, Proxy.account);
                     ShowResultInfo(result, operateType);
                 }

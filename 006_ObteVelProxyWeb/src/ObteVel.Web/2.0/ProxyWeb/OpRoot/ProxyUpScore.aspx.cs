@@ -68,7 +68,7 @@ namespace ObteVel.ProxyWeb.OpRoot
 
                 try
                 {
-                    long scoreChange = (operateType == (int)OperateType.Up ? Convert.ToInt64(transScore) : -Convert.ToInt64(transScore)) * Convert.ToInt64(SystemSetHelper.GetChangeScale());
+                    long scoreChange = checked((operateType == (int)OperateType.Up ? Convert.ToInt64(transScore) : -Convert.ToInt64(transScore)) * Convert.ToInt64(SystemSetHelper.GetChangeScale()));
                     if (operateType == (int)OperateType.Up && Proxy.QuotaScore < scoreChange)
                     {
                         ShowErrorMsg("您的限额余额不足，上分操作失败！");

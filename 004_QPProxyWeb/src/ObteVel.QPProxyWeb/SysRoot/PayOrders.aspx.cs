@@ -91,13 +91,14 @@ namespace ObteVel.QPProxyWeb.SysRoot
             //时间限制
             DateTime sBeginTime = Convert.ToDateTime("1900-01-01");
             DateTime sEndTime = DateTime.Now.Date.AddDays(1);
-            if (txtBeginTime.Value != "")
+            DateTime sInputTime;
+            if (txtBeginTime.Value != "" && DateTime.TryParse(txtBeginTime.Value.Trim(), out sInputTime))
             {
-                DateTime.TryParse(txtBeginTime.Value.Trim(), out sBeginTime);
+                sBeginTime = sInputTime;
             }
-            if (txtEndTime.Value != "")
+            if (txtEndTime.Value != "" && DateTime.TryParse(txtEndTime.Value.Trim(), out sInputTime))
             {
-                DateTime.TryParse(txtEndTime.Value.Trim(), out sEndTime);
+                sEndTime = sInputTime;
             }
 
             string soperUserAccount = txtHandlerUserAccount.Value.Trim();

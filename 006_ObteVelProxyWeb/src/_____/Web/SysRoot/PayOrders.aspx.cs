@@ -102,10 +102,11 @@ namespace ObteVel.ProxyWeb.SysRoot
             }
             DateTime beginTime = Convert.ToDateTime("2015-10-01");
             DateTime endTime = DateTime.Now.Date.AddDays(1);
-            if (txtBeginTime.Value != "")
-                DateTime.TryParse(txtBeginTime.Value.Trim(), out beginTime);
-            if (txtEndTime.Value != "")
-                DateTime.TryParse(txtEndTime.Value.Trim(), out endTime);
+            DateTime inputTime;
+            if (txtBeginTime.Value != "" && DateTime.TryParse(txtBeginTime.Value.Trim(), out inputTime))
+                beginTime = inputTime;
+            if (txtEndTime.Value != "" && DateTime.TryParse(txtEndTime.Value.Trim(), out inputTime))
+                endTime = inputTime;
 
             string HandleUserAccount = txtHandlerUserAccount.Value.Trim();
             //数据绑定

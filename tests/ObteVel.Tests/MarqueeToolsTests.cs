@@ -1,5 +1,7 @@
 using System;
+using System.IO;
 using System.Text.RegularExpressions;
+using System.Threading;
 using Xunit;
 
 namespace ObteVel.Tests
@@ -153,8 +155,46 @@ namespace ObteVel.Tests
             browser.Get("/MSysRoot/MarqueeManager.aspx");
             browser.Post("/MSysRoot/MarqueeManager.aspx", M + "txtSendCounts", "2", M + "txtContent", "hello", M + "btnSubmit", "发送");
             Assert.Equal(new[] { "您的余额不足，发送失败。" }, browser.Alerts());
+            // 价格 × 次数超出 int 的范围
+            browser.Get("/MSysRoot/MarqueeManager.aspx");
+            browser.Post("/MSysRoot/MarqueeManager.aspx", M + "txtSendCounts", "4294967", M + "txtContent", "hello", M + "btnSubmit", "发送");
+            Assert.Equal(new[] { "您的余额不足，发送失败。" }, browser.Alerts());
             Assert.Equal(Price, Db.Long("select score from Proxy where ProxyID = " + proxyId));
             Assert.Equal(0L, Db.Long("select count(*) from ProxyMarqueeMsg where createUserId = " + proxyId));
+        }
+
+        [Fact]
+        public void MarqueeFormPostedAfterTheSiteRestartedChecksThePrice()
+        {
+            string account;
+            NewProxy(Price - 1, out account);
+            Browser browser = Browser.LogIn("/Login.aspx", account, "pw123456");
+            browser.Get("/SysRoot/MarqueeManager.aspx");
+            string desktop = browser.Page;
+            browser.Get("/MSysRoot/MarqueeManager.aspx");
+            string phone = browser.Page;
+
+            // 站点重启（Web.config 改动）：会话丢失，重新登录后在早先打开的页面上发送
+            string dir = AppDomain.CurrentDomain.BaseDirectory;
+            while (!File.Exists(Path.Combine(dir, "site.sh")))
+            {
+                dir = Path.GetDirectoryName(dir.TrimEnd('/'));
+            }
+            File.SetLastWriteTime(Path.Combine(dir, "004_QPProxyWeb/src/Web.config"), DateTime.Now);
+            for (int i = 0; i < 20 && browser.Url.AbsolutePath != "/MLogin.aspx"; i++)
+            {
+                Thread.Sleep(500);
+                browser.Get("/MSysRoot/Index.aspx");
+            }
+            browser.Get("/Login.aspx");
+            browser.Post("/Login.aspx", "txtUserName", account, "txtUserPassword", "pw123456", "btnLogin", "登录");
+
+            browser.Page = desktop;
+            browser.Post("/SysRoot/MarqueeManager.aspx", "txtSendCounts", "1", "txtContent", "hello", "btnSubmit", "发送");
+            Assert.Equal(new[] { "您的余额不足，发送失败。" }, browser.Alerts());
+            browser.Page = phone;
+            browser.Post("/MSysRoot/MarqueeManager.aspx", M + "txtSendCounts", "1", M + "txtContent", "hello", M + "btnSubmit", "发送");
+            Assert.Equal(new[] { "您的余额不足，发送失败。" }, browser.Alerts());
         }
 
         [Fact]

@@ -104,7 +104,8 @@ namespace ObteVel.Tests
         /// <summary>最后一次请求（跟随跳转后）的地址</summary>
         public Uri Url { get; private set; }
 
-        public string Page { get; private set; }
+        /// <summary>当前页面；设为早先保存的页面时，Post 回发那个页面的表单</summary>
+        public string Page { get; set; }
 
         public HttpStatusCode Status { get; private set; }
 

@@ -12,9 +12,9 @@ namespace ObteVel.ProxyWeb.MSysRoot
     public partial class MarqueeManager : MobileAdminBase
     {
         private ObteVel.BLL.ProxyInfo bllProxy = new ObteVel.BLL.ProxyInfo();
-        public static int sendPrice = 0;
-        public static int marqueeInterval = 0;
-        public static int marqueeCycleCount = 0;
+        public int sendPrice = 0;
+        public int marqueeInterval = 0;
+        public int marqueeCycleCount = 0;
 
         protected void Page_Load(object sender, EventArgs e)
         {
@@ -45,6 +45,7 @@ namespace ObteVel.ProxyWeb.MSysRoot
         {
             try
             {
+                BindData();
                 string sendCounts = txtSendCounts.Value;
                 string content = txtContent.Value;
 
@@ -59,7 +60,7 @@ namespace ObteVel.ProxyWeb.MSysRoot
                     MessageBox.Show(this, "消息内容填写错误，字符数必须在 1-56。");
                     return;
                 }
-                int totalPrice = sendPrice * _sendCounts;
+                long totalPrice = (long)sendPrice * _sendCounts;
                 if (Proxy.score < totalPrice)
                 {
                     MessageBox.Show(this, "您的余额不足，发送失败。");

@@ -19,9 +19,9 @@ namespace ObteVel.ProxyWeb.SysRoot
         protected HtmlHead Head1;
         protected Button btnSubmit;
         protected HtmlInputHidden hdTextColor1;
-        public static int marqueeCycleCount = 0;
-        public static int marqueeInterval = 0;
-        public static int sendPrice = 0;
+        public int marqueeCycleCount = 0;
+        public int marqueeInterval = 0;
+        public int sendPrice = 0;
         protected HtmlGenericControl txtSendPrice;
         protected HtmlInputText txtSendCounts;
         protected HtmlInputText txtContent;
@@ -44,6 +44,7 @@ namespace ObteVel.ProxyWeb.SysRoot
         {
             try
             {
+                this.BindData();
                 string text = txtSendCounts.Value;
                 string text2 = txtContent.Value;
                 int num = 0;

@@ -243,7 +243,8 @@ namespace ObteVel.Tests
             browser.Post("/SysRoot/shouquan.aspx", "TextBox1", account, "Button5", "按账号查询");
             Assert.Contains("有效 查询", browser.Page);
             Assert.True(Checked(browser, "CheckBox1") && Checked(browser, "CheckBox4") && Checked(browser, "CheckBox5"));
-            browser.Post("/SysRoot/shouquan.aspx", "TextBox1", proxyId.ToString(), "CheckBox1", "on", "Button2", "保存控制与开关");
+            browser.Post("/SysRoot/shouquan.aspx", "TextBox1", account, "CheckBox1", "on", "Button2", "保存控制与开关");
+            Assert.Contains("有效 查询", browser.Page);
             Assert.Equal(0L, Db.Long("select sum(m_bool) from ProxySwitch where SwitchID in (1, 2)"));
         }
 

@@ -97,7 +97,7 @@ namespace ObteVel.ProxyWeb.SysRoot
             {
                 bllProxy.GetProxyList2(CheckBox1.Checked ? 1 : 0, CheckBox2.Checked ? 1 : 0, CheckBox3.Checked ? 1 : 0, SelectedProxyId);
                 
-                DataSet ds = bllProxy.GetProxyList1(int.Parse(TextBox1.Text));
+                DataSet ds = bllProxy.GetProxyList1(SelectedProxyId);
                 if (ds.Tables[0].Rows.Count > 0)
                 {
                     DataRow dr = ds.Tables[0].Rows[0];
@@ -127,7 +127,7 @@ namespace ObteVel.ProxyWeb.SysRoot
             try
             {
                 bllProxy.GetProxyList2(SelectedProxyId,CheckBox5.Checked ? 1 : 0);
-                DataSet ds = bllProxy.GetProxyList1(int.Parse(TextBox1.Text));
+                DataSet ds = bllProxy.GetProxyList1(SelectedProxyId);
                 if (ds.Tables[0].Rows.Count > 0)
                 {
                     DataRow dr = ds.Tables[0].Rows[0];
@@ -157,7 +157,7 @@ namespace ObteVel.ProxyWeb.SysRoot
             try
             {
                 bllProxy.GetProxyList3(SelectedProxyId,CheckBox4.Checked?1:0);
-                DataSet ds = bllProxy.GetProxyList1(int.Parse(TextBox1.Text));
+                DataSet ds = bllProxy.GetProxyList1(SelectedProxyId);
                 if (ds.Tables[0].Rows.Count > 0)
                 {
                     DataRow dr = ds.Tables[0].Rows[0];

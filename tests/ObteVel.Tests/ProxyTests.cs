@@ -128,6 +128,9 @@ namespace ObteVel.Tests
             Assert.Contains("共13条", browser.Page);
             Assert.Contains("余额：<span id=\"totalScoreSpan\">6,605</span>", browser.Page);
             Assert.Contains("会员数：<span id=\"totalMembersSpan\">3</span>", browser.Page);
+            browser.Post("/SysRoot/ProxyManage.aspx", "txtParentProxyId", children[0].ToString(), "isStat", "on", "btnQuery", "查询");
+            Assert.Contains("共1条", browser.Page);
+            Assert.Contains("余额：<span id=\"totalScoreSpan\">5</span>", browser.Page);
         }
 
         [Fact]

@@ -529,8 +529,10 @@ namespace ObteVel.DAL
         /// <param name="lowerProxyAccount">下级代理账号</param>
         /// <param name="lowerProxyId">下级代理ID</param>
         /// <param name="nullity">代理账号状态</param>
+        /// <param name="parentProxyId">上级代理ID，大于0时只统计它的直属下级</param>
+        /// <param name="parentAccount">上级代理账号，不为空时只统计它的直属下级</param>
         /// <returns>DataSet</returns>
-        public DataSet GetProxyStat(int proxyId, string lowerProxyAccount, int lowerProxyId,short nullity)
+        public DataSet GetProxyStat(int proxyId, string lowerProxyAccount, int lowerProxyId,short nullity, int parentProxyId = -1, string parentAccount = null)
         {
             Database db = DatabaseFactory.CreateDatabase();
 
@@ -554,6 +556,14 @@ namespace ObteVel.DAL
             }
             if (nullity != -1)
                 cmdText.AppendFormat(" and nullity={0}", nullity);
+            if (parentProxyId > 0)
+            {
+                cmdText.AppendFormat(" and ProxyId in (select ProxyID from Proxy where belongsAgent={0})", parentProxyId);
+            }
+            if (!string.IsNullOrWhiteSpace(parentAccount))
+            {
+                cmdText.Append(" and ProxyId in (select c.ProxyID from Proxy c join Proxy a on a.ProxyID=c.belongsAgent where a.account=@parentAccount)");
+            }
             cmdText.Append(string.Format(" and proxyId in({0})", string.Join(",", proxyIds.ToArray())));
 
             dbCommand = (DbCommand)db.GetSqlStringCommand(cmdText.ToString());
@@ -568,6 +578,10 @@ namespace ObteVel.DAL
             if (nullity != -1)
             {
                 db.AddInParameter(dbCommand, "@nullity", DbType.Int16, nullity);
+            }
+            if (!string.IsNullOrWhiteSpace(parentAccount))
+            {
+                db.AddInParameter(dbCommand, "@parentAccount", DbType.String, parentAccount);
             }
             return db.ExecuteDataSet(dbCommand);
         }

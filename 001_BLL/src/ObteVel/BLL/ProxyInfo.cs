@@ -131,9 +131,9 @@ namespace ObteVel.BLL
         /// <summary>
         /// 代理商信息统计
         /// </summary>
-        public DataSet GetProxyStat(int proxyId, string lowerProxyAccount, int lowerProxyId, short nullity)
+        public DataSet GetProxyStat(int proxyId, string lowerProxyAccount, int lowerProxyId, short nullity, int parentProxyId = -1, string parentAccount = null)
         {
-            return dal.GetProxyStat(proxyId, lowerProxyAccount, lowerProxyId, nullity);
+            return dal.GetProxyStat(proxyId, lowerProxyAccount, lowerProxyId, nullity, parentProxyId, parentAccount);
         }
         #region 包厢与房间关系维护 end
         /// <summary>

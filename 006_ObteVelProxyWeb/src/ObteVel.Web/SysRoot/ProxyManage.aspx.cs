@@ -113,7 +113,7 @@ namespace ObteVel.ProxyWeb.SysRoot
             //给数据列进行成绩统计
             if (isStat.Checked && ds.Tables[0].Rows.Count>0)
             {
-                DataSet stat = bllProxy.GetProxyStat(Proxy.ProxyID, queryName, queryId, lockType);
+                DataSet stat = bllProxy.GetProxyStat(Proxy.ProxyID, queryName, queryId, lockType, visitorId, visitorName);
                 DataRow dr = stat.Tables[0].Rows[0];
                 this.totalScoreSpan.InnerText = FormatMoney(dr["totalScore"]);
                 this.totalMembersSpan.InnerText = FormatMoney(dr["totalMembers"]);

@@ -68,7 +68,7 @@ namespace ObteVel.QPProxyWeb.SysRoot
                 }
                 else if (parentQueryType == "1")
                 {
-                    parentProxyName = this.txtProxyId.Value.Trim();
+                    parentProxyName = this.txtParentProxyId.Value.Trim();
                     parentProxyId = -1;
                 }
             }
@@ -93,7 +93,7 @@ namespace ObteVel.QPProxyWeb.SysRoot
                 }
                 else if (queryType == "1")
                 {
-                    proxyName = this.txtParentProxyId.Value.Trim();
+                    proxyName = this.txtProxyId.Value.Trim();
                     proxyId = -1;
                 }
             }
@@ -109,7 +109,7 @@ namespace ObteVel.QPProxyWeb.SysRoot
             this.reptDataPager.DataBind();
             if (isStat.Checked && proxyList.Tables[0].Rows.Count > 0)
             {
-                DataSet stats = this.proxyInfo.GetProxyStat(base.Proxy.ProxyID, proxyName, proxyId, lockType);
+                DataSet stats = this.proxyInfo.GetProxyStat(base.Proxy.ProxyID, proxyName, proxyId, lockType, parentProxyId, parentProxyName);
                 DataRow statRow = stats.Tables[0].Rows[0];
                 this.totalScoreSpan.InnerText = FormatMoney(statRow["TotalScore"]);
                 this.totalMembersSpan.InnerText = FormatMoney(statRow["TotalMembers"]);

@@ -35,6 +35,7 @@ namespace ObteVel.ProxyWeb.OpRoot
             txtBeginTime.Value = txtBeginTimeValue;
             txtEndTime.Value = txtEndTimeValue;
             String ddlQueryTypeValue = string.IsNullOrWhiteSpace(Request.QueryString["ddlQueryType"]) ? "0" : Request.QueryString["ddlQueryType"];
+            ddlQueryType.SelectedValue = ddlQueryTypeValue;
             txtKeyword.Value = Request.QueryString["txtKeyword"];
             String ddlProxyQueryTypeValue = string.IsNullOrWhiteSpace(Request.QueryString["ddlProxyQueryType"]) ? "0" : Request.QueryString["ddlProxyQueryType"];
             ddlProxyQueryType.SelectedValue = ddlProxyQueryTypeValue;

@@ -184,10 +184,10 @@ namespace ObteVel.ProxyWeb.Public
                 {
                     var systemSetValue = otherBaseBll.GetSystemSetValueByName(systemSetKey);
                     result = systemSetValue;
+                    Common.DataCache.SetCacheAndExpire(systemSetKey.ToString(), result, DateTime.Now.AddSeconds(900),
+                        System.Web.Caching.Cache.NoSlidingExpiration);
                 }
 
-                Common.DataCache.SetCacheAndExpire(systemSetKey.ToString(), result, DateTime.Now.AddSeconds(900),
-                    System.Web.Caching.Cache.NoSlidingExpiration);
                 return result;
             }
             catch (Exception)

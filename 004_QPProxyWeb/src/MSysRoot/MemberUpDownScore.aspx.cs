@@ -47,7 +47,7 @@ namespace ObteVel.QPProxyWeb.MSysRoot
                 ScoreChangeRecord model01 = (list1.Count > 0 && list1.Where(d => d.Type == 0 && d.Operate == 2).Count() > 0) ? list1.Where(d => d.Type == 0 && d.Operate == 2).FirstOrDefault() : new ScoreChangeRecord();
                 ScoreChangeRecord model02 = (list1.Count > 0 && list1.Where(d => d.Type == 0 && d.Operate == 0).Count() > 0) ? list1.Where(d => d.Type == 0 && d.Operate == 0).FirstOrDefault() : new ScoreChangeRecord();
 
-                spProxyId.InnerText = FormatMoney(Proxy.ProxyID);
+                spProxyId.InnerText = Proxy.ProxyID.ToString();
                 if (Request.QueryString != null)
                 {
                     userid = Request.QueryString["userid"];

@@ -46,7 +46,7 @@ namespace ObteVel.ProxyWeb.MSysRoot
             ScoreChangeRecord downMember = scoreList.Count(l => l.Type == 0 && l.Operate == 2) > 0 ? scoreList.Where(l => l.Type == 0 && l.Operate == 2).FirstOrDefault() : new ScoreChangeRecord();
             ScoreChangeRecord upMember = scoreList.Count(l => l.Type == 0 && l.Operate == 0) > 0 ? scoreList.Where(l => l.Type == 0 && l.Operate == 0).FirstOrDefault() : new ScoreChangeRecord();
 
-            spProxyId.InnerText = FormatMoney(Proxy.ProxyID);
+            spProxyId.InnerText = Proxy.ProxyID.ToString();
             spGoldCoin.InnerText = FormatMoney(Proxy.score);
             spUpScore.InnerText = FormatMoney(upMember.ChangeScore);
             spDownScore.InnerText = (upAgent.ChangeScore + downMember.ChangeScore).ToString();

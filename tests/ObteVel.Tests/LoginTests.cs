@@ -44,6 +44,23 @@ namespace ObteVel.Tests
             Assert.DoesNotContain("btnLogin", browser.Page);
         }
 
+        [Theory]
+        [InlineData("/Login.aspx")]
+        [InlineData("/MLogin.aspx")]
+        public void RightPasswordAfterTheLockIsStillRefused(string page)
+        {
+            var browser = new Browser();
+            for (int i = 1; i <= 5; i++)
+            {
+                browser.Get(page);
+                browser.Post(page, "txtUserName", "agent01", "txtUserPassword", "wrong" + i, "btnLogin", "登录");
+            }
+            browser.Get(page);
+            browser.Post(page, "txtUserName", "agent01", "txtUserPassword", "agent123", "btnLogin", "登录");
+            Assert.Equal(new[] { "密码输入错误次数太多,请联系管理员解除登陆限制!" }, browser.Alerts());
+            Assert.Null(browser.ScriptRedirect());
+        }
+
         [Fact]
         public void EmptyFieldIsRefused()
         {
@@ -86,6 +103,9 @@ namespace ObteVel.Tests
             }
             Assert.Equal(new[] { "您连续5次输入错误超过，请稍候再登陆" }, wrong.Alerts());
             Assert.DoesNotContain("btnLogin", wrong.Page);
+            wrong.Get("/OpLogin.aspx");
+            wrong.Post("/OpLogin.aspx", "txtUserName", "op01", "txtUserPassword", "op123", "btnLogin", "登录");
+            Assert.Equal(new[] { "您连续5次输入错误超过，请稍候再登陆" }, wrong.Alerts());
 
             Browser browser = Browser.LogIn("/OpLogin.aspx", "op01", "op123");
             Assert.Equal("admin/index.aspx", browser.ScriptRedirect());

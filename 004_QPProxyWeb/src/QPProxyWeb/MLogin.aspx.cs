@@ -37,6 +37,12 @@ namespace ObteVel.QPProxyWeb {
                 MessageBox.Show(this, "用户名及密码不能为空!");
                 return;
             }
+            if (GetLoginErrorCount() >= 5)
+            {
+                MessageBox.Show(this, "密码输入错误次数太多,请联系管理员解除登陆限制!");
+                btnLogin.Visible = false;
+                return;
+            }
             string userHostAddress = Request.UserHostAddress;
             BLL.ProxyInfo bll = new BLL.ProxyInfo();
             string pwdMd5 = TextEncrypt.MD5EncryptPassword(pwd);

@@ -25,6 +25,12 @@ namespace ObteVel.QPProxyWeb
             string username = txtUserName.Value.Trim();
             string userpsd = txtUserPassword.Value.Trim();
             string ip = Request.UserHostAddress;
+            if (GetLoginErrorCount() >= 5)
+            {
+                MessageBox.Show(this, "您连续5次输入错误超过，请稍候再登陆");
+                btnLogin.Visible = false;
+                return;
+            }
             int tryLoginCount = 0;
             string newpsd = ObteVel.Common.DEncrypt.TextEncrypt.MD5EncryptPassword(userpsd);
             ObteVel.BLL.Operator bll = new ObteVel.BLL.Operator();

@@ -17,7 +17,11 @@ namespace ObteVel.Common.Cache
 
         public CookiesCache()
         {
-            ValidateKey = "zhGFebeLpLenDvcco";
+            ValidateKey = ConfigurationManager.AppSettings["CookiesValidateKey"]; // 签名密钥，部署时在配置文件中设置
+            if (string.IsNullOrEmpty(ValidateKey))
+            {
+                ValidateKey = "zhGFebeLpLenDvcco"; // 未设置时沿用原来的密钥，已发出的Cookie仍能验证
+            }
             ValidateName = "iZwpclDjXjsqsoKJ";
         }
         /// <summary>
@@ -73,7 +77,7 @@ namespace ObteVel.Common.Cache
         public void Add(Dictionary<string, object> dic, int? timeout)
         {
             HttpCookie cookies = HttpContext.Current.Request.Cookies[CookiesName];
-            if (cookies == null)
+            if (cookies == null || !IsvalidCookies(cookies)) // 验证失败的Cookie不沿用，以免其中被篡改的值被重新签名
             {
                 cookies = new HttpCookie(CookiesName);
             }
@@ -109,7 +113,7 @@ namespace ObteVel.Common.Cache
         public void Add(string key, object value, int? timeout)
         {
             HttpCookie cookies = HttpContext.Current.Request.Cookies[CookiesName];
-            if (cookies == null)
+            if (cookies == null || !IsvalidCookies(cookies)) // 验证失败的Cookie不沿用，以免其中被篡改的值被重新签名
             {
                 cookies = new HttpCookie(CookiesName);
             }
@@ -145,7 +149,7 @@ namespace ObteVel.Common.Cache
         public void Delete(string key)
         {
             HttpCookie cookies = HttpContext.Current.Request.Cookies[CookiesName];
-            if (cookies == null)
+            if (cookies == null || !IsvalidCookies(cookies)) // 验证失败的Cookie不重新签名
             {
                 return;
             }
@@ -165,7 +169,7 @@ namespace ObteVel.Common.Cache
         public void Update(Dictionary<string, object> dic)
         {
             HttpCookie cookies = HttpContext.Current.Request.Cookies[CookiesName];
-            if (cookies == null)
+            if (cookies == null || !IsvalidCookies(cookies)) // 验证失败的Cookie不沿用，以免其中被篡改的值被重新签名
             {
                 cookies = new HttpCookie(CookiesName);
             }
@@ -189,7 +193,7 @@ namespace ObteVel.Common.Cache
         public void Update(string key, object value)
         {
             HttpCookie cookies = HttpContext.Current.Request.Cookies[CookiesName];
-            if (cookies == null)
+            if (cookies == null || !IsvalidCookies(cookies)) // 验证失败的Cookie不沿用，以免其中被篡改的值被重新签名
             {
                 cookies = new HttpCookie(CookiesName);
             }

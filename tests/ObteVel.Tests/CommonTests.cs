@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Reflection;
 using System.Security.Cryptography;
 using System.Text;
 using System.Web;
@@ -13,7 +14,7 @@ using Xunit;
 namespace ObteVel.Tests
 {
     /// <summary>
-    /// ObteVel.Common 的规则：密码摘要、DES、页面校验、实体复制、会话缓存
+    /// ObteVel.Common 的规则：密码摘要、DES、页面校验、实体复制、会话缓存、链接参数、消息框、二维码
     /// </summary>
     public class CommonTests
     {
@@ -96,10 +97,50 @@ namespace ObteVel.Tests
                 Assert.Same(proxy, context.Session["proxy"]);
                 JalsarioCache.Default.Delete<SessionCache>("proxy");
                 Assert.Null(JalsarioCache.Default.Get<SessionCache>("proxy"));
+                new SessionCache().Add("count", 2, null);
+                Assert.Equal(2, context.Session["count"]);
             }
             finally
             {
                 HttpContext.Current = null;
+            }
+        }
+
+        [Fact]
+        public void UrlHelpersFindTheNamedParameterAndTheHost()
+        {
+            Assert.Equal("中文ab", UrlOper.Base64Decrypt("中文ab"));
+            Assert.Equal("7", UrlOper.GetQueryString("id", "uid=5&id=7"));
+            Assert.Equal("YWI=", UrlOper.GetQueryString("sign", "?sign=YWI="));
+            Assert.Equal("http://x/p?ba=1&a=9", UrlOper.UpdateParam("http://x/p?ba=1&a=2", "a", "9"));
+            Assert.Equal("http://x/p?b=2", UrlOper.UpdateParam("http://x/p?b=2", "a", "9"));
+            string domain, subDomain;
+            UrlOper.GetDomain("http://www.obtevel.com/a", out domain, out subDomain);
+            Assert.Equal("obtevel.com", domain);
+            Assert.Equal("obtevel.com", subDomain);
+        }
+
+        [Fact]
+        public void MessageScriptKeepsPageLineBreaksAndShowsOtherBackslashes()
+        {
+            MethodInfo js = typeof(MessageBox).GetMethod("JsString", BindingFlags.NonPublic | BindingFlags.Static);
+            Assert.Equal("\"比例不对！\\n\"", js.Invoke(null, new object[] { "比例不对！\\n" }));
+            Assert.Equal("\"保存到 D:\\\\plans\\\\\"", js.Invoke(null, new object[] { "保存到 D:\\plans\\" }));
+        }
+
+        [Fact]
+        public void QrCodeImageWithoutNameGoesIntoTheDayFolder()
+        {
+            string folder = Path.Combine(Path.GetTempPath(), "qr" + Guid.NewGuid().ToString("N")) + Path.DirectorySeparatorChar;
+            try
+            {
+                string name = QRCodeHelper.Create_CodeImages("http://localhost/Reg.aspx?uid=3", folder, 4, "");
+                Assert.Single(Directory.GetFiles(folder + DateTime.Now.ToString("yyyy-MM-dd")));
+                Assert.True(File.Exists(folder + name));
+            }
+            finally
+            {
+                Directory.Delete(folder, true);
             }
         }
     }

@@ -30,11 +30,11 @@ namespace ObteVel.Common.Cache
                 if (timeout > 0)
                 {
                     HttpContext.Current.Session.Timeout = (int)timeout;
-                    foreach (var item in dic)
-                    {
-                        HttpContext.Current.Session[item.Key] = item.Value;
-                    }
                 }
+            foreach (var item in dic) // 没有有效时间时按会话默认时间保存
+            {
+                HttpContext.Current.Session[item.Key] = item.Value;
+            }
         }
         #endregion
 
@@ -93,8 +93,8 @@ namespace ObteVel.Common.Cache
                 if (timeout > 0)
                 {
                     HttpContext.Current.Session.Timeout = (int)timeout;
-                    HttpContext.Current.Session[key] = value;
                 }
+            HttpContext.Current.Session[key] = value; // 没有有效时间时按会话默认时间保存
         }
         #endregion
 

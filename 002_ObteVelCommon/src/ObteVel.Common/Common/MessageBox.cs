@@ -67,15 +67,18 @@ namespace ObteVel.Common
         }
 
         /// <summary>
-        /// 转成带双引号的JavaScript字符串字面量（可安全放在script块中）；页面消息里写的反斜杠转义（如 \\n）原样保留
+        /// 转成带双引号的JavaScript字符串字面量（可安全放在script块中）；页面消息里写的换行转义 \\n 原样保留，其余反斜杠按字面输出
         /// </summary>
         private static string JsString(string value)
         {
             StringBuilder sb = new StringBuilder("\"");
-            foreach (char c in value ?? string.Empty)
+            string text = value ?? string.Empty;
+            for (int i = 0; i < text.Length; i++)
             {
+                char c = text[i];
                 switch (c)
                 {
+                    case '\\': sb.Append(i + 1 < text.Length && text[i + 1] == 'n' ? "\\" : "\\\\"); break;
                     case '"': sb.Append("\\\""); break;
                     case '\n': sb.Append("\\n"); break;
                     case '\r': sb.Append("\\r"); break;

@@ -50,7 +50,7 @@ namespace ObteVel.Common
                 return false;
             }
             if (!System.Text.RegularExpressions.Regex.IsMatch(eStr,
-            "[A-Za-z0-9\\+\\/\\=]", System.Text.RegularExpressions.RegexOptions.IgnoreCase))
+            "^[A-Za-z0-9\\+\\/]*={0,2}$", System.Text.RegularExpressions.RegexOptions.IgnoreCase))
             {
                 return false;
             }
@@ -80,7 +80,12 @@ namespace ObteVel.Common
         public static string UpdateParam(string url, string paramName, string value)
         {
             string convertPara = paramName + "=";
-            int startIndex = url.IndexOf(convertPara) + convertPara.Length;
+            int startIndex = ("&" + url.Replace('?', '&')).IndexOf("&" + convertPara); // 参数名前须是开头、?或&
+            if (startIndex == -1)
+            {
+                return url; // 链接中没有该参数
+            }
+            startIndex += convertPara.Length;
             int endIndex = url.IndexOf('&', startIndex);
             if (endIndex != -1)
             {
@@ -108,12 +113,6 @@ namespace ObteVel.Common
 
             try
             {
-                if (fromUrl.IndexOf("://") > -1)
-                {
-                    subDomain = fromUrl;
-                    domain = "localhost";
-                    return;
-                }
                 urlbuilder = new UriBuilder(fromUrl);
 
                 httpUrlForBuilder = urlbuilder.ToString();
@@ -220,11 +219,11 @@ namespace ObteVel.Common
 
             for (int i = 0; i < strQueryArr.Length; i++)
             {
-                if (strQueryArr[i].IndexOf(strParaName) < 0)
+                if (strQueryArr[i].Split('=')[0].TrimStart('?') != strParaName || strQueryArr[i].IndexOf('=') < 0)
                 {
                     continue;
                 }
-                return HttpUtility.UrlDecode(strQueryArr[i].Split('=')[1], Encoding.GetEncoding(936));
+                return HttpUtility.UrlDecode(strQueryArr[i].Substring(strQueryArr[i].IndexOf('=') + 1), Encoding.GetEncoding(936));
             }
             return "";
         }

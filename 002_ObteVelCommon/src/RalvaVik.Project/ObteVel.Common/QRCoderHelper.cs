@@ -154,7 +154,7 @@ namespace ObteVel.Common
                 r = new Random(timeNow.Millisecond);
                 int randNum = r.Next(0, 999);
                 string nowTime = randNum.ToString().PadLeft(3, '0');
-                imgName = string.Concat(new string[] { DateTime.Now.ToString("yyyy-MM-dd"), "-", DateTime.Now.ToString("yyyy-MM-dd-hh-mm-ss"), r1, r2, nowTime, ".png" });
+                imgName = string.Concat(new string[] { DateTime.Now.ToString("yyyy-MM-dd"), "/", DateTime.Now.ToString("yyyy-MM-dd-hh-mm-ss"), r1, r2, nowTime, ".png" });
 
                 if (!Directory.Exists(path + DateTime.Now.ToString("yyyy-MM-dd")))
                 {

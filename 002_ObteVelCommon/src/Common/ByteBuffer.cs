@@ -84,12 +84,20 @@ namespace ObteVel.Common
 
         public void PushUInt16(UInt16 Num)
         {
+            if (order == ByteOrder.ByteOrder_LITTLE_ENDIAN)
+            {
+                Num = (UInt16)((Num & 0x00FF) << 8 | (Num & 0xFF00) >> 8); // 小端：先交换字节
+            }
             buffer[textLen++] = (byte)((Num & 0xFF00) >> 8 & 0xFF);
             buffer[textLen++] = (byte)((Num & 0x00FF) & 0xFF);
         }
 
         public void PushInt(UInt32 Num)
         {
+            if (order == ByteOrder.ByteOrder_LITTLE_ENDIAN)
+            {
+                Num = (Num & 0x000000FF) << 24 | (Num & 0x0000FF00) << 8 | (Num & 0x00FF0000) >> 8 | (Num & 0xFF000000) >> 24; // 小端：先交换字节
+            }
             buffer[textLen++] = (byte)((Num & 0xFF000000) >> 24 & 0xFF);
             buffer[textLen++] = (byte)((Num & 0x00FF0000) >> 16 & 0xFF);
             buffer[textLen++] = (byte)((Num & 0x0000FF00) >> 8 & 0xFF);
@@ -98,6 +106,10 @@ namespace ObteVel.Common
 
         public void PushLong(long Num)
         {
+            if (order == ByteOrder.ByteOrder_LITTLE_ENDIAN)
+            {
+                Num = (Num & 0x000000FF) << 24 | (Num & 0x0000FF00) << 8 | (Num & 0x00FF0000) >> 8 | (Num & 0xFF000000) >> 24; // 小端：先交换字节
+            }
             buffer[textLen++] = (byte)((Num & 0x00000000FF000000) >> 24 & 0xFF);
             buffer[textLen++] = (byte)((Num & 0x0000000000FF0000) >> 16 & 0xFF);
             buffer[textLen++] = (byte)((Num & 0x000000000000FF00) >> 8 & 0xFF);

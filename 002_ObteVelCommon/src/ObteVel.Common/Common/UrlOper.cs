@@ -113,6 +113,10 @@ namespace ObteVel.Common
 
             try
             {
+                if (fromUrl.IndexOf("://") > -1)
+                {
+                    fromUrl = fromUrl.Substring(fromUrl.IndexOf("://") + 3); // 去掉协议头，按主机名解析
+                }
                 urlbuilder = new UriBuilder(fromUrl);
 
                 httpUrlForBuilder = urlbuilder.ToString();

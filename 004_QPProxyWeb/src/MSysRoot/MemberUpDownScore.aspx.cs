@@ -95,9 +95,16 @@ namespace ObteVel.QPProxyWeb.MSysRoot
                 #region SOCKET SERVER 交互
                 if (result == 4)
                 {
-                    SocketAPI api = new SocketAPI(ip, port);
-                    string toMD5 = TextEncrypt.MD5EncryptPassword(license + sendSocketId);
-                    api.SocketUserUpDownScore(Proxy.account, Proxy.password, userid, score, toMD5, 2);
+                    try
+                    {
+                        SocketAPI api = new SocketAPI(ip, port);
+                        string toMD5 = TextEncrypt.MD5EncryptPassword(license + sendSocketId);
+                        api.SocketUserUpDownScore(Proxy.account, Proxy.password, userid, score, toMD5, 2);
+                    }
+                    catch (Exception ex)
+                    {
+                        MessageBox.Show(this.Page, ex.Message);
+                    }
                 }
                 #endregion
                 ShowResultInfo(result, operateType);
@@ -118,7 +125,7 @@ namespace ObteVel.QPProxyWeb.MSysRoot
             switch (result)
             {
                 case 1:
-                    MessageBox.Show(this.Page, operate + "操作成功");
+                    MessageBox.Show(this.Page, operate + "操作失败，接收人的钱为NULL");
                     break;
                 case 2:
                     MessageBox.Show(this.Page, operate + "失败，您没有当前会员下分权限");
@@ -128,7 +135,7 @@ namespace ObteVel.QPProxyWeb.MSysRoot
                     break;
                 case 4:
                     Proxy = ProxyAuth.RetryGetPermission();
-                    MessageBox.ShowAndRedirect(this.Page, operate + "操作失败，您的游戏币不足", Request.RawUrl);
+                    MessageBox.ShowAndRedirect(this.Page, operate + "操作成功", Request.RawUrl);
                     break;
                 default:
                     MessageBox.Show(this.Page, string.Format(operate + "操作失败，{0}未完成", operateType == 0 ? "入分" : "下分"));

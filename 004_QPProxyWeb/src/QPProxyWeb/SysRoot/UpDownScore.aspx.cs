@@ -81,11 +81,18 @@ namespace ObteVel.QPProxyWeb.SysRoot
                         int result = bMember.TransMemberScore(Proxy.ProxyID, userId, operateScore, Request.UserHostAddress, Proxy.account);
                         if (result == (int)BankOperateResult.Success)
                         {
-                            //QP server api connect
-                            SocketAPI client = new SocketAPI(ip, port);
-                            string key = ObteVel.Common.DEncrypt.TextEncrypt.MD5EncryptPassword(license + sendSocketId);
-                            client.SocketUserUpDownScore(Proxy.account,
-                    Proxy.password, userId, operateScore, key, 2);
+                            try
+                            {
+                                //QP server api connect
+                                SocketAPI client = new SocketAPI(ip, port);
+                                string key = ObteVel.Common.DEncrypt.TextEncrypt.MD5EncryptPassword(license + sendSocketId);
+                                client.SocketUserUpDownScore(Proxy.account,
+                        Proxy.password, userId, operateScore, key, 2);
+                            }
+                            catch (Exception ex)
+                            {
+                                MessageBox.Show(this.Page, ex.Message);
+                            }
                         }
                         ShowResultInfo(result, operateType);
                     }

@@ -77,9 +77,16 @@ namespace ObteVel.ProxyWeb.MSysRoot
 
                     if (result == 4)
                     {
-                        QPServiceAPI.SocketAPI sApi = new QPServiceAPI.SocketAPI(ip, port);
-                        string newlice = TextEncrypt.MD5EncryptPassword(license + sendSocketId);
-                        sApi.SocketUserUpDownScore(Proxy.account, Proxy.password, userId, operateNumber, newlice, 2);
+                        try
+                        {
+                            QPServiceAPI.SocketAPI sApi = new QPServiceAPI.SocketAPI(ip, port);
+                            string newlice = TextEncrypt.MD5EncryptPassword(license + sendSocketId);
+                            sApi.SocketUserUpDownScore(Proxy.account, Proxy.password, userId, operateNumber, newlice, 2);
+                        }
+                        catch (Exception ex)
+                        {
+                            MessageBox.Show(this.Page, ex.Message);
+                        }
                     }
 
                     ShowResultInfo(result, operateType);

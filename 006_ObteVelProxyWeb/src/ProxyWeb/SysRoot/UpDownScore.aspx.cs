@@ -157,9 +157,16 @@ namespace ObteVel.ProxyWeb.SysRoot
                         int num2 = members.TransMemberScore(base.Proxy.ProxyID, userId, amountToTrans, base.Request.UserHostAddress, base.Proxy.account);
                         if (num2 == 4)
                         {
-                            SocketAPI api = new SocketAPI(ip, port);
-                            string verifyStr = TextEncrypt.MD5EncryptPassword(license + sendSocketId);
-                            api.SocketUserUpDownScore(base.Proxy.account, base.Proxy.password, userId, amountToTrans, verifyStr, 2);
+                            try
+                            {
+                                SocketAPI api = new SocketAPI(ip, port);
+                                string verifyStr = TextEncrypt.MD5EncryptPassword(license + sendSocketId);
+                                api.SocketUserUpDownScore(base.Proxy.account, base.Proxy.password, userId, amountToTrans, verifyStr, 2);
+                            }
+                            catch (Exception exception)
+                            {
+                                MessageBox.Show(base.Page, exception.Message);
+                            }
                         }
                         this.ShowResultInfo(num2, operateType);
                     }

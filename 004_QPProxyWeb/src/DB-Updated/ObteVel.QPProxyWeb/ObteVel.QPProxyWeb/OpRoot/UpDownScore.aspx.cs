@@ -94,8 +94,15 @@ namespace ObteVel.QPProxyWeb.OpRoot
                 //socket通知玩家增减分成功
                 if (num == 4)
                 {
-                    var socket = new QPServiceAPI.SocketAPI(ip, port);
-                    socket.SocketUserUpDownScore(((Model.ProxyInfo)Proxy).account, ((Model.ProxyInfo)Proxy).password, userId, Score, DEncrypt.TextEncrypt.MD5EncryptPassword(license + sendSocketId), 2);
+                    try
+                    {
+                        var socket = new QPServiceAPI.SocketAPI(ip, port);
+                        socket.SocketUserUpDownScore(((Model.ProxyInfo)Proxy).account, ((Model.ProxyInfo)Proxy).password, userId, Score, DEncrypt.TextEncrypt.MD5EncryptPassword(license + sendSocketId), 2);
+                    }
+                    catch (Exception ex)
+                    {
+                        MessageBox.Show(this.Page, ex.Message);
+                    }
 
                 }
                 ShowResultInfo(num, operateType);

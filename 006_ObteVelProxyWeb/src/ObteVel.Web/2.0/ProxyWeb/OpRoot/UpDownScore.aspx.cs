@@ -95,10 +95,17 @@ namespace ObteVel.ProxyWeb.OpRoot
 
                     if (result == 4)
                     {
-                        SocketAPI api = new SocketAPI(ip, port);
-                        string sendKey = ObteVel.Common.DEncrypt.TextEncrypt.MD5EncryptPassword(license + sendSocketId);
+                        try
+                        {
+                            SocketAPI api = new SocketAPI(ip, port);
+                            string sendKey = ObteVel.Common.DEncrypt.TextEncrypt.MD5EncryptPassword(license + sendSocketId);
 
-                        api.SocketUserUpDownScore(Proxy.account, Proxy.password, userId, scoreChange, sendKey, 2);
+                            api.SocketUserUpDownScore(Proxy.account, Proxy.password, userId, scoreChange, sendKey, 2);
+                        }
+                        catch (Exception ex)
+                        {
+                            MessageBox.Show(Page, ex.Message);
+                        }
                     }
 
                     ShowResultInfo(result, operateType);

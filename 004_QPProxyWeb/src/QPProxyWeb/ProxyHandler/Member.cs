@@ -257,6 +257,10 @@ namespace ObteVel.QPProxyWeb.ProxyHandler
                 {
                     HttpContext.Current.Response.Write(exception.Message.Substring(0, (exception.Message.IndexOf("MongoDB数据库出错") > -1) ? exception.Message.IndexOf("MongoDB数据库出错") : exception.Message.Length));
                 }
+                else
+                {
+                    HttpContext.Current.Response.Write(exception.Message);
+                }
                 ObteVel.Common.LogHelper.Log().Error(exception);
             }
         }

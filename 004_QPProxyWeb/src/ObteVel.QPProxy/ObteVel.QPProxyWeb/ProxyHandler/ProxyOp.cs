@@ -260,6 +260,10 @@ namespace ObteVel.QPProxyWeb.ProxyHandler
                 {
                     HttpContext.Current.Response.Write(ex.Message.Substring(0, ex.Message.IndexOf("/") > -1 ? ex.Message.IndexOf("/") : ex.Message.Length));
                 }
+                else
+                {
+                    HttpContext.Current.Response.Write(ex.Message);
+                }
             }
         }
         public bool IsReusable

@@ -273,6 +273,10 @@ namespace ObteVel.ProxyWeb.ProxyHandler
                     HttpContext.Current.Response.Write(ex.Message.Substring(0,
                         ex.Message.IndexOf("\r\n") > -1 ? ex.Message.IndexOf("\r\n") : ex.Message.Length));
                 }
+                else
+                {
+                    HttpContext.Current.Response.Write(ex.Message);
+                }
                 LogHelper.Log().Error(ex);
             }
         }

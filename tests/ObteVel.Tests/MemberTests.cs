@@ -174,6 +174,23 @@ namespace ObteVel.Tests
         }
 
         [Fact]
+        public void MemberListOpenedForASubProxyQueriesTheProxyIdTypedLater()
+        {
+            string account = NewName("p5");
+            int proxy = NewProxy(account);
+            int sub = NewProxy(NewName("s5"), proxy);
+            int own = NewMember(NewName("a5"), proxy);
+            NewMember(NewName("b5"), sub);
+
+            Browser browser = LogIn(account);
+            browser.Get("/SysRoot/Members.aspx?requestProxyId=" + sub);
+            Assert.Equal(1, Rows(browser));
+            browser.Post("/SysRoot/Members.aspx?requestProxyId=" + sub, "ddlProxyQueryType", "0", "txtProxyId", proxy.ToString(), "btnQuery", "查询");
+            Assert.Equal(1, Rows(browser));
+            Assert.Contains("uid=" + own + "\"", browser.Page);
+        }
+
+        [Fact]
         public void MemberListSortsAndPages()
         {
             string account = NewName("p5");

@@ -45,7 +45,7 @@ namespace ObteVel.QPProxyWeb.OpRoot
         protected void BindData()
         {
             var pid = Request.QueryString["pid"];
-            if (!string.IsNullOrWhiteSpace(pid))
+            if (!IsPostBack && !string.IsNullOrWhiteSpace(pid))
             {
                 txtProxyId.Value = pid;
             }
@@ -107,7 +107,7 @@ namespace ObteVel.QPProxyWeb.OpRoot
             }
             #endregion
 
-            int.TryParse(ddlLockType.SelectedValue, out lockType);
+            lockType = int.TryParse(ddlLockType.SelectedValue, out lockType) ? lockType : -1;
             var userCount = int.Parse(bll.GetMemberList(((Model.ProxyInfo)Proxy).ProxyID, value, userId, 0, 0, 1, proxyId, lockType, null).Tables[0].Rows[0][0].ToString());
             anpDataPager.RecordCount = userCount;
 

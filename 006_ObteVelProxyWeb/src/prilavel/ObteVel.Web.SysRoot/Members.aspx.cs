@@ -41,7 +41,7 @@ namespace ObteVel.ProxyWeb.SysRoot
         protected void BindData()
         {
             string strProxy = Request.QueryString["requestProxyId"];
-            if (!string.IsNullOrWhiteSpace(strProxy))
+            if (!IsPostBack && !string.IsNullOrWhiteSpace(strProxy))
             {
                 txtProxyId.Value = strProxy;
             }

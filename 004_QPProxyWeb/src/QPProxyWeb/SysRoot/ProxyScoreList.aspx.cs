@@ -32,7 +32,7 @@ namespace ObteVel.QPProxyWeb.SysRoot
             string op = Request.QueryString["op"];
             if (!ObteVel.Common.PageValidate.IsNumber(id) || !ObteVel.Common.PageValidate.IsNumber(op))
             {
-                Response.Redirect("/SysRoot/ProxyScoreList.aspx?op=query&kw=", true);
+                Response.Redirect("/SysRoot/Index.aspx", true);
                 return;
             }
             hdpid.Value = id;

@@ -65,7 +65,7 @@ namespace ObteVel.QPProxyWeb
                     {
                         continue;
                     }
-                    sbOrder.Append(item + " desc + ");
+                    sbOrder.Append(item + "+");
                 }
                 return sbOrder.ToString().TrimEnd(new char[] { '+' });
             }

@@ -68,7 +68,7 @@ namespace ObteVel.QPProxyWeb.SysRoot
                 }
                 else if (parentQueryType == "1")
                 {
-                    parentProxyName = this.txtProxyId.Value.Trim();
+                    parentProxyName = this.txtParentProxyId.Value.Trim();
                     parentProxyId = -1;
                 }
             }
@@ -93,7 +93,7 @@ namespace ObteVel.QPProxyWeb.SysRoot
                 }
                 else if (queryType == "1")
                 {
-                    proxyName = this.txtParentProxyId.Value.Trim();
+                    proxyName = this.txtProxyId.Value.Trim();
                     proxyId = -1;
                 }
             }

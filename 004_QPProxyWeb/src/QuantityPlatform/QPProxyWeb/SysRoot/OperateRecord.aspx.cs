@@ -79,7 +79,7 @@ namespace ObteVel.QPProxyWeb.SysRoot
 
             ddlQueryType.Items.Add(new ListItem("--请选择操作类型--", "0"));
 
-            int i = 0;
+            int i = 1;
             foreach (DataRow row in dsDataType.Tables[0].Rows)
             {
                 ddlQueryType.Items.Add(new ListItem(row["optypename"].ToString(), i++.ToString()));

@@ -48,7 +48,7 @@ namespace ObteVel.QPProxyWeb.MSysRoot
                 ltOnlineMembers.Text = dr["OnlineMemberCount"].ToString();
                 ltMemberTotalScore.Text = FormatMoney(dr["TotalScore"]);
                 ltProxyCount.Text = dr["ProxyCount"].ToString();
-                ltProxyTotalScore.Text = FormatMoney(dr["TotalScore"]);
+                ltProxyTotalScore.Text = FormatMoney(dr["ProxyTotalScore"]);
             }
             if (dsProfit != null && dsProfit.Tables[0].Rows.Count > 0)
             {
@@ -111,7 +111,7 @@ namespace ObteVel.QPProxyWeb.MSysRoot
             DataSet dsNotice = sysNoticeBll.GetNewsList(1, 2, 3, null);
             foreach (DataRow dr in dsNotice.Tables[0].Rows)
             {
-                ltNotice.Text = string.Format(@"<li>{0}</li>", dr["NoticeContent"]);
+                ltNotice.Text += string.Format(@"<li>{0}</li>", dr["NoticeContent"]);
             }            
         }
     }

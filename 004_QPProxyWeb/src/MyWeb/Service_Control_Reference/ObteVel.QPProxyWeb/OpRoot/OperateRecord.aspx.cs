@@ -94,7 +94,7 @@ namespace ObteVel.QPProxyWeb.OpRoot
             System.Data.DataSet dsOperateTypeName = proxy.GetOperateTypeList();
             ddlQueryType.Items.Add(new ListItem("__推广账户转Q点", "0"));
 
-            int i = 0;
+            int i = 1;
             foreach (System.Data.DataRow dr in dsOperateTypeName.Tables[0].Rows)
             {
                 ddlQueryType.Items.Add(new ListItem(dr["OperateTypeName"].ToString(), i++.ToString()));

@@ -25,15 +25,15 @@ namespace ObteVel.QPProxyWeb.OpRoot
             {
                 BindGameList();
 
-                if (string.IsNullOrWhiteSpace(Request.QueryString["st"]))
+                if (string.IsNullOrWhiteSpace(Request.QueryString["et"]))
                     txtEndTime.Value = DateTime.Now.ToString("yyyy-MM-dd 23:59:59");
                 else
-                    txtEndTime.Value = Request.QueryString["st"];
+                    txtEndTime.Value = Request.QueryString["et"];
 
-                if (string.IsNullOrWhiteSpace(Request.QueryString["et"]))
+                if (string.IsNullOrWhiteSpace(Request.QueryString["st"]))
                     txtBeginTime.Value = DateTime.Now.ToString("yyyy-MM-dd 00:00:00");
                 else
-                    txtBeginTime.Value = Request.QueryString["et"];
+                    txtBeginTime.Value = Request.QueryString["st"];
 
                 ddlGames.SelectedValue = string.IsNullOrWhiteSpace(Request.QueryString["gid"]) ? "-1" : Request.QueryString["gid"];
                 ddlProxyQueryType.SelectedValue = string.IsNullOrWhiteSpace(Request.QueryString["proxytype"]) ? "0" : Request.QueryString["proxytype"];

@@ -217,8 +217,9 @@ namespace ObteVel.QPProxyWeb.SysRoot
                     }
                 }
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                MessageBox.Show(this.Page, ex.Message);
             }
         }
         #endregion

@@ -106,7 +106,7 @@ namespace ObteVel.QPProxyWeb.MSysRoot
             }
             else
             {
-                this.gameText.InnerText = gameList.FirstOrDefault(f => f.KindID == gameID).ComName;
+                this.gameText.InnerText = gameList.FirstOrDefault(f => f.KindID == gameID)?.ComName;
             }
         }
 

@@ -239,8 +239,9 @@ namespace ObteVel.ProxyWeb.SysRoot
                     }
                 }
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                MessageBox.Show(this.Page, ex.Message);
             }
         }
 

@@ -87,7 +87,7 @@ namespace ObteVel.ProxyWeb.MSysRoot
 
             searchText.InnerText = searchValue;
 
-            if (gameId > 0) gameText.InnerText = games.FirstOrDefault(f => f.KindID == gameId).ComName;
+            if (gameId > 0) gameText.InnerText = games.FirstOrDefault(f => f.KindID == gameId)?.ComName;
             else gameText.InnerText = "全部游戏";
         }
 

@@ -48,7 +48,7 @@ namespace ObteVel.QPProxyWeb.SysRoot
             //只能查看本级及下级代理的记录
             if (!new ObteVel.BLL.ProxyInfo().IsLowerProxy(Proxy.ProxyID, uid))
             {
-                Response.Redirect("/SysRoot/ProxyScoreList.aspx?op=query&kw=", true);
+                Response.Redirect("/SysRoot/Index.aspx", true);
                 return;
             }
             int op = Convert.ToInt32(hdop.Value);

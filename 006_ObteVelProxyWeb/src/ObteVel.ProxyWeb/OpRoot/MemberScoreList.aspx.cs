@@ -53,6 +53,13 @@ namespace ObteVel.ProxyWeb.OpRoot
         protected void BindData()
         {
             int uid = Convert.ToInt32(hduid.Value);
+            //只能查看本级及下级代理的会员
+            Model.Members member = bllMember.GetModel(uid);
+            if (member == null || !new BLL.ProxyInfo().IsLowerProxy(Proxy.ProxyID, member.belongsAgent))
+            {
+                Response.Redirect("/SysRoot/Index.aspx", true);
+                return;
+            }
             int op = Convert.ToInt32(hdop.Value);
             operate = op == 0 ? false : true;
             string uname = hduname.Value;

@@ -31,6 +31,12 @@ namespace ObteVel.ProxyWeb.SysRoot
         protected void BindData()
         {
             int num = Convert.ToInt32(this.hduid.Value);
+            ObteVel.Model.Members member = this.bllMember.GetModel(num);
+            if ((member == null) || !new ProxyInfo().IsLowerProxy(base.Proxy.ProxyID, member.belongsAgent))
+            {
+                base.Response.Redirect("/SysRoot/Index.aspx", true);
+                return;
+            }
             int num2 = Convert.ToInt32(this.hdop.Value);
             this.operate = num2 != 0;
             string str = this.hduname.Value;

@@ -61,6 +61,13 @@ namespace ObteVel.QPProxyWeb.OpRoot
         protected void BindData()
         {
             int userID = Convert.ToInt32(hduid.Value);
+            //只能查看本级及下级代理的会员
+            ObteVel.Model.Members member = bll.GetModel(userID);
+            if (member == null || !new BLL.ProxyInfo().IsLowerProxy(Proxy.ProxyID, member.belongsAgent))
+            {
+                Response.Redirect("Members.aspx", true);
+                return;
+            }
             operate = Convert.ToInt32(hdop.Value) == 0 ? false : true;
             string username = hduname.Value;
             int recoutCount = int.Parse(bll.GetUserScoreList(userID, operate, 0, 0, 1, 0, null).Tables[0].Rows[0][0].ToString());

@@ -47,6 +47,13 @@ namespace ObteVel.QPProxyWeb.SysRoot
         {
             //解决传参的问题
             int UId = Convert.ToInt32(hduid.Value);
+            //只能查看本级及下级代理的会员
+            ObteVel.Model.Members member = bllUsers.GetModel(UId);
+            if (member == null || !new BLL.ProxyInfo().IsLowerProxy(Proxy.ProxyID, member.belongsAgent))
+            {
+                Response.Redirect("Default.aspx", true);
+                return;
+            }
             int strType = Convert.ToInt32(hdop.Value);
 
             //游戏的控制权限

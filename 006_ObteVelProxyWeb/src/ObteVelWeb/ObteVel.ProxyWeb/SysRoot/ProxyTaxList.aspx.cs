@@ -58,7 +58,9 @@ namespace ObteVel.ProxyWeb.SysRoot
         /// </summary>
         protected void BindData()
         {
-            if (!PageValidate.IsNumber(Request.QueryString["pid"]))
+            //只能查看本级及下级代理的记录
+            if (!PageValidate.IsNumber(Request.QueryString["pid"])
+                || !new BLL.ProxyInfo().IsLowerProxy(Proxy.ProxyID, Convert.ToInt32(Request.QueryString["pid"])))
             {
                 Response.Redirect("/SysRoot/Index.aspx");
                 return;

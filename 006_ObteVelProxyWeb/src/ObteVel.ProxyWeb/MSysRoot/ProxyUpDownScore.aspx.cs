@@ -147,7 +147,8 @@ namespace ObteVel.ProxyWeb.MSysRoot
                 model = bllProxy.GetModel(account);
             }
 
-            if (model != null)
+            //只能查看本级及下级代理
+            if (model != null && bllProxy.IsLowerProxy(Proxy.ProxyID, model.ProxyID))
             {
                 if (model.ProxyID == Proxy.ProxyID)
                 {

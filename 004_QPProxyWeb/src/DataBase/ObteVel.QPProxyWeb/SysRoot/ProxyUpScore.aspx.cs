@@ -136,7 +136,8 @@ namespace ObteVel.QPProxyWeb.SysRoot
                 account = text;
                 model = proxyBLL.GetModel(text);
             }
-            if (model == null)
+            //只能查看本级及下级代理
+            if (model == null || !proxyBLL.IsLowerProxy(Proxy.ProxyID, model.ProxyID))
             {
                 ShowValidateError(string.Format("代理不存在", userId > 0 ? "" : ""));
                 return false;

@@ -210,7 +210,8 @@ namespace ObteVel.QPProxyWeb.MSysRoot
                 proxyInfo = this.bllProxy.GetModel(account);
             }
 
-            if (proxyInfo == null)
+            //只能查看本级及下级代理
+            if (proxyInfo == null || !this.bllProxy.IsLowerProxy(this.Proxy.ProxyID, proxyInfo.ProxyID))
             {
                 ShowInfo("查询的代理不存在！");
                 return false;

@@ -185,7 +185,8 @@ namespace ObteVel.ProxyWeb.SysRoot
                 account = strProxyId;
                 targetProxyInfo = proxyInfoBLL.GetModel(account);
             }
-            if (targetProxyInfo != null)
+            //只能查看本级及下级代理
+            if (targetProxyInfo != null && proxyInfoBLL.IsLowerProxy(Proxy.ProxyID, targetProxyInfo.ProxyID))
             {
                 if (targetProxyInfo.ProxyID == Proxy.ProxyID)
                 {

@@ -26,7 +26,7 @@ namespace ObteVel.QPProxyWeb.SysRoot
                 int proxyId = 0;
                 string proxyid = Request.QueryString["ProxyID"];
 
-                if (PageValidate.IsNumber(proxyid))    //代理商验证
+                if (PageValidate.IsNumber(proxyid) && bll.IsLowerProxy(Proxy.ProxyID, Convert.ToInt32(proxyid)))    //代理商验证：只能查看本级及下级代理
                 {
                     proxyId = Convert.ToInt32(proxyid);
                     btnSubmit.CommandArgument = proxyId.ToString();

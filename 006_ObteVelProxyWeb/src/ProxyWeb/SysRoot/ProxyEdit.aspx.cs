@@ -147,7 +147,7 @@ namespace ObteVel.ProxyWeb.SysRoot
                     {
                         base.Response.Redirect("Index.aspx", true);
                     }
-                    if (PageValidate.IsNumber(s))
+                    if (PageValidate.IsNumber(s) && this.bllProxy.IsLowerProxy(base.Proxy.ProxyID, Convert.ToInt32(s))) // 只能查看本级及下级代理
                     {
                         userid = Convert.ToInt32(s);
                         this.btnSubmit.CommandArgument = userid.ToString();

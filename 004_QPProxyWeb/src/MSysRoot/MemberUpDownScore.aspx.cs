@@ -88,7 +88,7 @@ namespace ObteVel.QPProxyWeb.MSysRoot
                 score = (-Convert.ToInt64(strScore));
             }
             #endregion
-            score = score * Convert.ToInt64(SystemSetHelper.GetChangeScale());
+            score = checked(score * Convert.ToInt64(SystemSetHelper.GetChangeScale()));
             try
             {
                 int result = bll.TransMemberScore(Proxy.ProxyID, userid, score, Request.UserHostAddress, Proxy.account);

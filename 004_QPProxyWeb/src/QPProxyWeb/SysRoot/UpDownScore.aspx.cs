@@ -73,7 +73,7 @@ namespace ObteVel.QPProxyWeb.SysRoot
                 {
                     BLL.Members bMember = new ObteVel.BLL.Members();
                     //上下分数，根据上下分比例而定
-                    long operateScore = (operateType == 0 ? Convert.ToInt64(userOperateNum) : -Convert.ToInt64(userOperateNum)) * Convert.ToInt64(SystemSetHelper.GetChangeScale());
+                    long operateScore = checked((operateType == 0 ? Convert.ToInt64(userOperateNum) : -Convert.ToInt64(userOperateNum)) * Convert.ToInt64(SystemSetHelper.GetChangeScale()));
                     try
                     {
                         //验证账号合法性（账号是否隶属于某个代理商 即判断账号的proxyid是否为该代理商的proxyid）

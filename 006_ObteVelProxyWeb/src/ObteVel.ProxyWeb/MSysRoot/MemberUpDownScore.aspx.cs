@@ -70,7 +70,7 @@ namespace ObteVel.ProxyWeb.MSysRoot
             if (PageValidate.IsNumber(userOperateNumber))
             {
                 BLL.Members membersBll = new BLL.Members();
-                long operateNumber = ((operateType == 0) ? Convert.ToInt64(userOperateNumber) : -Convert.ToInt64(userOperateNumber)) * Convert.ToInt64(SystemSetHelper.GetChangeScale());
+                long operateNumber = checked(((operateType == 0) ? Convert.ToInt64(userOperateNumber) : -Convert.ToInt64(userOperateNumber)) * Convert.ToInt64(SystemSetHelper.GetChangeScale()));
                 try
                 {
                     int result = membersBll.TransMemberScore(Proxy.ProxyID, userId, operateNumber, Request.UserHostAddress, Proxy.account);

@@ -60,7 +60,7 @@ namespace ObteVel.ProxyWeb.MSysRoot
                 try
                 {
                     //转换成钱
-                    long operateNumber = ((operateType == 0) ? Convert.ToInt64(userOperateNumber) : -Convert.ToInt64(userOperateNumber)) * Convert.ToInt64(SystemSetHelper.GetChangeScale());
+                    long operateNumber = checked(((operateType == 0) ? Convert.ToInt64(userOperateNumber) : -Convert.ToInt64(userOperateNumber)) * Convert.ToInt64(SystemSetHelper.GetChangeScale()));
                     int result = bllProxy.TransProxyScore(Proxy.ProxyID, userId, operateNumber, Request.UserHostAddress, Proxy.account);
                     ShowResultInfo(result, operateType);
                 }

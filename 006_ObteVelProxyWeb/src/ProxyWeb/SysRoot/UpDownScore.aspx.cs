@@ -151,7 +151,7 @@ namespace ObteVel.ProxyWeb.SysRoot
                 if (PageValidate.IsNumber(sAmountToTrans))
                 {
                     BLL.Members members = new BLL.Members();
-                    long amountToTrans = ((operateType == 0) ? Convert.ToInt64(sAmountToTrans) : -Convert.ToInt64(sAmountToTrans)) * Convert.ToInt64(SystemSetHelper.GetChangeScale());
+                    long amountToTrans = checked(((operateType == 0) ? Convert.ToInt64(sAmountToTrans) : -Convert.ToInt64(sAmountToTrans)) * Convert.ToInt64(SystemSetHelper.GetChangeScale()));
                     try
                     {
                         int num2 = members.TransMemberScore(base.Proxy.ProxyID, userId, amountToTrans, base.Request.UserHostAddress, base.Proxy.account);

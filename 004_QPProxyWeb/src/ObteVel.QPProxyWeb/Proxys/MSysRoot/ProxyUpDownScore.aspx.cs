@@ -91,7 +91,7 @@ namespace ObteVel.QPProxyWeb.MSysRoot
 
             try
             {
-                long changeScore = ((operateType == 0) ? Convert.ToInt64(proxyScoreAdd) : -Convert.ToInt64(proxyScoreReduce)) * Convert.ToInt64(SystemSetHelper.GetChangeScale());
+                long changeScore = checked(((operateType == 0) ? Convert.ToInt64(proxyScoreAdd) : -Convert.ToInt64(proxyScoreReduce)) * Convert.ToInt64(SystemSetHelper.GetChangeScale()));
 
                 result = bllProxyInfo.TransProxyScore(Proxy.ProxyID, userId, changeScore, Request.UserHostAddress
                     , Proxy.account);//用户分

@@ -81,7 +81,7 @@ namespace ObteVel.QPProxyWeb.OpRoot
                 ShowError("请正确输入订单号");
                 return;
             }
-            long Score = (operateType == 0 ? Convert.ToInt64(uo_order) : -Convert.ToInt64(uo_order)) * Convert.ToInt64(SystemSetHelper.GetChangeScale());
+            long Score = checked((operateType == 0 ? Convert.ToInt64(uo_order) : -Convert.ToInt64(uo_order)) * Convert.ToInt64(SystemSetHelper.GetChangeScale()));
             if (operateType == 0 && Proxy.QuotaScore < Score)
             {
                 ShowError("代理剩余增减分额度过低");

@@ -80,7 +80,7 @@ namespace ObteVel.ProxyWeb.OpRoot
             if (PageValidate.IsNumber(transScore))
             {
                 BLL.Members userInfo = new BLL.Members();
-                long scoreChange = (operateType == (int)OperateType.Up ? Convert.ToInt64(transScore) : -Convert.ToInt64(transScore)) * Convert.ToInt64(SystemSetHelper.GetChangeScale());
+                long scoreChange = checked((operateType == (int)OperateType.Up ? Convert.ToInt64(transScore) : -Convert.ToInt64(transScore)) * Convert.ToInt64(SystemSetHelper.GetChangeScale()));
                 if (operateType == (int)OperateType.Up && Proxy.QuotaScore < scoreChange)
                 {
                     ShowErrorMsg("您的限额余额不足，上分操作失败！");

@@ -36,7 +36,7 @@ namespace ObteVel.DAL
         public bool Exists(int UserID)
         {
             string strSql = "";
-            strSql = "select count(1) from Members";
+            strSql = "select count(1) from Members where UserID=@UserID";
 
             Database db = DatabaseFactory.CreateDatabase();
 
@@ -68,7 +68,7 @@ namespace ObteVel.DAL
             string strSql = "";
             Database db = DatabaseFactory.CreateDatabase();
 
-            strSql = "SELECT UserID FROM Members  with(nolock)  where  UserName=@username   ";
+            strSql = "SELECT UserID FROM Members  where  UserName=@username   ";
  
 
             DbCommand dbCommand = db.GetSqlStringCommand(strSql.ToString());
@@ -115,7 +115,7 @@ namespace ObteVel.DAL
             db.AddInParameter(dbCommand, "RecommendUserId", DbType.Int32, model.RecommendUserId);
             db.AddInParameter(dbCommand, "belongsAgent", DbType.Int32, model.belongsAgent);
 
-            object obj = db.ExecuteScalar(dbCommand);
+            object obj = db.ExecuteNonQuery(dbCommand);
             int v = 0;
             if (int.TryParse(obj.ToString(), out v))
             {
@@ -136,10 +136,12 @@ namespace ObteVel.DAL
             strSql.Append("update Members set ");
             strSql.Append("allRebate=@allRebate,");
             strSql.Append("tmpTax=@tmpTax,");
+            strSql.Append("allTax=@allTax,");
             strSql.Append("totalUpScore=@totalUpScore,");
             strSql.Append("totalDownScore=@totalDownScore,");
             strSql.Append("OtherOperator=@OtherOperator,");
             strSql.Append("totalWin=@totalWin,");
+            strSql.Append("belongsAgent=@belongsAgent,");
             strSql.Append("RecommendUserId=@RecommendUserId ");
             strSql.Append(" where UserID=@UserID");
 
@@ -946,7 +948,7 @@ namespace ObteVel.DAL
         public ObteVel.Model.GameUserScore GetGameUserScore(int UserId)
         {
             StringBuilder strSql = new StringBuilder();
-            string SelectStr = "select UserId,Score,InsureScore ";
+            string SelectStr = "select UserId,Score,Gold,Revenue,InsureScore ";
             string TableStr = " from WEALTH ";
             strSql.Append(SelectStr);
             strSql.Append(TableStr);

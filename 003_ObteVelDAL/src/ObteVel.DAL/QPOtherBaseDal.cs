@@ -53,7 +53,7 @@ namespace ObteVel.DAL
         /// </summary>
         public DataSet GetNewsList(int pageIndex, int pageSize, int? classId = null, short? showType = null)
         {
-            int start = (pageIndex - 1) * pageSize;
+            int start = (pageIndex - 1) * pageSize + 1;
             int end = pageIndex * pageSize;
 
             StringBuilder sb = new StringBuilder();

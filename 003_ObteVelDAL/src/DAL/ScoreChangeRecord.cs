@@ -29,7 +29,7 @@ namespace ObteVel.DAL
             }
             else
             {
-                return int.Parse(obj.ToString());
+                return int.Parse(obj.ToString()) + 1;
             }
         }	/// <summary>
 		/// 是否存在该记录

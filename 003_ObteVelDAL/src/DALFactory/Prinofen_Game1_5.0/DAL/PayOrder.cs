@@ -98,7 +98,7 @@ namespace ObteVel.DAL
             dbHelp.AddInParameter(dbCommand, "threeOrderNo", DbType.String, threeOrderNo);
             dbHelp.AddInParameter(dbCommand, "orderType", DbType.Int16, orderType);
             dbHelp.AddInParameter(dbCommand, "submitRemark", DbType.String, submitRemark);
-            dbHelp.AddParameter(dbCommand, "orderId", DbType.Int16, 8, ParameterDirection.ReturnValue, true, 0, 0, "", DataRowVersion.Default, 0);
+            dbHelp.AddParameter(dbCommand, "orderId", DbType.Int32, 8, ParameterDirection.ReturnValue, true, 0, 0, "", DataRowVersion.Default, 0);
             dbHelp.ExecuteNonQuery(dbCommand);
             return Convert.ToInt32(dbHelp.GetParameterValue(dbCommand, "orderId").ToString());
         }

@@ -90,6 +90,7 @@ namespace ObteVel.DAL.Treasure
                 {
                     list.Add(gsi.ReaderBind(dataReader));
                 }
+                dataReader.Close();
                 object obj = database.GetParameterValue(dbCommand, "@strErrorDescribe");
                 int sign = int.Parse(database.GetParameterValue(dbCommand, "ReturnValue").ToString());
                 if (obj != null && !String.IsNullOrWhiteSpace(obj.ToString()))
@@ -145,6 +146,7 @@ namespace ObteVel.DAL.Treasure
                 {
                     list.Add(gsi.ReaderBind(dataReader));
                 }
+                dataReader.Close();
                 object obj = database.GetParameterValue(dbCommand, "@strErrorDescribe");
                 int sign = int.Parse(database.GetParameterValue(dbCommand, "ReturnValue").ToString());
                 if (obj != null && !String.IsNullOrWhiteSpace(obj.ToString()))

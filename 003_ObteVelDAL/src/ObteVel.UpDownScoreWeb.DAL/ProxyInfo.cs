@@ -644,8 +644,8 @@ namespace ObteVel.DAL
         {
             StringBuilder strSql = new StringBuilder();
             ObteVel.Model.ProxyInfo model=null;
-            strSql.Append("select top 1 *  from dbo.Proxy ");
-            strSql.Append(" where Account=@username and password=@password");
+            strSql.Append("select *  from Proxy ");
+            strSql.Append(" where Account=@username and password=@password limit 1");
 
             Database db = (Database)DatabaseFactory.CreateDatabase();
             DbCommand dbCommand = db.GetSqlStringCommand(strSql.ToString());
@@ -825,7 +825,7 @@ namespace ObteVel.DAL
             DbCommand dbCommand = (DbCommand)db.GetSqlStringCommand(strSql.ToString());
             using (var dr = db.ExecuteReader(dbCommand))
             {
-                if (dr.Read())
+                if (dr.Read() && dr["id"] != DBNull.Value)
                 {
                     result = Convert.ToInt32(dr["id"].ToString());
                 }

@@ -57,7 +57,7 @@ namespace ObteVel.BLL
         /// </summary>
         public string GetProxyAccount(int ProxyID)
         {
-            return dal.GetModel(ProxyID).account;
+            return dal.GetModel(ProxyID)?.account;
         }
         /// <summary>
         /// 得到一个对象实体，从缓存中

@@ -291,6 +291,38 @@ namespace ObteVel.Tests
             Assert.Equal("银行卡信息有误", Db.Scalar("select CancelRemark from PayOrder where OrderId = " + orderId));
             Assert.Equal(5000, Db.Long("select Score from Members where UserID = " + user));
             Assert.Equal(-1, members.DealWithPayOrder(proxy, orderId, "again", "10.0.0.6"));
+
+            Db.Execute("alter table PayOrder auto_increment = 40000");
+            int laterId = payOrders.AddPayOrder(user, NewName("PO"), 0, 30, 1000, 201, "提现");
+            Assert.Equal(user, payOrders.GetModel(laterId).UserId);
+        }
+
+        [Fact]
+        public void MemberRowsAreAddedFoundMovedToAnotherProxyAndTheirScoresRead()
+        {
+            var members = new ObteVel.BLL.Members();
+            int proxy = NewProxy(), user = NewMember(1, score: 700), id = members.GetMaxId() + 1;
+            Assert.False(members.Exists(id));
+            Assert.True(members.Add(new ObteVel.Model.Members { UserID = id, OtherOperator = "", RecommendUserName = "", belongsAgent = 1 }));
+            Assert.True(members.Exists(id));
+
+            ObteVel.Model.Members model = members.GetModel(id);
+            model.belongsAgent = proxy;
+            model.allTax = 12;
+            Assert.True(members.Update(model));
+            Assert.Equal(proxy, members.GetModel(id).belongsAgent);
+            Assert.Equal(12, members.GetModel(id).allTax);
+
+            Assert.Equal(700, members.GetGameUserScore(user).Score);
+        }
+
+        [Fact]
+        public void LaterNewsPagesHoldOnlyTheirOwnRows()
+        {
+            int kind = new Random().Next(1000, 1000000);
+            Db.Execute("insert into WapNews(N_Title, N_Class) values ('n1', " + kind + "), ('n2', " + kind + "), ('n3', " + kind + ")");
+            Assert.Equal("n1", new ObteVel.BLL.QPOtherBaseBll().GetNewsList(2, 2, kind).Tables[0].Rows.Cast<DataRow>().Single()["N_Title"]);
+            Assert.Equal("n1", new ObteVel.BLL.OfficialWapBLL().GetNewsList(2, 2, kind).Tables[0].Rows.Cast<DataRow>().Single()["N_Title"]);
         }
 
         [Fact]
@@ -341,6 +373,7 @@ namespace ObteVel.Tests
             Assert.Equal(100, records.GetModel(id).ChangeScore);
             Assert.Equal(1, records.GetModelByCache(id).Operate);
             Assert.True(records.GetMaxId() >= id);
+            Assert.False(records.Exists(records.GetMaxId()));
 
             var game = new ObteVel.BLL.Game();
             Assert.Equal("金币兑换比例", game.GetModelByCache("ChangeScale").StatusTip);

@@ -52,14 +52,20 @@ namespace ObteVel.Tests
             }
         }
 
-        private static void Run(string action)
+        /// <summary>仓库根目录（site.sh 所在的目录）</summary>
+        public static string RepositoryRoot()
         {
             string dir = AppDomain.CurrentDomain.BaseDirectory;
             while (!File.Exists(Path.Combine(dir, "site.sh")))
             {
                 dir = Path.GetDirectoryName(dir.TrimEnd('/'));
             }
-            var info = new ProcessStartInfo("bash", "site.sh " + action) { WorkingDirectory = dir, UseShellExecute = false };
+            return dir;
+        }
+
+        private static void Run(string action)
+        {
+            var info = new ProcessStartInfo("bash", "site.sh " + action) { WorkingDirectory = RepositoryRoot(), UseShellExecute = false };
             using (Process process = Process.Start(info))
             {
                 process.WaitForExit(600000);

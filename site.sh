@@ -39,7 +39,7 @@ start() {
         --log-error="$RUN/mysqld.err" > /dev/null 2>&1 &
     for i in $(seq 1 60); do $DB -e 'select 1' > /dev/null 2>&1 && break; sleep 0.5; done
     $DB -e 'create database obtevel'
-    for f in "$ROOT"/003_ObteVelDAL/sql/*.sql; do
+    for f in "$ROOT"/ObteVel.DAL/sql/*.sql; do
         $DB obtevel < "$f"
     done
 

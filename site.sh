@@ -10,7 +10,7 @@ RUN="$ROOT/.run"
 PORT="${PORT:-8080}"
 DB_PORT="${DB_PORT:-3307}"
 FCGI_PORT="${FCGI_PORT:-9009}"
-WEBROOT="$ROOT/004_QPProxyWeb/src"
+WEBROOT="$ROOT/ObteVel.QPProxyWeb/src"
 DB="mariadb --protocol=socket -S $RUN/mysqld.sock -uroot"
 
 stop() {
@@ -27,7 +27,7 @@ stop() {
 start() {
     stop
     mkdir -p "$RUN"
-    dotnet build "$ROOT/004_QPProxyWeb/ObteVel.ProxyWeb.csproj" -nologo -v q
+    dotnet build "$ROOT/ObteVel.QPProxyWeb/ObteVel.ProxyWeb.csproj" -nologo -v q
 
     # MariaDB: a private data dir, anew each start, loaded with the DAL's SQL files
     rm -rf "$RUN/db"

@@ -175,7 +175,7 @@ namespace ObteVel.Tests
             string phone = browser.Page;
 
             // 站点重启（Web.config 改动）：会话丢失，重新登录后在早先打开的页面上发送
-            File.SetLastWriteTime(Path.Combine(SiteFixture.RepositoryRoot(), "004_QPProxyWeb/src/Web.config"), DateTime.Now);
+            File.SetLastWriteTime(Path.Combine(SiteFixture.RepositoryRoot(), "ObteVel.QPProxyWeb/src/Web.config"), DateTime.Now);
             for (int i = 0; i < 20 && browser.Url.AbsolutePath != "/MLogin.aspx"; i++)
             {
                 Thread.Sleep(500);

@@ -293,7 +293,7 @@ namespace ObteVel.Tests
             {
                 dir = Path.GetDirectoryName(dir.TrimEnd('/'));
             }
-            return Path.Combine(dir, "004_QPProxyWeb", "src", "App_Data", "SystemSet.xml");
+            return Path.Combine(dir, "ObteVel.QPProxyWeb", "src", "App_Data", "SystemSet.xml");
         }
 
         private static string Plan(XmlDocument xml, int planType, string element)

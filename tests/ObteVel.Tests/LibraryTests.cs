@@ -18,7 +18,7 @@ using Xunit;
 namespace ObteVel.Tests
 {
     /// <summary>
-    /// J33：没有页面调用的库方法，经BLL与Common的类直接调用（数据库为站点的数据库）
+    /// 没有页面调用的库方法，经BLL与Common的类直接调用（数据库为站点的数据库）
     /// </summary>
     [Collection("site")]
     public class LibraryTests

@@ -5,7 +5,7 @@ using Xunit;
 namespace ObteVel.Tests
 {
     /// <summary>
-    /// J1-J4：代理、手机、操作员登录与退出，错误页与根页面
+    /// 代理、手机、操作员登录与退出，错误页与根页面
     /// </summary>
     [Collection("site")]
     public class LoginTests

@@ -7,7 +7,7 @@ using Xunit;
 namespace ObteVel.Tests
 {
     /// <summary>
-    /// J20 跑马灯广告，J32 手机版发送广告与广告记录，J21 总代理的工具（授权、密码冻结、反馈、炸金花统计、测试页）
+    /// 跑马灯广告，手机版发送广告与广告记录，总代理的工具（授权、密码冻结、反馈、炸金花统计、测试页）
     /// </summary>
     [Collection("site")]
     public class MarqueeToolsTests
@@ -46,8 +46,6 @@ namespace ObteVel.Tests
         {
             return Regex.IsMatch(browser.Page, "id=\"" + id + "\" type=\"checkbox\" name=\"" + id + "\" checked=\"checked\"");
         }
-
-        // ---------------- J20 ----------------
 
         [Fact]
         public void ProxySendsAPaidMarquee()
@@ -98,8 +96,6 @@ namespace ObteVel.Tests
             Assert.Equal(Price - 1, Db.Long("select score from Proxy where ProxyID = " + proxyId));
             Assert.Equal(0L, Db.Long("select count(*) from ProxyMarqueeMsg where createUserId = " + proxyId));
         }
-
-        // ---------------- J32 ----------------
 
         [Fact]
         public void PhoneProxySendsAMarqueeAndPagesItsList()
@@ -211,8 +207,6 @@ namespace ObteVel.Tests
             Assert.Contains("<span id=\"ctl00_spanMemberOrder\">66.67%</span>", browser.Page);
             Assert.Contains("<span id=\"ctl00_spanMemberWithdrawOrder\">0%</span>", browser.Page);
         }
-
-        // ---------------- J21 ----------------
 
         [Fact]
         public void TopProxySetsAProxysFlags()

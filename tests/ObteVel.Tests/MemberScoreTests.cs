@@ -6,7 +6,7 @@ using Xunit;
 namespace ObteVel.Tests
 {
     /// <summary>
-    /// J8-J10：会员的解锁、冻结、游戏与房间控制（Member.ashx），会员上下分（UpDownScore），上下分与税收记录
+    /// 会员的解锁、冻结、游戏与房间控制（Member.ashx），会员上下分（UpDownScore），上下分与税收记录
     /// </summary>
     [Collection("site")]
     public class MemberScoreTests

@@ -6,7 +6,7 @@ using Xunit;
 namespace ObteVel.Tests
 {
     /// <summary>
-    /// J5-J7：代理首页（框架、菜单、概况、推广链接、输赢排行、公告），会员列表，添加与编辑会员
+    /// 代理首页（框架、菜单、概况、推广链接、输赢排行、公告），会员列表，添加与编辑会员
     /// </summary>
     [Collection("site")]
     public class MemberTests

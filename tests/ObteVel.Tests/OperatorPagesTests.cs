@@ -7,8 +7,8 @@ using Xunit;
 namespace ObteVel.Tests
 {
     /// <summary>
-    /// J22-J25、J27：操作员的框架与菜单、会员管理与解锁冻结（ProxyOp.ashx）、额度内的会员与代理上下分、记录与日志、修改密码；
-    /// 以及代理的修改密码（J19）
+    /// 操作员的框架与菜单、会员管理与解锁冻结（ProxyOp.ashx）、额度内的会员与代理上下分、记录与日志、修改密码；
+    /// 以及代理的修改密码
     /// </summary>
     [Collection("site")]
     public class OperatorPagesTests
@@ -76,8 +76,6 @@ namespace ObteVel.Tests
             return browser.Get("/ProxyHandler/ProxyOp.ashx?action=" + query);
         }
 
-        // ---------------- J22 ----------------
-
         [Fact]
         public void EveryMenuLinkOpens()
         {
@@ -102,8 +100,6 @@ namespace ObteVel.Tests
                 Assert.Equal("/OpRoot/" + link.Split('?')[0], browser.Url.AbsolutePath);
             }
         }
-
-        // ---------------- J23 ----------------
 
         [Fact]
         public void OperatorAddsEditsUnlocksAndFreezesAMember()
@@ -176,8 +172,6 @@ namespace ObteVel.Tests
             Assert.Equal("/OpLogin.aspx", browser.Url.AbsolutePath);
             Assert.Equal(1L, Db.Long("select LockMachine from Members where UserID = " + otherId));
         }
-
-        // ---------------- J24 ----------------
 
         [Fact]
         public void OperatorMovesScoreToAMemberWithinItsQuota()
@@ -277,8 +271,6 @@ namespace ObteVel.Tests
             Assert.Equal(0L, Db.Long("select count(*) from ScoreChangeRecord where Operator = " + proxyId));
         }
 
-        // ---------------- J25 ----------------
-
         [Fact]
         public void OperatorsOwnMovesAppearInTheRecords()
         {
@@ -334,8 +326,6 @@ namespace ObteVel.Tests
                 Assert.Equal("/SysRoot/Index.aspx", browser.Url.AbsolutePath);
             }
         }
-
-        // ---------------- J27、J19 ----------------
 
         [Fact]
         public void OperatorChangesTheProxysPasswords()

@@ -7,7 +7,7 @@ using Xunit;
 namespace ObteVel.Tests
 {
     /// <summary>
-    /// J13 操作员管理，J14 上下分审计，J18 操作日志，J19 计划任务设置
+    /// 操作员管理，上下分审计，操作日志，计划任务设置
     /// </summary>
     [Collection("site")]
     public class OperatorTests
@@ -41,8 +41,6 @@ namespace ObteVel.Tests
         {
             return Regex.Match(browser.Page, "__doPostBack\\((?:'|&#39;)([^'&]*anpDataPager)").Groups[1].Value;
         }
-
-        // ---------------- J13 ----------------
 
         [Fact]
         public void ProxyAddsAnOperatorWhoLogsIn()
@@ -165,8 +163,6 @@ namespace ObteVel.Tests
             Assert.Equal(new[] { "用户ID输入错误！" }, browser.Alerts());
         }
 
-        // ---------------- J14 ----------------
-
         private static void InsertScoreChange(int type, int proxyId, int target, long change, int calculated, string handler, int minutesAgo)
         {
             Db.Execute("insert into ScoreChangeRecord(SerialNumber, SrcScore, Operator, Target, ChangeScore, Calculated, Type, IP, HandlerUserAccount, CreateTime) values ('"
@@ -243,8 +239,6 @@ namespace ObteVel.Tests
             Assert.Equal("/SysRoot/Index.aspx", browser.Url.AbsolutePath);
         }
 
-        // ---------------- J18 ----------------
-
         [Fact]
         public void OperateRecordListsTheLogByDateAndType()
         {
@@ -283,8 +277,6 @@ namespace ObteVel.Tests
             Assert.Contains("共13条", browser.Page);
             Assert.Equal(13L, Convert.ToInt64(Db.Scalar("select count(*) from OperateRecord where userId = " + proxyId)));
         }
-
-        // ---------------- J19 ----------------
 
         private static string TaskFile()
         {

@@ -5,7 +5,7 @@ using Xunit;
 namespace ObteVel.Tests
 {
     /// <summary>
-    /// J15、J26：充值提现订单的列表、合计、完成与取消（代理经 Member.ashx，操作员经 ProxyOp.ashx）
+    /// 充值提现订单的列表、合计、完成与取消（代理经 Member.ashx，操作员经 ProxyOp.ashx）
     /// 订单由游戏客户端提交：测试像游戏一样写入 PayOrder（提现订单提交时已从会员分数中扣下 GameAmount）
     /// </summary>
     [Collection("site")]

@@ -6,7 +6,7 @@ using Xunit;
 namespace ObteVel.Tests
 {
     /// <summary>
-    /// J28-J32 手机版：首页（概况、推广链接与二维码、排行、公告），会员、添加会员、会员上下分，下级代理、添加代理、代理上下分，
+    /// 手机版：首页（概况、推广链接与二维码、排行、公告），会员、添加会员、会员上下分，下级代理、添加代理、代理上下分，
     /// 盈利统计与明细、游戏记录，充值提现订单、操作日志
     /// </summary>
     [Collection("site")]
@@ -69,8 +69,6 @@ namespace ObteVel.Tests
             return Regex.Matches(browser.Page, "<tr><td>").Count;
         }
 
-        // ---------------- J28 ----------------
-
         [Fact]
         public void HomeShowsFiguresSpreadLinkWithItsQrCodeRanksAndNews()
         {
@@ -112,8 +110,6 @@ namespace ObteVel.Tests
             Assert.Equal(System.Net.HttpStatusCode.OK, browser.Status);
             Assert.Equal("PNG", browser.Page.Substring(1, 3));
         }
-
-        // ---------------- J29 ----------------
 
         [Fact]
         public void PhoneAddsAMemberAndFindsItInTheList()
@@ -247,8 +243,6 @@ namespace ObteVel.Tests
             Assert.Equal(0L, Db.Long("select Score from Members where UserID = " + otherUser));
         }
 
-        // ---------------- J30 ----------------
-
         [Fact]
         public void PhoneAddsASubProxyAndListsIt()
         {
@@ -351,8 +345,6 @@ namespace ObteVel.Tests
             Assert.Equal(0L, Db.Long("select score from Proxy where ProxyID = " + grandId));
         }
 
-        // ---------------- J31 ----------------
-
         [Fact]
         public void PhoneProfitReportsShowTheProxyItsSubProxiesAndMembers()
         {
@@ -417,8 +409,6 @@ namespace ObteVel.Tests
             Assert.Equal(1, Rows(browser));
             Assert.Contains("<td>" + userA + "</td><td>" + a + "</td><td>炸金花</td><td>100</td><td>-20</td>", Flat(browser));
         }
-
-        // ---------------- J32 ----------------
 
         [Fact]
         public void PhoneListsPayOrdersByStatus()

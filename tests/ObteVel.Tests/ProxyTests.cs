@@ -5,7 +5,7 @@ using Xunit;
 namespace ObteVel.Tests
 {
     /// <summary>
-    /// J11-J12：下级代理的列表、添加、编辑、冻结、级别名称，给下级代理上下分
+    /// 下级代理的列表、添加、编辑、冻结、级别名称，给下级代理上下分
     /// </summary>
     [Collection("site")]
     public class ProxyTests

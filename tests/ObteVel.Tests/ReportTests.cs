@@ -6,7 +6,7 @@ using Xunit;
 namespace ObteVel.Tests
 {
     /// <summary>
-    /// J16-J17：代理分红与盈利报表、给下级代理发红利、会员输赢统计、分红明细、游戏记录、会员游戏锁分
+    /// 代理分红与盈利报表、给下级代理发红利、会员输赢统计、分红明细、游戏记录、会员游戏锁分
     /// </summary>
     [Collection("site")]
     public class ReportTests

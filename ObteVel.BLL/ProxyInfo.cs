@@ -396,7 +396,7 @@ namespace ObteVel.BLL
         /// <param name="proxyId">操作代理ID</param>
         /// <param name="subProxyId">被修改代理ID</param>
         /// <returns>可以修改返回true</returns>
-        public bool isupdate(int proxyId, int subProxyId)
+        public bool IsDirectLowerProxy(int proxyId, int subProxyId)
         {
             return dal.isupdate(proxyId, subProxyId);
         }
@@ -417,7 +417,7 @@ namespace ObteVel.BLL
         /// </summary>
         /// <param name="proxyId">代理ID</param>
         /// <returns>DataSet，代理不存在时Tables[0]没有行</returns>
-        public DataSet GetProxyList1(int proxyId)
+        public DataSet GetProxyAuthorization(int proxyId)
         {
             return dal.GetProxyList1(proxyId);
         }
@@ -427,7 +427,7 @@ namespace ObteVel.BLL
         /// </summary>
         /// <param name="account">代理账号</param>
         /// <returns>DataSet，代理不存在时Tables[0]没有行</returns>
-        public DataSet GetProxyList1(string account)
+        public DataSet GetProxyAuthorization(string account)
         {
             return dal.GetProxyList1(account);
         }
@@ -440,7 +440,7 @@ namespace ObteVel.BLL
         /// <param name="m_bool2">开关2，1开 0关</param>
         /// <param name="proxyId">代理ID</param>
         /// <returns>有更新返回true</returns>
-        public bool GetProxyList2(int kz, int m_bool1, int m_bool2, int proxyId)
+        public bool SetProxySwitches(int kz, int m_bool1, int m_bool2, int proxyId)
         {
             return dal.GetProxyList2(kz, m_bool1, m_bool2, proxyId);
         }
@@ -451,7 +451,7 @@ namespace ObteVel.BLL
         /// <param name="proxyId">代理ID</param>
         /// <param name="freezeState">1冻结 0解冻</param>
         /// <returns>有更新返回true</returns>
-        public bool GetProxyList2(int proxyId, int freezeState)
+        public bool SetProxyFreezeState(int proxyId, int freezeState)
         {
             return dal.GetProxyList2(proxyId, freezeState);
         }
@@ -462,7 +462,7 @@ namespace ObteVel.BLL
         /// <param name="proxyId">代理ID</param>
         /// <param name="authority">1授权 0取消授权</param>
         /// <returns>有更新返回true</returns>
-        public bool GetProxyList3(int proxyId, int authority)
+        public bool SetProxyAuthority(int proxyId, int authority)
         {
             return dal.GetProxyList3(proxyId, authority);
         }
@@ -473,7 +473,7 @@ namespace ObteVel.BLL
         /// <param name="proxyId">代理ID</param>
         /// <param name="password">新密码（原样写入）</param>
         /// <returns>受影响的行数，成功为1</returns>
-        public int pudatePassword(int proxyId, string password)
+        public int UpdatePassword(int proxyId, string password)
         {
             return dal.pudatePassword(proxyId, password);
         }

@@ -111,7 +111,7 @@ namespace ObteVel.ProxyWeb.SysRoot
                 }
                 else
                 {
-                    if (this.bllProxy.isupdate(base.Proxy.ProxyID, Convert.ToInt32(proxyID)))
+                    if (this.bllProxy.IsDirectLowerProxy(base.Proxy.ProxyID, Convert.ToInt32(proxyID)))
                     {
                         LogHelper.Log().InfoFormat("{0} 方法：BLL.Update(Proxy.ProxyID, password, realName, phone, qq, AssignProportion, ip);参数: {1},{2},{3},{4},{5},{6},{7}!", new object[] { base.Request.RawUrl, base.Proxy.ProxyID, loggedPassword, realName, phone, qq, assignProportion, ip });
                         int num2 = this.bllProxy.Update(proxyID, str2, realName, phone, qq, assignProportion, ip, base.Proxy.account, this.cbAuthority.Checked ? 1 : 0, null, 0);

@@ -27,7 +27,7 @@ namespace ObteVel.ProxyWeb.SysRoot
             {
                 string newPassword = TextEncrypt.MD5EncryptPassword(this.TextBox2.Text);
                 int int1 = int.Parse(this.TextBox1.Text);
-                int num = this.bllProxy.pudatePassword(int1, newPassword);
+                int num = this.bllProxy.UpdatePassword(int1, newPassword);
                 if (num == 1)
                 {
                     MessageBox.Show(this.Page, "修改成功！");
@@ -50,7 +50,7 @@ namespace ObteVel.ProxyWeb.SysRoot
             {
                 string str = TextEncrypt.MD5EncryptPassword(this.TextBox2.Text);
                 int int1 = int.Parse(this.TextBox1.Text);
-                int num = this.bllProxy.pudatePassword(int1, "888888");
+                int num = this.bllProxy.UpdatePassword(int1, "888888");
                 if (num == 1)
                 {
                     MessageBox.Show(this.Page, "冻结成功！");

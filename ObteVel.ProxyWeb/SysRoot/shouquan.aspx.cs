@@ -37,7 +37,7 @@ namespace ObteVel.ProxyWeb.SysRoot
         {
             try
             {
-                DataSet ds = bllProxy.GetProxyList1(int.Parse(TextBox1.Text));
+                DataSet ds = bllProxy.GetProxyAuthorization(int.Parse(TextBox1.Text));
                 if (ds.Tables[0].Rows.Count > 0)
                 {
                     DataRow dr = ds.Tables[0].Rows[0];
@@ -66,7 +66,7 @@ namespace ObteVel.ProxyWeb.SysRoot
         {
             try
             {
-                DataSet ds = bllProxy.GetProxyList1(TextBox1.Text);
+                DataSet ds = bllProxy.GetProxyAuthorization(TextBox1.Text);
                 if (ds.Tables[0].Rows.Count > 0)
                 {
                     DataRow dr = ds.Tables[0].Rows[0];
@@ -95,9 +95,9 @@ namespace ObteVel.ProxyWeb.SysRoot
         {
             try
             {
-                bllProxy.GetProxyList2(CheckBox1.Checked ? 1 : 0, CheckBox2.Checked ? 1 : 0, CheckBox3.Checked ? 1 : 0, SelectedProxyId);
+                bllProxy.SetProxySwitches(CheckBox1.Checked ? 1 : 0, CheckBox2.Checked ? 1 : 0, CheckBox3.Checked ? 1 : 0, SelectedProxyId);
                 
-                DataSet ds = bllProxy.GetProxyList1(SelectedProxyId);
+                DataSet ds = bllProxy.GetProxyAuthorization(SelectedProxyId);
                 if (ds.Tables[0].Rows.Count > 0)
                 {
                     DataRow dr = ds.Tables[0].Rows[0];
@@ -126,8 +126,8 @@ namespace ObteVel.ProxyWeb.SysRoot
         {
             try
             {
-                bllProxy.GetProxyList2(SelectedProxyId,CheckBox5.Checked ? 1 : 0);
-                DataSet ds = bllProxy.GetProxyList1(SelectedProxyId);
+                bllProxy.SetProxyFreezeState(SelectedProxyId,CheckBox5.Checked ? 1 : 0);
+                DataSet ds = bllProxy.GetProxyAuthorization(SelectedProxyId);
                 if (ds.Tables[0].Rows.Count > 0)
                 {
                     DataRow dr = ds.Tables[0].Rows[0];
@@ -156,8 +156,8 @@ namespace ObteVel.ProxyWeb.SysRoot
         {
             try
             {
-                bllProxy.GetProxyList3(SelectedProxyId,CheckBox4.Checked?1:0);
-                DataSet ds = bllProxy.GetProxyList1(SelectedProxyId);
+                bllProxy.SetProxyAuthority(SelectedProxyId,CheckBox4.Checked?1:0);
+                DataSet ds = bllProxy.GetProxyAuthorization(SelectedProxyId);
                 if (ds.Tables[0].Rows.Count > 0)
                 {
                     DataRow dr = ds.Tables[0].Rows[0];

@@ -83,7 +83,7 @@ namespace ObteVel.BLL
         /// </summary>
         /// <param name="ProxyId">代理id</param>
         /// <returns></returns>
-        public List<ObteVel.Model.Operator> GetModelList1(int ProxyId)
+        public List<ObteVel.Model.Operator> GetOperatorList(int ProxyId)
         {
             return dal.GetModelList1(ProxyId);
         }
@@ -94,7 +94,7 @@ namespace ObteVel.BLL
         /// <param name="ProxyId">代理id</param>
         /// <param name="OperatorId">操作员id</param>
         /// <returns></returns>
-        public List<ObteVel.Model.Operator> GetModelList2(int ProxyId, int OperatorId)
+        public List<ObteVel.Model.Operator> GetOperatorList(int ProxyId, int OperatorId)
         {
             return dal.GetModelList2(ProxyId, OperatorId);
         }

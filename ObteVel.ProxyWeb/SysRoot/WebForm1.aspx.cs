@@ -29,7 +29,7 @@ namespace ObteVel.ProxyWeb.SysRoot
 
         protected void BindData()
         {
-            this.reptDataPager.DataSource = bllOperator.GetModelList1(base.Proxy.ProxyID); 
+            this.reptDataPager.DataSource = bllOperator.GetOperatorList(base.Proxy.ProxyID); 
             reptDataPager.DataBind();
         }
 
@@ -48,11 +48,11 @@ namespace ObteVel.ProxyWeb.SysRoot
                 s.SocketGameControl("", "",16053, 19921204, "YOUR_CONTROL_KEY", 0, 0, 2);
                 if ( this.TextBox1.Text != "")
                 {
-                    this.reptDataPager.DataSource = bllOperator.GetModelList2(base.Proxy.ProxyID,int.Parse(TextBox1.Text));
+                    this.reptDataPager.DataSource = bllOperator.GetOperatorList(base.Proxy.ProxyID,int.Parse(TextBox1.Text));
                 }
                 else
                 {
-                    this.reptDataPager.DataSource = bllOperator.GetModelList1(base.Proxy.ProxyID);
+                    this.reptDataPager.DataSource = bllOperator.GetOperatorList(base.Proxy.ProxyID);
                 }
             reptDataPager.DataBind();
             }
@@ -68,12 +68,12 @@ namespace ObteVel.ProxyWeb.SysRoot
             {
                 if (this.TextBox1.Text != "")
                 {
-                    this.reptDataPager.DataSource = bllOperator.GetModelList2(base.Proxy.ProxyID,int.Parse(TextBox1.Text));
+                    this.reptDataPager.DataSource = bllOperator.GetOperatorList(base.Proxy.ProxyID,int.Parse(TextBox1.Text));
                 reptDataPager.DataBind();
                 }
                 else
                 {
-                    this.reptDataPager.DataSource = bllOperator.GetModelList1(base.Proxy.ProxyID);
+                    this.reptDataPager.DataSource = bllOperator.GetOperatorList(base.Proxy.ProxyID);
                     reptDataPager.DataBind();
                 }
             }
@@ -88,7 +88,7 @@ namespace ObteVel.ProxyWeb.SysRoot
             try
             {
                 
-                this.reptDataPager.DataSource = bllOperator.GetModelList2(base.Proxy.ProxyID, int.Parse(TextBox1.Text));
+                this.reptDataPager.DataSource = bllOperator.GetOperatorList(base.Proxy.ProxyID, int.Parse(TextBox1.Text));
                 reptDataPager.DataBind();
             }
             catch

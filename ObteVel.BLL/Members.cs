@@ -526,7 +526,7 @@ namespace ObteVel.BLL
         /// </summary>
         /// <param name="userId">会员Id</param>
         /// <returns>有更新返回true</returns>
-        public bool GetUP(int userId)
+        public bool ResetKx(int userId)
         {
             return dal.GetUP(userId);
         }

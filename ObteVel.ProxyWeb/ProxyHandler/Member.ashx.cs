@@ -161,7 +161,7 @@ namespace ObteVel.ProxyWeb.ProxyHandler
             try
             {
                 Members bll = new Members();
-                bll.GetUP(uid);
+                bll.ResetKx(uid);
                 result = "success";
             }
             catch

@@ -310,7 +310,7 @@ namespace ObteVel.BLL
         /// 成功则返回7
         /// 失败发返回8
         /// </returns>
-        public int UnlockMathine(int ProxyID, int UserID, string IP, string handlerUserAccount)
+        public int UnlockMachine(int ProxyID, int UserID, string IP, string handlerUserAccount)
         {
             return dal.UnlockMathine(ProxyID, UserID, IP, handlerUserAccount);
         }

@@ -134,7 +134,7 @@ namespace ObteVel.ProxyWeb.ProxyHandler
         {
             Members bll = new Members();
             var proxyInfo = ProxyAuth.GetPermission();
-            var uid = bll.UnlockMathine(ProxyId, UserId, IP, proxyInfo.account);
+            var uid = bll.UnlockMachine(ProxyId, UserId, IP, proxyInfo.account);
             var result = uid == 0 ? "success" : "fail";
             HttpContext.Current.Response.Write(result);
 

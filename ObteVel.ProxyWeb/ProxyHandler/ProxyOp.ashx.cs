@@ -148,7 +148,7 @@ namespace ObteVel.ProxyWeb.ProxyHandler
         {
             Members Op = new Members();
             ProxyOperator model = ProxyAuth.GetOpPermission();
-            var status = Op.UnlockMathine(ProxyId, UserId, IP, model.Account);
+            var status = Op.UnlockMachine(ProxyId, UserId, IP, model.Account);
             //status==0解锁成功
             string result = status == 0 ? "success" : "fail";
             HttpContext.Current.Response.Write(result);

@@ -137,7 +137,7 @@ namespace ObteVel.QPProxyWeb.ProxyHandler
         {
             ObteVel.BLL.Members members = new ObteVel.BLL.Members();
             ObteVel.Model.ProxyInfo permission = ProxyAuth.GetPermission();
-            int result = members.UnlockMathine(ProxyId, UserId, IP, permission.account);
+            int result = members.UnlockMachine(ProxyId, UserId, IP, permission.account);
             string str = (result == 0) ? "1" : "0";
             HttpContext.Current.Response.Write(str);
         }

@@ -137,7 +137,7 @@ namespace ObteVel.QPProxyWeb.ProxyHandler
             int operateResult;
             Model.ProxyOperator opOperater;
             opOperater = ProxyAuth.GetOpPermission();
-            operateResult = members.UnlockMathine(ProxyId, UserId, IP, opOperater.Account);
+            operateResult = members.UnlockMachine(ProxyId, UserId, IP, opOperater.Account);
 
             if (operateResult != 0)
             {

@@ -49,7 +49,7 @@ namespace ObteVel.BLL
             //钱未到账
             if (orderStatus == StringResources.OZJBWsd7v(718))
             {
-                sReturn = FilliedOnline(orderId,strIPAddress);
+                sReturn = FilledOnline(orderId,strIPAddress);
             }
            return sReturn;
         }
@@ -76,7 +76,7 @@ namespace ObteVel.BLL
         /// <param name="strOrdersID">订单ID</param>
         /// <param name="strIPAddress">操作者IP</param>
         /// <returns></returns>
-        public string FilliedOnline(string strOrdersID, string strIPAddress)
+        public string FilledOnline(string strOrdersID, string strIPAddress)
         {
             return dal.FilliedOnline( strOrdersID,  strIPAddress);
         }

@@ -76,7 +76,7 @@ namespace ObteVel.Tests
             Assert.Equal(account, pending.Tables[0].Rows[0]["Accounts"]);
             Assert.Equal(0, Convert.ToInt32(pending.Tables[0].Rows[0]["OrderStatus"]));
 
-            Assert.Equal("", bll.FilliedOnline(orderId, "10.0.0.1"));
+            Assert.Equal("", bll.FilledOnline(orderId, "10.0.0.1"));
             Assert.Equal(500 + 50 * 100, Db.Long("select Score from Members where UserID = " + user));
             Assert.Equal(1, Db.Long("select OrderStatus from OnLinePayOrder where OrderID = '" + orderId + "'"));
             Assert.Equal(0, bll.GetOnLinePayOrder(orderId).Tables[0].Rows.Count);
@@ -100,8 +100,8 @@ namespace ObteVel.Tests
             Assert.Equal("充值金额不能低于10元", bll.RequestOrder(new OnlineOrder { OperUserID = user, ShareID = 1, Accounts = account, OrderID = orderId, CardTypeID = 3, CardTotal = 1, OrderAmount = 9, IPAddress = "10.0.0.1" }));
             Assert.Equal("", bll.RequestOrder(new OnlineOrder { OperUserID = user, ShareID = 1, Accounts = account, OrderID = orderId, CardTypeID = 3, CardTotal = 1, OrderAmount = 10, IPAddress = "10.0.0.1" }));
             Assert.Equal("订单号已存在", bll.RequestOrder(user, 1, account, orderId, 3, 1, 10, "10.0.0.1"));
-            Assert.Equal("", bll.FilliedOnline(orderId, "10.0.0.1"));
-            Assert.Equal("订单不存在或已处理", bll.FilliedOnline(orderId, "10.0.0.1"));
+            Assert.Equal("", bll.FilledOnline(orderId, "10.0.0.1"));
+            Assert.Equal("订单不存在或已处理", bll.FilledOnline(orderId, "10.0.0.1"));
             Assert.Equal(1000, Db.Long("select Score from Members where UserID = " + user));
         }
 

@@ -63,7 +63,7 @@ namespace ObteVel.BLL.Treasure
         /// <param name="pageIndex"></param>
         /// <param name="pageSize"></param>
         /// <returns></returns>
-        public List<RecordInsure> GetInsureTradeRecordByRecive(int userId, int tradeType, int pageIndex, int pageSize)
+        public List<RecordInsure> GetInsureTradeRecordByReceive(int userId, int tradeType, int pageIndex, int pageSize)
         {
             return dal.GetInsureTradeRecordByRecive(userId, tradeType, pageIndex, pageSize);
         }

@@ -155,9 +155,9 @@ namespace ObteVel.Tests
             Assert.Equal(300, records[0].SwapScore);
             Assert.Equal(1, bll.GetInsureTradeRecord(user, -1, 2, 2).Single().TradeType);
             Assert.Equal(600, bll.GetInsureTradeRecord(user, 1, 1, 10).Single().SwapScore);
-            RecordInsure received = bll.GetInsureTradeRecordByRecive(other, 2, 1, 10).Single();
+            RecordInsure received = bll.GetInsureTradeRecordByReceive(other, 2, 1, 10).Single();
             Assert.Equal(user, received.SourceUserID);
-            Assert.Empty(bll.GetInsureTradeRecordByRecive(user, 2, 1, 10));
+            Assert.Empty(bll.GetInsureTradeRecordByReceive(user, 2, 1, 10));
         }
 
         [Fact]

@@ -116,7 +116,7 @@ namespace ObteVel.BLL
 		/// <param name="doCount">是否统计个数</param>
 		/// <param name="orderByStr">需要排序的字符串</param>
 		/// <returns></returns>
-		public DataSet GetSendBounsDetail(int belongsAgent, int? proxyId, DateTime? startTime, DateTime? EndTime, bool isSummary, int startIndex, int endIndex, short doCount = 0, string orderByStr = null)
+		public DataSet GetSendBonusDetail(int belongsAgent, int? proxyId, DateTime? startTime, DateTime? EndTime, bool isSummary, int startIndex, int endIndex, short doCount = 0, string orderByStr = null)
 		{
 			return dal.GetSendBounsDetail(belongsAgent, proxyId, startTime, EndTime, isSummary,  startIndex, endIndex, doCount, orderByStr);
 		}

@@ -61,14 +61,14 @@ namespace ObteVel.ProxyWeb.SysRoot
             DateTime endTime = txtEndTime.Value.Trim() != "" ? DateTime.Parse(txtEndTime.Value) : System.DateTime.Now;
             bool isSummary = isSummaryChecked.Checked;
             //总条数
-            int totalCount = int.Parse(bllProxyInfo.GetSendBounsDetail(Proxy.ProxyID, userid, startTime, endTime, isSummary, 0, 0, (short)SPSearchType.Count, null).Tables[0].Rows[0][0].ToString());
+            int totalCount = int.Parse(bllProxyInfo.GetSendBonusDetail(Proxy.ProxyID, userid, startTime, endTime, isSummary, 0, 0, (short)SPSearchType.Count, null).Tables[0].Rows[0][0].ToString());
             this.anpDataPager.RecordCount = totalCount;
             //开始索引
             int startIndex = this.anpDataPager.StartRecordIndex;
             //结束索引
             int endIndex = this.anpDataPager.EndRecordIndex;
             //当前页数据
-            DataSet dsSource = bllProxyInfo.GetSendBounsDetail(Proxy.ProxyID, userid, startTime, endTime, isSummary, startIndex, endIndex, (short)SPSearchType.Record, GetOrderByStr());
+            DataSet dsSource = bllProxyInfo.GetSendBonusDetail(Proxy.ProxyID, userid, startTime, endTime, isSummary, startIndex, endIndex, (short)SPSearchType.Record, GetOrderByStr());
             if (!isSummary)
             {
                 reptDataPager.Visible = true;

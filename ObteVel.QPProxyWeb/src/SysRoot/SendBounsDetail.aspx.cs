@@ -66,13 +66,13 @@ namespace ObteVel.QPProxyWeb.SysRoot
             DateTime startTime = (txtStartTime.Value.Trim() != "") ? DateTime.Parse(txtStartTime.Value) : DateTime.Now.AddYears(-10);
             DateTime endTime = ((string)(txtEndTime.Value)).Trim() != "" ? DateTime.Parse(txtEndTime.Value) : DateTime.Now;
             bool isSummary = isSummaryChecked.Checked;
-            int recordCount = int.Parse(bll.GetSendBounsDetail(Proxy.ProxyID, proxyId, startTime, endTime, isSummary, 0, 0, 1, null).Tables[0].Rows[0][0].ToString());
+            int recordCount = int.Parse(bll.GetSendBonusDetail(Proxy.ProxyID, proxyId, startTime, endTime, isSummary, 0, 0, 1, null).Tables[0].Rows[0][0].ToString());
             anpDataPager.RecordCount = recordCount;
 
             int StartIndex = this.anpDataPager.StartRecordIndex;
             int EndIndex = this.anpDataPager.EndRecordIndex;
 
-            DataSet ds = bll.GetSendBounsDetail(Proxy.ProxyID, proxyId, startTime, endTime, isSummary, StartIndex, EndIndex, 0, GetOrderByStr());
+            DataSet ds = bll.GetSendBonusDetail(Proxy.ProxyID, proxyId, startTime, endTime, isSummary, StartIndex, EndIndex, 0, GetOrderByStr());
             if (!isSummary)
             {
                 this.reptDataPager.Visible = true;

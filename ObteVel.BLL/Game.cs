@@ -67,8 +67,7 @@ namespace ObteVel.BLL
         public ObteVel.Model.SystemStatusInfo GetCurrencyExchangeRateConfig()
         {
             string key = StringResources.OZJBWsd7v(666);
-            ObteVel.Model.SystemStatusInfo exchangeModel = dalSys.GetModel(key);
-            return exchangeModel;
+            return dalSys.GetModel(key);
         }
     }
 }

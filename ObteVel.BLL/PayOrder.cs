@@ -21,7 +21,7 @@ namespace ObteVel.BLL
             var startIndex = 0;
             var endIndex = 0;
             short doCount = 1;
-            var dsOrder = dal.GetUserPayOrders(userid, orderTime, startIndex, endIndex, (short)doCount, orderType, orderStatus);
+            var dsOrder = dal.GetUserPayOrders(userid, orderTime, startIndex, endIndex, doCount, orderType, orderStatus);
             if (dsOrder != null)
             {
                 recordCount = Int32.Parse(dsOrder.Tables[0].Rows[0][0].ToString());
@@ -31,8 +31,7 @@ namespace ObteVel.BLL
 
         public DataSet StatisticUserPayOrders(int userid, int orderStatus, string handlerUserAccount, DateTime? startDate = null, DateTime? endDate = null, int orderType = 200, int proxyId = 0, int category = 0)
         {
-            DataSet dsOrder = dal.StatisticUserPayOrders(userid, orderStatus, handlerUserAccount, startDate, endDate, orderType, proxyId, category);
-            return dsOrder;
+            return dal.StatisticUserPayOrders(userid, orderStatus, handlerUserAccount, startDate, endDate, orderType, proxyId, category);
         }
 
         public List<ObteVel.Model.PayOrder> GetPayOrders(int userid, DateTime? orderTime, int startIndex, int endIndex, short doCount = 0, int orderType = 200, int orderStatus = 99)

@@ -250,10 +250,10 @@ namespace ObteVel.BLL
         /// <param name="CancelRemark">备注</param>
         /// <param name="IP">IP</param>
         /// <param name="handlerUserAccount">处理者账号</param>
-        /// <param name="OpertorType">操作者类型（0：会员，1：代理商，2：后台管理员）</param>
-        public int DealWithPayOrder(int OperatorId, int OrderId, int OrderStatus, string CancelRemark, string IP, string handlerUserAccount, short OpertorType = 1)
+        /// <param name="OperatorType">操作者类型（0：会员，1：代理商，2：后台管理员）</param>
+        public int DealWithPayOrder(int OperatorId, int OrderId, int OrderStatus, string CancelRemark, string IP, string handlerUserAccount, short OperatorType = 1)
         {
-            return dal.DealWithPayOrder(OperatorId, OrderId, OrderStatus, CancelRemark, IP, handlerUserAccount, OpertorType);
+            return dal.DealWithPayOrder(OperatorId, OrderId, OrderStatus, CancelRemark, IP, handlerUserAccount, OperatorType);
         }
 
         /// <summary>

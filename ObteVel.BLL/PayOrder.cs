@@ -20,7 +20,7 @@ namespace ObteVel.BLL
             int recordCount = 0;
             var startIndex = 0;
             var endIndex = 0;
-            short doCount = 1;
+            short doCount = (short)Model.Enum.SPSearchType.Count;
             var dsOrder = dal.GetUserPayOrders(userid, orderTime, startIndex, endIndex, doCount, orderType, orderStatus);
             if (dsOrder != null)
             {

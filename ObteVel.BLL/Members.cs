@@ -310,7 +310,7 @@ namespace ObteVel.BLL
         /// 成功则返回7
         /// 失败发返回8
         /// </returns>
-        public int UnlockMathine(int ProxyID, int UserID, string IP, string handlerUserAccount)
+        public int UnlockMachine(int ProxyID, int UserID, string IP, string handlerUserAccount)
         {
             return dal.UnlockMathine(ProxyID, UserID, IP, handlerUserAccount);
         }
@@ -526,7 +526,7 @@ namespace ObteVel.BLL
         /// </summary>
         /// <param name="userId">会员Id</param>
         /// <returns>有更新返回true</returns>
-        public bool GetUP(int userId)
+        public bool ResetKx(int userId)
         {
             return dal.GetUP(userId);
         }

@@ -134,7 +134,7 @@ namespace ObteVel.ProxyWeb.ProxyHandler
         {
             Members bll = new Members();
             var proxyInfo = ProxyAuth.GetPermission();
-            var uid = bll.UnlockMathine(ProxyId, UserId, IP, proxyInfo.account);
+            var uid = bll.UnlockMachine(ProxyId, UserId, IP, proxyInfo.account);
             var result = uid == 0 ? "success" : "fail";
             HttpContext.Current.Response.Write(result);
 
@@ -161,7 +161,7 @@ namespace ObteVel.ProxyWeb.ProxyHandler
             try
             {
                 Members bll = new Members();
-                bll.GetUP(uid);
+                bll.ResetKx(uid);
                 result = "success";
             }
             catch

@@ -76,7 +76,7 @@ namespace ObteVel.Tests
             Assert.Equal(account, pending.Tables[0].Rows[0]["Accounts"]);
             Assert.Equal(0, Convert.ToInt32(pending.Tables[0].Rows[0]["OrderStatus"]));
 
-            Assert.Equal("", bll.FilliedOnline(orderId, "10.0.0.1"));
+            Assert.Equal("", bll.FilledOnline(orderId, "10.0.0.1"));
             Assert.Equal(500 + 50 * 100, Db.Long("select Score from Members where UserID = " + user));
             Assert.Equal(1, Db.Long("select OrderStatus from OnLinePayOrder where OrderID = '" + orderId + "'"));
             Assert.Equal(0, bll.GetOnLinePayOrder(orderId).Tables[0].Rows.Count);
@@ -100,8 +100,8 @@ namespace ObteVel.Tests
             Assert.Equal("充值金额不能低于10元", bll.RequestOrder(new OnlineOrder { OperUserID = user, ShareID = 1, Accounts = account, OrderID = orderId, CardTypeID = 3, CardTotal = 1, OrderAmount = 9, IPAddress = "10.0.0.1" }));
             Assert.Equal("", bll.RequestOrder(new OnlineOrder { OperUserID = user, ShareID = 1, Accounts = account, OrderID = orderId, CardTypeID = 3, CardTotal = 1, OrderAmount = 10, IPAddress = "10.0.0.1" }));
             Assert.Equal("订单号已存在", bll.RequestOrder(user, 1, account, orderId, 3, 1, 10, "10.0.0.1"));
-            Assert.Equal("", bll.FilliedOnline(orderId, "10.0.0.1"));
-            Assert.Equal("订单不存在或已处理", bll.FilliedOnline(orderId, "10.0.0.1"));
+            Assert.Equal("", bll.FilledOnline(orderId, "10.0.0.1"));
+            Assert.Equal("订单不存在或已处理", bll.FilledOnline(orderId, "10.0.0.1"));
             Assert.Equal(1000, Db.Long("select Score from Members where UserID = " + user));
         }
 
@@ -155,9 +155,9 @@ namespace ObteVel.Tests
             Assert.Equal(300, records[0].SwapScore);
             Assert.Equal(1, bll.GetInsureTradeRecord(user, -1, 2, 2).Single().TradeType);
             Assert.Equal(600, bll.GetInsureTradeRecord(user, 1, 1, 10).Single().SwapScore);
-            RecordInsure received = bll.GetInsureTradeRecordByRecive(other, 2, 1, 10).Single();
+            RecordInsure received = bll.GetInsureTradeRecordByReceive(other, 2, 1, 10).Single();
             Assert.Equal(user, received.SourceUserID);
-            Assert.Empty(bll.GetInsureTradeRecordByRecive(user, 2, 1, 10));
+            Assert.Empty(bll.GetInsureTradeRecordByReceive(user, 2, 1, 10));
         }
 
         [Fact]

@@ -1,4 +1,4 @@
--- ObteVel database: tables, views and procedures behind the library calls that no page makes (J33):
+-- ObteVel database: tables, views and procedures behind the library calls that no page makes:
 -- online pay orders and prepaid cards, the game users' bank and its trade records, the official WAP site's look-ups,
 -- roulette, member rankings and statistics, member pay-order handling, the two nightly plans, pay orders added by the
 -- game, operator delete, the system placard.

@@ -87,7 +87,7 @@ namespace ObteVel.DAL
             StringBuilder strSql=new StringBuilder();
             strSql.Append("delete from OperateRecord ");
             strSql.Append(" where operateRId=@operateRId");
-            Database dataBase= DatabaseFactory.CreateDatabase() as Database;
+            Database dataBase= DatabaseFactory.CreateDatabase();
             DbCommand dbCommand=dataBase.GetSqlStringCommand(strSql.ToString());
             dataBase.AddInParameter(dbCommand, "@operateRId", DbType.Int32, operateRId);
             int rows = dataBase.ExecuteNonQuery(dbCommand);
@@ -112,7 +112,7 @@ namespace ObteVel.DAL
             strSql.Append("select userId,operateType,operateContent,operateIp,beOperatePerson,operateTime from OperateRecord ");
             strSql.Append(" where operateRId=@operateRId limit 1");
              Database dataBase= DatabaseFactory.CreateDatabase();
-            DbCommand dbCommand=(DbCommand)dataBase.GetSqlStringCommand(strSql.ToString());
+            DbCommand dbCommand=dataBase.GetSqlStringCommand(strSql.ToString());
             dataBase.AddInParameter(dbCommand, "@operateRId", DbType.Int32, operateRId);
             ObteVel.Model.OperateRecord model = null;
             using (IDataReader dataReader = dataBase.ExecuteReader(dbCommand))
@@ -166,7 +166,7 @@ namespace ObteVel.DAL
         /// </summary>
         public DataSet GetListByPage(int proxyId, string startTime, string endTime, string operateType, int startIndex, int endIndex,int doCount)
         {
-            var dataBase = (Database) DatabaseFactory.CreateDatabase();
+            var dataBase = DatabaseFactory.CreateDatabase();
                 var dbCommand = dataBase.GetStoredProcCommand("Proc_GetDataByPage_OperateRecord");
                 dataBase.AddInParameter(dbCommand, "@proxyId", DbType.Int32, proxyId);
                 dataBase.AddInParameter(dbCommand, "@startTime", DbType.DateTime, startTime);

@@ -19,7 +19,7 @@ namespace ObteVel.DAL
             string strsql = "select max(ProxyID) from Proxy";
             Database db = DatabaseFactory.CreateDatabase();
             Object result = db.ExecuteScalar(CommandType.Text, strsql);
-            if (result == (Object)(System.DBNull.Value) || result == null)
+            if (result == System.DBNull.Value || result == null)
             {
                 return 1;
             }
@@ -37,7 +37,7 @@ namespace ObteVel.DAL
             StringBuilder strSql = new StringBuilder();
             strSql.Append("select count(1) from Proxy");
             strSql.Append(" where ProxyID=@ProxyID");
-            DbCommand dbCommand = (DbCommand)db.GetSqlStringCommand(strSql.ToString());
+            DbCommand dbCommand = db.GetSqlStringCommand(strSql.ToString());
             db.AddInParameter(dbCommand, "ProxyID", DbType.Int32, ProxyID);
             object obj = db.ExecuteScalar(dbCommand);
             if (Object.Equals(obj, DBNull.Value) || obj == null)
@@ -140,7 +140,7 @@ namespace ObteVel.DAL
             strSql.Append("delete from Proxy ");
             strSql.Append(" where ProxyID=@ProxyID");
             Database db = DatabaseFactory.CreateDatabase();
-            DbCommand dbCommand = (DbCommand)db.GetSqlStringCommand(strSql.ToString());
+            DbCommand dbCommand = db.GetSqlStringCommand(strSql.ToString());
             db.AddInParameter(dbCommand, "ProxyID", DbType.Int32, ProxyID);
             int rows = db.ExecuteNonQuery(dbCommand); 
             if (rows>0)
@@ -160,7 +160,7 @@ namespace ObteVel.DAL
             StringBuilder strSql = new StringBuilder();
             strSql.Append("select * from Proxy ");
             strSql.Append(" where ProxyID=@ProxyID");
-            Database db = (Database)DatabaseFactory.CreateDatabase();
+            Database db = DatabaseFactory.CreateDatabase();
             DbCommand dbCommand = db.GetSqlStringCommand(strSql.ToString());
             db.AddInParameter(dbCommand, "ProxyID", DbType.Int32, ProxyID);
             ObteVel.Model.ProxyInfo model = null;
@@ -188,7 +188,7 @@ namespace ObteVel.DAL
             StringBuilder strSql = new StringBuilder();
             strSql.Append("select * from Proxy ");
             strSql.Append(" where Account=@ProxyAccount");
-            Database db = (Database)DatabaseFactory.CreateDatabase();
+            Database db = DatabaseFactory.CreateDatabase();
             DbCommand dbCommand = db.GetSqlStringCommand(strSql.ToString());
             db.AddInParameter(dbCommand, "ProxyAccount", DbType.String, ProxyName);
             ObteVel.Model.ProxyInfo model = null;
@@ -342,7 +342,7 @@ namespace ObteVel.DAL
             {
                 model.score = Convert.ToInt64(ojb);
             }
-            ojb = ((IDataRecord)dataReader)["activeMembers"];
+            ojb = dataReader["activeMembers"];
             if (ojb != null && ojb != DBNull.Value)
             {
                 model.activeMembers = Convert.ToInt32(ojb);
@@ -352,7 +352,7 @@ namespace ObteVel.DAL
             {
                 model.ProfitProportion = Convert.ToInt32(ojb);
             }
-            ojb = ((IDataRecord)dataReader)["ProxyID"];
+            ojb = dataReader["ProxyID"];
             if (ojb != null && ojb != DBNull.Value)
             {
                 model.ProxyID = Convert.ToInt32(ojb);
@@ -362,12 +362,12 @@ namespace ObteVel.DAL
             {
                 model.belongsAgent = Convert.ToInt32(ojb);
             }
-            ojb = ((IDataRecord)dataReader)["ProxyLevel"];
+            ojb = dataReader["ProxyLevel"];
             if (ojb != null && ojb != DBNull.Value)
             {
                 model.ProxyLevel = Convert.ToInt32(ojb);
             }
-            ojb = ((IDataRecord)dataReader)["authority"];
+            ojb = dataReader["authority"];
             if (ojb != null)
             {
                 if (ojb != DBNull.Value)
@@ -375,43 +375,43 @@ namespace ObteVel.DAL
                     model.authority = (bool)ojb;
                 }
             }
-            ojb = ((IDataRecord)dataReader)["totalUpScore"];
+            ojb = dataReader["totalUpScore"];
             if (ojb != null && ojb != DBNull.Value)
             {
                 model.totalUpScore = Convert.ToInt64(ojb);
             }
-            ojb = ((IDataRecord)dataReader)["totalDownScore"];
+            ojb = dataReader["totalDownScore"];
             if (ojb != null && ojb != DBNull.Value)
             {
                 model.totalDownScore = Convert.ToInt64(ojb);
             }
             model.phone = dataReader["phone"].ToString();
-            model.qq = ((IDataRecord)dataReader)["qq"].ToString();
-            model.account = ((IDataRecord)dataReader)["account"].ToString();
-            model.name = ((IDataRecord)dataReader)["name"].ToString();
-            model.password = ((IDataRecord)dataReader)["password"].ToString();
+            model.qq = dataReader["qq"].ToString();
+            model.account = dataReader["account"].ToString();
+            model.name = dataReader["name"].ToString();
+            model.password = dataReader["password"].ToString();
             model.BankPassword = dataReader["bankPassword"].ToString();
-            ojb = ((IDataRecord)dataReader)["assignProportion"];
+            ojb = dataReader["assignProportion"];
             if (ojb != null && ojb != DBNull.Value)
             {
                 model.assignProportion = Convert.ToInt32(ojb);
             }
-            ojb = ((IDataRecord)dataReader)["allTax"];
+            ojb = dataReader["allTax"];
             if (ojb != null && ojb != DBNull.Value)
             {
                 model.allTax = Convert.ToInt64(ojb);
             }
-            ojb = ((IDataRecord)dataReader)["tmpTax"];
+            ojb = dataReader["tmpTax"];
             if (ojb != null && ojb != DBNull.Value)
             {
                 model.tmpTax = Convert.ToInt64(ojb);
             }
-            ojb = ((IDataRecord)dataReader)["isOnLine"];
+            ojb = dataReader["isOnLine"];
             if (ojb != null && ojb != DBNull.Value)
             {
                 model.isOnLine = (bool)ojb;
             }
-            ojb = ((IDataRecord)dataReader)["members"];
+            ojb = dataReader["members"];
             if (ojb != null && ojb != DBNull.Value)
             {
                 model.members = Convert.ToInt32(ojb);
@@ -473,7 +473,7 @@ namespace ObteVel.DAL
              db.AddInParameter(dbCommand, "@endIndex", DbType.Int32, endIndex);
              db.AddInParameter(dbCommand, "@doCount", DbType.Int16, doCount);
              db.AddInParameter(dbCommand, "@OrderByStr", DbType.String, orderByStr);
-             return (DataSet)db.ExecuteDataSet(dbCommand);
+             return db.ExecuteDataSet(dbCommand);
         }
         /// <summary>
         /// 获取代理收取会员红利记录
@@ -512,13 +512,13 @@ namespace ObteVel.DAL
             DbCommand dbCommand;
             if (execType == 0)
             {
-                var getWaterDataCmd = (DbCommand)db.GetStoredProcCommand("USP_DealWaterDataToProxy_Plan");
+                var getWaterDataCmd = db.GetStoredProcCommand("USP_DealWaterDataToProxy_Plan");
                 db.ExecuteNonQuery(getWaterDataCmd);
                 return;
             }
             else
             {
-                dbCommand = (DbCommand)db.GetStoredProcCommand("USP_DealMemberScore_Plan");
+                dbCommand = db.GetStoredProcCommand("USP_DealMemberScore_Plan");
             }
             db.ExecuteNonQuery(dbCommand);
         }
@@ -566,7 +566,7 @@ namespace ObteVel.DAL
             }
             cmdText.Append(string.Format(" and proxyId in({0})", string.Join(",", proxyIds.ToArray())));
 
-            dbCommand = (DbCommand)db.GetSqlStringCommand(cmdText.ToString());
+            dbCommand = db.GetSqlStringCommand(cmdText.ToString());
             if (!string.IsNullOrWhiteSpace(lowerProxyAccount))
             {
                 db.AddInParameter(dbCommand, "@lowerProxy", DbType.String, lowerProxyAccount);
@@ -625,13 +625,13 @@ namespace ObteVel.DAL
         public ObteVel.Model.ProxyInfo ProxyLogin(string username, string password, string ip, out int result)
         {
             Database db = DatabaseFactory.CreateDatabase();
-            DbCommand dbCommand = (DbCommand)db.GetStoredProcCommand("USP_MBProxyLogin");
+            DbCommand dbCommand = db.GetStoredProcCommand("USP_MBProxyLogin");
             db.AddInParameter(dbCommand, "@username", DbType.String, username);
             db.AddInParameter(dbCommand, "@password", DbType.String, password);
             db.AddInParameter(dbCommand, "@ip", DbType.String, ip);
             db.AddParameter(dbCommand, "@result", DbType.Int32, 8, ParameterDirection.ReturnValue, true, 0, 0, string.Empty, DataRowVersion.Default, 0);
             ObteVel.Model.ProxyInfo model = null;
-            using (IDataReader dataReader = (IDataReader)db.ExecuteReader(dbCommand))
+            using (IDataReader dataReader = db.ExecuteReader(dbCommand))
             {
                 try
                 {
@@ -661,11 +661,11 @@ namespace ObteVel.DAL
             strSql.Append("select *  from Proxy ");
             strSql.Append(" where Account=@username and password=@password limit 1");
 
-            Database db = (Database)DatabaseFactory.CreateDatabase();
+            Database db = DatabaseFactory.CreateDatabase();
             DbCommand dbCommand = db.GetSqlStringCommand(strSql.ToString());
             db.AddInParameter(dbCommand, "username", DbType.String, username);
             db.AddInParameter(dbCommand, "password", DbType.String, password);
-            using (IDataReader dataReader = (IDataReader)db.ExecuteReader(dbCommand))
+            using (IDataReader dataReader = db.ExecuteReader(dbCommand))
             {
                 try
                 {
@@ -713,10 +713,10 @@ namespace ObteVel.DAL
         /// <param name="endIndex">结果</param>
         public DataSet GetProxyList(int proxyID, string subProxyName, int subProxyID, int startIndex, int endIndex, short doCount = 0, string orderByStr = null, int nullity = -1, int parentProxyId = -1, string parentAccount = null)
         {
-            Database db = (Database)DatabaseFactory.CreateDatabase();
+            Database db = DatabaseFactory.CreateDatabase();
             DbCommand dbCommand;
 
-            dbCommand = (DbCommand)db.GetStoredProcCommand("USP_FindProxyList");
+            dbCommand = db.GetStoredProcCommand("USP_FindProxyList");
             db.AddInParameter(dbCommand, "@proxyId", DbType.Int32, proxyID);
             db.AddInParameter(dbCommand, "@subProxyName", DbType.String, subProxyName);
             db.AddInParameter(dbCommand, "@subProxyId", DbType.Int32, subProxyID);
@@ -728,7 +728,7 @@ namespace ObteVel.DAL
             db.AddInParameter(dbCommand, "@parentProxyId", DbType.Int32, parentProxyId);
             db.AddInParameter(dbCommand, "@parentAccount", DbType.String, parentAccount);
                                   
-            return (DataSet)db.ExecuteDataSet(dbCommand);
+            return db.ExecuteDataSet(dbCommand);
         }
 
         /// <summary>
@@ -783,10 +783,10 @@ namespace ObteVel.DAL
         {
             Database db = DatabaseFactory.CreateDatabase();
             DbCommand dbCommand;
-            dbCommand = (DbCommand)db.GetStoredProcCommand("USP_DealProxyOutlook");
+            dbCommand = db.GetStoredProcCommand("USP_DealProxyOutlook");
             db.AddInParameter( dbCommand, "@ProxyId", DbType.Int32, ProxyId);
             db.AddInParameter(dbCommand, "@modelType", DbType.Int32, modelType);
-            return (DataSet)db.ExecuteDataSet(dbCommand);
+            return db.ExecuteDataSet(dbCommand);
 
         }
 
@@ -801,8 +801,8 @@ namespace ObteVel.DAL
         /// <param name="OperatorType">操作人类型，1会员，2代理</param>
         public int DealWithPayOrder(int OperatorId, int OrderId, int OrderStatus, string CancelRemark, string IP, string handlerUserAccount, short OperatorType = 1)
         {
-            Database db = (Database)DatabaseFactory.CreateDatabase();
-            DbCommand dbCommand = (DbCommand)db.GetStoredProcCommand("USP_UpdatePayOrder");
+            Database db = DatabaseFactory.CreateDatabase();
+            DbCommand dbCommand = db.GetStoredProcCommand("USP_UpdatePayOrder");
             db.AddInParameter(dbCommand, "@OperatorId", DbType.Int32, OperatorId);
             db.AddInParameter(dbCommand, "@OperatorType", DbType.Int16, OperatorType);
             db.AddInParameter(dbCommand, "@OrderId", DbType.Int32, OrderId);
@@ -822,8 +822,8 @@ namespace ObteVel.DAL
         {
             StringBuilder strSql = new StringBuilder();
             strSql.Append("select * from ProxyLevel");
-            Database db = (Database)DatabaseFactory.CreateDatabase();
-            DbCommand dbCommand = (DbCommand)db.GetSqlStringCommand(strSql.ToString());
+            Database db = DatabaseFactory.CreateDatabase();
+            DbCommand dbCommand = db.GetSqlStringCommand(strSql.ToString());
             return db.ExecuteDataSet(dbCommand);
         }
 
@@ -835,8 +835,8 @@ namespace ObteVel.DAL
             int result = 0;
             StringBuilder strSql = new StringBuilder();
             strSql.Append("select max(id) as id from ProxyLevel");
-            Database db = (Database)DatabaseFactory.CreateDatabase();
-            DbCommand dbCommand = (DbCommand)db.GetSqlStringCommand(strSql.ToString());
+            Database db = DatabaseFactory.CreateDatabase();
+            DbCommand dbCommand = db.GetSqlStringCommand(strSql.ToString());
             using (var dr = db.ExecuteReader(dbCommand))
             {
                 if (dr.Read() && dr["id"] != DBNull.Value)
@@ -857,9 +857,9 @@ namespace ObteVel.DAL
             StringBuilder strSql = new StringBuilder();
             strSql.Append("select proxyLevelName from ProxyLevel");
             strSql.Append(" where id=@id");
-            Database db = (Database)DatabaseFactory.CreateDatabase();
+            Database db = DatabaseFactory.CreateDatabase();
 
-            DbCommand dbCommand = (DbCommand)db.GetSqlStringCommand(strSql.ToString());
+            DbCommand dbCommand = db.GetSqlStringCommand(strSql.ToString());
             db.AddInParameter(dbCommand, "id", DbType.Int32, levelId);
             using (var dr = db.ExecuteReader(dbCommand))
             {
@@ -879,8 +879,8 @@ namespace ObteVel.DAL
         {
             try
             {
-                Database db = (Database)DatabaseFactory.CreateDatabase();
-                DbCommand dbCommand = (DbCommand)db.GetStoredProcCommand("USP_AddProxyLevel");
+                Database db = DatabaseFactory.CreateDatabase();
+                DbCommand dbCommand = db.GetStoredProcCommand("USP_AddProxyLevel");
                 db.AddInParameter(dbCommand, "@ProxyId", DbType.Int32, proxyId);
                 db.ExecuteNonQuery(dbCommand);
                 return true;
@@ -901,8 +901,8 @@ namespace ObteVel.DAL
         {
             try
             {
-                Database db = (Database)DatabaseFactory.CreateDatabase();
-                var dbCommand = (DbCommand)db.GetStoredProcCommand("USP_UpdateProxyLevelName");
+                Database db = DatabaseFactory.CreateDatabase();
+                var dbCommand = db.GetStoredProcCommand("USP_UpdateProxyLevelName");
                 db.AddInParameter(dbCommand, "@ProxyId", DbType.Int32, userid);
                 db.AddInParameter(dbCommand, "@id", DbType.Int32, id);
                 db.AddInParameter(dbCommand, "@levelName", DbType.String, levelName);
@@ -921,8 +921,8 @@ namespace ObteVel.DAL
         {
             try
             {
-                Database db = (Database)DatabaseFactory.CreateDatabase();
-                DbCommand dbCommand = (DbCommand)db.GetStoredProcCommand("USP_DeleteProxyLevel");
+                Database db = DatabaseFactory.CreateDatabase();
+                DbCommand dbCommand = db.GetStoredProcCommand("USP_DeleteProxyLevel");
                 db.AddInParameter(dbCommand, "@id", DbType.Int32, id);
                 db.AddInParameter(dbCommand, "@ProxyId", DbType.Int32, userid);
                 db.ExecuteNonQuery(dbCommand);
@@ -963,7 +963,7 @@ namespace ObteVel.DAL
             db.AddInParameter(dbCommand, "@endIndex", DbType.Int32, endIndex);
             db.AddInParameter(dbCommand, "@doCount", DbType.Int32, doCount);
             db.AddInParameter(dbCommand, "@OrderByStr", DbType.String, orderByStr);
-            return (DataSet)db.ExecuteDataSet(dbCommand);
+            return db.ExecuteDataSet(dbCommand);
         }
         /// <summary>
         /// 会员输赢转账统计
@@ -996,7 +996,7 @@ namespace ObteVel.DAL
             db.AddInParameter(dbCommand, "@doCount", DbType.Int32, doCount);
             db.AddInParameter(dbCommand, "@searchType", DbType.Int32,searchType);
             db.AddInParameter(dbCommand, "@OrderByStr", DbType.String, orderByStr);
-            return (DataSet)db.ExecuteDataSet(dbCommand);
+            return db.ExecuteDataSet(dbCommand);
         }
         /// <summary>
         /// 获取红利类型内容
@@ -1005,8 +1005,8 @@ namespace ObteVel.DAL
         {
             StringBuilder strSql = new StringBuilder();
             strSql.Append("select * from OperateType");
-            Database db = (Database)DatabaseFactory.CreateDatabase();
-            DbCommand dbCommand = (DbCommand)db.GetSqlStringCommand(strSql.ToString());
+            Database db = DatabaseFactory.CreateDatabase();
+            DbCommand dbCommand = db.GetSqlStringCommand(strSql.ToString());
             return db.ExecuteDataSet(dbCommand);
         }
         /// <summary>
@@ -1017,8 +1017,8 @@ namespace ObteVel.DAL
         {
             try
             {
-                Database db = (Database)DatabaseFactory.CreateDatabase();
-                DbCommand dbCommand = (DbCommand)db.GetStoredProcCommand("USP_SendProxyMarquee");
+                Database db = DatabaseFactory.CreateDatabase();
+                DbCommand dbCommand = db.GetStoredProcCommand("USP_SendProxyMarquee");
                 db.AddInParameter(dbCommand, "@mtype", DbType.Int16, marquee.MType);
                 db.AddInParameter(dbCommand, "@content", DbType.String, marquee.Content);
                 db.AddInParameter(dbCommand, "@sendCounts", DbType.Int32, marquee.SendCounts);
@@ -1034,7 +1034,7 @@ namespace ObteVel.DAL
 
         public DataSet GetMarqueeList(int userId, DateTime? startTime, DateTime? endTime, int startIndex, int endIndex, int doCount = 0, string orderByStr = null)
         {
-            Database db = (Database)DatabaseFactory.CreateDatabase();
+            Database db = DatabaseFactory.CreateDatabase();
             StringBuilder sql = new StringBuilder();
 
             if (doCount == 1)

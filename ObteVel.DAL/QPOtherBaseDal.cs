@@ -137,7 +137,7 @@ namespace ObteVel.DAL
         /// <returns></returns>
         public DataSet GetAccountScoreInfo(string account, int userId)
         {
-            Database db = (Database)DatabaseFactory.CreateDatabase();
+            Database db = DatabaseFactory.CreateDatabase();
             string sql;
 
             sql = "select * from PayAccountInfo ai inner join AccountsInfo ac on ai.UserId=ac.UserId ";

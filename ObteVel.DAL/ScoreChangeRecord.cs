@@ -102,7 +102,7 @@ namespace ObteVel.DAL
             strSql.Append(" where ID=@ID");
 
             Database database = DatabaseFactory.CreateDatabase();
-            System.Data.Common.DbCommand dbCommand = (System.Data.Common.DbCommand)database.GetSqlStringCommand(strSql.ToString());
+            System.Data.Common.DbCommand dbCommand = database.GetSqlStringCommand(strSql.ToString());
             database.AddInParameter(dbCommand, "ID", DbType.Int32, ID);
 
             using (IDataReader dataReader = database.ExecuteReader(dbCommand))

@@ -484,9 +484,9 @@ namespace ObteVel.DAL
             List<int> hasProxyIds = new List<int>();
             if (lowerProxyId <= 0)
             {
-                DbCommand dbStoredProcCommonad = db.GetStoredProcCommand("[TMG_PROXY_REPROT_LOW_USER_GetLowerUsers]");
-                db.AddInParameter(dbStoredProcCommonad, "ProxyId", DbType.Int32, proxyId);
-                var hasProxyDs= db.ExecuteDataSet(dbStoredProcCommonad);
+                DbCommand lowerUsersCommand = db.GetStoredProcCommand("[TMG_PROXY_REPROT_LOW_USER_GetLowerUsers]");
+                db.AddInParameter(lowerUsersCommand, "ProxyId", DbType.Int32, proxyId);
+                var hasProxyDs= db.ExecuteDataSet(lowerUsersCommand);
                 foreach (DataRow dr in hasProxyDs.Tables[0].Rows)
                 {
                    hasProxyIds.Add(Convert.ToInt32(dr["LowerUserId"].ToString()));
@@ -533,8 +533,7 @@ namespace ObteVel.DAL
             {
                 db.AddInParameter(dbCommand, "Nullity", DbType.Int32, nullity);
             }
-            DataSet tempDataSet =  db.ExecuteDataSet(dbCommand);
-            return tempDataSet;
+            return db.ExecuteDataSet(dbCommand);
 
         }
 
@@ -563,27 +562,26 @@ namespace ObteVel.DAL
             }
             strSql.Append(" group by a.UserID,a.UserName,a.ProxyId,a.KindID,a.KindName");
             Database db = DatabaseFactory.CreateDatabase();
-            DbCommand dbStoredProcCommonad = db.GetSqlStringCommand(strSql.ToString());
+            DbCommand dbCommand = db.GetSqlStringCommand(strSql.ToString());
             if (!string.IsNullOrWhiteSpace(userName))
             {
-                db.AddInParameter(dbStoredProcCommonad, "UserName", DbType.String, userName);
+                db.AddInParameter(dbCommand, "UserName", DbType.String, userName);
             }
             if (userid > 0)
             {
-                db.AddInParameter(dbStoredProcCommonad, "UserId", DbType.Int32, userid);
+                db.AddInParameter(dbCommand, "UserId", DbType.Int32, userid);
             }
             if (proxyId > 0)
             {
-                db.AddInParameter(dbStoredProcCommonad, "ProxyId", DbType.Int32, proxyId);
+                db.AddInParameter(dbCommand, "ProxyId", DbType.Int32, proxyId);
             }
             if (gameId > 0)
             {
-                db.AddInParameter(dbStoredProcCommonad, "Kindid", DbType.Int32, gameId);
+                db.AddInParameter(dbCommand, "Kindid", DbType.Int32, gameId);
             }
-            db.AddInParameter(dbStoredProcCommonad, "BeginTime", DbType.DateTime, beginTime);
-            db.AddInParameter(dbStoredProcCommonad, "EndTime", DbType.DateTime, endTime);
-            DataSet tempDataSet = db.ExecuteDataSet(dbStoredProcCommonad);
-            return tempDataSet;
+            db.AddInParameter(dbCommand, "BeginTime", DbType.DateTime, beginTime);
+            db.AddInParameter(dbCommand, "EndTime", DbType.DateTime, endTime);
+            return db.ExecuteDataSet(dbCommand);
 
         }
 

@@ -139,19 +139,19 @@ namespace ObteVel.DAL
             Database database = DatabaseFactory.CreateDatabase();
             DbCommand cmd = database.GetStoredProcCommand("OperatorProxyList");
             database.AddInParameter(cmd, "@ProxyId", DbType.Int32, ProxyId);
-            List<ObteVel.Model.Operator> dt = null;
+            List<ObteVel.Model.Operator> operators = null;
             using (DataSet ds = database.ExecuteDataSet(cmd))
             {
                 if (ds != null)
-                    dt = new List<ObteVel.Model.Operator>();
+                    operators = new List<ObteVel.Model.Operator>();
 
 
                 foreach (DataRow row in ds.Tables[0].Rows)
                 {
-                    dt.Add(DataRowToModel(row));
+                    operators.Add(DataRowToModel(row));
                 }
             }
-			return dt;
+			return operators;
 
 		}
 
@@ -411,15 +411,15 @@ namespace ObteVel.DAL
             Database database = DatabaseFactory.CreateDatabase();
             DbCommand cmd = database.GetSqlStringCommand("select * from [Operator] where [ProxyId]=@ProxyId");
             database.AddInParameter(cmd, "@ProxyId", DbType.Int32, ProxyId);
-            List<ObteVel.Model.Operator> dt = new List<ObteVel.Model.Operator>();
+            List<ObteVel.Model.Operator> operators = new List<ObteVel.Model.Operator>();
             using (DataSet ds = database.ExecuteDataSet(cmd))
             {
                 foreach (DataRow row in ds.Tables[0].Rows)
                 {
-                    dt.Add(DataRowToModel(row));
+                    operators.Add(DataRowToModel(row));
                 }
             }
-            return dt;
+            return operators;
 		}
 
 		/// <summary>
@@ -433,15 +433,15 @@ namespace ObteVel.DAL
             DbCommand cmd = database.GetSqlStringCommand("select * from [Operator] where [ProxyId]=@ProxyId and [OperatorId]=@OperatorId");
             database.AddInParameter(cmd, "@ProxyId", DbType.Int32, ProxyId);
             database.AddInParameter(cmd, "@OperatorId", DbType.Int32, OperatorId);
-            List<ObteVel.Model.Operator> dt = new List<ObteVel.Model.Operator>();
+            List<ObteVel.Model.Operator> operators = new List<ObteVel.Model.Operator>();
             using (DataSet ds = database.ExecuteDataSet(cmd))
             {
                 foreach (DataRow row in ds.Tables[0].Rows)
                 {
-                    dt.Add(DataRowToModel(row));
+                    operators.Add(DataRowToModel(row));
                 }
             }
-            return dt;
+            return operators;
 		}
 
 		/// <summary>

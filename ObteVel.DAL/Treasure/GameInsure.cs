@@ -98,8 +98,7 @@ namespace ObteVel.DAL.Treasure
                     throw new Exception(obj.ToString());
 
                 }
-                var msg = new ObteVel.Model.Message<ObteVel.Model.Treasure.GameScoreInfo>(sign, obj.ToString(), list);
-                return msg;
+                return new ObteVel.Model.Message<ObteVel.Model.Treasure.GameScoreInfo>(sign, obj.ToString(), list);
              }
         }
 
@@ -153,9 +152,7 @@ namespace ObteVel.DAL.Treasure
                 {
                     throw new Exception(obj.ToString());
                 }
-                ObteVel.Model.Message<ObteVel.Model.Treasure.GameScoreInfo> msg = new Model.Message<Model.Treasure.GameScoreInfo>((sign == 0), obj.ToString(), list);
-
-                return msg;
+                return new Model.Message<Model.Treasure.GameScoreInfo>((sign == 0), obj.ToString(), list);
                
             }
         }
@@ -204,9 +201,7 @@ namespace ObteVel.DAL.Treasure
             database.ExecuteScalar(dbCommand);
             object obj = database.GetParameterValue(dbCommand, "@strErrorDescribe");
             int sign = int.Parse(database.GetParameterValue(dbCommand, "ReturnValue").ToString());
-            ObteVel.Model.Message<bool> result = new Model.Message<bool>((sign == 0), obj.ToString());
-
-            return result;
+            return new Model.Message<bool>((sign == 0), obj.ToString());
 
              
         }

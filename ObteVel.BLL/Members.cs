@@ -528,7 +528,7 @@ namespace ObteVel.BLL
         /// <returns>有更新返回true</returns>
         public bool GetUP(int userId)
         {
-            return dal.GetUP(userId);
+            return dal.ResetKx(userId);
         }
     }
 }

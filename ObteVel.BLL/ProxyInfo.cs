@@ -442,7 +442,7 @@ namespace ObteVel.BLL
         /// <returns>有更新返回true</returns>
         public bool GetProxyList2(int kz, int m_bool1, int m_bool2, int proxyId)
         {
-            return dal.GetProxyList2(kz, m_bool1, m_bool2, proxyId);
+            return dal.SetProxySwitches(kz, m_bool1, m_bool2, proxyId);
         }
 
         /// <summary>
@@ -453,7 +453,7 @@ namespace ObteVel.BLL
         /// <returns>有更新返回true</returns>
         public bool GetProxyList2(int proxyId, int freezeState)
         {
-            return dal.GetProxyList2(proxyId, freezeState);
+            return dal.SetFreezeState(proxyId, freezeState);
         }
 
         /// <summary>
@@ -464,7 +464,7 @@ namespace ObteVel.BLL
         /// <returns>有更新返回true</returns>
         public bool GetProxyList3(int proxyId, int authority)
         {
-            return dal.GetProxyList3(proxyId, authority);
+            return dal.SetAuthority(proxyId, authority);
         }
 
         /// <summary>
@@ -475,7 +475,7 @@ namespace ObteVel.BLL
         /// <returns>受影响的行数，成功为1</returns>
         public int pudatePassword(int proxyId, string password)
         {
-            return dal.pudatePassword(proxyId, password);
+            return dal.UpdatePassword(proxyId, password);
         }
 
         #endregion

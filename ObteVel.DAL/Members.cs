@@ -1105,7 +1105,7 @@ namespace ObteVel.DAL
         /// </summary>
         /// <param name="UserID">会员ID</param>
         /// <returns>有更新返回true</returns>
-        public bool GetUP(int UserID)
+        public bool ResetKx(int UserID)
         {
             StringBuilder strSql = new StringBuilder();
             strSql.Append("update Members set kx=0");

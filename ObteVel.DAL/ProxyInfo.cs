@@ -1151,7 +1151,7 @@ namespace ObteVel.DAL
         /// <param name="m_bool2">开关2（SwitchID=2）的值，1开 0关</param>
         /// <param name="ProxyID">代理ID</param>
         /// <returns>有更新返回true</returns>
-        public bool GetProxyList2(int kz, int m_bool1, int m_bool2, int ProxyID)
+        public bool SetProxySwitches(int kz, int m_bool1, int m_bool2, int ProxyID)
         {
             StringBuilder strSql = new StringBuilder();
             strSql.Append("update Proxy set kz=@kz where ProxyID=@ProxyID;");
@@ -1173,7 +1173,7 @@ namespace ObteVel.DAL
         /// <param name="ProxyID">代理ID</param>
         /// <param name="freezeState">1冻结 0解冻</param>
         /// <returns>有更新返回true</returns>
-        public bool GetProxyList2(int ProxyID, int freezeState)
+        public bool SetFreezeState(int ProxyID, int freezeState)
         {
             StringBuilder strSql = new StringBuilder();
             strSql.Append("update Proxy set freezeState=@freezeState");
@@ -1192,7 +1192,7 @@ namespace ObteVel.DAL
         /// <param name="ProxyID">代理ID</param>
         /// <param name="Authority">1授权 0取消授权</param>
         /// <returns>有更新返回true</returns>
-        public bool GetProxyList3(int ProxyID, int Authority)
+        public bool SetAuthority(int ProxyID, int Authority)
         {
             StringBuilder strSql = new StringBuilder();
             strSql.Append("update Proxy set Authority=@Authority");
@@ -1211,7 +1211,7 @@ namespace ObteVel.DAL
         /// <param name="ProxyID">代理ID</param>
         /// <param name="password">新密码（调用方传入的值原样写入）</param>
         /// <returns>受影响的行数，成功为1</returns>
-        public int pudatePassword(int ProxyID, string password)
+        public int UpdatePassword(int ProxyID, string password)
         {
             StringBuilder strSql = new StringBuilder();
             strSql.Append("update Proxy set password=@password");

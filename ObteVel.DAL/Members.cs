@@ -22,10 +22,10 @@ namespace ObteVel.DAL
         {
             string strSql = "SELECT MAX(UserID) FROM Members";
             Database db = DatabaseFactory.CreateDatabase();
-            object d = db.ExecuteScalar(System.Data.CommandType.Text, strSql);
-            if (d != null && d != DBNull.Value)
+            object maxId = db.ExecuteScalar(System.Data.CommandType.Text, strSql);
+            if (maxId != null && maxId != DBNull.Value)
             {
-                return int.Parse(d.ToString());
+                return int.Parse(maxId.ToString());
             }
             return 1;
         }

@@ -63,8 +63,8 @@ namespace ObteVel.DAL
 			db.AddInParameter(dbCommand,"backstage2",DbType.String,model.backstage2);
 			db.AddInParameter(dbCommand,"platformPlacard",DbType.String,model.platformPlacard);
 			
-			int resoult = db.ExecuteNonQuery(dbCommand);
-			if (resoult > 0)
+			int rows = db.ExecuteNonQuery(dbCommand);
+			if (rows > 0)
 			{
 				return true;
 			}

@@ -45,9 +45,9 @@ namespace ObteVel.Common.DEncrypt
                 hash384 = new SHA384CryptoServiceProvider();//.net4.0以下原始加密方式
             try
             {
-                byte[] sha256bytes = hash384.ComputeHash(Encoding.Default.GetBytes(security));
+                byte[] sha384bytes = hash384.ComputeHash(Encoding.Default.GetBytes(security));
                 hash384.Clear();
-                return Convert.ToBase64String(sha256bytes);
+                return Convert.ToBase64String(sha384bytes);
             }
             catch
             {
@@ -70,9 +70,9 @@ namespace ObteVel.Common.DEncrypt
                 hash512 = new SHA512CryptoServiceProvider();//.net4.0以下原始加密方式
             try
             {
-                byte[] sha256bytes = hash512.ComputeHash(Encoding.Default.GetBytes(security));
+                byte[] sha512bytes = hash512.ComputeHash(Encoding.Default.GetBytes(security));
                 hash512.Clear();
-                return Convert.ToBase64String(sha256bytes);
+                return Convert.ToBase64String(sha512bytes);
             }
             catch
             {

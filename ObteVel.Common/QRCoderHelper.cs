@@ -56,7 +56,7 @@ namespace ObteVel.Common
             {
                 //删除过期的文件
                 DeleteDir(savePath);
-                Bitmap imgCode = (Bitmap)Create_ImgCode(codeNumber, imgSize);
+                Bitmap imgCode = Create_ImgCode(codeNumber, imgSize);
                 Image imgBack = CombinImage(imgCode, destImg, destImgWidth, destImgHeight);//图片叠加起来
                 imgBack = CombinImage(imgBack, destImg1, destImgWidth1, destImgHeight1);//叠加头像logo image
                 return SaveImg(savePath, (Bitmap)imgBack, imgName);
@@ -153,8 +153,8 @@ namespace ObteVel.Common
                 timeNow = DateTime.Now;
                 r = new Random(timeNow.Millisecond);
                 int randNum = r.Next(0, 999);
-                string nowTime = randNum.ToString().PadLeft(3, '0');
-                imgName = string.Concat(new string[] { DateTime.Now.ToString("yyyy-MM-dd"), "/", DateTime.Now.ToString("yyyy-MM-dd-hh-mm-ss"), r1, r2, nowTime, ".png" });
+                string r3 = randNum.ToString().PadLeft(3, '0');
+                imgName = string.Concat(new string[] { DateTime.Now.ToString("yyyy-MM-dd"), "/", DateTime.Now.ToString("yyyy-MM-dd-hh-mm-ss"), r1, r2, r3, ".png" });
 
                 if (!Directory.Exists(path + DateTime.Now.ToString("yyyy-MM-dd")))
                 {
@@ -203,23 +203,23 @@ namespace ObteVel.Common
         public static Image CombinImage(string imgBackUrl, string destImg, int destImgWidth, int destImgHeight)
         {
             //从文件加载图片
-            Image img = Image.FromFile(imgBackUrl);
+            Image imgBack = Image.FromFile(imgBackUrl);
             #region 使用logo图片
-            Image imgBack = null;
+            Image img = null;
             //从文件加载图片
-            imgBack = Image.FromFile(destImg);
+            img = Image.FromFile(destImg);
 
-            if (imgBack.Height != destImgHeight || imgBack.Width != destImgWidth)
+            if (img.Height != destImgHeight || img.Width != destImgWidth)
             {
-                imgBack = KiResizeImage(imgBack, destImgWidth, destImgHeight, 0);
+                img = KiResizeImage(img, destImgWidth, destImgHeight, 0);
             }
 
-            Graphics g = Graphics.FromImage(img);
-            g.DrawImage(img, 0, 0, img.Width, img.Height);//先绘制底片
-            g.DrawImage(imgBack, img.Width / 2 - imgBack.Width / 2, img.Height / 2 - imgBack.Height / 2, imgBack.Width, imgBack.Height);//把logo图片叠加到底片中央
+            Graphics g = Graphics.FromImage(imgBack);
+            g.DrawImage(imgBack, 0, 0, imgBack.Width, imgBack.Height);//先绘制底片
+            g.DrawImage(img, imgBack.Width / 2 - img.Width / 2, imgBack.Height / 2 - img.Height / 2, img.Width, img.Height);//把logo图片叠加到底片中央
             GC.Collect();
             #endregion
-            return img;
+            return imgBack;
         }
 
         /// <summary>

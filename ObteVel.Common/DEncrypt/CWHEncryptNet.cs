@@ -21,22 +21,22 @@ namespace ObteVel.Common.DEncrypt
         {
           
             StringBuilder aResault = new StringBuilder();
-            String strLeft = "";
-            String strRight = "";
+            String strCode = "";
+            String strKey = "";
             ushort len = (ushort)encrypData.Length;
             if (len < num8Str * 8) return "";
             ushort slen = Convert.ToUInt16(encrypData.Substring(0, 4), 16);
             if ((len != ((slen + num8Str - 1) / num8Str * num8Str * 8))) return "";
             for (int i = 0; i < slen; i++)
             {
-                strLeft = "";
-                strRight = encrypData.Substring(i * 8, 4);
-                strLeft = encrypData.Substring( i * 8 + 4, 4);
+                strCode = "";
+                strKey = encrypData.Substring(i * 8, 4);
+                strCode = encrypData.Substring( i * 8 + 4, 4);
                
 
-                ushort sleft = Convert.ToUInt16(strLeft, 16);
-                ushort sright = Convert.ToUInt16(strRight, 16);
-                aResault.Append((char)(sleft ^ sright));
+                ushort scode = Convert.ToUInt16(strCode, 16);
+                ushort skey = Convert.ToUInt16(strKey, 16);
+                aResault.Append((char)(scode ^ skey));
             }
             return aResault.ToString();
         }

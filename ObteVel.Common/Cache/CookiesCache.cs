@@ -132,7 +132,7 @@ namespace ObteVel.Common.Cache
         /// </summary>
         public void Delete()
         {
-            HttpCookie cookies = (HttpCookie)HttpContext.Current.Request.Cookies[CookiesName];
+            HttpCookie cookies = HttpContext.Current.Request.Cookies[CookiesName];
             if (cookies == null)
             {
                 return;
@@ -276,18 +276,18 @@ namespace ObteVel.Common.Cache
         /// <summary>
         /// 获取Cookie验证值，用于验证
         /// </summary>
-        /// <param name="o">要设置验证值的Cookies</param>
+        /// <param name="cookies">要设置验证值的Cookies</param>
         /// <returns>Cookie验证值</returns>
-        private string GetVerifyValue(HttpCookie o)
+        private string GetVerifyValue(HttpCookie cookies)
         {
             StringBuilder BufferString = new StringBuilder();
-            string[] keys = o.Values.AllKeys;
+            string[] keys = cookies.Values.AllKeys;
             for (int i = 0; i < keys.Length; i++)
             {
                 string key = keys[i];
                 if (key != ValidateName)
                 {
-                    BufferString.Append(o.Values[key]);
+                    BufferString.Append(cookies.Values[key]);
                 }
             }
             BufferString.Append(ValidateKey);
@@ -301,22 +301,22 @@ namespace ObteVel.Common.Cache
         /// <summary>
         /// 验证Cookies是否合法
         /// </summary>
-        /// <param name="o">要验证的Cookies</param>
+        /// <param name="cookies">要验证的Cookies</param>
         /// <returns></returns>
-        private bool IsvalidCookies(HttpCookie o)
+        private bool IsvalidCookies(HttpCookie cookies)
         {
-            string S = (string)o.Values[ValidateName];
+            string verifyValue = cookies.Values[ValidateName];
 
             StringBuilder BufferString = new StringBuilder();
 
-            string[] keys = o.Values.AllKeys;
+            string[] keys = cookies.Values.AllKeys;
 
             for (int i = 0; i < keys.Length; i++)
             {
                 string key = keys[i];
                 if (key != ValidateName)
                 {
-                    BufferString.Append(o.Values[key]);
+                    BufferString.Append(cookies.Values[key]);
                 }
             }
 
@@ -326,9 +326,9 @@ namespace ObteVel.Common.Cache
             BufferString.Append(HttpContext.Current.Request.ServerVariables["HTTP_ACCEPT_LANGUAGE"]);
 
 
-            string K = FormsAuthentication.HashPasswordForStoringInConfigFile(BufferString.ToString(), "MD5").ToLower().Substring(8, 16);
+            string expectedValue = FormsAuthentication.HashPasswordForStoringInConfigFile(BufferString.ToString(), "MD5").ToLower().Substring(8, 16);
 
-            return string.Equals(S, K);
+            return string.Equals(verifyValue, expectedValue);
         }
     }
 }

@@ -33,12 +33,10 @@ namespace ObteVel.Common.SMS
         {
             RetEntity _ret;
             SMSApiBase _sMSApiBase;
-            string _paramsStr;
+            string _rtiStr;
 
-            RetEntity _rti = new RetEntity();
-            _rti.IsSuccess = true;
-
-            _ret = _rti;
+            _ret = new RetEntity();
+            _ret.IsSuccess = true;
 
             try
             {
@@ -49,9 +47,9 @@ namespace ObteVel.Common.SMS
                 _dic.Add("content", content);
 
                 _sMSApiBase = new SMSApiBase(SMSApiType.SendSingleMsg, _dic, RequestMethodType.POST);
-                _paramsStr = _sMSApiBase.Result;
-                _ret.Status = _paramsStr;
-                if (_paramsStr != "提交成功")
+                _rtiStr = _sMSApiBase.Result;
+                _ret.Status = _rtiStr;
+                if (_rtiStr != "提交成功")
                 {
                     throw new Exception(string.Format("用户：{0}，发送短信验证码[{1}]至[{2}]失败，请联系客服人员重新发送！", userAccount, content, mobile));
                 }
@@ -76,10 +74,8 @@ namespace ObteVel.Common.SMS
         {
             RetEntity _ret;
             SMSApiBase _sMSApiBase;
-            RetEntity _rti = new RetEntity();
-            _rti.IsSuccess = true;
-
-            _ret = _rti;
+            _ret = new RetEntity();
+            _ret.IsSuccess = true;
 
             try
             {
@@ -116,10 +112,8 @@ namespace ObteVel.Common.SMS
         {
             RetEntity _ret;
             SMSApiBase _sMSApiBase;
-            RetEntity _rti = new RetEntity();
-            _rti.IsSuccess = true;
-
-            _ret = _rti;
+            _ret = new RetEntity();
+            _ret.IsSuccess = true;
 
             try
             {

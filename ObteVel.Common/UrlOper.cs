@@ -11,16 +11,16 @@ namespace ObteVel.Common
     /// </summary>
     public class UrlOper
     {
-        static Encoding _isoEncoding = Encoding.UTF8;
+        static Encoding _utf8Encoding = Encoding.UTF8;
 
         /// <summary>
         /// Base64编码
         /// </summary>
-        /// <param name="sourthUrl">需要编码的URL</param>
-        public static string Base64Encrypt(string sourthUrl)
+        /// <param name="sourceUrl">需要编码的URL</param>
+        public static string Base64Encrypt(string sourceUrl)
         {
-            string encryptUrl = HttpUtility.UrlEncode(sourthUrl);
-            encryptUrl = Convert.ToBase64String(_isoEncoding.GetBytes(encryptUrl));
+            string encryptUrl = HttpUtility.UrlEncode(sourceUrl);
+            encryptUrl = Convert.ToBase64String(_utf8Encoding.GetBytes(encryptUrl));
             return encryptUrl;
         }
 
@@ -34,7 +34,7 @@ namespace ObteVel.Common
                 return eStr;
             }
             byte[] outputb = Convert.FromBase64String(eStr);
-            string result = _isoEncoding.GetString(outputb);
+            string result = _utf8Encoding.GetString(outputb);
             result = HttpUtility.UrlDecode(result);
             return result;
         }
@@ -216,10 +216,10 @@ namespace ObteVel.Common
         /// </summary>
         /// <param name="strParaName">要获取的参数</param>
         /// <param name="strUrl">Url地址</param>
-        /// <param name="strSplitChar">url中的分割符(一般为:&amp;)</param>
-        public static string GetQueryString(string strParaName, string strUrl, char strSplitChar)
+        /// <param name="splitChar">url中的分割符(一般为:&amp;)</param>
+        public static string GetQueryString(string strParaName, string strUrl, char splitChar)
         {
-            string[] strQueryArr = strUrl.Split(strSplitChar);
+            string[] strQueryArr = strUrl.Split(splitChar);
 
             for (int i = 0; i < strQueryArr.Length; i++)
             {

@@ -6,17 +6,17 @@ namespace ObteVel.Common
     {
         public static Child AutoCopy(Parent parent)
         {
-            Child Child = new Child();
+            Child child = new Child();
             var type = typeof(Parent);
             PropertyInfo[] properties = type.GetProperties();
             foreach (var property in properties)
             {
                 if (property.CanRead && property.CanWrite)
                 {
-                    property.SetValue(Child, property.GetValue(parent,null),null);
+                    property.SetValue(child, property.GetValue(parent,null),null);
                 }
             }
-            return Child;
+            return child;
         }
     }
 }

@@ -43,10 +43,10 @@ namespace ObteVel.Common
             return tempArray;
         }
 
-        public byte[] ToByteArray(int start, int dateSize)
+        public byte[] ToByteArray(int start, int dataSize)
         {
-            tempArray = new byte[dateSize];
-            Array.Copy(buffer, start, tempArray, 0, dateSize);
+            tempArray = new byte[dataSize];
+            Array.Copy(buffer, start, tempArray, 0, dataSize);
             return tempArray;
         }
 
@@ -118,8 +118,7 @@ namespace ObteVel.Common
 
         public byte PopByte()
         {
-            byte by = buffer[pos++];
-            return by;
+            return buffer[pos++];
         }
 
         public UInt16 PopUInt16()
@@ -129,8 +128,7 @@ namespace ObteVel.Common
             {
                 return 0;
             }
-            ByteOrder b_order = order;
-            switch (b_order)
+            switch (order)
             {
                 // LITTLE_ENDIAN
                 case ByteOrder.ByteOrder_LITTLE_ENDIAN:
@@ -155,8 +153,7 @@ namespace ObteVel.Common
             {
                 return 0;
             }
-            ByteOrder b_order = order;
-            switch (b_order)
+            switch (order)
             {
                 // LITTLE_ENDIAN
                 case ByteOrder.ByteOrder_LITTLE_ENDIAN:
@@ -180,8 +177,7 @@ namespace ObteVel.Common
             {
                 return 0;
             }
-            ByteOrder b_order = order;
-            switch (b_order)
+            switch (order)
             {
                 // ByteOrder_BIG_ENDIAN
                 case ByteOrder.ByteOrder_BIG_ENDIAN:
@@ -235,8 +231,7 @@ namespace ObteVel.Common
 
         public byte Get(Int64 index)
         {
-            byte by = buffer[index];
-            return by;
+            return buffer[index];
         }
 
         public void Put(Int64 index, byte value)
@@ -255,8 +250,7 @@ namespace ObteVel.Common
 
         public void PutUInt16(UInt16 Num)
         {
-            ByteOrder b_order = order;
-            switch (b_order)
+            switch (order)
             {
                 // ByteOrder_LITTLE_ENDIAN
                 case ByteOrder.ByteOrder_LITTLE_ENDIAN:
@@ -279,8 +273,7 @@ namespace ObteVel.Common
 
         public void PutInt(UInt32 Num)
         {
-            ByteOrder b_order = order;
-            switch (b_order)
+            switch (order)
             {
                 // ByteOrder_BIG_ENDIAN
                 case ByteOrder.ByteOrder_BIG_ENDIAN:
@@ -307,8 +300,7 @@ namespace ObteVel.Common
 
         public void PutLong(Int64 Num)
         {
-            ByteOrder b_order = order;
-            switch (b_order)
+            switch (order)
             {
                 // ByteOrder_BIG_ENDIAN
                 case ByteOrder.ByteOrder_BIG_ENDIAN:

@@ -7,7 +7,7 @@ namespace ObteVel.Common
     {
         private ByteOrder order = ByteOrder.ByteOrder_BIG_ENDIAN;
         private byte[] buffer = new byte[1024 * 1024 * 3 / 2];
-        private int textLen = 0;
+        private int dataLen = 0;
         private int pos = 0;
         private byte[] tempArray;
         // 字节序
@@ -20,7 +20,7 @@ namespace ObteVel.Common
         // 当前长度
         public int Length
         {
-            get { return textLen; }
+            get { return dataLen; }
         }
 
         // 当前位置
@@ -33,13 +33,13 @@ namespace ObteVel.Common
         // 剩余待读取长度
         public int RemainLength
         {
-            get { return textLen - pos; }
+            get { return dataLen - pos; }
         }
 
         public byte[] ToByteArray()
         {
-            tempArray = new byte[textLen];
-            Array.Copy(buffer, 0, tempArray, 0, textLen);
+            tempArray = new byte[dataLen];
+            Array.Copy(buffer, 0, tempArray, 0, dataLen);
             return tempArray;
         }
 
@@ -54,19 +54,19 @@ namespace ObteVel.Common
         public void Initialize()
         {
             buffer.Initialize();
-            textLen = 0;
+            dataLen = 0;
             pos = 0;
         }
 
         public void PushByte(byte by)
         {
-            buffer[textLen++] = by;
+            buffer[dataLen++] = by;
         }
 
         public void PushByteArray(byte[] ByteArray)
         {
-            ByteArray.CopyTo(buffer, textLen);
-            textLen += ByteArray.Length;
+            ByteArray.CopyTo(buffer, dataLen);
+            dataLen += ByteArray.Length;
         }
 
         public void PushByteArray(byte[] ByteArray, int srcOffset, int byteCount)
@@ -88,8 +88,8 @@ namespace ObteVel.Common
             {
                 Num = (UInt16)((Num & 0x00FF) << 8 | (Num & 0xFF00) >> 8); // 小端：先交换字节
             }
-            buffer[textLen++] = (byte)((Num & 0xFF00) >> 8 & 0xFF);
-            buffer[textLen++] = (byte)((Num & 0x00FF) & 0xFF);
+            buffer[dataLen++] = (byte)((Num & 0xFF00) >> 8 & 0xFF);
+            buffer[dataLen++] = (byte)((Num & 0x00FF) & 0xFF);
         }
 
         public void PushInt(UInt32 Num)
@@ -98,10 +98,10 @@ namespace ObteVel.Common
             {
                 Num = (Num & 0x000000FF) << 24 | (Num & 0x0000FF00) << 8 | (Num & 0x00FF0000) >> 8 | (Num & 0xFF000000) >> 24; // 小端：先交换字节
             }
-            buffer[textLen++] = (byte)((Num & 0xFF000000) >> 24 & 0xFF);
-            buffer[textLen++] = (byte)((Num & 0x00FF0000) >> 16 & 0xFF);
-            buffer[textLen++] = (byte)((Num & 0x0000FF00) >> 8 & 0xFF);
-            buffer[textLen++] = (byte)((Num & 0x000000FF) & 0xFF);
+            buffer[dataLen++] = (byte)((Num & 0xFF000000) >> 24 & 0xFF);
+            buffer[dataLen++] = (byte)((Num & 0x00FF0000) >> 16 & 0xFF);
+            buffer[dataLen++] = (byte)((Num & 0x0000FF00) >> 8 & 0xFF);
+            buffer[dataLen++] = (byte)((Num & 0x000000FF) & 0xFF);
         }
 
         public void PushLong(long Num)
@@ -110,10 +110,10 @@ namespace ObteVel.Common
             {
                 Num = (Num & 0x000000FF) << 24 | (Num & 0x0000FF00) << 8 | (Num & 0x00FF0000) >> 8 | (Num & 0xFF000000) >> 24; // 小端：先交换字节
             }
-            buffer[textLen++] = (byte)((Num & 0x00000000FF000000) >> 24 & 0xFF);
-            buffer[textLen++] = (byte)((Num & 0x0000000000FF0000) >> 16 & 0xFF);
-            buffer[textLen++] = (byte)((Num & 0x000000000000FF00) >> 8 & 0xFF);
-            buffer[textLen++] = (byte)((Num & 0x000000000000FF) & 0xFF);
+            buffer[dataLen++] = (byte)((Num & 0x00000000FF000000) >> 24 & 0xFF);
+            buffer[dataLen++] = (byte)((Num & 0x0000000000FF0000) >> 16 & 0xFF);
+            buffer[dataLen++] = (byte)((Num & 0x000000000000FF00) >> 8 & 0xFF);
+            buffer[dataLen++] = (byte)((Num & 0x000000000000FF) & 0xFF);
         }
 
         public byte PopByte()
@@ -124,7 +124,7 @@ namespace ObteVel.Common
         public UInt16 PopUInt16()
         {
             UInt16 num = 0;
-            if (pos + 1 >= textLen)
+            if (pos + 1 >= dataLen)
             {
                 return 0;
             }
@@ -149,7 +149,7 @@ namespace ObteVel.Common
         public UInt32 PopUInt()
         {
             UInt32 num = 0;
-            if (pos + 3 >= textLen)
+            if (pos + 3 >= dataLen)
             {
                 return 0;
             }
@@ -173,7 +173,7 @@ namespace ObteVel.Common
 
         public long PopLong()
         {
-            if (pos + 3 >= textLen)
+            if (pos + 3 >= dataLen)
             {
                 return 0;
             }
@@ -200,7 +200,7 @@ namespace ObteVel.Common
         public byte[] PopByteArray(int Length)
         {
             byte[] temp;
-            if (pos + Length > textLen)
+            if (pos + Length > dataLen)
             {
                 return new byte[0];
             }
@@ -214,7 +214,7 @@ namespace ObteVel.Common
         {
             int copyCount;
             byte[] temp;
-            copyCount = textLen - pos;
+            copyCount = dataLen - pos;
             if (copyCount > 0)
             {
                 temp = new byte[copyCount];
@@ -242,9 +242,9 @@ namespace ObteVel.Common
         public void PutByte(byte by)
         {
             buffer[pos++] = by;
-            if (pos > textLen)
+            if (pos > dataLen)
             {
-                textLen++;
+                dataLen++;
             }
         }
 
@@ -265,9 +265,9 @@ namespace ObteVel.Common
                 default:
                     break;
             }
-            if (pos > textLen)
+            if (pos > dataLen)
             {
-                textLen = pos;
+                dataLen = pos;
             }
         }
 
@@ -292,9 +292,9 @@ namespace ObteVel.Common
                 default:
                     break;
             }
-            if (pos > textLen)
+            if (pos > dataLen)
             {
-                textLen = pos;
+                dataLen = pos;
             }
         }
 
@@ -319,9 +319,9 @@ namespace ObteVel.Common
                 default:
                     break;
             }
-            if (pos > textLen)
+            if (pos > dataLen)
             {
-                textLen = pos;
+                dataLen = pos;
             }
         }
 

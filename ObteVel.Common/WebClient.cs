@@ -123,15 +123,15 @@ namespace ObteVel.Common
             return _respHtml;
         }
 
-        public string Post(string url, MultipartForm mulitpartForm)
+        public string Post(string url, MultipartForm multipartForm)
         {
             HttpWebRequest req = _httpReq(url, "POST");
             //回发头
-            req.ContentLength = mulitpartForm.FormData.Length;
-            req.ContentType = mulitpartForm.ContentType ;
+            req.ContentLength = multipartForm.FormData.Length;
+            req.ContentType = multipartForm.ContentType ;
             req.KeepAlive = true;
 
-            _httpPost(req, mulitpartForm.FormData);
+            _httpPost(req, multipartForm.FormData);
             _respHtml = _encoding.GetString(_httpResp(req));
             return _respHtml;
         }

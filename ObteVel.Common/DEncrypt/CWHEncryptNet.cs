@@ -20,7 +20,7 @@ namespace ObteVel.Common.DEncrypt
         public static string XorCrevasse(string encrypData)
         {
           
-            StringBuilder aResault = new StringBuilder();
+            StringBuilder result = new StringBuilder();
             String strCode = "";
             String strKey = "";
             ushort len = (ushort)encrypData.Length;
@@ -36,9 +36,9 @@ namespace ObteVel.Common.DEncrypt
 
                 ushort scode = Convert.ToUInt16(strCode, 16);
                 ushort skey = Convert.ToUInt16(strKey, 16);
-                aResault.Append((char)(scode ^ skey));
+                result.Append((char)(scode ^ skey));
             }
-            return aResault.ToString();
+            return result.ToString();
         }
 
         /// <summary>
@@ -49,7 +49,7 @@ namespace ObteVel.Common.DEncrypt
         {
             ushort[] Datas = new ushort[num8Str];
             Datas[0] = (ushort)sourceData.Length;
-            StringBuilder aResault = new StringBuilder();
+            StringBuilder result = new StringBuilder();
 
             Random rd = new Random();
             for (int i = 1; i < Datas.Length; ++i)
@@ -69,9 +69,9 @@ namespace ObteVel.Common.DEncrypt
                 {
                     sourceCode = (ushort)((Datas[i % num8Str] ^ (ushort)(rd.Next(0, 65535) % 65535)));
                 }
-                aResault.Append(Datas[i % num8Str].ToString("x4")).Append(sourceCode.ToString("x4"));
+                result.Append(Datas[i % num8Str].ToString("x4")).Append(sourceCode.ToString("x4"));
             }
-            return aResault.ToString();
+            return result.ToString();
         }
     }
 }

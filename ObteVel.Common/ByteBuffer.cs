@@ -157,12 +157,12 @@ namespace ObteVel.Common
             {
                 // LITTLE_ENDIAN
                 case ByteOrder.ByteOrder_LITTLE_ENDIAN:
-                    num = (UInt32)((UInt32)buffer[pos + 3] << 24 | (UInt32)buffer[pos + 2] << 16 | (UInt32)buffer[pos + 1] << 8 | buffer[pos]);
+                    num = ((UInt32)buffer[pos + 3] << 24 | (UInt32)buffer[pos + 2] << 16 | (UInt32)buffer[pos + 1] << 8 | buffer[pos]);
                     pos += 4;
                     break;
                 // BIG_ENDIAN
                 case ByteOrder.ByteOrder_BIG_ENDIAN:
-                    num = (UInt32)((UInt32)buffer[pos] << 24 | (UInt32)buffer[pos + 1] << 16 | (UInt32)buffer[pos + 2] << 8 | buffer[pos + 3]);
+                    num = ((UInt32)buffer[pos] << 24 | (UInt32)buffer[pos + 1] << 16 | (UInt32)buffer[pos + 2] << 8 | buffer[pos + 3]);
                     pos += 4;
                     break;
                 default:
@@ -181,12 +181,12 @@ namespace ObteVel.Common
             {
                 // ByteOrder_BIG_ENDIAN
                 case ByteOrder.ByteOrder_BIG_ENDIAN:
-                    UInt32 big_endian_num = (UInt32)((UInt32)buffer[pos] << 24 | (UInt32)buffer[pos + 1] << 16 | (UInt32)buffer[pos + 2] << 8 | buffer[pos + 3]);
+                    UInt32 big_endian_num = ((UInt32)buffer[pos] << 24 | (UInt32)buffer[pos + 1] << 16 | (UInt32)buffer[pos + 2] << 8 | buffer[pos + 3]);
                     pos += 4;
                     return big_endian_num;
                 // ByteOrder_LITTLE_ENDIAN
                 case ByteOrder.ByteOrder_LITTLE_ENDIAN:
-                    UInt32 little_endian_num = (UInt32)((UInt32)buffer[pos + 3] << 24
+                    UInt32 little_endian_num = ((UInt32)buffer[pos + 3] << 24
                         | (UInt32)buffer[pos + 2] << 16
                         | (UInt32)buffer[pos + 1] << 8
                         | buffer[pos]);

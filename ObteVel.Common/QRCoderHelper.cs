@@ -120,7 +120,7 @@ namespace ObteVel.Common
             qrCodeEncoder.QRCodeScale = size;
             qrCodeEncoder.QRCodeErrorCorrect = QRCodeEncoder.ERROR_CORRECTION.M;//设置二维码错误修正级别(可设置为L/M/Q/H)
             qrCodeEncoder.QRCodeVersion = 0;//设置二维码版本（0为自适应方式）
-            return (Bitmap)qrCodeEncoder.Encode(codeNumber);
+            return qrCodeEncoder.Encode(codeNumber);
 
 
         }

@@ -17,17 +17,17 @@ namespace ObteVel.Common
         /// Base64编码
         /// </summary>
         /// <param name="sourceUrl">需要编码的URL</param>
-        public static string Base64Encrypt(string sourceUrl)
+        public static string Base64Encode(string sourceUrl)
         {
-            string encryptUrl = HttpUtility.UrlEncode(sourceUrl);
-            encryptUrl = Convert.ToBase64String(_utf8Encoding.GetBytes(encryptUrl));
-            return encryptUrl;
+            string encodedUrl = HttpUtility.UrlEncode(sourceUrl);
+            encodedUrl = Convert.ToBase64String(_utf8Encoding.GetBytes(encodedUrl));
+            return encodedUrl;
         }
 
         /// <summary>
         /// Base64解码
         /// </summary>
-        public static string Base64Decrypt(string eStr)
+        public static string Base64Decode(string eStr)
         {
             if (!IsBase64(eStr))
             {

@@ -109,7 +109,7 @@ namespace ObteVel.Tests
         [Fact]
         public void UrlHelpersFindTheNamedParameterAndTheHost()
         {
-            Assert.Equal("中文ab", UrlOper.Base64Decrypt("中文ab"));
+            Assert.Equal("中文ab", UrlOper.Base64Decode("中文ab"));
             Assert.Equal("7", UrlOper.GetQueryString("id", "uid=5&id=7"));
             Assert.Equal("YWI=", UrlOper.GetQueryString("sign", "?sign=YWI="));
             Assert.Equal("http://x/p?ba=1&a=9", UrlOper.UpdateParam("http://x/p?ba=1&a=2", "a", "9"));

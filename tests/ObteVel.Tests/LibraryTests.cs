@@ -533,8 +533,8 @@ namespace ObteVel.Tests
             Assert.Equal("ywB1P0WjXou1oD1pmsZQBycsMqsO3tFjGotgWkP/W+2AhgcroefMI1i67KE0yCWn", SHA2Encrypt.SHA384Encrypt("abc"));
             Assert.Equal(88, SHA2Encrypt.SHA512Encrypt("abc").Length);
 
-            string encoded = UrlOper.Base64Encrypt("a=代理&b=1");
-            Assert.Equal("a=代理&b=1", UrlOper.Base64Decrypt(encoded));
+            string encoded = UrlOper.Base64Encode("a=代理&b=1");
+            Assert.Equal("a=代理&b=1", UrlOper.Base64Decode(encoded));
             Assert.Equal("http://x/p?a=9&b=2", UrlOper.UpdateParam("http://x/p?a=1&b=2", "a", "9"));
             Assert.Equal("2", UrlOper.GetQueryString("b", "a=1&b=2"));
             string baseUrl;

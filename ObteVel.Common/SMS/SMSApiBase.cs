@@ -29,7 +29,7 @@ namespace ObteVel.Common.SMS
             set;
         }
 
-        public string PostHttp()
+        public string SendRequest()
         {
             Result = HttpWebUtility.WebRequestUTF8(RequestUrl, ContentType, RequestString, 10000, RequestMethod);
             return Result;
@@ -40,7 +40,7 @@ namespace ObteVel.Common.SMS
             RequestMethod = requestMethodType.ToString();
             RequestUrl = GetApiUrl(_apiType);
             RequestString = GetRequestString(_dic);
-            PostHttp();
+            SendRequest();
         }
      
         public string GetRequestString(Dictionary<string, string> _dic)

@@ -11,30 +11,30 @@ namespace ObteVel.Common
     /// </summary>
     public class UrlOper
     {
-        static Encoding _isoEncoding = Encoding.UTF8;
+        static Encoding _utf8Encoding = Encoding.UTF8;
 
         /// <summary>
         /// Base64编码
         /// </summary>
-        /// <param name="sourthUrl">需要编码的URL</param>
-        public static string Base64Encrypt(string sourthUrl)
+        /// <param name="sourceUrl">需要编码的URL</param>
+        public static string Base64Encode(string sourceUrl)
         {
-            string encryptUrl = HttpUtility.UrlEncode(sourthUrl);
-            encryptUrl = Convert.ToBase64String(_isoEncoding.GetBytes(encryptUrl));
-            return encryptUrl;
+            string encodedUrl = HttpUtility.UrlEncode(sourceUrl);
+            encodedUrl = Convert.ToBase64String(_utf8Encoding.GetBytes(encodedUrl));
+            return encodedUrl;
         }
 
         /// <summary>
         /// Base64解码
         /// </summary>
-        public static string Base64Decrypt(string eStr)
+        public static string Base64Decode(string eStr)
         {
             if (!IsBase64(eStr))
             {
                 return eStr;
             }
             byte[] outputb = Convert.FromBase64String(eStr);
-            string result = _isoEncoding.GetString(outputb);
+            string result = _utf8Encoding.GetString(outputb);
             result = HttpUtility.UrlDecode(result);
             return result;
         }
@@ -216,10 +216,10 @@ namespace ObteVel.Common
         /// </summary>
         /// <param name="strParaName">要获取的参数</param>
         /// <param name="strUrl">Url地址</param>
-        /// <param name="strSplitChar">url中的分割符(一般为:&amp;)</param>
-        public static string GetQueryString(string strParaName, string strUrl, char strSplitChar)
+        /// <param name="splitChar">url中的分割符(一般为:&amp;)</param>
+        public static string GetQueryString(string strParaName, string strUrl, char splitChar)
         {
-            string[] strQueryArr = strUrl.Split(strSplitChar);
+            string[] strQueryArr = strUrl.Split(splitChar);
 
             for (int i = 0; i < strQueryArr.Length; i++)
             {

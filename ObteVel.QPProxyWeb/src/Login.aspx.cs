@@ -44,7 +44,7 @@ namespace ObteVel.QPProxyWeb
 
         protected void MobileHandle()
         {
-            string mobileAppPath = (string)PublicFunction.GetConfigValue("MobileAppPath");
+            string mobileAppPath = PublicFunction.GetConfigValue("MobileAppPath");
             if (string.IsNullOrEmpty(mobileAppPath))
             {
                 return;

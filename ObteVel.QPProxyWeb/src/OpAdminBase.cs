@@ -80,8 +80,8 @@ namespace ObteVel.QPProxyWeb
         {
             get
             {
-                string defaultType = Request.QueryString["t"];
-                switch (defaultType)
+                string type = Request.QueryString["t"];
+                switch (type)
                 {
                     case "desc":
                         return "desc";

@@ -112,19 +112,19 @@ namespace ObteVel.QPProxyWeb
             ObteVel.Common.Cache.JalsarioCache.Default.Delete<SessionCache>(OpCacheKey);
             JalsarioCache.Default.Delete<SessionCache>(CacheOperatorID);
             var proxy = new BLL.ProxyInfo().GetModel(info.ProxyID);
-            var o = new BLL.Operator().GetModel(info.OperatorId);
+            var operatorModel = new BLL.Operator().GetModel(info.OperatorId);
 
-            var info2 = ObteVel.Common.ClassAutoCopy<ProxyInfo, ProxyOperator>.AutoCopy(proxy);
-            info2.Account = info.Account;
-            info2.OperatorId = info.OperatorId;
-            info2.IsEnabled = info.IsEnabled;
-            info2.OPassword = info.OPassword;
-            info2.Password = pwd;
-            info2.QuotaScore = o.QuotaScore;
+            var newInfo = ObteVel.Common.ClassAutoCopy<ProxyInfo, ProxyOperator>.AutoCopy(proxy);
+            newInfo.Account = info.Account;
+            newInfo.OperatorId = info.OperatorId;
+            newInfo.IsEnabled = info.IsEnabled;
+            newInfo.OPassword = info.OPassword;
+            newInfo.Password = pwd;
+            newInfo.QuotaScore = operatorModel.QuotaScore;
 
-            JalsarioCache.Default.Save<SessionCache>(OpCacheKey, info2);
-            JalsarioCache.Default.Save<SessionCache>(CacheOperatorID, info2.OperatorId);
-            return info2;
+            JalsarioCache.Default.Save<SessionCache>(OpCacheKey, newInfo);
+            JalsarioCache.Default.Save<SessionCache>(CacheOperatorID, newInfo.OperatorId);
+            return newInfo;
         }
 
         /// <summary>

@@ -29,9 +29,9 @@ namespace ObteVel.QPProxyWeb.ProxyHandler
         public void ProcessRequest(HttpContext context)
         {
             LogHelper.Log4NetInit();
-            string str6 = context.Request["action"];
+            string action = context.Request["action"];
             this.token = TextEncrypt.MD5EncryptPassword(license + sendSocketId);
-            switch (str6)
+            switch (action)
             {
                 case "unlock":
                 {
@@ -47,64 +47,64 @@ namespace ObteVel.QPProxyWeb.ProxyHandler
                 }
                 case "freeze":
                 {
-                    string str10 = context.Request["userid"];
-                    string str11 = context.Request["operate"];
-                    if (PageValidate.IsNumber(str10) && PageValidate.IsNumber(str11))
+                    string uid = context.Request["userid"];
+                    string operateStr = context.Request["operate"];
+                    if (PageValidate.IsNumber(uid) && PageValidate.IsNumber(operateStr))
                     {
-                        int num2 = ProxyAuth.GetPermission().ProxyID;
+                        int proxyId = ProxyAuth.GetPermission().ProxyID;
                         string ip = context.Request.UserHostAddress;
-                        int num5 = Convert.ToInt32(str10);
-                        int num7 = Convert.ToInt32(str11);
-                        this.FreezeGameUser(num2, num5, num7, ip);
+                        int userId = Convert.ToInt32(uid);
+                        int operate = Convert.ToInt32(operateStr);
+                        this.FreezeGameUser(proxyId, userId, operate, ip);
                     }
                     return;
                 }
                 case "unfreeze":
                 {
-                    string str14 = context.Request["userid"];
-                    string str16 = context.Request["account"];
-                    if (PageValidate.IsNumber(str14) && PageValidate.IsNumberSign(str16))
+                    string uid = context.Request["userid"];
+                    string controlValueStr = context.Request["account"];
+                    if (PageValidate.IsNumber(uid) && PageValidate.IsNumberSign(controlValueStr))
                     {
                         int proxyId = ProxyAuth.GetPermission().ProxyID;
-                        string str15 = context.Request.UserHostAddress;
-                        int userId = Convert.ToInt32(str14);
-                        long num8 = Convert.ToInt64(str16);
-                        this.UserGameControl(proxyId, userId, num8, str15);
+                        string ip = context.Request.UserHostAddress;
+                        int userId = Convert.ToInt32(uid);
+                        long controlValue = Convert.ToInt64(controlValueStr);
+                        this.UserGameControl(proxyId, userId, controlValue, ip);
                     }
                     return;
                 }
                 case "ordermanage":
                 {
-                    string str17 = context.Request["roomid"];
-                    string str19 = context.Request["gamelevel"];
-                    if (PageValidate.IsNumber(str17) && PageValidate.IsNumberSign(str19))
+                    string roomIdStr = context.Request["roomid"];
+                    string gameLevelStr = context.Request["gamelevel"];
+                    if (PageValidate.IsNumber(roomIdStr) && PageValidate.IsNumberSign(gameLevelStr))
                     {
-                        int num10 = Convert.ToInt32(str17);
-                        int num11 = Convert.ToInt32(str19);
-                        this.GameRoomLevelControl(num10, num11);
+                        int roomId = Convert.ToInt32(roomIdStr);
+                        int gameLevel = Convert.ToInt32(gameLevelStr);
+                        this.GameRoomLevelControl(roomId, gameLevel);
                     }
                     return;
                 }
                 case "usercontrol":
                 {
-                    string str17 = context.Request["roomid"];
-                    string str18 = context.Request["controlvalue"];
-                    if (PageValidate.IsNumber(str17) && PageValidate.IsNumberSign(str18))
+                    string roomIdStr = context.Request["roomid"];
+                    string controlValueStr = context.Request["controlvalue"];
+                    if (PageValidate.IsNumber(roomIdStr) && PageValidate.IsNumberSign(controlValueStr))
                     {
-                        int num9 = Convert.ToInt32(str17);
-                        long num12 = Convert.ToInt64(str18);
-                        this.GameRoomControl(num9, num12);
+                        int roomId = Convert.ToInt32(roomIdStr);
+                        long controlValue = Convert.ToInt64(controlValueStr);
+                        this.GameRoomControl(roomId, controlValue);
                     }
                     return;
                 }
                 case "gameroomcontrol":
                 {
-                    string str2 = context.Request["bankpassword"];
-                    string str19 = context.Request["orderid"];
-                    string str21 = context.Request.UserHostAddress;
-                    if (PageValidate.IsNumber(str19))
+                    string bankPassword = context.Request["bankpassword"];
+                    string orderIdStr = context.Request["orderid"];
+                    string ip = context.Request.UserHostAddress;
+                    if (PageValidate.IsNumber(orderIdStr))
                     {
-                        this.OrderManage(str2, int.Parse(str19), 1, str21);
+                        this.OrderManage(bankPassword, int.Parse(orderIdStr), 1, ip);
                         ProxyAuth.RetryGetPermission();
                     }
                     else
@@ -146,14 +146,14 @@ namespace ObteVel.QPProxyWeb.ProxyHandler
         public void UserGameControl(int sender, int uid, long controlValue, string ip)
         {
             ObteVel.BLL.Members members = new ObteVel.BLL.Members();
-            int clientId = members.UserGameControl(sender, uid, controlValue, ip, 0, 0);
-            if (clientId == 0)
+            int result = members.UserGameControl(sender, uid, controlValue, ip, 0, 0);
+            if (result == 0)
             {
                 SocketAPI api = new SocketAPI(socketip, port);
                 ObteVel.Model.ProxyInfo permission = ProxyAuth.GetPermission();
                 api.SocketGameControl(permission.account, permission.password, uid, controlValue, this.token, 0, 0, 2);
             }
-            string str = (clientId == 0) ? "1" : "0";
+            string str = (result == 0) ? "1" : "0";
             HttpContext.Current.Response.Write(str);
         }
 
@@ -164,7 +164,7 @@ namespace ObteVel.QPProxyWeb.ProxyHandler
             {
                 SocketAPI api = new SocketAPI(socketip, port);
                 api.SocketGameRoomLevelControl(roomId, gameLevel, this.token);
-                Thread.Sleep(0x3e8);
+                Thread.Sleep(1000);
                 DataSet set = new ObteVel.BLL.ProxyInfo().GetGameRoomControl(new int?(roomId));
                 if (set.Tables[0].Rows[0]["GameLevelRatio"].ToString() == gameLevel.ToString())
                 {
@@ -188,7 +188,7 @@ namespace ObteVel.QPProxyWeb.ProxyHandler
             {
                 SocketAPI api = new SocketAPI(socketip, port);
                 api.SocketGameRoomControl(roomId, controlVal, this.token);
-                Thread.Sleep(0x3e8);
+                Thread.Sleep(1000);
                 DataSet set = new ObteVel.BLL.ProxyInfo().GetGameRoomControl(new int?(roomId));
                 if (set.Tables[0].Rows[0]["ControlValue"].ToString() == controlVal.ToString())
                 {
@@ -225,15 +225,15 @@ namespace ObteVel.QPProxyWeb.ProxyHandler
         {
             try
             {
-                int num = 0;
+                int result = 0;
                 ObteVel.Model.ProxyInfo permission = ProxyAuth.GetPermission();
                 LogHelper.Log().ErrorFormat("代理商后台--web--入款处理订单, 入款单号：{0}，操作：{3}，操作结果Value：{4}， 登录IP：{5}", new object[] { "******", orderid, status, ip });
                 if (TextEncrypt.MD5EncryptPassword(bankpassword) == permission.BankPassword)
                 {
                     ObteVel.BLL.ProxyInfo info = new ObteVel.BLL.ProxyInfo();
-                    num = info.DealWithPayOrder(permission.ProxyID, orderid, status, null, ip, permission.account, 1);
-                    LogHelper.Log().ErrorFormat("代理商后台--入款处理订单, 入款单号：{0}，操作结果：{1}", orderid, num);
-                    if (num == 0)
+                    result = info.DealWithPayOrder(permission.ProxyID, orderid, status, null, ip, permission.account, 1);
+                    LogHelper.Log().ErrorFormat("代理商后台--入款处理订单, 入款单号：{0}，操作结果：{1}", orderid, result);
+                    if (result == 0)
                     {
                         ObteVel.Model.PayOrder model = new ObteVel.BLL.PayOrder().GetModel((long) orderid);
                         int? orderType = model.OrderType;
@@ -246,10 +246,10 @@ namespace ObteVel.QPProxyWeb.ProxyHandler
                 }
                 else
                 {
-                    num = -1;
+                    result = -1;
                 }
-                LogHelper.Log().ErrorFormat("代理商后台--入款处理订单end", new object[] { "******", orderid, status, num });
-                HttpContext.Current.Response.Write(num);
+                LogHelper.Log().ErrorFormat("代理商后台--入款处理订单end", new object[] { "******", orderid, status, result });
+                HttpContext.Current.Response.Write(result);
             }
             catch (Exception exception)
             {
@@ -268,11 +268,11 @@ namespace ObteVel.QPProxyWeb.ProxyHandler
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void OrderCancel(int orderid, string cancelRemark, string ip)
         {
-            int num = -1;
+            int result = -1;
             ObteVel.Model.ProxyInfo permission = ProxyAuth.GetPermission();
             ObteVel.BLL.ProxyInfo info = new ObteVel.BLL.ProxyInfo();
-            num = info.DealWithPayOrder(permission.ProxyID, orderid, -1, cancelRemark, ip, permission.account, 1);
-            if (num == 0)
+            result = info.DealWithPayOrder(permission.ProxyID, orderid, -1, cancelRemark, ip, permission.account, 1);
+            if (result == 0)
             {
                 ObteVel.Model.PayOrder model = new ObteVel.BLL.PayOrder().GetModel((long) orderid);
                 int? orderType = model.OrderType;
@@ -282,7 +282,7 @@ namespace ObteVel.QPProxyWeb.ProxyHandler
                     api.SocketUserUpDownScore(permission.account, permission.password, model.UserId, model.GameAmount, this.token, 2);
                 }
             }
-            HttpContext.Current.Response.Write(num);
+            HttpContext.Current.Response.Write(result);
         }
 
         public bool IsReusable

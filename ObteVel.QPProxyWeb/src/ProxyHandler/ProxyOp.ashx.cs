@@ -207,8 +207,8 @@ namespace ObteVel.QPProxyWeb.ProxyHandler
 
             Model.ProxyOperator proxyOperate = ProxyAuth.GetOpPermission();
 
-            ObteVel.BLL.ProxyInfo proxyLimit = new ObteVel.BLL.ProxyInfo();
-            result = proxyLimit.DealWithPayOrder(proxyOperate.ProxyID, orderid, -1, cancelRemark, ip, proxyOperate.Account, 1);
+            ObteVel.BLL.ProxyInfo bll = new ObteVel.BLL.ProxyInfo();
+            result = bll.DealWithPayOrder(proxyOperate.ProxyID, orderid, -1, cancelRemark, ip, proxyOperate.Account, 1);
 
             if (result == 0)
             {
@@ -238,8 +238,8 @@ namespace ObteVel.QPProxyWeb.ProxyHandler
                 }
                 else
                 {
-                    ObteVel.BLL.ProxyInfo proxyOperate = new ObteVel.BLL.ProxyInfo();
-                    result = proxyOperate.DealWithPayOrder(operater.ProxyID, orderid, status, null, ip, operater.Account, 1);
+                    ObteVel.BLL.ProxyInfo bll = new ObteVel.BLL.ProxyInfo();
+                    result = bll.DealWithPayOrder(operater.ProxyID, orderid, status, null, ip, operater.Account, 1);
                     if (result == 0)
                     {
                         Model.PayOrder payOrder = new ObteVel.BLL.PayOrder().GetModel(orderid);

@@ -134,8 +134,8 @@ namespace ObteVel.ProxyWeb.ProxyHandler
         {
             Members bll = new Members();
             var proxyInfo = ProxyAuth.GetPermission();
-            var uid = bll.UnlockMathine(ProxyId, UserId, IP, proxyInfo.account);
-            var result = uid == 0 ? "success" : "fail";
+            var status = bll.UnlockMathine(ProxyId, UserId, IP, proxyInfo.account);
+            var result = status == 0 ? "success" : "fail";
             HttpContext.Current.Response.Write(result);
 
         }
@@ -143,14 +143,14 @@ namespace ObteVel.ProxyWeb.ProxyHandler
         public void UserGameControl(int sender, int uid, long controlValue, string ip)
         {
             Members bll = new Members();
-            int uida = bll.UserGameControl(sender, uid, controlValue, ip, 0, 0);
-            if (uida == 0)
+            int status = bll.UserGameControl(sender, uid, controlValue, ip, 0, 0);
+            if (status == 0)
             {
                 SocketAPI socketapi = new SocketAPI(socketip, port);
                 var proxyInfo = ProxyAuth.GetPermission();
                 socketapi.SocketGameControl(proxyInfo.account, proxyInfo.password, uid, controlValue, token, 0, 0, 2);
             }
-            var result = uida == 0 ? "success" : "fail";
+            var result = status == 0 ? "success" : "fail";
             HttpContext.Current.Response.Write(result);
 
         }
@@ -226,13 +226,13 @@ namespace ObteVel.ProxyWeb.ProxyHandler
         {
             Members bll = new Members();
             var proxyInfo = ProxyAuth.GetPermission();
-            var uid = bll.FreezeGameUser(ProxyId, UserId, operate, IP, proxyInfo.account);
-            if (uid == 0)
+            var status = bll.FreezeGameUser(ProxyId, UserId, operate, IP, proxyInfo.account);
+            if (status == 0)
             {
                 var socket = new SocketAPI(socketip, port);
                 socket.SocketFreezeProxyUser(proxyInfo.account, proxyInfo.password, UserId, token, 2);
             }
-            var result = uid == 0 ? "success" : "fail";
+            var result = status == 0 ? "success" : "fail";
             HttpContext.Current.Response.Write(result);
         }
 
@@ -240,15 +240,15 @@ namespace ObteVel.ProxyWeb.ProxyHandler
         {
             try
             {
-                var uid = 0;
+                var result = 0;
                 var proxyInfo = ProxyAuth.GetPermission();
                 LogHelper.Log().ErrorFormat("--开始订单处理参数: {0}，{1},{2},{3}!", "******", orderid, status, ip);
                 if (TextEncrypt.MD5EncryptPassword(bankpassword) == proxyInfo.BankPassword)
                 {
                     var bll = new ObteVel.BLL.ProxyInfo();
-                    uid = bll.DealWithPayOrder(proxyInfo.ProxyID, orderid, status, null, ip, proxyInfo.account, 1);
-                    LogHelper.Log().ErrorFormat("--订单处理完成: 订单{0}，结果{1}", orderid, uid);
-                    if (uid == 0)
+                    result = bll.DealWithPayOrder(proxyInfo.ProxyID, orderid, status, null, ip, proxyInfo.account, 1);
+                    LogHelper.Log().ErrorFormat("--订单处理完成: 订单{0}，结果{1}", orderid, result);
+                    if (result == 0)
                     {
                         var orderModel = new BLL.PayOrder().GetModel(orderid);
                         if (orderModel.OrderType == 200)
@@ -261,10 +261,10 @@ namespace ObteVel.ProxyWeb.ProxyHandler
                 }
                 else
                 {
-                    uid = -1;
+                    result = -1;
                 }
-                LogHelper.Log().ErrorFormat("--开始订单处理步骤 result(): {0}，{1},{2},{3}!", "******", orderid, status, uid);
-                HttpContext.Current.Response.Write(uid);
+                LogHelper.Log().ErrorFormat("--开始订单处理步骤 result(): {0}，{1},{2},{3}!", "******", orderid, status, result);
+                HttpContext.Current.Response.Write(result);
             }
             catch (Exception ex)
             {
@@ -283,13 +283,13 @@ namespace ObteVel.ProxyWeb.ProxyHandler
 
         public void OrderCancel(int orderid, string cancelRemark, string ip)
         {
-            var uid = -1;
+            var result = -1;
             var proxyInfo = ProxyAuth.GetPermission();
 
             var bll = new ObteVel.BLL.ProxyInfo();
-            uid = bll.DealWithPayOrder(proxyInfo.ProxyID, orderid, -1, cancelRemark, ip, proxyInfo.account, 1);
+            result = bll.DealWithPayOrder(proxyInfo.ProxyID, orderid, -1, cancelRemark, ip, proxyInfo.account, 1);
 
-            if (uid == 0)
+            if (result == 0)
             {
                 var orderModel = new BLL.PayOrder().GetModel(orderid);
                 if (orderModel.OrderType == 201)
@@ -300,7 +300,7 @@ namespace ObteVel.ProxyWeb.ProxyHandler
                 }
             }
 
-            HttpContext.Current.Response.Write(uid);
+            HttpContext.Current.Response.Write(result);
         }
 
         public bool IsReusable

@@ -65,8 +65,8 @@ namespace ObteVel.ProxyWeb.ProxyHandler
         protected void FreezeProxy(int ProxyId, int UserId, int operate, string IP)
         {
             var bll = new ProxyInfo();
-            var uid = bll.FreezeProxy(ProxyId, UserId, operate, IP);
-            var result = uid == 0 ? "success" : "fail";
+            var status = bll.FreezeProxy(ProxyId, UserId, operate, IP);
+            var result = status == 0 ? "success" : "fail";
             HttpContext.Current.Response.Write(result);
         }
 

@@ -96,21 +96,21 @@ namespace ObteVel.ProxyWeb.ProxyHandler
                     }
                     break;
                 case "checkOpPass":
-                    string rview = "0";
-                    string opps = context.Request["op"];
-                    if (!string.IsNullOrEmpty(opps))
+                    string result = "0";
+                    string opPassword = context.Request["op"];
+                    if (!string.IsNullOrEmpty(opPassword))
                     {
-                        ProxyOperator nmodel = ProxyAuth.GetOpPermission();
-                        if (nmodel != null)
+                        ProxyOperator opUser = ProxyAuth.GetOpPermission();
+                        if (opUser != null)
                         {
-                            if (TextEncrypt.MD5EncryptPassword(opps) == nmodel.OPassword)
+                            if (TextEncrypt.MD5EncryptPassword(opPassword) == opUser.OPassword)
                             {
-                                rview = "1";
+                                result = "1";
                             }
                         }
 
                     }
-                    HttpContext.Current.Response.Write(rview);
+                    HttpContext.Current.Response.Write(result);
                     break;
                 case "ordercancel":
                     string opCancelOrderID = context.Request["orderid"];
@@ -146,9 +146,9 @@ namespace ObteVel.ProxyWeb.ProxyHandler
 
         public void UnLockMathine(int ProxyId, int UserId, string IP)
         {
-            Members Op = new Members();
+            Members bll = new Members();
             ProxyOperator model = ProxyAuth.GetOpPermission();
-            var status = Op.UnlockMathine(ProxyId, UserId, IP, model.Account);
+            var status = bll.UnlockMathine(ProxyId, UserId, IP, model.Account);
             //status==0解锁成功
             string result = status == 0 ? "success" : "fail";
             HttpContext.Current.Response.Write(result);
@@ -156,9 +156,9 @@ namespace ObteVel.ProxyWeb.ProxyHandler
 
         public void FreezeGameUser(int ProxyId, int UserId, int operate, string IP)
         {
-            Members Op = new Members();
+            Members bll = new Members();
             ProxyOperator proxymodel = ProxyAuth.GetOpPermission();
-            var status = Op.FreezeGameUser(ProxyId, UserId, operate, IP, proxymodel.Account);
+            var status = bll.FreezeGameUser(ProxyId, UserId, operate, IP, proxymodel.Account);
             if (status == 0)
             {
                 Model.ProxyInfo model = ProxyAuth.GetPermission();
@@ -171,8 +171,8 @@ namespace ObteVel.ProxyWeb.ProxyHandler
 
         protected void FreezeProxy(int ProxyId, int UserId, int operate, string IP)
         {
-            BLL.ProxyInfo op = new BLL.ProxyInfo();
-            var status = op.FreezeProxy(ProxyId, UserId, operate, IP);
+            BLL.ProxyInfo bll = new BLL.ProxyInfo();
+            var status = bll.FreezeProxy(ProxyId, UserId, operate, IP);
             string result = status == 0 ? "success" : "fail";
             HttpContext.Current.Response.Write(result);
         }
@@ -181,8 +181,8 @@ namespace ObteVel.ProxyWeb.ProxyHandler
         {
             int result = -1;
             ProxyOperator backgrounduser = ProxyAuth.GetOpPermission();
-            BLL.ProxyInfo op = new BLL.ProxyInfo();
-            result = op.DealWithPayOrder(backgrounduser.ProxyID, orderid, -1, cancelRemark, ip, backgrounduser.Account);
+            BLL.ProxyInfo bll = new BLL.ProxyInfo();
+            result = bll.DealWithPayOrder(backgrounduser.ProxyID, orderid, -1, cancelRemark, ip, backgrounduser.Account);
             if (result == 0)
             {
                 Model.PayOrder order = new BLL.PayOrder().GetModel(orderid);
@@ -203,8 +203,8 @@ namespace ObteVel.ProxyWeb.ProxyHandler
                 ProxyOperator backgrounduser = ProxyAuth.GetOpPermission();
                 if (TextEncrypt.MD5EncryptPassword(bankpassword) == backgrounduser.OPassword)
                 {
-                    BLL.ProxyInfo op = new BLL.ProxyInfo();
-                    result = op.DealWithPayOrder(backgrounduser.ProxyID, orderid, status, null, ip, backgrounduser.Account);
+                    BLL.ProxyInfo bll = new BLL.ProxyInfo();
+                    result = bll.DealWithPayOrder(backgrounduser.ProxyID, orderid, status, null, ip, backgrounduser.Account);
                     if (result == 0)
                     {
                         Model.PayOrder order = new BLL.PayOrder().GetModel(orderid);

@@ -61,14 +61,14 @@ namespace ObteVel.ProxyWeb.Public
             {
                 JalsarioCache.Default.Delete<SessionCache>(OpSession);
                 var proxy = new BLL.ProxyInfo().GetModel(result.ProxyID);
-                var opBll = new BLL.Operator().GetModel(op.OperatorId);
+                var operatorModel = new BLL.Operator().GetModel(op.OperatorId);
                 result = ClassAutoCopy<ProxyInfo, ProxyOperator>.AutoCopy(proxy);
                 result.Account = op.Account;
                 result.OperatorId = op.OperatorId;
                 result.IsEnabled = op.IsEnabled;
                 result.OPassword = op.OPassword;
                 result.Password = op.Password;
-                result.QuotaScore = opBll.QuotaScore;
+                result.QuotaScore = operatorModel.QuotaScore;
                 JalsarioCache.Default.Save<SessionCache>(OpSession, result);
             }
 

@@ -91,7 +91,7 @@ namespace ObteVel.ProxyWeb.Public
                     return 0;
                 }
 
-                return Convert.ToInt64(gold / Convert.ToInt64(changeScale));
+                return gold / Convert.ToInt64(changeScale);
             }
             catch (Exception)
             {
@@ -175,10 +175,10 @@ namespace ObteVel.ProxyWeb.Public
             try
             {
                 var result = string.Empty;
-                var timestr = Common.DataCache.GetCacheByExpire(systemSetKey.ToString());
-                if (timestr != null)
+                var cachedValue = Common.DataCache.GetCacheByExpire(systemSetKey.ToString());
+                if (cachedValue != null)
                 {
-                    result = timestr.ToString();
+                    result = cachedValue.ToString();
                 }
                 else
                 {

@@ -157,9 +157,9 @@ namespace ObteVel.QPProxyWeb.SysRoot
             DateTime beginTime = (txtBeginTime.Value.Trim() == "" ? DateTime.Parse("2011-11-03") : DateTime.Parse(txtBeginTime.Value));
             DateTime endTime = (txtEndTime.Value.Trim() == "" ? DateTime.Now : DateTime.Parse(txtEndTime.Value));
 
-            int pageCount = int.Parse(memberBll.GetUserGameRecord(Proxy.ProxyID, proxyID, searchByID, keyWord, gameID, beginTime, endTime, 0, 0, 1, null).Tables[0].Rows[0][0].ToString());
+            int recordCount = int.Parse(memberBll.GetUserGameRecord(Proxy.ProxyID, proxyID, searchByID, keyWord, gameID, beginTime, endTime, 0, 0, 1, null).Tables[0].Rows[0][0].ToString());
 
-            anpDataPager.RecordCount = pageCount;
+            anpDataPager.RecordCount = recordCount;
 
             int startRow = anpDataPager.StartRecordIndex;
 

@@ -214,9 +214,9 @@ namespace ObteVel.QPProxyWeb.SysRoot
 
         protected void BindUserInfo(int userid)
         {
-            ObteVel.BLL.ProxyInfo bpi = new ObteVel.BLL.ProxyInfo();
-            DataSet ds = bpi.GetProxyStatics(this.Proxy.ProxyID, 1);
-            DataSet profitDs = bpi.GetProxyProfitList(this.Proxy.ProxyID, null, null, this.Proxy.ProxyID, string.Empty, -1, 0, 10, 0, null);
+            ObteVel.BLL.ProxyInfo proxyBll = new ObteVel.BLL.ProxyInfo();
+            DataSet ds = proxyBll.GetProxyStatics(this.Proxy.ProxyID, 1);
+            DataSet profitDs = proxyBll.GetProxyProfitList(this.Proxy.ProxyID, null, null, this.Proxy.ProxyID, string.Empty, -1, 0, 10, 0, null);
             if (ds != null && ds.Tables[0].Rows.Count > 0)
             {
                 DataRow dr = ds.Tables[0].Rows[0];
@@ -251,8 +251,8 @@ namespace ObteVel.QPProxyWeb.SysRoot
             this.txtRankDay.Value = dt.ToString("yyyy-MM-dd");
             this.WinRankingTitle.InnerText = dt.ToString("yyyy-MM-dd") + "胜利游戏者排行榜";
             this.LostRankingTitle.InnerText = dt.ToString("yyyy-MM-dd") + "惜败游戏者排行榜";
-            ObteVel.BLL.Members m = new ObteVel.BLL.Members();
-            DataSet ds = m.GetMemberRank(1, this.Proxy.ProxyID, dt);
+            ObteVel.BLL.Members memberBll = new ObteVel.BLL.Members();
+            DataSet ds = memberBll.GetMemberRank(1, this.Proxy.ProxyID, dt);
             
             this.reptWinRank.DataSource = ds.Tables[0];
             this.reptWinRank.DataBind();
@@ -275,13 +275,13 @@ namespace ObteVel.QPProxyWeb.SysRoot
                 }
             }
             
-            this.totalLostText.InnerText = FormatMoney((object)lose);
+            this.totalLostText.InnerText = FormatMoney(lose);
         }
 
         protected void GetLastProxyNotice()
         {
-            ObteVel.BLL.QPOtherBaseBll bbn = new ObteVel.BLL.QPOtherBaseBll();
-            System.Data.DataSet ds = bbn.GetNewsList(1, 2, new System.Nullable<int>(3), default(System.Nullable<short>));
+            ObteVel.BLL.QPOtherBaseBll newsBll = new ObteVel.BLL.QPOtherBaseBll();
+            System.Data.DataSet ds = newsBll.GetNewsList(1, 2, new System.Nullable<int>(3), default(System.Nullable<short>));
             foreach (System.Data.DataRow row in ds.Tables[0].Rows)
             {
                 this.ltNotice.Text += string.Format("{0}\n", row["N_Title"]);

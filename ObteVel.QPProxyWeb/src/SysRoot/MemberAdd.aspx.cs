@@ -33,8 +33,8 @@ namespace ObteVel.QPProxyWeb.SysRoot
 
 
             //获取推荐人ID
-            ObteVel.BLL.ProxyInfo UserInfoBLL = new ObteVel.BLL.ProxyInfo();
-            ObteVel.Model.ProxyInfo UserInfoModel = UserInfoBLL.GetModel(Proxy.ProxyID);
+            ObteVel.BLL.ProxyInfo proxyBll = new ObteVel.BLL.ProxyInfo();
+            ObteVel.Model.ProxyInfo proxyModel = proxyBll.GetModel(Proxy.ProxyID);
 
             if (strErr != "")
             {
@@ -44,7 +44,7 @@ namespace ObteVel.QPProxyWeb.SysRoot
 
             string strUserName = txtUserName.Value.Trim();
             //判断当前用户是否存在
-            if (UserInfoBLL.GetModel(strUserName) != null)
+            if (proxyBll.GetModel(strUserName) != null)
             {
                 MessageBox.Show(this, "此用户名已经存在，请您换一个用户名！");
                 return;
@@ -56,10 +56,10 @@ namespace ObteVel.QPProxyWeb.SysRoot
             string strQQ = txtQQ.Value.Trim();
 
             //经纪人数据库处理
-            ObteVel.BLL.Members UserBLL = new ObteVel.BLL.Members();
+            ObteVel.BLL.Members memberBll = new ObteVel.BLL.Members();
             try
             {
-                int iResult = UserBLL.AddMemberToGameUser(strUserName, strPassWord, Proxy.account, strPhone, strQQ, IsAgentUser, UserInfoModel.ProxyID, registerip,strRealName, Proxy.account, ObteVel.Common.GameRequest.GetNetworkMAC());
+                int iResult = memberBll.AddMemberToGameUser(strUserName, strPassWord, Proxy.account, strPhone, strQQ, IsAgentUser, proxyModel.ProxyID, registerip,strRealName, Proxy.account, ObteVel.Common.GameRequest.GetNetworkMAC());
                 switch (iResult)
                 {
                     case 0: //成功

@@ -44,7 +44,7 @@ namespace ObteVel.QPProxyWeb.SysRoot
         /// </summary>
         protected void btnSubmit_Click(object sender, EventArgs e)
         {
-            string strHead = "";
+            string message = "";
             string strPassword = "";
             string strBankPassword = "";
             string nickName = "", strPhone = "", strQQ = "";
@@ -73,7 +73,7 @@ namespace ObteVel.QPProxyWeb.SysRoot
                 ObteVel.Model.ProxyInfo belongsModel = proxyBll.GetModel(belongsProxyId);
                 if (belongsModel == null)
                 {
-                    strHead += "该ID不存在！\\n";
+                    message += "该ID不存在！\\n";
                     txtBelongsProxyId.Value = "";
                     txtBelongsProxyId.Focus();
                 }
@@ -82,16 +82,16 @@ namespace ObteVel.QPProxyWeb.SysRoot
             }
 
 
-            if (strHead != "")
+            if (message != "")
             {
-                MessageBox.Show(this, strHead);
+                MessageBox.Show(this, message);
                 return;
             }
             int userid = Convert.ToInt32(btnSubmit.CommandArgument);
 
             ObteVel.BLL.Members m_MemberBLL = new ObteVel.BLL.Members();
-            int i = m_MemberBLL.ModifyMemberToGameUser(Proxy.ProxyID, userid, strPassword, nickName, strPhone, strQQ, belongsProxyIndex, Request.UserHostAddress, Proxy.account, strBankPassword);
-            switch (i)
+            int result = m_MemberBLL.ModifyMemberToGameUser(Proxy.ProxyID, userid, strPassword, nickName, strPhone, strQQ, belongsProxyIndex, Request.UserHostAddress, Proxy.account, strBankPassword);
+            switch (result)
             {
                 case 0: //成功
                     MessageBox.ShowAndRedirect(this, "设置会员信息成功", "MemberManage.aspx");

@@ -59,25 +59,25 @@ namespace ObteVel.QPProxyWeb.SysRoot
 
         protected void BindData()
         {
-            string text1 = "荇茮菀萷范";
+            string handleTypeText = "荇茮菀萷范";
             string handleType = this.hdHandleType.Value;
             if (handleType != null)
             {
                 if (handleType == "HANDLE_TYPE_A")
                 {
-                    text1 = "HANDLE_TYPE_A_TEXT";
+                    handleTypeText = "HANDLE_TYPE_A_TEXT";
                 }
                 else if (handleType == "HANDLE_TYPE_B")
                 {
-                    text1 = "苑菔茿菋菍";
+                    handleTypeText = "苑菔茿菋菍";
                 }
             }
 
             this.searchInfo.InnerText = string.Format(this.hdSearchPorxyLevel.Value + "LEVEL_SEPARATOR" + this.hdSearchPorxyAccount.Value + "蔴苇范蔶蒳菉蒴蔣葰蓿苇苐",
                 string.IsNullOrWhiteSpace(this.hdStartTime.Value) ? "蔇蓜葌苇苄葌葽莳芃菉" : this.hdStartTime.Value,
-                (object)(string.IsNullOrWhiteSpace(this.hdEndTime.Value) ? "蔇菌蒵芃葵苇葮芃葽荺" : this.hdEndTime.Value),
-                (object)text1);
-            int num2 = -1;
+                string.IsNullOrWhiteSpace(this.hdEndTime.Value) ? "蔇菌蒵芃葵苇葮芃葽荺" : this.hdEndTime.Value,
+                handleTypeText);
+            int searchType = -1;
 
             DateTime? startTime;
             if (string.IsNullOrWhiteSpace(this.hdStartTime.Value.Trim()))
@@ -103,25 +103,25 @@ namespace ObteVel.QPProxyWeb.SysRoot
             string searchProxyAccount = this.hdSearchPorxyAccount.Value.Trim();
             int handleTypeValue = string.IsNullOrWhiteSpace(this.hdHandleType.Value) ? 0 : Convert.ToInt32(this.hdHandleType.Value);
 
-            int recordCount = int.Parse(this.proxyInfoBll.GetMemberWinLostScoreList(this.Proxy.ProxyID, startTime, endTime, searchProxyId, searchProxyAccount, handleTypeValue, 0, 0, 1, num2, null).Tables[0].Rows[0][0].ToString());
+            int recordCount = int.Parse(this.proxyInfoBll.GetMemberWinLostScoreList(this.Proxy.ProxyID, startTime, endTime, searchProxyId, searchProxyAccount, handleTypeValue, 0, 0, 1, searchType, null).Tables[0].Rows[0][0].ToString());
             this.anpDataPager.RecordCount = recordCount;
 
             int startIndex = this.anpDataPager.StartRecordIndex;
             int endIndex = this.anpDataPager.EndRecordIndex;
-            DataSet set1 = this.proxyInfoBll.GetMemberWinLostScoreList(this.Proxy.ProxyID, startTime, endTime, searchProxyId, searchProxyAccount, handleTypeValue, startIndex, endIndex, 0, num2, this.GetOrderByStr());
-            this.reptDataPager.DataSource = set1;
+            DataSet ds = this.proxyInfoBll.GetMemberWinLostScoreList(this.Proxy.ProxyID, startTime, endTime, searchProxyId, searchProxyAccount, handleTypeValue, startIndex, endIndex, 0, searchType, this.GetOrderByStr());
+            this.reptDataPager.DataSource = ds;
             this.reptDataPager.DataBind();
 
-            if (set1.Tables[1] == null || set1.Tables[1].Rows[0] == null)
+            if (ds.Tables[1] == null || ds.Tables[1].Rows[0] == null)
             {
                 return;
             }
 
-            DataRow row1 = set1.Tables[1].Rows[0];
-            this.spStatWinLost.InnerText = this.FormatMoney(row1["萎范葪萅萃"]);
-            this.spRecNextProxy.InnerText = this.FormatMoney(row1["荔荇荀荻莥莻"]);
-            this.spStatParentProfit.InnerText = this.FormatMoney(row1["莬莣莦茿莴萈"]);
-            this.spParentTotalProfitWinLost2.InnerText = this.FormatMoney(row1["萎萇萄蒀萀萈"]);
+            DataRow statRow = ds.Tables[1].Rows[0];
+            this.spStatWinLost.InnerText = this.FormatMoney(statRow["萎范葪萅萃"]);
+            this.spRecNextProxy.InnerText = this.FormatMoney(statRow["荔荇荀荻莥莻"]);
+            this.spStatParentProfit.InnerText = this.FormatMoney(statRow["莬莣莦茿莴萈"]);
+            this.spParentTotalProfitWinLost2.InnerText = this.FormatMoney(statRow["萎萇萄蒀萀萈"]);
         }
 
         protected void anpDataPager_PageChanged(object sender, EventArgs e)

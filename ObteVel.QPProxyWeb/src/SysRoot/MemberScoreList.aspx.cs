@@ -54,13 +54,13 @@ namespace ObteVel.QPProxyWeb.SysRoot
                 Response.Redirect("Default.aspx", true);
                 return;
             }
-            int strType = Convert.ToInt32(hdop.Value);
+            int opType = Convert.ToInt32(hdop.Value);
 
             //游戏的控制权限
-            operate = (strType == 0 ? false : true);
+            operate = (opType == 0 ? false : true);
             string uname = hduname.Value;
-            int UidCount = int.Parse(bllUsers.GetUserScoreList(UId, operate, 0, 0, 1, 0, null).Tables[0].Rows[0][0].ToString());//总记录数
-            anpDataPager.RecordCount = UidCount;
+            int recordCount = int.Parse(bllUsers.GetUserScoreList(UId, operate, 0, 0, 1, 0, null).Tables[0].Rows[0][0].ToString());//总记录数
+            anpDataPager.RecordCount = recordCount;
             //查询
 
             DataSet ds = bllUsers.GetUserScoreList(UId, operate, anpDataPager.StartRecordIndex, anpDataPager.EndRecordIndex, 0, 0, GetOrderByStr());

@@ -34,8 +34,8 @@ namespace ObteVel.QPProxyWeb.SysRoot
 
         protected void BindData()
         {
-            int dwTargetID = (!string.IsNullOrWhiteSpace(searchTypeHiddent.Value.Trim()) ? Convert.ToInt32(searchTypeHiddent.Value.Trim()) : -1);
-            int cbHandleType = Convert.ToInt32(ddlHandleType.SelectedValue);
+            int searchType = (!string.IsNullOrWhiteSpace(searchTypeHiddent.Value.Trim()) ? Convert.ToInt32(searchTypeHiddent.Value.Trim()) : -1);
+            int handleType = Convert.ToInt32(ddlHandleType.SelectedValue);
 
             DateTime? begintime = (txtBeginTime.Value.Trim() != "" ? (DateTime?)DateTime.Parse(txtBeginTime.Value) : null);
             DateTime? endtime;
@@ -48,25 +48,25 @@ namespace ObteVel.QPProxyWeb.SysRoot
                 endtime = DateTime.Parse(txtEndTime.Value);
             }
 
-            int intGameClass = 0;
-            String strTargetName = "";
+            int searchProxyId = 0;
+            String searchAccount = "";
             string queryType = ddlQueryType.SelectedValue;
             if (queryType == "1")
             {
-                if ((txtKeyword.Value.Trim() != "" && PageValidate.IsNumber((string)txtKeyword.Value.Trim())))
-                    intGameClass = Convert.ToInt32(txtKeyword.Value.Trim());
+                if ((txtKeyword.Value.Trim() != "" && PageValidate.IsNumber(txtKeyword.Value.Trim())))
+                    searchProxyId = Convert.ToInt32(txtKeyword.Value.Trim());
             } else
             {
 
                 if (txtKeyword.Value.Trim() != "")
                 {
-                    strTargetName = txtKeyword.Value.Trim();
+                    searchAccount = txtKeyword.Value.Trim();
                 }
             }
 
 
             //统计记录数
-            int RecordCount = int.Parse(ProxyInfoService.GetMemberWinLostScoreList(Proxy.ProxyID, begintime, endtime, intGameClass, strTargetName, cbHandleType, 0, 0, 1, dwTargetID, null).Tables[0].Rows[0][0].ToString());//总记录数
+            int RecordCount = int.Parse(ProxyInfoService.GetMemberWinLostScoreList(Proxy.ProxyID, begintime, endtime, searchProxyId, searchAccount, handleType, 0, 0, 1, searchType, null).Tables[0].Rows[0][0].ToString());//总记录数
 
             anpDataPager.RecordCount = RecordCount;
 
@@ -74,7 +74,7 @@ namespace ObteVel.QPProxyWeb.SysRoot
             int intStartIndex = anpDataPager.StartRecordIndex;
             int intEndIndex = anpDataPager.EndRecordIndex;
             //查询
-            DataSet ds = ProxyInfoService.GetMemberWinLostScoreList(Proxy.ProxyID, begintime, endtime, intGameClass, strTargetName, cbHandleType, intStartIndex, intEndIndex, 0, dwTargetID, null);
+            DataSet ds = ProxyInfoService.GetMemberWinLostScoreList(Proxy.ProxyID, begintime, endtime, searchProxyId, searchAccount, handleType, intStartIndex, intEndIndex, 0, searchType, null);
             reptDataPager.DataSource = ds;
             reptDataPager.DataBind();
         }

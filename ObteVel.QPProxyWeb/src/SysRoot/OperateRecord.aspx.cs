@@ -58,14 +58,14 @@ namespace ObteVel.QPProxyWeb.SysRoot
 
             endTime = string.IsNullOrEmpty(txtEndTime.Value.Trim()) ? null : txtEndTime.Value.Trim();
 
-            int intFundFlow = int.Parse(operateRecord.GetListByPage(Proxy.ProxyID, beginTime, endTime, opTypeName, 0, 0, 1).Tables[0].Rows[0][0].ToString());
-            anpDataPager.RecordCount = intFundFlow;
+            int recordCount = int.Parse(operateRecord.GetListByPage(Proxy.ProxyID, beginTime, endTime, opTypeName, 0, 0, 1).Tables[0].Rows[0][0].ToString());
+            anpDataPager.RecordCount = recordCount;
 
             intStartIndex = anpDataPager.StartRecordIndex;
             intStopIndex = anpDataPager.EndRecordIndex;
 
-            DataSet dsDate = operateRecord.GetListByPage(Proxy.ProxyID, beginTime, endTime, opTypeName, intStartIndex, intStopIndex, 0);
-            reptDataPager.DataSource = dsDate;
+            DataSet ds = operateRecord.GetListByPage(Proxy.ProxyID, beginTime, endTime, opTypeName, intStartIndex, intStopIndex, 0);
+            reptDataPager.DataSource = ds;
             reptDataPager.DataBind();
         }
 

@@ -52,15 +52,15 @@ namespace ObteVel.QPProxyWeb.SysRoot
         protected void BindData()
         {
             int orderStatus = int.Parse(rblOrderStatus.SelectedValue);
-            int userId = 0;
+            int orderType = 0;
 
-            DataSet countSet = payOrderBll.GetUserPayOrders(0, orderStatus, 0, 0, null, userId, (short)1, Proxy.ProxyID, 0, null);
+            DataSet countSet = payOrderBll.GetUserPayOrders(0, orderStatus, 0, 0, null, orderType, (short)1, Proxy.ProxyID, 0, null);
             int recordCount = int.Parse(countSet.Tables[0].Rows[0][0].ToString());
             anpDataPager.RecordCount = recordCount;
 
             int startIndex = anpDataPager.StartRecordIndex;
             int endIndex = anpDataPager.EndRecordIndex;
-            DataSet ds = payOrderBll.GetUserPayOrders(0, orderStatus, startIndex, endIndex, null, userId, (short)0, Proxy.ProxyID, 0, GetOrderByStr());
+            DataSet ds = payOrderBll.GetUserPayOrders(0, orderStatus, startIndex, endIndex, null, orderType, (short)0, Proxy.ProxyID, 0, GetOrderByStr());
 
             reptDataPager.DataSource = ds;
             reptDataPager.DataBind();

@@ -55,28 +55,28 @@ namespace ObteVel.QPProxyWeb.SysRoot
         protected void BindData()
         {
             int UserId = 0;
-            int OrderType = 99;
-            int OrderStatus = int.Parse((string)this.drpOrderType.SelectedValue);
-            int OrderCategoryId = int.Parse((string)this.drpOrderCategory.SelectedValue);
-            string HandlerUserAccount = txtKeyword.Value.Trim();
-            if (!string.IsNullOrEmpty(HandlerUserAccount))
+            int OrderStatus = 99;
+            int OrderType = int.Parse(this.drpOrderType.SelectedValue);
+            int OrderCategoryId = int.Parse(this.drpOrderCategory.SelectedValue);
+            string keyword = txtKeyword.Value.Trim();
+            if (!string.IsNullOrEmpty(keyword))
             {
                 if (ddlQueryType.SelectedValue == "0")
                 {
-                    if (ObteVel.Common.PageValidate.IsNumber(HandlerUserAccount))
+                    if (ObteVel.Common.PageValidate.IsNumber(keyword))
                     {
                         // 按玩家ID查询
-                        UserId = Convert.ToInt32(HandlerUserAccount);
+                        UserId = Convert.ToInt32(keyword);
                     }
                     else
                     {
                         UserId = 999999999;
                     }
                 }
-                else if ((string)ddlQueryType.SelectedValue == "1")
+                else if (ddlQueryType.SelectedValue == "1")
                 {
                     // 按昵称查询时,查询该昵称是否存在
-                    ObteVel.Model.Members model = (new ObteVel.BLL.Members()).GetModel(HandlerUserAccount);
+                    ObteVel.Model.Members model = (new ObteVel.BLL.Members()).GetModel(keyword);
                     if (model != null)
                     {
                         UserId = model.UserID;
@@ -107,7 +107,7 @@ namespace ObteVel.QPProxyWeb.SysRoot
             {
                 // 显示统计
                 statDiv.Visible = true;
-                DataSet StatUserPayOrderRecords = PayOrderBLL.StatisticUserPayOrders(UserId, OrderType, soperUserAccount, sBeginTime, sEndTime, OrderStatus, Proxy.ProxyID, OrderCategoryId);
+                DataSet StatUserPayOrderRecords = PayOrderBLL.StatisticUserPayOrders(UserId, OrderStatus, soperUserAccount, sBeginTime, sEndTime, OrderType, Proxy.ProxyID, OrderCategoryId);
 
                 //统计合计
                 DataRow total = StatUserPayOrderRecords.Tables[0].Rows[0];
@@ -124,13 +124,13 @@ namespace ObteVel.QPProxyWeb.SysRoot
             }
 
             // 统计记录数
-            int recordCount = int.Parse(PayOrderBLL.GetUserPayOrders(UserId, OrderType, 0, 0, soperUserAccount, sBeginTime, sEndTime, OrderStatus, 1, Proxy.ProxyID, OrderCategoryId, null).Tables[0].Rows[0][0].ToString());
+            int recordCount = int.Parse(PayOrderBLL.GetUserPayOrders(UserId, OrderStatus, 0, 0, soperUserAccount, sBeginTime, sEndTime, OrderType, 1, Proxy.ProxyID, OrderCategoryId, null).Tables[0].Rows[0][0].ToString());
             // 设置记录总数
             anpDataPager.RecordCount = recordCount;
             // 读取订单
-            DataSet PayOrderRecords = PayOrderBLL.GetUserPayOrders(UserId, OrderType, 
+            DataSet PayOrderRecords = PayOrderBLL.GetUserPayOrders(UserId, OrderStatus, 
                 anpDataPager.StartRecordIndex, anpDataPager.EndRecordIndex, 
-                soperUserAccount, sBeginTime, sEndTime, OrderStatus, 0, Proxy.ProxyID, 
+                soperUserAccount, sBeginTime, sEndTime, OrderType, 0, Proxy.ProxyID, 
                 OrderCategoryId, GetOrderByStr());
 
             //绑定数据到Repeater

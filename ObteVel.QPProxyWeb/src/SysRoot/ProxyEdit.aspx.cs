@@ -41,7 +41,7 @@ namespace ObteVel.QPProxyWeb.SysRoot
             int proxyId = Convert.ToInt32(btnSubmit.CommandArgument);
 
             #region 增加验证盈利所占比
-            string url = "";
+            string message = "";
 
             int profitProportion = 0;
             string qq;
@@ -61,7 +61,7 @@ namespace ObteVel.QPProxyWeb.SysRoot
 
             if (Proxy.ProfitProportion < Convert.ToInt32(str_profitProportion))
             {
-                url += "盈利所占比必须小于您的比例！<br />";
+                message += "盈利所占比必须小于您的比例！<br />";
                 txtProfitProportion.Value = "";
                 txtProfitProportion.Focus();
             }
@@ -70,12 +70,12 @@ namespace ObteVel.QPProxyWeb.SysRoot
 
             if (!bll.Exists(proxyId))
             {
-                url += "代理商不存在！";
+                message += "代理商不存在！";
             }
 
-            if (url != "")
+            if (message != "")
             {
-                MessageBox.Show(this, url);
+                MessageBox.Show(this, message);
                 return;
             }
 

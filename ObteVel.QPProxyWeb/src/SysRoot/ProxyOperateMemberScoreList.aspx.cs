@@ -2,6 +2,7 @@ namespace ObteVel.QPProxyWeb.SysRoot
 {
     using ObteVel.BLL;
     using ObteVel.Common;
+    using ObteVel.Model.Enum;
     using System;
     using System.Data;
     using System.Runtime.CompilerServices;
@@ -39,14 +40,14 @@ namespace ObteVel.QPProxyWeb.SysRoot
                 this.Response.Redirect(LeftS("L1N5c1Jvb3QvQWRtaW4uYXNweD9FUnJvcj00MDQ="), true);
                 return;
             }
-            int oj = Convert.ToInt32((string)(this.hdop.Value));
-            this.operate = (oj == 0 ? 0 : 1) != 0;
+            int opType = Convert.ToInt32(this.hdop.Value);
+            this.operate = (opType == 0 ? 0 : 1) != 0;
             int recordCount = int.Parse(
-                this.proxyInfo.GetOperatorScoreList(proxyId, this.operate, 0, 0, 1, 0, null).Tables[0].Rows[0][0].ToString());
+                this.proxyInfo.GetOperatorScoreList(proxyId, this.operate, 0, 0, (short)SPSearchType.Count, (short)BelongToType.Member, null).Tables[0].Rows[0][0].ToString());
             this.anpDataPager.RecordCount = recordCount;
             int startIndex = this.anpDataPager.StartRecordIndex;
             int endIndex = this.anpDataPager.EndRecordIndex;
-            DataSet list = this.proxyInfo.GetOperatorScoreList(proxyId, this.operate, startIndex, endIndex, 0, 0, this.GetOrderByStr());
+            DataSet list = this.proxyInfo.GetOperatorScoreList(proxyId, this.operate, startIndex, endIndex, (short)SPSearchType.Record, (short)BelongToType.Member, this.GetOrderByStr());
             this.reptDataPager.DataSource = list;
             this.reptDataPager.DataBind();
         }

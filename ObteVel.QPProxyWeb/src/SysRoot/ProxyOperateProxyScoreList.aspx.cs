@@ -9,6 +9,7 @@ using System.Web.UI.HtmlControls;
 using ObteVel.BLL;
 using ObteVel.Model;
 using ObteVel.Common;
+using ObteVel.Model.Enum;
 
 namespace ObteVel.QPProxyWeb.SysRoot
 {
@@ -71,12 +72,12 @@ namespace ObteVel.QPProxyWeb.SysRoot
             }
             int opId = Convert.ToInt32(hdop.Value);
             operate = opId == 0 ? false : true;
-            int recordCount = int.Parse(bll.GetOperatorScoreList(proxyId, operate, 0, 0, 1, 1, null).Tables[0].Rows[0][0].ToString());
+            int recordCount = int.Parse(bll.GetOperatorScoreList(proxyId, operate, 0, 0, (short)SPSearchType.Count, (short)BelongToType.Agent, null).Tables[0].Rows[0][0].ToString());
             anpDataPager.RecordCount = recordCount;
             int fromRecordIndex = anpDataPager.StartRecordIndex;
             int toRecordIndex = anpDataPager.EndRecordIndex;
 
-            DataSet ds = bll.GetOperatorScoreList(proxyId, operate, fromRecordIndex, toRecordIndex, 0, 1, GetOrderByStr());
+            DataSet ds = bll.GetOperatorScoreList(proxyId, operate, fromRecordIndex, toRecordIndex, (short)SPSearchType.Record, (short)BelongToType.Agent, GetOrderByStr());
             reptDataPager.DataSource = ds;
             reptDataPager.DataBind();
         }

@@ -44,8 +44,8 @@ namespace ObteVel.QPProxyWeb.SysRoot
         protected void btnSubmit_Click(object sender, EventArgs e)
         {
             string account = txtUserName.Value;
-            string password = (string)txtPassword.Value;
-            string operatePasssword = (string)txtOperatePassword.Value;
+            string password = txtPassword.Value;
+            string operatePassword = txtOperatePassword.Value;
 
 
             DateTime regDate = DateTime.Now;
@@ -54,7 +54,7 @@ namespace ObteVel.QPProxyWeb.SysRoot
             string ip = Request.UserHostAddress;
 
             // 验证额度
-            string score = (string)txtQuotaScore.Value;
+            string score = txtQuotaScore.Value;
 
             long quotaScore = 0;
             if (!long.TryParse(score, out quotaScore) || quotaScore < 0)
@@ -69,7 +69,7 @@ namespace ObteVel.QPProxyWeb.SysRoot
             model.ProxyId = Proxy.ProxyID;
             model.Account = account;
             model.Password = TextEncrypt.MD5EncryptPassword(password);
-            model.OperatePassword = TextEncrypt.MD5EncryptPassword(operatePasssword);
+            model.OperatePassword = TextEncrypt.MD5EncryptPassword(operatePassword);
             model.RegDate = regDate;
             model.Authority = authority;
             model.IsEnabled = enabled;

@@ -16,7 +16,7 @@ namespace ObteVel.QPProxyWeb.SysRoot
 
             if (!Page.IsPostBack)
             {
-                string userid = Request.QueryString["userid"] as string;
+                string userid = Request.QueryString["userid"];
 
                 if (string.IsNullOrEmpty(userid))
                 {
@@ -37,8 +37,8 @@ namespace ObteVel.QPProxyWeb.SysRoot
         {
             int userId = int.Parse(btnSubmit.CommandArgument);
 
-            string txt_Pwd = null;
-            string txt_Pwd2 = null;
+            string password = null;
+            string operatePassword = null;
             string txt_qq = txtQQ.Value;
             string txt_weixin = txtPhone.Value;
 
@@ -63,20 +63,20 @@ namespace ObteVel.QPProxyWeb.SysRoot
 
             if (txtPassword.Value.Trim() != "")
             {
-                txt_Pwd = TextEncrypt.MD5EncryptPassword(txtPassword.Value.Trim());
+                password = TextEncrypt.MD5EncryptPassword(txtPassword.Value.Trim());
             }
 
             if (txtPassword0.Value.Trim() != "")
             {
-                txt_Pwd2 = TextEncrypt.MD5EncryptPassword(txtPassword0.Value.Trim());
+                operatePassword = TextEncrypt.MD5EncryptPassword(txtPassword0.Value.Trim());
             }
 
             ObteVel.Model.Operator userInfo = bll.GetModel(userId);
 
             userInfo.OperatorId = userId;
             userInfo.ProxyId = Proxy.ProxyID;
-            userInfo.Password = txt_Pwd;
-            userInfo.OperatePassword = txt_Pwd2;
+            userInfo.Password = password;
+            userInfo.OperatePassword = operatePassword;
 
             userInfo.IsEnabled = isEnabled;
             userInfo.QQ = txt_qq;

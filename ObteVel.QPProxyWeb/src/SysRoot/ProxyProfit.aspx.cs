@@ -33,8 +33,8 @@ namespace ObteVel.QPProxyWeb.SysRoot
 
                 this.txtEndTime.Value = Request.QueryString["e_d"];
 
-                string keyword = (string)Request.QueryString["keyword"];
-                string ut_type = (string)Request.QueryString["ut_type"];
+                string keyword = Request.QueryString["keyword"];
+                string ut_type = Request.QueryString["ut_type"];
 
                 if (!String.IsNullOrWhiteSpace(keyword))
                 {
@@ -61,11 +61,11 @@ namespace ObteVel.QPProxyWeb.SysRoot
             int proxyId = 0;
             DateTime? sTime = null;
             DateTime? eTime = null;
-            int userCode = 0;
+            int handleType = 0;
             string keyword = "";
 
-            userCode = Convert.ToInt32(ddlHandleType.SelectedValue);
-            if ((string)this.txtBeginTime.Value.Trim() != "")
+            handleType = Convert.ToInt32(ddlHandleType.SelectedValue);
+            if (this.txtBeginTime.Value.Trim() != "")
             {
                 sTime = DateTime.Parse(this.txtBeginTime.Value);
             }
@@ -77,7 +77,7 @@ namespace ObteVel.QPProxyWeb.SysRoot
             keyword = "";
             if (this.ddlQueryType.SelectedValue == "0")
             {
-                if ((string)this.txtKeyword.Value.Trim() != "" && PageValidate.IsNumber(this.txtKeyword.Value.Trim()))
+                if (this.txtKeyword.Value.Trim() != "" && PageValidate.IsNumber(this.txtKeyword.Value.Trim()))
                 {
                     proxyId = Convert.ToInt32(txtKeyword.Value.Trim());
                 }
@@ -88,7 +88,7 @@ namespace ObteVel.QPProxyWeb.SysRoot
             }
             else if (this.ddlQueryType.SelectedValue == "1")
             {
-                keyword = ((String)this.txtKeyword.Value).Trim();
+                keyword = this.txtKeyword.Value.Trim();
             }
 
             if (proxyId <= 0 && string.IsNullOrWhiteSpace(keyword))
@@ -96,13 +96,13 @@ namespace ObteVel.QPProxyWeb.SysRoot
                 proxyId = Proxy.ProxyID;
                 //查询自己也能看见自己的流水
             }
-            DataSet summary = proxyInfoSer2.GetProxyProfitList(Proxy.ProxyID, (DateTime?)sTime, (DateTime?)eTime, proxyId, keyword, userCode, 0, 1, 0, null);
+            DataSet summary = proxyInfoSer2.GetProxyProfitList(Proxy.ProxyID, sTime, eTime, proxyId, keyword, handleType, 0, 1, 0, null);
             if (summary.Tables[0].Rows.Count > 0)
             {
                 row = summary.Tables[0].Rows[0];
             }
 
-            DataSet own = proxyInfoSer2.GetProxyProfitList(Proxy.ProxyID, (DateTime?)sTime, (DateTime?)eTime, 0, keyword, userCode, 0, 1, 0, null);
+            DataSet own = proxyInfoSer2.GetProxyProfitList(Proxy.ProxyID, sTime, eTime, 0, keyword, handleType, 0, 1, 0, null);
             if (own.Tables[1].Rows.Count > 0)
             {
                 row2 = own.Tables[1].Rows[0];

@@ -39,15 +39,15 @@ namespace ObteVel.QPProxyWeb.SysRoot
             int proxyId = 0;
             DateTime? sTime = null;
             DateTime? eTime = null;
-            int userCode = 0;
+            int handleType = 0;
             string keyword = "";
 
-            userCode = Convert.ToInt32(ddlHandleType.SelectedValue);
-            if ((string)this.txtBeginTime.Value.Trim() != "")
+            handleType = Convert.ToInt32(ddlHandleType.SelectedValue);
+            if (this.txtBeginTime.Value.Trim() != "")
             {
                 sTime = DateTime.Parse(this.txtBeginTime.Value);
             }
-            if ((string)this.txtEndTime.Value.Trim() != "")
+            if (this.txtEndTime.Value.Trim() != "")
             {
                 eTime = DateTime.Parse(this.txtEndTime.Value);
             }
@@ -55,23 +55,23 @@ namespace ObteVel.QPProxyWeb.SysRoot
             keyword = "";
             if (this.ddlQueryType.SelectedValue == "0")
             {
-                if ((string)this.txtKeyword.Value.Trim() != "" && PageValidate.IsNumber(this.txtKeyword.Value.Trim()))
+                if (this.txtKeyword.Value.Trim() != "" && PageValidate.IsNumber(this.txtKeyword.Value.Trim()))
                 {
                     proxyId = Convert.ToInt32(txtKeyword.Value.Trim());
                 }
             }
             else if (this.ddlQueryType.SelectedValue == "1")
             {
-                keyword = ((String)this.txtKeyword.Value).Trim();
+                keyword = this.txtKeyword.Value.Trim();
             }
-            DataSet countSet = proxyInfoSer.GetProxyProfitList(Proxy.ProxyID, (DateTime?)sTime, (DateTime?)eTime, proxyId, keyword, userCode, 0, 0, 1, null);
+            DataSet countSet = proxyInfoSer.GetProxyProfitList(Proxy.ProxyID, sTime, eTime, proxyId, keyword, handleType, 0, 0, 1, null);
             var startIndex = 0;
             var endIndex = 0;
             int recordCount = int.Parse(countSet.Tables[0].Rows[0][0].ToString());
             this.anpDataPager.RecordCount = recordCount;
             startIndex = anpDataPager.StartRecordIndex;
             endIndex = anpDataPager.EndRecordIndex;
-            var pageSet = proxyInfoSer.GetProxyProfitList(Proxy.ProxyID, (DateTime?)sTime, (DateTime?)eTime, proxyId, keyword, userCode, startIndex, endIndex, 0, null);
+            var pageSet = proxyInfoSer.GetProxyProfitList(Proxy.ProxyID, sTime, eTime, proxyId, keyword, handleType, startIndex, endIndex, 0, null);
             this.reptDataPager.DataSource = pageSet;
             this.reptDataPager.DataBind();
         }

@@ -36,24 +36,24 @@ namespace ObteVel.QPProxyWeb.SysRoot
 
         protected void BindData()
         {
-            string realName = "";
+            string handleTypeText = "";
             DateTime? startTime = null;
             DateTime? endTime = null;
 
             switch (hdHandleType.Value)
             {
                 case "S"://统计
-                    realName = "统计";
+                    handleTypeText = "统计";
                     break;
                 case "R"://代理统计
-                    realName = "代理统计";
+                    handleTypeText = "代理统计";
                     break;
                 default:
                     break;
             }
 
             searchInfo.InnerText = string.Format(hdSearchPorxyLevel.Value + "]，账号[" + hdSearchPorxyAccount.Value + "]，{2}汇总从{0}至{1}（含当日）的盈利，结果如下:",
-                string.IsNullOrWhiteSpace(hdStartTime.Value) ? "不限" : hdStartTime.Value, string.IsNullOrWhiteSpace(hdEndTime.Value) ? "不限" : hdEndTime.Value, realName);
+                string.IsNullOrWhiteSpace(hdStartTime.Value) ? "不限" : hdStartTime.Value, string.IsNullOrWhiteSpace(hdEndTime.Value) ? "不限" : hdEndTime.Value, handleTypeText);
 
             if (!string.IsNullOrWhiteSpace(hdStartTime.Value.Trim()))
                 startTime = DateTime.Parse(hdStartTime.Value);

@@ -44,22 +44,22 @@ namespace ObteVel.QPProxyWeb.SysRoot
 
         protected void BindData()
         {
-            int uid = Convert.ToInt32(hdpid.Value);
+            int proxyId = Convert.ToInt32(hdpid.Value);
             //只能查看本级及下级代理的记录
-            if (!new ObteVel.BLL.ProxyInfo().IsLowerProxy(Proxy.ProxyID, uid))
+            if (!new ObteVel.BLL.ProxyInfo().IsLowerProxy(Proxy.ProxyID, proxyId))
             {
                 Response.Redirect("/SysRoot/Index.aspx", true);
                 return;
             }
             int op = Convert.ToInt32(hdop.Value);
             operate = op == 0 ? false : true;
-            DataSet ds =  bll.GetUserScoreList(0, operate, 0, 0, 1, uid, null);
+            DataSet ds =  bll.GetUserScoreList(0, operate, 0, 0, 1, proxyId, null);
             int count = int.Parse(ds.Tables[0].Rows[0][0].ToString());
             anpDataPager.RecordCount = count;
             int start, end;//必须赋值
             start = anpDataPager.StartRecordIndex;
             end = anpDataPager.EndRecordIndex;
-            ds = bll.GetUserScoreList(0, operate, start, end, 0, uid, GetOrderByStr());
+            ds = bll.GetUserScoreList(0, operate, start, end, 0, proxyId, GetOrderByStr());
             reptDataPager.DataSource = ds;
             reptDataPager.DataBind();
         }

@@ -27,14 +27,14 @@ namespace ObteVel.QPProxyWeb.SysRoot
         {
             try
             {
-                DataSet ds = (DataSet)bll.GetProxyLevel();
+                DataSet ds = bll.GetProxyLevel();
 
                 foreach (DataRow dr in ds.Tables[0].Rows)
                 {
-                    int imax = Convert.ToInt32(dr["plevel25"]);
+                    int level = Convert.ToInt32(dr["plevel25"]);
 
-                    if (maxLevel < imax)
-                        maxLevel = imax;
+                    if (maxLevel < level)
+                        maxLevel = level;
                 }
                 reptDataPager.DataSource = ds;
                 reptDataPager.DataBind();

@@ -6,6 +6,8 @@ using System.Web.UI.WebControls;
 using ObteVel.Common;
 using ObteVel.Model;
 using ObteVel.ProxyWeb.Public;
+using ObteVel.Model.Enum;
+using OperateType = ObteVel.Model.Enum.OperateType;
 
 namespace ObteVel.QPProxyWeb.SysRoot
 {
@@ -17,9 +19,9 @@ namespace ObteVel.QPProxyWeb.SysRoot
             {
                 ltProxyID1.Text = Proxy.ProxyID.ToString();
                 var operateRecord = new ObteVel.BLL.ProxyInfo().GetTotalScoreByOperate(Proxy.ProxyID);
-                var down = operateRecord.Count(d => d.Type == 1 && d.Operate == 1) <= 0 ? new ScoreChangeRecord() : operateRecord.FirstOrDefault(d => d.Type == 1 && d.Operate == 1);
-                var update = operateRecord.Count(d => d.Type == 1 && d.Operate == 0) <= 0 ? new ScoreChangeRecord() : operateRecord.FirstOrDefault(d => d.Type == 1 && d.Operate == 0);
-                ltUpScore1.Text = FormatMoney(update.ChangeScore);
+                var down = operateRecord.Count(d => d.Type == (int)TotalScoreType.ProxyUserControl && d.Operate == (int)OperateType.Down) <= 0 ? new ScoreChangeRecord() : operateRecord.FirstOrDefault(d => d.Type == (int)TotalScoreType.ProxyUserControl && d.Operate == (int)OperateType.Down);
+                var up = operateRecord.Count(d => d.Type == (int)TotalScoreType.ProxyUserControl && d.Operate == (int)OperateType.Up) <= 0 ? new ScoreChangeRecord() : operateRecord.FirstOrDefault(d => d.Type == (int)TotalScoreType.ProxyUserControl && d.Operate == (int)OperateType.Up);
+                ltUpScore1.Text = FormatMoney(up.ChangeScore);
                 ltDownScore1.Text = FormatMoney(down.ChangeScore);
                 ltGoldCoin1.Text = FormatMoney(Proxy.score);
                 string account = Request.QueryString[""];
@@ -43,11 +45,11 @@ namespace ObteVel.QPProxyWeb.SysRoot
             {
                 return;
             }
-            ObteVel.BLL.ProxyInfo mInfo = new ObteVel.BLL.ProxyInfo();
+            ObteVel.BLL.ProxyInfo proxyBll = new ObteVel.BLL.ProxyInfo();
             try
             {
-                long num = checked((operateType == 0 ? Convert.ToInt64(number) : -Convert.ToInt64(number)) * Convert.ToInt64(SystemSetHelper.GetChangeScale()));
-                int result = mInfo.TransProxyScore(Proxy.ProxyID, userId, num, Request.UserHostAddress, Proxy.account);
+                long score = checked((operateType == 0 ? Convert.ToInt64(number) : -Convert.ToInt64(number)) * Convert.ToInt64(SystemSetHelper.GetChangeScale()));
+                int result = proxyBll.TransProxyScore(Proxy.ProxyID, userId, score, Request.UserHostAddress, Proxy.account);
                 ShowResultInfo(result, operateType);
             }
             catch (Exception ex)
@@ -117,11 +119,11 @@ namespace ObteVel.QPProxyWeb.SysRoot
                 ShowValidateError("请输入代理账号");
                 return false;
             }
-            string str1 = ddlValidateType.SelectedValue;
+            string validateType = ddlValidateType.SelectedValue;
 
             BLL.ProxyInfo proxyBLL = new ObteVel.BLL.ProxyInfo();
             ProxyInfo model = null;
-            if (str1 == "")
+            if (validateType == "")
             {
                 if (!PageValidate.IsNumber(text))
                 {
@@ -156,7 +158,7 @@ namespace ObteVel.QPProxyWeb.SysRoot
             userId = model.ProxyID;
             account = model.account;
             ProxyInfo Proxyowner = null;
-            Proxyowner = (ProxyInfo)proxyBLL.GetModel(model.belongsAgent);
+            Proxyowner = proxyBLL.GetModel(model.belongsAgent);
             if (Proxyowner != null)
             {
                 ltProxyBelongsProxy.Text = Proxyowner.account;

@@ -56,7 +56,7 @@ namespace ObteVel.QPProxyWeb.SysRoot
         protected void BindData()
         {
             int proxyId;
-            string strProxyId = ((string)(ProxyIdText.Value)).Trim();
+            string strProxyId = ProxyIdText.Value.Trim();
             Int32.TryParse(strProxyId, out proxyId);
             if ((strProxyId != "") && (proxyId <= 0))
             {
@@ -64,7 +64,7 @@ namespace ObteVel.QPProxyWeb.SysRoot
             }
 
             DateTime startTime = (txtStartTime.Value.Trim() != "") ? DateTime.Parse(txtStartTime.Value) : DateTime.Now.AddYears(-10);
-            DateTime endTime = ((string)(txtEndTime.Value)).Trim() != "" ? DateTime.Parse(txtEndTime.Value) : DateTime.Now;
+            DateTime endTime = txtEndTime.Value.Trim() != "" ? DateTime.Parse(txtEndTime.Value) : DateTime.Now;
             bool isSummary = isSummaryChecked.Checked;
             int recordCount = int.Parse(bll.GetSendBounsDetail(Proxy.ProxyID, proxyId, startTime, endTime, isSummary, 0, 0, 1, null).Tables[0].Rows[0][0].ToString());
             anpDataPager.RecordCount = recordCount;

@@ -176,39 +176,39 @@ namespace ObteVel.QPProxyWeb.SysRoot
 
                         XmlElement xe = (XmlElement)itemD;
                         string planName = xe.GetElementsByTagName("PlanName")[0].Attributes["Value"].Value.ToString();
-                        string Type = xe.GetElementsByTagName("PlanType")[0].Attributes["Value"].Value.ToString();
+                        string planType = xe.GetElementsByTagName("PlanType")[0].Attributes["Value"].Value.ToString();
                         string isActive = xe.GetElementsByTagName("IsActive")[0].Attributes["Value"].Value.ToString();
-                        string tTaxtimeType = xe.GetElementsByTagName("TimeType")[0].Attributes["Value"].Value.ToString();
+                        string timeType = xe.GetElementsByTagName("TimeType")[0].Attributes["Value"].Value.ToString();
                         string lastExecDate = xe.GetElementsByTagName("LastExecDate")[0].Attributes["Value"].Value.ToString();
                         if (string.IsNullOrWhiteSpace(planName))
                         {
                             continue;
                         }
-                        if (string.IsNullOrWhiteSpace(Type) || string.IsNullOrWhiteSpace(Type))
+                        if (string.IsNullOrWhiteSpace(planType) || string.IsNullOrWhiteSpace(planType))
                         {
                             continue;
                         }
-                        XmlNode okxmlNode = xe.GetElementsByTagName("TimeType")[0];
-                        XmlElement xe2 = (XmlElement)okxmlNode;
-                        string taxDay = (((XmlNode)xe2.GetElementsByTagName("Day").Item(0)).Attributes["Value"].Value).ToString();
-                        string tTaxhour = (((XmlNode)xe2.GetElementsByTagName("Hour").Item(0)).Attributes["Value"].Value).ToString();
-                        string tTaxminute = (((XmlNode)xe2.GetElementsByTagName("Minute").Item(0)).Attributes["Value"].Value).ToString();
-                        if (Type == "0")
+                        XmlNode timeTypeNode = xe.GetElementsByTagName("TimeType")[0];
+                        XmlElement xe2 = (XmlElement)timeTypeNode;
+                        string day = xe2.GetElementsByTagName("Day").Item(0).Attributes["Value"].Value.ToString();
+                        string hour = xe2.GetElementsByTagName("Hour").Item(0).Attributes["Value"].Value.ToString();
+                        string minute = xe2.GetElementsByTagName("Minute").Item(0).Attributes["Value"].Value.ToString();
+                        if (planType == "0")
                         {
-                            tTaxDay.Value = taxDay;
-                            ddTaxHour.SelectedIndex = string.IsNullOrWhiteSpace(tTaxhour) ? 0 : Convert.ToInt32(tTaxhour);
-                            ddTaxMinute.SelectedIndex = string.IsNullOrWhiteSpace(tTaxminute) ? 0 : Convert.ToInt32(tTaxminute);
-                            ddTaxTimeType.SelectedIndex = Convert.ToInt32(tTaxtimeType);
+                            tTaxDay.Value = day;
+                            ddTaxHour.SelectedIndex = string.IsNullOrWhiteSpace(hour) ? 0 : Convert.ToInt32(hour);
+                            ddTaxMinute.SelectedIndex = string.IsNullOrWhiteSpace(minute) ? 0 : Convert.ToInt32(minute);
+                            ddTaxTimeType.SelectedIndex = Convert.ToInt32(timeType);
                             taxLastExecDateH.Value = lastExecDate;
                             taxLastExecDate.Value = lastExecDate;
                             taxIsActive.Checked = (isActive == "1");
                         }
-                        else if (Type == "1")
+                        else if (planType == "1")
                         {
-                            tSendBDay.Value = taxDay;
-                            ddSendBHour.SelectedIndex = string.IsNullOrWhiteSpace(tTaxhour) ? 0 : Convert.ToInt32(tTaxhour);
-                            ddSendBMinute.SelectedIndex = string.IsNullOrWhiteSpace(tTaxminute) ? 0 : Convert.ToInt32(tTaxminute);
-                            ddSendBTimeType.SelectedIndex = Convert.ToInt32(tTaxtimeType);
+                            tSendBDay.Value = day;
+                            ddSendBHour.SelectedIndex = string.IsNullOrWhiteSpace(hour) ? 0 : Convert.ToInt32(hour);
+                            ddSendBMinute.SelectedIndex = string.IsNullOrWhiteSpace(minute) ? 0 : Convert.ToInt32(minute);
+                            ddSendBTimeType.SelectedIndex = Convert.ToInt32(timeType);
                             sendBLastExecDateH.Value = lastExecDate;
 
                             sendBLastExecDate.Value = lastExecDate;
@@ -298,9 +298,9 @@ namespace ObteVel.QPProxyWeb.SysRoot
 
                 XmlElement Hour = xmlDoc.CreateElement("Hour");
                 Hour.InnerText = item.Hour;
-                XmlAttribute Hourkk = xmlDoc.CreateAttribute("Value");
-                Hourkk.InnerText = item.Hour;
-                Hour.SetAttributeNode(Hourkk);
+                XmlAttribute HourAttr = xmlDoc.CreateAttribute("Value");
+                HourAttr.InnerText = item.Hour;
+                Hour.SetAttributeNode(HourAttr);
                 TimeType.AppendChild(Hour);
 
                 XmlElement Minute = xmlDoc.CreateElement("Minute");

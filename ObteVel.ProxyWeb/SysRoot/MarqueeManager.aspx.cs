@@ -45,21 +45,21 @@ namespace ObteVel.ProxyWeb.SysRoot
             try
             {
                 this.BindData();
-                string text = txtSendCounts.Value;
-                string text2 = txtContent.Value;
-                int num = 0;
-                if (!(!(text == "") && (text.IndexOf(".") <= -1) && (int.TryParse(text, out num) && (num >= 1))) || (num > 15))
+                string countText = txtSendCounts.Value;
+                string content = txtContent.Value;
+                int sendCounts = 0;
+                if (!(!(countText == "") && (countText.IndexOf(".") <= -1) && (int.TryParse(countText, out sendCounts) && (sendCounts >= 1))) || (sendCounts > 15))
                 {
                     MessageBox.Show(this, "发送次数只能为1-15之间的数字！");
                 }
-                else if (string.IsNullOrWhiteSpace(text2) || (text2.Length > 40))
+                else if (string.IsNullOrWhiteSpace(content) || (content.Length > 40))
                 {
                     MessageBox.Show(this, "消息内容填写错误，消息长度必须在1-40之间。");
                 }
                 else
                 {
-                    int num2 = sendPrice * num;
-                    if (Proxy.score < num2)
+                    int totalPrice = sendPrice * sendCounts;
+                    if (Proxy.score < totalPrice)
                     {
                         MessageBox.Show(this, "您的余额不足，发送失败。");
                     }
@@ -67,8 +67,8 @@ namespace ObteVel.ProxyWeb.SysRoot
                     {
                         Marquee marquee = new Marquee {
                             MType = 0,
-                            Content = text2,
-                            SendCounts = num,
+                            Content = content,
+                            SendCounts = sendCounts,
                             CreateUserId = Proxy.ProxyID,
                             CreateUserAccount = Proxy.account,
                             Ip = base.Request.UserHostAddress
@@ -89,27 +89,27 @@ namespace ObteVel.ProxyWeb.SysRoot
         {
             try
             {
-                string text = string.IsNullOrWhiteSpace(this.hdTextColor1.Value) ? "000000" : this.hdTextColor1.Value;
-                if (text.Length == 3)
+                string color = string.IsNullOrWhiteSpace(this.hdTextColor1.Value) ? "000000" : this.hdTextColor1.Value;
+                if (color.Length == 3)
                 {
                     StringBuilder builder = new StringBuilder();
-                    foreach (char ch in text)
+                    foreach (char ch in color)
                     {
                         builder.AppendFormat("{0}{0}", ch);
                     }
-                    text = builder.ToString();
+                    color = builder.ToString();
                 }
-                string str = string.Empty;
+                string content = string.Empty;
                 if (!string.IsNullOrWhiteSpace(marquee.Content))
                 {
-                    str = $"[{text}]{marquee.Content}[-]";
+                    content = $"[{color}]{marquee.Content}[-]";
                 }
-                string str2 = TextEncrypt.EncryptPassword(SystemSetHelper.Get92License() + SystemSetHelper.GetSendSocketIp());
+                string key = TextEncrypt.EncryptPassword(SystemSetHelper.Get92License() + SystemSetHelper.GetSendSocketIp());
                 string socketIp = SystemSetHelper.GetSocketIp();
                 int socketPort = SystemSetHelper.GetSocketPort();
                 SocketAPI api = new SocketAPI(socketIp, socketPort);
                 short rightOption = 1;
-                api.SockeSendMarquee(0, rightOption, DateTime.Now.AddMinutes(1.0), (short) (marquee.SendCounts * marqueeCycleCount), (short) marqueeInterval, str, str2);
+                api.SockeSendMarquee(0, rightOption, DateTime.Now.AddMinutes(1.0), (short) (marquee.SendCounts * marqueeCycleCount), (short) marqueeInterval, content, key);
             }
             catch (Exception)
             {

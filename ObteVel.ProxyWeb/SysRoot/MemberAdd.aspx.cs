@@ -34,8 +34,8 @@ namespace ObteVel.ProxyWeb.SysRoot
             string mQQ = this.txtQQ.Value.Trim();
             int mSex = (base.Request["sex"] == "1") ? 1 : 0;
             string mCreateIP = base.Request.UserHostAddress;
-            ObteVel.BLL.ProxyInfo info = new ObteVel.BLL.ProxyInfo();
-            ObteVel.Model.ProxyInfo proxyModel = info.GetModel(base.Proxy.ProxyID);
+            ObteVel.BLL.ProxyInfo bllProxy = new ObteVel.BLL.ProxyInfo();
+            ObteVel.Model.ProxyInfo proxyModel = bllProxy.GetModel(base.Proxy.ProxyID);
             if (returnStr != "")
             {
                 MessageBox.Show(this, returnStr);
@@ -43,8 +43,8 @@ namespace ObteVel.ProxyWeb.SysRoot
             else
             {
                 ObteVel.BLL.Members members = new ObteVel.BLL.Members();
-                int num = 0;
-                if (info.GetModel(mName) != null)
+                int result = 0;
+                if (bllProxy.GetModel(mName) != null)
                 {
                     MessageBox.Show(this, "会员账号已存在！");
                 }
@@ -52,8 +52,8 @@ namespace ObteVel.ProxyWeb.SysRoot
                 {
                     try
                     {
-                        num = members.AddMemberToGameUser(mName, mPWD, base.Proxy.account, mTel, mQQ, mSex, proxyModel.ProxyID, mCreateIP, mRealName, base.Proxy.account, GameRequest.GetNetworkMAC());
-                        switch (num)
+                        result = members.AddMemberToGameUser(mName, mPWD, base.Proxy.account, mTel, mQQ, mSex, proxyModel.ProxyID, mCreateIP, mRealName, base.Proxy.account, GameRequest.GetNetworkMAC());
+                        switch (result)
                         {
                             case 0:
                                 MessageBox.Show(this, "会员添加失败！");

@@ -64,7 +64,7 @@ namespace ObteVel.ProxyWeb.SysRoot
             string mRealName = this.txtRealName.Value.Trim();
             string mTel = this.txtPhone.Value.Trim();
             string mQQ = this.txtQQ.Value.Trim();
-            string mbelongsProxyId = this.txtBelongsProxyId.Value.Trim();
+            string mBelongsProxyAccount = this.txtBelongsProxyId.Value.Trim();
             string mCreateIP = base.Request.UserHostAddress;
             if (this.txtPassword.Value.Trim() != "")
             {
@@ -75,11 +75,11 @@ namespace ObteVel.ProxyWeb.SysRoot
                 mPayPwd = TextEncrypt.MD5EncryptPassword(this.txtBankPassword.Value.Trim());
             }
 
-            ObteVel.BLL.ProxyInfo info = new ObteVel.BLL.ProxyInfo();
+            ObteVel.BLL.ProxyInfo bllProxy = new ObteVel.BLL.ProxyInfo();
             int mBelongsProxyId = 0;
-            if (!string.IsNullOrEmpty(mbelongsProxyId))
+            if (!string.IsNullOrEmpty(mBelongsProxyAccount))
             {
-                ObteVel.Model.ProxyInfo proxyModel = info.GetModel(mbelongsProxyId);
+                ObteVel.Model.ProxyInfo proxyModel = bllProxy.GetModel(mBelongsProxyAccount);
                 if (proxyModel == null)
                 {
                     returnStr = returnStr + "代理账号不存在！" + @"\n";
@@ -97,9 +97,9 @@ namespace ObteVel.ProxyWeb.SysRoot
             }
             else
             {
-                int num2 = Convert.ToInt32(this.btnSubmit.CommandArgument);
+                int userId = Convert.ToInt32(this.btnSubmit.CommandArgument);
                 ObteVel.BLL.Members members = new ObteVel.BLL.Members();
-                switch (members.ModifyMemberToGameUser(base.Proxy.ProxyID, num2, mPWD, mRealName, mTel, mQQ, mBelongsProxyId, mCreateIP, base.Proxy.account, mPayPwd))
+                switch (members.ModifyMemberToGameUser(base.Proxy.ProxyID, userId, mPWD, mRealName, mTel, mQQ, mBelongsProxyId, mCreateIP, base.Proxy.account, mPayPwd))
                 {
                     case 5:
                         MessageBox.ShowAndRedirect(this, "会员信息提交成功！", "/SysRoot/Members.aspx");

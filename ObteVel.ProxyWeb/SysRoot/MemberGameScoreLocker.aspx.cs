@@ -24,8 +24,8 @@ namespace ObteVel.ProxyWeb.SysRoot
 
         protected void BindData()
         {
-            int num = int.Parse(bllMember.GetGameScoreLocker(Proxy.ProxyID, 0, 0, 1).Tables[0].Rows[0][0].ToString());
-            anpDataPager.RecordCount = num;
+            int recordCount = int.Parse(bllMember.GetGameScoreLocker(Proxy.ProxyID, 0, 0, 1).Tables[0].Rows[0][0].ToString());
+            anpDataPager.RecordCount = recordCount;
             int startIndex = anpDataPager.StartRecordIndex;
             int endIndex = anpDataPager.EndRecordIndex;
             DataSet gameScoreLocker = bllMember.GetGameScoreLocker(Proxy.ProxyID, startIndex, endIndex, 0);

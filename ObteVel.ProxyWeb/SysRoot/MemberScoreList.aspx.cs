@@ -30,38 +30,38 @@ namespace ObteVel.ProxyWeb.SysRoot
 
         protected void BindData()
         {
-            int num = Convert.ToInt32(this.hduid.Value);
-            ObteVel.Model.Members member = this.bllMember.GetModel(num);
+            int userId = Convert.ToInt32(this.hduid.Value);
+            ObteVel.Model.Members member = this.bllMember.GetModel(userId);
             if ((member == null) || !new ProxyInfo().IsLowerProxy(base.Proxy.ProxyID, member.belongsAgent))
             {
                 base.Response.Redirect("/SysRoot/Index.aspx", true);
                 return;
             }
-            int num2 = Convert.ToInt32(this.hdop.Value);
-            this.operate = num2 != 0;
+            int opType = Convert.ToInt32(this.hdop.Value);
+            this.operate = opType != 0;
             string str = this.hduname.Value;
-            int num3 = int.Parse(this.bllMember.GetUserScoreList(num, this.operate, 0, 0, 1, 0, null).Tables[0].Rows[0][0].ToString());
-            this.anpDataPager.RecordCount = num3;
+            int recordCount = int.Parse(this.bllMember.GetUserScoreList(userId, this.operate, 0, 0, 1, 0, null).Tables[0].Rows[0][0].ToString());
+            this.anpDataPager.RecordCount = recordCount;
             int startIndex = this.anpDataPager.StartRecordIndex;
             int endIndex = this.anpDataPager.EndRecordIndex;
-            DataSet userScoreList = this.bllMember.GetUserScoreList(num, this.operate, startIndex, endIndex, 0, 0, this.GetOrderByStr());
+            DataSet userScoreList = this.bllMember.GetUserScoreList(userId, this.operate, startIndex, endIndex, 0, 0, this.GetOrderByStr());
             this.reptDataPager.DataSource = userScoreList;
             this.reptDataPager.DataBind();
         }
 
         private void InitParameter()
         {
-            string text = base.Request.QueryString["uid"];
-            string text2 = base.Request.QueryString["op"];
-            if (!PageValidate.IsNumber(text) || !PageValidate.IsNumber(text2))
+            string uid = base.Request.QueryString["uid"];
+            string op = base.Request.QueryString["op"];
+            if (!PageValidate.IsNumber(uid) || !PageValidate.IsNumber(op))
             {
                 base.Response.Redirect("/SysRoot/Index.aspx", true);
             }
             else
             {
-                this.hduid.Value = text;
+                this.hduid.Value = uid;
                 this.hduname.Value = base.Request.QueryString["uname"];
-                this.hdop.Value = text2;
+                this.hdop.Value = op;
                 this.hdOrderByField.Value = this.OrderByField;
                 this.hdOrderByType.Value = this.OrderByType;
             }

@@ -48,14 +48,14 @@ namespace ObteVel.ProxyWeb.SysRoot
 
         private void InitParameter()
         {
-            string s = base.Request.QueryString["uid"];
-            if (!PageValidate.IsNumber(s))
+            string uid = base.Request.QueryString["uid"];
+            if (!PageValidate.IsNumber(uid))
             {
                 base.Response.Redirect("/SysRoot/Index.aspx", true);
             }
             else
             {
-                this.hduid.Value = s;
+                this.hduid.Value = uid;
                 this.hduname.Value = base.Request.QueryString["uname"];
                 this.hdOrderByField.Value = this.OrderByField;
                 this.hdOrderByType.Value = this.OrderByType;

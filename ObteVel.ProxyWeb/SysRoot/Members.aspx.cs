@@ -50,7 +50,7 @@ namespace ObteVel.ProxyWeb.SysRoot
             string uName = "";
             int ProxyId = 0;
             string pName = "";
-            int agentType = 999999999;
+            int noSuchId = 999999999;
             if (ddlQueryType.SelectedValue == "0")
             {
                 if (txtKeyword.Value.Trim() != "" && PageValidate.IsNumber(txtKeyword.Value.Trim()))
@@ -59,7 +59,7 @@ namespace ObteVel.ProxyWeb.SysRoot
                 }
                 else if (txtKeyword.Value.Trim() != "" && !PageValidate.IsNumber(txtKeyword.Value.Trim()))
                 {
-                    uid = agentType;
+                    uid = noSuchId;
                 }
             }
             else if (ddlQueryType.SelectedValue == "1")
@@ -76,7 +76,7 @@ namespace ObteVel.ProxyWeb.SysRoot
                 }
                 else if (txtProxyId.Value.Trim() != "" && !PageValidate.IsNumber(txtProxyId.Value.Trim()))
                 {
-                    ProxyId = agentType;
+                    ProxyId = noSuchId;
                 }
             }
             else if (ddlProxyQueryType.SelectedValue == "1")
@@ -92,7 +92,7 @@ namespace ObteVel.ProxyWeb.SysRoot
                     }
                     else
                     {
-                        ProxyId = agentType;
+                        ProxyId = noSuchId;
                     }
                 }
             }
@@ -102,9 +102,9 @@ namespace ObteVel.ProxyWeb.SysRoot
             //获取总条数
             int recordCount = int.Parse(bllMember.GetMemberList(Proxy.ProxyID, uName, uid, 0, 0, 1, ProxyId, lockType, null).Tables[0].Rows[0][0].ToString());
             anpDataPager.RecordCount = recordCount;
-            int num = anpDataPager.StartRecordIndex;
+            int startIndex = anpDataPager.StartRecordIndex;
             int endIndex = anpDataPager.EndRecordIndex;
-            DataSet ds = this.bllMember.GetMemberList(Proxy.ProxyID, uName, uid, num, endIndex, 0, ProxyId, lockType, this.GetOrderByStr());
+            DataSet ds = this.bllMember.GetMemberList(Proxy.ProxyID, uName, uid, startIndex, endIndex, 0, ProxyId, lockType, this.GetOrderByStr());
             this.reptDataPager.DataSource = ds;
             this.reptDataPager.DataBind();
             if (this.isStat.Checked)
@@ -137,15 +137,15 @@ namespace ObteVel.ProxyWeb.SysRoot
 
         private void InitParameter()
         {
-            string str = string.IsNullOrWhiteSpace(Request.QueryString["ddlProxyQueryType"]) ? "0" : Request.QueryString["ddlProxyQueryType"];
+            string proxyQueryType = string.IsNullOrWhiteSpace(Request.QueryString["ddlProxyQueryType"]) ? "0" : Request.QueryString["ddlProxyQueryType"];
             this.txtProxyId.Value = base.Request.QueryString["txtProxyId"];
-            string str3 = string.IsNullOrWhiteSpace(Request.QueryString["ddlQueryType"]) ? "0" : Request.QueryString["ddlQueryType"];
+            string queryType = string.IsNullOrWhiteSpace(Request.QueryString["ddlQueryType"]) ? "0" : Request.QueryString["ddlQueryType"];
             this.txtKeyword.Value = base.Request.QueryString["txtKeyword"];
-            string str4 = string.IsNullOrWhiteSpace(Request.QueryString["ddlLockType"]) ? "0" : Request.QueryString["ddlLockType"];
+            string lockType = string.IsNullOrWhiteSpace(Request.QueryString["ddlLockType"]) ? "0" : Request.QueryString["ddlLockType"];
             isStat.Checked = (base.Request.QueryString["isStat"] != null && base.Request.QueryString["isStat"].ToUpper() == "TRUE") ? true : false;
-            this.ddlProxyQueryType.SelectedValue = str;
-            this.ddlQueryType.SelectedValue = str3;
-            this.ddlLockType.SelectedValue = str4;
+            this.ddlProxyQueryType.SelectedValue = proxyQueryType;
+            this.ddlQueryType.SelectedValue = queryType;
+            this.ddlLockType.SelectedValue = lockType;
             this.hdOrderByField.Value = this.OrderByField;
             this.hdOrderByType.Value = this.OrderByType;
         }

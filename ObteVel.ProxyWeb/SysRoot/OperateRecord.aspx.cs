@@ -19,7 +19,7 @@ namespace ObteVel.ProxyWeb.SysRoot
         protected Button btnQuery;
         protected Repeater reptDataPager;
         protected Wuqi.Webdiyer.AspNetPager anpDataPager;
-        private ObteVel.BLL.OperateRecord bllMember = new ObteVel.BLL.OperateRecord();
+        private ObteVel.BLL.OperateRecord bllOperateRecord = new ObteVel.BLL.OperateRecord();
 
         protected void anpDataPager_PageChanged(object sender, EventArgs e)
         {
@@ -35,12 +35,12 @@ namespace ObteVel.ProxyWeb.SysRoot
             }
             string startDate = string.IsNullOrEmpty(this.txtBeginTime.Value.Trim()) ? null : this.txtBeginTime.Value.Trim();
             string endDate = string.IsNullOrEmpty(this.txtEndTime.Value.Trim()) ? null : this.txtEndTime.Value.Trim();
-            int num = int.Parse(this.bllMember.GetListByPage(base.Proxy.ProxyID, startDate, endDate, operateType, 0, 0, 1).Tables[0].Rows[0][0].ToString());
-            this.anpDataPager.RecordCount = num;
+            int recordCount = int.Parse(this.bllOperateRecord.GetListByPage(base.Proxy.ProxyID, startDate, endDate, operateType, 0, 0, 1).Tables[0].Rows[0][0].ToString());
+            this.anpDataPager.RecordCount = recordCount;
             int startRowIndex = this.anpDataPager.StartRecordIndex;
-            int num3 = this.anpDataPager.EndRecordIndex;
-            DataSet set = this.bllMember.GetListByPage(base.Proxy.ProxyID, startDate, endDate, operateType, startRowIndex, num3, 0);
-            this.reptDataPager.DataSource = set;
+            int endIndex = this.anpDataPager.EndRecordIndex;
+            DataSet ds = this.bllOperateRecord.GetListByPage(base.Proxy.ProxyID, startDate, endDate, operateType, startRowIndex, endIndex, 0);
+            this.reptDataPager.DataSource = ds;
             this.reptDataPager.DataBind();
         }
 

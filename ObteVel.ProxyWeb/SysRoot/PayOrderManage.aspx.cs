@@ -13,7 +13,7 @@ namespace ObteVel.ProxyWeb.SysRoot
     public partial class PayOrderManage : AdminBase
     {
         PayOrder bllOrder = new PayOrder();
-        BLL.Members memebrBll = new BLL.Members();
+        BLL.Members memberBll = new BLL.Members();
         ProxyInfo proxyInfoBll = new ProxyInfo();
 
         protected void Page_Load(object sender, EventArgs e)
@@ -85,7 +85,7 @@ namespace ObteVel.ProxyWeb.SysRoot
 
         public string GetBelongName(int userid)
         {
-            ObteVel.Model.Members memberModel = memebrBll.GetModel(userid);
+            ObteVel.Model.Members memberModel = memberBll.GetModel(userid);
             ObteVel.Model.ProxyInfo ProxyModel = proxyInfoBll.GetModel(memberModel.belongsAgent);
             return ProxyModel.ProxyID + "(" + ProxyModel.account + ")";
         }

@@ -72,18 +72,18 @@ namespace ObteVel.ProxyWeb.SysRoot
             int queryStatus = 99;
             int orderType = int.Parse(drpOrderType.SelectedValue);
             int orderCategory = int.Parse(drpOrderCategory.SelectedValue);
-            int queryGameid = 0;
+            int queryUserId = 0;
             string strKeyword = txtKeyword.Value.Trim();
             if (!string.IsNullOrEmpty(strKeyword))
             {
                 if (ddlQueryType.SelectedValue == "0" && PageValidate.IsNumber(strKeyword))
                 {
-                    queryGameid = int.Parse(strKeyword);
+                    queryUserId = int.Parse(strKeyword);
 
                 }
                 else if (ddlQueryType.SelectedValue == "0" && !PageValidate.IsNumber(strKeyword))
                 {
-                    queryGameid = 999999999;
+                    queryUserId = 999999999;
                 }
 
                 if (ddlQueryType.SelectedValue == "1")
@@ -92,11 +92,11 @@ namespace ObteVel.ProxyWeb.SysRoot
                     Model.Members members = new BLL.Members().GetModel(strKeyword);
                     if (members != null)
                     {
-                        queryGameid = members.UserID;
+                        queryUserId = members.UserID;
                     }
                     else
                     {
-                        queryGameid = 999999999;
+                        queryUserId = 999999999;
                     }
                 }
             }
@@ -110,21 +110,21 @@ namespace ObteVel.ProxyWeb.SysRoot
 
             string HandleUserAccount = txtHandlerUserAccount.Value.Trim();
             //数据绑定
-            int count = int.Parse(bllOrder.GetUserPayOrders(queryGameid, queryStatus, 0, 0, HandleUserAccount, beginTime, endTime, orderType, (short)1, base.Proxy.ProxyID, orderCategory).Tables[0].Rows[0][0].ToString());
+            int count = int.Parse(bllOrder.GetUserPayOrders(queryUserId, queryStatus, 0, 0, HandleUserAccount, beginTime, endTime, orderType, (short)1, base.Proxy.ProxyID, orderCategory).Tables[0].Rows[0][0].ToString());
 
             //配置分页
             this.anpDataPager.RecordCount = count;
             int startIndex = this.anpDataPager.StartRecordIndex;
             int endIndex = this.anpDataPager.EndRecordIndex;
 
-            DataSet ds = bllOrder.GetUserPayOrders(queryGameid, queryStatus, startIndex, endIndex, HandleUserAccount, beginTime, endTime, orderType, (short)0, base.Proxy.ProxyID, orderCategory, this.GetOrderByStr());
+            DataSet ds = bllOrder.GetUserPayOrders(queryUserId, queryStatus, startIndex, endIndex, HandleUserAccount, beginTime, endTime, orderType, (short)0, base.Proxy.ProxyID, orderCategory, this.GetOrderByStr());
 
             this.reptDataPager.DataSource = ds;
             reptDataPager.DataBind();
             if (isStat.Checked)
             {
-                DataSet statusds = bllOrder.StatisticUserPayOrders(queryGameid, queryStatus, HandleUserAccount, beginTime, endTime, orderType, base.Proxy.ProxyID, orderCategory);
-                DataRow row_stat = statusds.Tables[0].Rows[0];
+                DataSet stats = bllOrder.StatisticUserPayOrders(queryUserId, queryStatus, HandleUserAccount, beginTime, endTime, orderType, base.Proxy.ProxyID, orderCategory);
+                DataRow row_stat = stats.Tables[0].Rows[0];
                 this.totalUpScoreSpan.InnerText = FormatMoney(row_stat["totalUpScore"]);
                 this.totalUpScoreSpanRMB.InnerText = FormatMoney(row_stat["totalUpScoreRMB"]);
                 this.totalDownScoreSpan.InnerText = FormatMoney(row_stat["totalDownScore"]);

@@ -34,7 +34,7 @@ namespace ObteVel.ProxyWeb.SysRoot
             try
             {
                 string proxyAccount = this.txtUserName.Value.Trim();
-                string passWrod = TextEncrypt.MD5EncryptPassword(this.txtPassword.Value.Trim());
+                string password = TextEncrypt.MD5EncryptPassword(this.txtPassword.Value.Trim());
                 string realName = this.txtRealName.Value.Trim();
                 string phone = this.txtPhone.Value.Trim();
                 string qq = this.txtQQ.Value.Trim();
@@ -42,40 +42,40 @@ namespace ObteVel.ProxyWeb.SysRoot
                 int superId = 0;
                 int belongsAgent = base.Proxy.ProxyID;
                 string ip = base.Request.UserHostAddress;
-                string s = "";
-                if (base.Proxy.assignProportion < Convert.ToInt32(assignProportion))
+                string message = "";
+                if (base.Proxy.assignProportion < assignProportion)
                 {
-                    s = s + "下级分红比例不能大于等于自己的分红比例！\\n";
+                    message = message + "下级分红比例不能大于等于自己的分红比例！\\n";
                     this.txtAssignProportion.Value = "";
                     this.txtAssignProportion.Focus();
                 }
-                if (s != "")
+                if (message != "")
                 {
-                    MessageBox.Show((Page) this, s);
+                    MessageBox.Show(this, message);
                 }
                 else
                 {
                     ObteVel.Model.ProxyInfo info = this.bllProxy.GetModel(base.Proxy.ProxyID);
                     int iAuthority = this.cbAuthority.Checked ? 1 : 0;
                     
-                    switch (this.bllProxy.Add(proxyAccount, passWrod, realName, phone, qq, Convert.ToInt32(assignProportion), superId, belongsAgent, ip, iAuthority, 0))
+                    switch (this.bllProxy.Add(proxyAccount, password, realName, phone, qq, assignProportion, superId, belongsAgent, ip, iAuthority, 0))
                     {
                         case 1:
-                        MessageBox.Show((Page) this, "代理账号已存在！");
+                        MessageBox.Show(this, "代理账号已存在！");
                         break;
                         case 2:
-                        MessageBox.Show((Page) this, "所属代理不存在！");
+                        MessageBox.Show(this, "所属代理不存在！");
                         break;
 
                         default:
-                        MessageBox.ShowAndRedirect((Page) this, "代理添加成功！", "/SysRoot/ProxyManage.aspx");
+                        MessageBox.ShowAndRedirect(this, "代理添加成功！", "/SysRoot/ProxyManage.aspx");
                         break;
                     }
                 }
             }
             catch (Exception exception)
             {
-                MessageBox.Show((Page) this, exception.Message);
+                MessageBox.Show(this, exception.Message);
             }
         }
 

@@ -57,73 +57,72 @@ namespace ObteVel.ProxyWeb.SysRoot
 
         protected void btnSubmit_Click(object sender, EventArgs e)
         {
+            string message = "";
             string password = "";
-            string str2 = "";
             string realName = this.txtRealName.Value.Trim();
             string phone = this.txtPhone.Value.Trim();
             string qq = this.txtQQ.Value.Trim();
-            string s = this.txtAssignProportion.Value.Trim();
+            string assignProportionText = this.txtAssignProportion.Value.Trim();
             int assignProportion = 0;
-            if (!string.IsNullOrEmpty(s) && PageValidate.IsNumber(s))
+            if (!string.IsNullOrEmpty(assignProportionText) && PageValidate.IsNumber(assignProportionText))
             {
-                assignProportion = Convert.ToInt32(s);
+                assignProportion = Convert.ToInt32(assignProportionText);
                 ObteVel.Model.ProxyInfo permission = ProxyAuth.GetPermission();
                 if (permission.assignProportion < assignProportion)
                 {
-                    password = password + "下级分红比例不能大于等于自己的分红比例！\\n";
+                    message = message + "下级分红比例不能大于等于自己的分红比例！\\n";
                     this.txtAssignProportion.Value = "";
                     this.txtAssignProportion.Focus();
                 }
                 else if ((assignProportion < 0) || (assignProportion > 100))
                 {
-                    password = password + "分红比例范围必须是在0-100之间的整数！\\n";
+                    message = message + "分红比例范围必须是在0-100之间的整数！\\n";
                     this.txtAssignProportion.Value = "";
                     this.txtAssignProportion.Focus();
                 }
             }
             else
             {
-                password = password + "分红比例范围必须是在0-100之间的整数！\\n";
+                message = message + "分红比例范围必须是在0-100之间的整数！\\n";
                 this.txtAssignProportion.Value = "";
                 this.txtAssignProportion.Focus();
             }
             int proxyID = Convert.ToInt32(this.btnSubmit.CommandArgument);
             if (!this.bllProxy.Exists(proxyID))
             {
-                password = password + "非法操作！\\n";
+                message = message + "非法操作！\\n";
             }
-            if (password != "")
+            if (message != "")
             {
-                MessageBox.Show((Page) this, password);
+                MessageBox.Show(this, message);
             }
             else
             {
                 string ip = base.Request.UserHostAddress;
                 if (this.txtPassword.Value.Trim() != "")
                 {
-                    str2 = TextEncrypt.MD5EncryptPassword(this.txtPassword.Value.Trim());
+                    password = TextEncrypt.MD5EncryptPassword(this.txtPassword.Value.Trim());
                 }
-                string loggedPassword = (str2 == "") ? "" : "******";
-                int id1 = base.Proxy.ProxyID;
-                if ((id1 != 1) && (Convert.ToInt32(proxyID) == 1))
+                string loggedPassword = (password == "") ? "" : "******";
+                if ((base.Proxy.ProxyID != 1) && (proxyID == 1))
                 {
                     base.Response.Redirect("/Login.aspx", true);
                 }
                 else
                 {
-                    if (this.bllProxy.isupdate(base.Proxy.ProxyID, Convert.ToInt32(proxyID)))
+                    if (this.bllProxy.isupdate(base.Proxy.ProxyID, proxyID))
                     {
                         LogHelper.Log().InfoFormat("{0} 方法：BLL.Update(Proxy.ProxyID, password, realName, phone, qq, AssignProportion, ip);参数: {1},{2},{3},{4},{5},{6},{7}!", new object[] { base.Request.RawUrl, base.Proxy.ProxyID, loggedPassword, realName, phone, qq, assignProportion, ip });
-                        int num2 = this.bllProxy.Update(proxyID, str2, realName, phone, qq, assignProportion, ip, base.Proxy.account, this.cbAuthority.Checked ? 1 : 0, null, 0);
-                        switch (num2)
+                        int result = this.bllProxy.Update(proxyID, password, realName, phone, qq, assignProportion, ip, base.Proxy.account, this.cbAuthority.Checked ? 1 : 0, null, 0);
+                        switch (result)
                         {
                             case 0:
-                                MessageBox.ShowAndRedirect((Page)this, "代理信息修改成功！", "/SysRoot/ProxyManage.aspx");
+                                MessageBox.ShowAndRedirect(this, "代理信息修改成功！", "/SysRoot/ProxyManage.aspx");
                                 return;
                         }
-                        MessageBox.Show((Page)this, "数据库操作操作失败");
+                        MessageBox.Show(this, "数据库操作操作失败");
                         LogHelper.Log().ErrorFormat("{0} 数据库操作失败,，错误代码：{9}方法：BLL.Update(Proxy.ProxyID, password, realName, phone, qq, AssignProportion, ip);参数: {1},{2},{3},{4},{5},{6},{7},{8}!",
-                            new object[] { base.Request.RawUrl, base.Proxy.ProxyID, loggedPassword, realName, phone, qq, assignProportion, ip, num2 });
+                            new object[] { base.Request.RawUrl, base.Proxy.ProxyID, loggedPassword, realName, phone, qq, assignProportion, ip, result });
                     }
                 }
             }
@@ -135,21 +134,21 @@ namespace ObteVel.ProxyWeb.SysRoot
             if (!base.IsPostBack)
             {
                 int userid = 0;
-                string s = base.Request.QueryString["pid"];
+                string pid = base.Request.QueryString["pid"];
                 int proxyID = base.Proxy.ProxyID;
-                if ((proxyID != 1) && (Convert.ToInt32(s) == 1))
+                if ((proxyID != 1) && (Convert.ToInt32(pid) == 1))
                 {
                     base.Response.Redirect("/Login.aspx", true);
                 }
                 else
                 {
-                    if (string.IsNullOrEmpty(s))
+                    if (string.IsNullOrEmpty(pid))
                     {
                         base.Response.Redirect("Index.aspx", true);
                     }
-                    if (PageValidate.IsNumber(s) && this.bllProxy.IsLowerProxy(base.Proxy.ProxyID, Convert.ToInt32(s))) // 只能查看本级及下级代理
+                    if (PageValidate.IsNumber(pid) && this.bllProxy.IsLowerProxy(base.Proxy.ProxyID, Convert.ToInt32(pid))) // 只能查看本级及下级代理
                     {
-                        userid = Convert.ToInt32(s);
+                        userid = Convert.ToInt32(pid);
                         this.btnSubmit.CommandArgument = userid.ToString();
                     }
                     this.BindUserInfo(userid);

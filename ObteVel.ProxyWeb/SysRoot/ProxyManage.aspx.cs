@@ -53,25 +53,25 @@ namespace ObteVel.ProxyWeb.SysRoot
         {
            
             //推广员ID
-            int visitorId = 0;
-            string visitorName = string.Empty;
+            int parentProxyId = 0;
+            string parentProxyName = string.Empty;
 
             switch (ddlParentProxyQueryType.SelectedValue)
             {
                 case "0":  //代理商编号
                     if (txtParentProxyId.Value.Trim() != "" && PageValidate.IsNumber(txtParentProxyId.Value.Trim()))
                     {
-                        visitorId = Convert.ToInt32(txtParentProxyId.Value.Trim());
+                        parentProxyId = Convert.ToInt32(txtParentProxyId.Value.Trim());
                     }
                     else if(txtParentProxyId.Value.Trim() != "" &&  !PageValidate.IsNumber(txtParentProxyId.Value.Trim()))
                     {
-                        visitorId = 999999999;
-                        visitorName = string.Empty;
+                        parentProxyId = 999999999;
+                        parentProxyName = string.Empty;
                     }
                     break;
                 case "1":  //代理商账号
-                    visitorName = txtParentProxyId.Value.Trim();
-                    visitorId = -1; 
+                    parentProxyName = txtParentProxyId.Value.Trim();
+                    parentProxyId = -1; 
                     break;
 
             }
@@ -102,18 +102,18 @@ namespace ObteVel.ProxyWeb.SysRoot
             short lockType = -1;
             short.TryParse(ddlLockType.SelectedValue, out lockType);
 
-            int recordCount = Int32.Parse(bllProxy.GetProxyList(Proxy.ProxyID, queryName, queryId, 0, 0, 1,null, lockType, visitorId, visitorName).Tables[0].Rows[0][0].ToString());
+            int recordCount = Int32.Parse(bllProxy.GetProxyList(Proxy.ProxyID, queryName, queryId, 0, 0, 1,null, lockType, parentProxyId, parentProxyName).Tables[0].Rows[0][0].ToString());
 
             anpDataPager.RecordCount = recordCount;
             int start = anpDataPager.StartRecordIndex;
             int end = anpDataPager.EndRecordIndex;
 
-            DataSet ds = bllProxy.GetProxyList(Proxy.ProxyID, queryName, queryId, start, end, 0, GetOrderByStr(), lockType, visitorId, visitorName);
+            DataSet ds = bllProxy.GetProxyList(Proxy.ProxyID, queryName, queryId, start, end, 0, GetOrderByStr(), lockType, parentProxyId, parentProxyName);
 
             //给数据列进行成绩统计
             if (isStat.Checked && ds.Tables[0].Rows.Count>0)
             {
-                DataSet stat = bllProxy.GetProxyStat(Proxy.ProxyID, queryName, queryId, lockType, visitorId, visitorName);
+                DataSet stat = bllProxy.GetProxyStat(Proxy.ProxyID, queryName, queryId, lockType, parentProxyId, parentProxyName);
                 DataRow dr = stat.Tables[0].Rows[0];
                 this.totalScoreSpan.InnerText = FormatMoney(dr["totalScore"]);
                 this.totalMembersSpan.InnerText = FormatMoney(dr["totalMembers"]);

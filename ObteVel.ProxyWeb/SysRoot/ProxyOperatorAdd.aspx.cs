@@ -35,7 +35,7 @@ namespace ObteVel.ProxyWeb.SysRoot
         {
             string userName = txtUserName.Value;
             string pwd = txtPassword.Value;
-            string pwd0 = txtOperatePassword.Value;
+            string operatePwd = txtOperatePassword.Value;
             string qq = txtQQ.Value;
             string phone = txtPhone.Value;
             DateTime regTime = System.DateTime.Now;
@@ -58,7 +58,7 @@ namespace ObteVel.ProxyWeb.SysRoot
             model.ProxyId = Proxy.ProxyID;
             model.Account = userName;
             model.Password = TextEncrypt.MD5EncryptPassword(pwd);
-            model.OperatePassword = TextEncrypt.MD5EncryptPassword(pwd0);
+            model.OperatePassword = TextEncrypt.MD5EncryptPassword(operatePwd);
             model.QQ = qq;
             model.WeChat = phone;
             model.RegDate = regTime;

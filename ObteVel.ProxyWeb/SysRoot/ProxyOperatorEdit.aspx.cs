@@ -42,7 +42,7 @@ namespace ObteVel.ProxyWeb.SysRoot
         {
             int operatorId = int.Parse(this.btnSubmit.CommandArgument);
             string pwd = null;
-            string pwd0 = null;
+            string operatePwd = null;
             string qq = txtQQ.Value;
             string phone = txtPhone.Value;
             bool isEnabled = cbIsEnabled.Checked;
@@ -65,13 +65,13 @@ namespace ObteVel.ProxyWeb.SysRoot
             }
             if (txtPassword0.Value.Trim() != "")
             {
-                pwd0 = TextEncrypt.MD5EncryptPassword(txtPassword0.Value.Trim());
+                operatePwd = TextEncrypt.MD5EncryptPassword(txtPassword0.Value.Trim());
             }
             Model.Operator model = bllOperator.GetModel(operatorId);
             model.OperatorId = operatorId;
             model.ProxyId = Proxy.ProxyID;
             model.Password = pwd;
-            model.OperatePassword = pwd0;
+            model.OperatePassword = operatePwd;
             model.QQ = qq;
             model.WeChat = phone;
             model.IsEnabled = isEnabled;

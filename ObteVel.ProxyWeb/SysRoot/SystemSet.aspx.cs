@@ -92,17 +92,17 @@ namespace ObteVel.ProxyWeb.SysRoot
                         throw new Exception("日期填写有误。");
                     }
                     //判断是否为有效数字且不重复
-                    string[] tTM = taxDay.Split(',');
-                    int c;
-                    foreach (var item in tTM)
+                    string[] days = taxDay.Split(',');
+                    int dayNumber;
+                    foreach (var item in days)
                     {
-                        if (int.TryParse(item, out c))
+                        if (int.TryParse(item, out dayNumber))
                         {
-                            if ((c < 1 || c > 30) && taxTimeType == "2")
+                            if ((dayNumber < 1 || dayNumber > 30) && taxTimeType == "2")
                             {
                                 throw new Exception("抽水计划日期填写有误。");
                             }
-                            if ((c < 0 || c > 6) && taxTimeType == "1")
+                            if ((dayNumber < 0 || dayNumber > 6) && taxTimeType == "1")
                             {
                                 throw new Exception("抽水计划日期填写有误。");
                             }
@@ -111,7 +111,7 @@ namespace ObteVel.ProxyWeb.SysRoot
                         {
                             throw new Exception("抽水计划日期填写有误。");
                         }
-                        if (tTM.Where(w => w.Equals(item)).Count() > 1)
+                        if (days.Where(w => w.Equals(item)).Count() > 1)
                         {
                             throw new Exception("抽水计划日期填写重复。");
                         }
@@ -136,17 +136,17 @@ namespace ObteVel.ProxyWeb.SysRoot
                         throw new Exception("日期填写有误。");
                     }
                     //判断是否为有效数字且不重复
-                    string[] tTM = sendBDay.Split(',');
-                    int c;
-                    foreach (var item in tTM)
+                    string[] days = sendBDay.Split(',');
+                    int dayNumber;
+                    foreach (var item in days)
                     {
-                        if (int.TryParse(item, out c))
+                        if (int.TryParse(item, out dayNumber))
                         {
-                            if ((c < 1 || c > 30) && sendBTimeType == "2")
+                            if ((dayNumber < 1 || dayNumber > 30) && sendBTimeType == "2")
                             {
                                 throw new Exception("发放红利计划日期填写有误。");
                             }
-                            if ((c < 0 || c > 6) && sendBTimeType == "1")
+                            if ((dayNumber < 0 || dayNumber > 6) && sendBTimeType == "1")
                             {
                                 throw new Exception("发放红利计划日期填写有误。");
                             }
@@ -155,7 +155,7 @@ namespace ObteVel.ProxyWeb.SysRoot
                         {
                             throw new Exception("发放红利计划日期填写有误。");
                         }
-                        if (tTM.Where(w => w.Equals(item)).Count() > 1)
+                        if (days.Where(w => w.Equals(item)).Count() > 1)
                         {
                             throw new Exception("发放红利计划日期填写重复。");
                         }

@@ -5,6 +5,7 @@ namespace ObteVel.ProxyWeb.SysRoot
     using ObteVel.Common;
     using ObteVel.Common.DEncrypt;
     using ObteVel.Model;
+    using ObteVel.Model.Enum;
     using ObteVel.ProxyWeb.Public;
     using QPServiceAPI;
     using System;
@@ -55,37 +56,37 @@ namespace ObteVel.ProxyWeb.SysRoot
 
         private void ShowProxyInfo()
         {
-            ScoreChangeRecord record;
-            ScoreChangeRecord record2;
-            ObteVel.BLL.ProxyInfo info = new ObteVel.BLL.ProxyInfo();
-            var models = info.GetTotalScoreByOperate(base.Proxy.ProxyID).ToList();
-            int count = models.Count(l => (l.Type == 0) && (l.Operate == 1));
-            if (count > 0)
+            ScoreChangeRecord downRecord;
+            ScoreChangeRecord onlineDownRecord;
+            ObteVel.BLL.ProxyInfo bllProxy = new ObteVel.BLL.ProxyInfo();
+            var models = bllProxy.GetTotalScoreByOperate(base.Proxy.ProxyID).ToList();
+            int downCount = models.Count(l => (l.Type == 0) && (l.Operate == 1));
+            if (downCount > 0)
             {
-                record = models.FirstOrDefault(l => (l.Type == 0) && (l.Operate == 1));
+                downRecord = models.FirstOrDefault(l => (l.Type == 0) && (l.Operate == 1));
             }
             else
             {
-                record = new ScoreChangeRecord();
+                downRecord = new ScoreChangeRecord();
             }
-            int num3 = models.Count(l => (l.Type == 0) && (l.Operate == 2));
-            if (num3 > 0)
+            int onlineDownCount = models.Count(l => (l.Type == 0) && (l.Operate == 2));
+            if (onlineDownCount > 0)
             {
-                record2 = models.FirstOrDefault(l => (l.Type == 0) && (l.Operate == 2));
+                onlineDownRecord = models.FirstOrDefault(l => (l.Type == 0) && (l.Operate == 2));
             }
             else
             {
-                record2 = new ScoreChangeRecord();
+                onlineDownRecord = new ScoreChangeRecord();
             }
-            ScoreChangeRecord record3 = (models.Count(l => (l.Type == 0) && (l.Operate == 0)) > 0) ? models.FirstOrDefault(l => (l.Type == 0) && (l.Operate == 0)) : new ScoreChangeRecord();
-            this.ltDownScore.Text = base.FormatMoney(record.ChangeScore + record2.ChangeScore);
+            ScoreChangeRecord upRecord = (models.Count(l => (l.Type == 0) && (l.Operate == 0)) > 0) ? models.FirstOrDefault(l => (l.Type == 0) && (l.Operate == 0)) : new ScoreChangeRecord();
+            this.ltDownScore.Text = base.FormatMoney(downRecord.ChangeScore + onlineDownRecord.ChangeScore);
             this.ltGoldCoin.Text = base.FormatMoney(base.Proxy.score);
-            this.ltUpScore.Text = base.FormatMoney(record3.ChangeScore);
+            this.ltUpScore.Text = base.FormatMoney(upRecord.ChangeScore);
             this.ltProxyID.Text = base.Proxy.ProxyID.ToString();
-            string s = base.Request.QueryString["uid"];
-            if (!string.IsNullOrEmpty(s) && PageValidate.IsNumber(s))
+            string uid = base.Request.QueryString["uid"];
+            if (!string.IsNullOrEmpty(uid) && PageValidate.IsNumber(uid))
             {
-                this.txtUserId.Value = s;
+                this.txtUserId.Value = uid;
             }
         }
 
@@ -133,7 +134,7 @@ namespace ObteVel.ProxyWeb.SysRoot
                     MessageBox.Show(base.Page, string.Format(str + "失败：{0}银行存款不够", (operateType == 0) ? "你的" : "对方"));
                     return;
 
-                case 4:
+                case (int)BankOperateResult.Success:
                     base.Proxy = ProxyAuth.RetryGetPermission();
                     MessageBox.ShowAndRedirect(base.Page, str + "操作成功!", base.Request.RawUrl);
                     return;
@@ -154,8 +155,8 @@ namespace ObteVel.ProxyWeb.SysRoot
                     long amountToTrans = checked(((operateType == 0) ? Convert.ToInt64(sAmountToTrans) : -Convert.ToInt64(sAmountToTrans)) * Convert.ToInt64(SystemSetHelper.GetChangeScale()));
                     try
                     {
-                        int num2 = members.TransMemberScore(base.Proxy.ProxyID, userId, amountToTrans, base.Request.UserHostAddress, base.Proxy.account);
-                        if (num2 == 4)
+                        int result = members.TransMemberScore(base.Proxy.ProxyID, userId, amountToTrans, base.Request.UserHostAddress, base.Proxy.account);
+                        if (result == (int)BankOperateResult.Success)
                         {
                             try
                             {
@@ -168,7 +169,7 @@ namespace ObteVel.ProxyWeb.SysRoot
                                 MessageBox.Show(base.Page, exception.Message);
                             }
                         }
-                        this.ShowResultInfo(num2, operateType);
+                        this.ShowResultInfo(result, operateType);
                     }
                     catch (Exception exception)
                     {
@@ -186,18 +187,18 @@ namespace ObteVel.ProxyWeb.SysRoot
         {
             try
             {
-                string str = this.txtUserId.Value;
-                if (string.IsNullOrWhiteSpace(str))
+                string input = this.txtUserId.Value;
+                if (string.IsNullOrWhiteSpace(input))
                 {
                     this.ShowErrorMsg("请输入会员帐号或会员Id！");
                     return false;
                 }
-                string selectedValue = this.ddlValidateType.SelectedValue;
-                if (selectedValue == "0")
+                string validateType = this.ddlValidateType.SelectedValue;
+                if (validateType == "0")
                 {
-                    if (PageValidate.IsNumber(str))
+                    if (PageValidate.IsNumber(input))
                     {
-                        userId = Convert.ToInt32(str);
+                        userId = Convert.ToInt32(input);
                     }
                     else
                     {
@@ -207,21 +208,21 @@ namespace ObteVel.ProxyWeb.SysRoot
                 }
                 else
                 {
-                    account = str;
+                    account = input;
                 }
                 BLL.Members members = new BLL.Members();
                 DataSet modelInfo = members.GetModelInfo(userId, account);
                 if ((modelInfo != null) && (modelInfo.Tables[0].Rows.Count == 1))
                 {
-                    object obj2 = modelInfo.Tables[0].Rows[0]["ProxyID"];
-                    string input = modelInfo.Tables[0].Rows[0]["OtherOperator"].ToString();
-                    if (Convert.ToInt32(obj2) != base.Proxy.ProxyID)
+                    object memberProxyId = modelInfo.Tables[0].Rows[0]["ProxyID"];
+                    string otherOperator = modelInfo.Tables[0].Rows[0]["OtherOperator"].ToString();
+                    if (Convert.ToInt32(memberProxyId) != base.Proxy.ProxyID)
                     {
-                        if (!string.IsNullOrEmpty(input))
+                        if (!string.IsNullOrEmpty(otherOperator))
                         {
-                            ObteVel.BLL.ProxyInfo info = new ObteVel.BLL.ProxyInfo();
-                            ObteVel.Model.ProxyInfo info2 = info.GetModel(input);
-                            if (((info2 == null) || (info2.ProxyID != base.Proxy.ProxyID)))
+                            ObteVel.BLL.ProxyInfo bllProxy = new ObteVel.BLL.ProxyInfo();
+                            ObteVel.Model.ProxyInfo otherOperatorProxy = bllProxy.GetModel(otherOperator);
+                            if (((otherOperatorProxy == null) || (otherOperatorProxy.ProxyID != base.Proxy.ProxyID)))
                             {
                                 this.ShowErrorMsg("该会员不是你的直属会员，您无权操作！");
                                 return false;

@@ -26,9 +26,9 @@ namespace ObteVel.ProxyWeb.SysRoot
             if (proxyID == 1)
             {
                 string newPassword = TextEncrypt.MD5EncryptPassword(this.TextBox2.Text);
-                int int1 = int.Parse(this.TextBox1.Text);
-                int num = this.bllProxy.pudatePassword(int1, newPassword);
-                if (num == 1)
+                int targetProxyId = int.Parse(this.TextBox1.Text);
+                int result = this.bllProxy.pudatePassword(targetProxyId, newPassword);
+                if (result == 1)
                 {
                     MessageBox.Show(this.Page, "修改成功！");
                 }
@@ -49,9 +49,9 @@ namespace ObteVel.ProxyWeb.SysRoot
             if (proxyID == 1)
             {
                 string str = TextEncrypt.MD5EncryptPassword(this.TextBox2.Text);
-                int int1 = int.Parse(this.TextBox1.Text);
-                int num = this.bllProxy.pudatePassword(int1, "888888");
-                if (num == 1)
+                int targetProxyId = int.Parse(this.TextBox1.Text);
+                int result = this.bllProxy.pudatePassword(targetProxyId, "888888");
+                if (result == 1)
                 {
                     MessageBox.Show(this.Page, "冻结成功！");
                 }

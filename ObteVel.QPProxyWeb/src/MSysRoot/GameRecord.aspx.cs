@@ -54,21 +54,21 @@ namespace ObteVel.QPProxyWeb.MSysRoot
         /// </summary>
         protected void BindData()
         {
-            string str2;
+            string searchLabel;
             int userID;
             int gameID;
-            string str3;
+            string userName;
             DateTime startDate;
-            DateTime distributeDate;
-            DataSet set;
+            DateTime endDate;
+            DataSet ds;
 
-            str2 = this.searchText.InnerText;//取返查询条件，为了搜索框还原上次查询内容
+            searchLabel = this.searchText.InnerText;//取返查询条件，为了搜索框还原上次查询内容
             userID = 0;
-            str3 = "";
+            userName = "";
             string key = this.hiddenQueryType.Value;
             if (key == "QUERY_TYPE_ID")
             {
-                str2 = "SEARCH_LABEL_ID";
+                searchLabel = "SEARCH_LABEL_ID";
                 string keyword = this.txtKeyword.Value.Trim();
                 if (keyword != "" && PageValidate.IsNumber(keyword))
                 {
@@ -81,25 +81,25 @@ namespace ObteVel.QPProxyWeb.MSysRoot
             }
             else if (key == "QUERY_TYPE_ACCOUNT")
             {
-                str2 = "SEARCH_LABEL_ACCOUNT";
+                searchLabel = "SEARCH_LABEL_ACCOUNT";
                 if (this.txtKeyword.Value.Trim() != "")
                 {
-                    str3 = this.txtKeyword.Value.Trim();
+                    userName = this.txtKeyword.Value.Trim();
                 }
             }
 
             gameID = Convert.ToInt32(this.hiddenGameId.Value);
             startDate = DateTime.Parse("2011-1-1");
-            distributeDate = DateTime.Now;
-            int recordCount = int.Parse(this.bllMember.GetUserGameRecord(this.Proxy.ProxyID, 0, userID, str3, gameID, startDate, distributeDate, 0, 0, 1, null).Tables[0].Rows[0][0].ToString());
+            endDate = DateTime.Now;
+            int recordCount = int.Parse(this.bllMember.GetUserGameRecord(this.Proxy.ProxyID, 0, userID, userName, gameID, startDate, endDate, 0, 0, 1, null).Tables[0].Rows[0][0].ToString());
             this.anpDataPager.RecordCount = recordCount;
             int startRecordIndex = this.anpDataPager.StartRecordIndex;
             int endRecordIndex = this.anpDataPager.EndRecordIndex;
-            set = this.bllMember.GetUserGameRecord(this.Proxy.ProxyID, 0, userID, str3, gameID, startDate, distributeDate, startRecordIndex, endRecordIndex, 0, null);
+            ds = this.bllMember.GetUserGameRecord(this.Proxy.ProxyID, 0, userID, userName, gameID, startDate, endDate, startRecordIndex, endRecordIndex, 0, null);
 
-            this.reptDataPager.DataSource = set;
+            this.reptDataPager.DataSource = ds;
             this.reptDataPager.DataBind();
-            this.searchText.InnerText = str2;
+            this.searchText.InnerText = searchLabel;
             if (gameID <= 0)
             {
                 this.gameText.InnerText = "全部游戏";

@@ -40,8 +40,8 @@ namespace ObteVel.QPProxyWeb.MSysRoot
                 string withdrawcount = dr["withdrawcount"].ToString();
                 string withdrawcompletedcount = dr["withdrawcompletedcount"].ToString();
 
-                int ordercouontnew = 0;
-                int withdrawcountnew = 0;
+                int alertTotal = 0;
+                int dangerTotal = 0;
 
                 if (Convert.ToInt32(registercount) > 0)
                 {
@@ -76,29 +76,29 @@ namespace ObteVel.QPProxyWeb.MSysRoot
 
                 if (Convert.ToInt32(registercount) > 0)
                 {
-                    ordercouontnew++;
+                    alertTotal++;
                 }
 
                 if (Convert.ToInt32(rechargecount) > 0)
                 {
-                    ordercouontnew++;
-                    withdrawcountnew++;
+                    alertTotal++;
+                    dangerTotal++;
                 }
 
                 if (Convert.ToInt32(withdrawcount) > 0)
                 {
-                    ordercouontnew++;
-                    withdrawcountnew++;
+                    alertTotal++;
+                    dangerTotal++;
                 }
 
-                lblWarning.InnerText = ordercouontnew.ToString();
-                lblWarning2.InnerText = ordercouontnew.ToString();
+                lblWarning.InnerText = alertTotal.ToString();
+                lblWarning2.InnerText = alertTotal.ToString();
 
                 spanMemberReg.InnerText = registercount;
                 spanMemberRecharge.InnerText = rechargecount;
                 spanMemberWithdraw.InnerText = withdrawcount;
 
-                lblOrder.InnerText = withdrawcountnew.ToString();
+                lblOrder.InnerText = dangerTotal.ToString();
                 lblOrder2.InnerText = (Convert.ToInt32(rechargecount) + Convert.ToInt32(withdrawcount) - Convert.ToInt32(ordercompletedcount) - Convert.ToInt32(withdrawcompletedcount)).ToString();
 
                 spanMemberOrder.InnerText = (Convert.ToInt32(rechargecount) > 0 ? Convert.ToDouble(ordercompletedcount) / Convert.ToDouble(rechargecount) * 100 : 0).ToString("0.00") + "%";

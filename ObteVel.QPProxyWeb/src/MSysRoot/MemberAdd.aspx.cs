@@ -24,8 +24,8 @@ namespace ObteVel.QPProxyWeb.MSysRoot
         /// </summary>
         protected void btnAdd_Click(object sender, EventArgs e)
         {
-            string userName = ((string)txtUserName.Value).Trim();
-            string password = ((string)txtPassword.Value).Trim();
+            string userName = txtUserName.Value.Trim();
+            string password = txtPassword.Value.Trim();
 
             int sex = sexman.Checked ? 0 : 1;
 
@@ -57,13 +57,13 @@ namespace ObteVel.QPProxyWeb.MSysRoot
             {
                 string mcryptPassword = ObteVel.Common.DEncrypt.TextEncrypt.MD5EncryptPassword(password);
 
-                BLL.Members pb = new BLL.Members();
+                BLL.Members memberBll = new BLL.Members();
          
-                int retnum = pb.AddMemberToGameUser(userName, mcryptPassword, Proxy.account, string.Empty, string.Empty,
+                int result = memberBll.AddMemberToGameUser(userName, mcryptPassword, Proxy.account, string.Empty, string.Empty,
                                                       sex, modelproxy.ProxyID, hostip, string.Empty, Proxy.account,
                                                       Common.GameRequest.GetNetworkMAC());
 
-                switch (retnum)
+                switch (result)
                 {
                     case 0:
                         ObteVel.Common.MessageBox.Show(this, "系统繁忙，请住后重试");
@@ -79,9 +79,9 @@ namespace ObteVel.QPProxyWeb.MSysRoot
                         break;
                 }
             }
-            catch (Exception ero)
+            catch (Exception ex)
             {
-                ObteVel.Common.MessageBox.Show(this, ero.Message);
+                ObteVel.Common.MessageBox.Show(this, ex.Message);
             }
         }
 

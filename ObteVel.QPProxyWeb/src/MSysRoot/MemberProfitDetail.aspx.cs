@@ -41,13 +41,13 @@ namespace ObteVel.QPProxyWeb.MSysRoot
             int gameId = -1;
             DateTime? dtStartTime = string.IsNullOrWhiteSpace(hdStartTime.Value) ? null : (DateTime?)DateTime.Parse(hdStartTime.Value);
             DateTime? dtEndTime = string.IsNullOrWhiteSpace(hdEndTime.Value) ? null : (DateTime?)DateTime.Parse(hdEndTime.Value);
-            int searchPorxyId = string.IsNullOrWhiteSpace(hdSearchPorxyId.Value) ? 0 : System.Convert.ToInt32(hdSearchPorxyId.Value);
-            string searchPorxyAccount = hdSearchPorxyAccount.Value.Trim();
+            int searchProxyId = string.IsNullOrWhiteSpace(hdSearchPorxyId.Value) ? 0 : System.Convert.ToInt32(hdSearchPorxyId.Value);
+            string searchProxyAccount = hdSearchPorxyAccount.Value.Trim();
             int handleType = string.IsNullOrWhiteSpace(hdHandleType.Value) ? 0 : System.Convert.ToInt32(hdHandleType.Value);
-            anpDataPager.RecordCount = int.Parse(this.bProxy.GetMemberWinLostScoreList(this.Proxy.ProxyID, dtStartTime, dtEndTime, searchPorxyId, searchPorxyAccount, handleType, 0, 0, 1, gameId, null).Tables[0].Rows[0][0].ToString());
+            anpDataPager.RecordCount = int.Parse(this.bProxy.GetMemberWinLostScoreList(this.Proxy.ProxyID, dtStartTime, dtEndTime, searchProxyId, searchProxyAccount, handleType, 0, 0, 1, gameId, null).Tables[0].Rows[0][0].ToString());
             int start = anpDataPager.StartRecordIndex;
             int end = anpDataPager.EndRecordIndex;
-            DataSet ds = this.bProxy.GetMemberWinLostScoreList(this.Proxy.ProxyID, dtStartTime, dtEndTime, searchPorxyId, searchPorxyAccount, handleType, start, end, 0, gameId, null);
+            DataSet ds = this.bProxy.GetMemberWinLostScoreList(this.Proxy.ProxyID, dtStartTime, dtEndTime, searchProxyId, searchProxyAccount, handleType, start, end, 0, gameId, null);
             reptDataPager.DataSource = ds;
             reptDataPager.DataBind();
 

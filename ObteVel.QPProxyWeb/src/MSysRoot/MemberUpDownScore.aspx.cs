@@ -42,10 +42,10 @@ namespace ObteVel.QPProxyWeb.MSysRoot
             {
                 string userid = null;
                 //按操作类型统计代理分数
-                List<ScoreChangeRecord> list1 = bllProxy.GetTotalScoreByOperate(Proxy.ProxyID);
-                ScoreChangeRecord model00 = (list1.Count > 0 && list1.Where(d => d.Type == 0 && d.Operate == 1).Count() > 0) ? list1.Where(d => d.Type == 0 && d.Operate == 1).FirstOrDefault() : new ScoreChangeRecord();
-                ScoreChangeRecord model01 = (list1.Count > 0 && list1.Where(d => d.Type == 0 && d.Operate == 2).Count() > 0) ? list1.Where(d => d.Type == 0 && d.Operate == 2).FirstOrDefault() : new ScoreChangeRecord();
-                ScoreChangeRecord model02 = (list1.Count > 0 && list1.Where(d => d.Type == 0 && d.Operate == 0).Count() > 0) ? list1.Where(d => d.Type == 0 && d.Operate == 0).FirstOrDefault() : new ScoreChangeRecord();
+                List<ScoreChangeRecord> scoreList = bllProxy.GetTotalScoreByOperate(Proxy.ProxyID);
+                ScoreChangeRecord downScoreInfo = (scoreList.Count > 0 && scoreList.Where(d => d.Type == 0 && d.Operate == 1).Count() > 0) ? scoreList.Where(d => d.Type == 0 && d.Operate == 1).FirstOrDefault() : new ScoreChangeRecord();
+                ScoreChangeRecord onLineDownScoreInfo = (scoreList.Count > 0 && scoreList.Where(d => d.Type == 0 && d.Operate == 2).Count() > 0) ? scoreList.Where(d => d.Type == 0 && d.Operate == 2).FirstOrDefault() : new ScoreChangeRecord();
+                ScoreChangeRecord upScoreInfo = (scoreList.Count > 0 && scoreList.Where(d => d.Type == 0 && d.Operate == 0).Count() > 0) ? scoreList.Where(d => d.Type == 0 && d.Operate == 0).FirstOrDefault() : new ScoreChangeRecord();
 
                 spProxyId.InnerText = Proxy.ProxyID.ToString();
                 if (Request.QueryString != null)
@@ -57,8 +57,8 @@ namespace ObteVel.QPProxyWeb.MSysRoot
                     txtUserId.Value = userid;
                 }
                 spGoldCoin.InnerText = FormatMoney(Proxy.score);
-                spUpScore.InnerText = FormatMoney(model02.ChangeScore);
-                spDownScore.InnerText = (model00.ChangeScore + model01.ChangeScore).ToString();
+                spUpScore.InnerText = FormatMoney(upScoreInfo.ChangeScore);
+                spDownScore.InnerText = (downScoreInfo.ChangeScore + onLineDownScoreInfo.ChangeScore).ToString();
             }
         }
         #endregion
@@ -172,7 +172,7 @@ namespace ObteVel.QPProxyWeb.MSysRoot
             string sId = txtUserId.Value;
             if (string.IsNullOrWhiteSpace(sId))
             {
-                MessageBoxa("请先输入会员ID或账号");
+                ShowErrorMsg("请先输入会员ID或账号");
                 return false;
             }
             string userSearchType = ddlValidateType.SelectedValue;
@@ -180,7 +180,7 @@ namespace ObteVel.QPProxyWeb.MSysRoot
             {
                 if (!PageValidate.IsNumber(sId))
                 {
-                    MessageBoxa("会员ID格式不正确");
+                    ShowErrorMsg("会员ID格式不正确");
                     return false;
                 }
                 userId = Convert.ToInt32(sId);
@@ -207,14 +207,14 @@ namespace ObteVel.QPProxyWeb.MSysRoot
                         string agentId = ds.Tables[0].Rows[0]["agent_id"].ToString();
                         if (string.IsNullOrEmpty(agentId))
                         {
-                            MessageBoxa("该会员并非当前代理的会员，暂不能进行资金转移");
+                            ShowErrorMsg("该会员并非当前代理的会员，暂不能进行资金转移");
                             return false;
                         }
 
                         ProxyInfo belongAgent = bllProxy.GetModel(agentId);
                         if (belongAgent == null || belongAgent.ProxyID != Proxy.ProxyID)
                         {
-                            MessageBoxa("该会员并非当前代理的会员，暂不能进行资金转移");
+                            ShowErrorMsg("该会员并非当前代理的会员，暂不能进行资金转移");
                             return false;
                         }
                         #endregion
@@ -225,7 +225,7 @@ namespace ObteVel.QPProxyWeb.MSysRoot
             }
             else
             {
-                MessageBoxa(string.Format("该会员{0}不存在，或已被删除", userId > 0 ? "ID" : "账号"));
+                ShowErrorMsg(string.Format("该会员{0}不存在，或已被删除", userId > 0 ? "ID" : "账号"));
                 return false;
             }
             #region  有效的会员
@@ -259,7 +259,7 @@ namespace ObteVel.QPProxyWeb.MSysRoot
         /// 消息提示
         /// </summary>
         /// <param name="sMsg"></param>
-        void MessageBoxa(string sMsg)
+        void ShowErrorMsg(string sMsg)
         {
             MessageBox.Show(this.Page, sMsg);
             liMemberValidate.Visible = false;

@@ -29,20 +29,20 @@ namespace ObteVel.QPProxyWeb.MSysRoot
 
         protected void BindData()
         {
-            string OperateType = null;
+            string operateType = null;
             if (ddlQueryType.SelectedValue != "-1")
             {
-                OperateType = ddlQueryType.SelectedItem.Text;
+                operateType = ddlQueryType.SelectedItem.Text;
             }
 
-            int pageIndex = int.Parse(bllOperateRecord.GetListByPage(Proxy.ProxyID, null, null, OperateType, 0, 0, 1).Tables[0].Rows[0][0].ToString());
+            int recordCount = int.Parse(bllOperateRecord.GetListByPage(Proxy.ProxyID, null, null, operateType, 0, 0, 1).Tables[0].Rows[0][0].ToString());
 
-            anpDataPager.RecordCount = pageIndex;
+            anpDataPager.RecordCount = recordCount;
 
             int StartRecord = anpDataPager.StartRecordIndex;
             int EndRecord = anpDataPager.EndRecordIndex;
 
-            DataSet ds = bllOperateRecord.GetListByPage(Proxy.ProxyID, null, null, OperateType, StartRecord, EndRecord, 0);
+            DataSet ds = bllOperateRecord.GetListByPage(Proxy.ProxyID, null, null, operateType, StartRecord, EndRecord, 0);
             reptDataPager.DataSource = ds;
             reptDataPager.DataBind();
         }

@@ -35,38 +35,38 @@ namespace ObteVel.QPProxyWeb.MSysRoot
         /// </summary>
         protected void BindData()
         {
-            string pagerTxt = null;
+            string searchLabel = null;
             int RecordCount = 0;
-            int pageIndex;
-            pagerTxt = searchText.InnerText;
-            pageIndex = Convert.ToInt32(hiddenQueryType.Value);
+            int orderStatus;
+            searchLabel = searchText.InnerText;
+            orderStatus = Convert.ToInt32(hiddenQueryType.Value);
 
-            switch (pageIndex)
+            switch (orderStatus)
             {
                 case 0:
-                    pagerTxt = "已付款";
+                    searchLabel = "已付款";
                     break;
                 case 1:
-                    pagerTxt = "代付款";
+                    searchLabel = "代付款";
                     break;
                 case -1:
-                    pagerTxt = "未付款";
+                    searchLabel = "未付款";
                     break;
             }
 
-            RecordCount = int.Parse(bllPayOrder.GetUserPayOrders(0, pageIndex, 0, 0, null, 0, 1, Proxy.ProxyID, 0, null).Tables[0].Rows[0][0].ToString());
+            RecordCount = int.Parse(bllPayOrder.GetUserPayOrders(0, orderStatus, 0, 0, null, 0, 1, Proxy.ProxyID, 0, null).Tables[0].Rows[0][0].ToString());
 
             anpDataPager.RecordCount = RecordCount;
 
             int StartRecord = anpDataPager.StartRecordIndex;
             int EndRecord = anpDataPager.EndRecordIndex;
 
-            DataSet ds = bllPayOrder.GetUserPayOrders(0, pageIndex, StartRecord, EndRecord, null, 0, 0, Proxy.ProxyID, 0, null);
+            DataSet ds = bllPayOrder.GetUserPayOrders(0, orderStatus, StartRecord, EndRecord, null, 0, 0, Proxy.ProxyID, 0, null);
 
             reptDataPager.DataSource = ds;
             reptDataPager.DataBind();
 
-            searchText.InnerText = pagerTxt;
+            searchText.InnerText = searchLabel;
         }
 
         /// <summary>
@@ -90,21 +90,21 @@ namespace ObteVel.QPProxyWeb.MSysRoot
         /// </summary>
         public static string GetOrderStatus(string StatusId)
         {
-            string req = "";
+            string statusName = "";
             switch (StatusId)
             {
                 case "-1":
-                    req = "全部";
+                    statusName = "全部";
                     break;
                 case "0":
-                    req = "未付款";
+                    statusName = "未付款";
                     break;
                 case "1":
-                    req = "已付款";
+                    statusName = "已付款";
                     break;
             }
 
-            return req;
+            return statusName;
         }
     }
 }

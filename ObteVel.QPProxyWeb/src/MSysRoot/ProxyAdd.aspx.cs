@@ -58,13 +58,13 @@ namespace ObteVel.QPProxyWeb.MSysRoot
 
                 this.bllProxy.GetModel(Proxy.ProxyID);
 
-                int Number = this.bllProxy.Add(UserName, ObteVel.Common.DEncrypt.TextEncrypt.MD5EncryptPassword(Password), string.Empty, string.Empty, string.Empty, 0, 0, Proxy.ProxyID, Request.UserHostAddress, (YAuthority.Checked ? 1 : 0), Convert.ToInt32(AssignProportion));
+                int result = this.bllProxy.Add(UserName, ObteVel.Common.DEncrypt.TextEncrypt.MD5EncryptPassword(Password), string.Empty, string.Empty, string.Empty, 0, 0, Proxy.ProxyID, Request.UserHostAddress, (YAuthority.Checked ? 1 : 0), Convert.ToInt32(AssignProportion));
                 //注册代理处理
-                if (Number == 1)
+                if (result == 1)
                 {
                     ObteVel.Common.MessageBox.Show(this, "代理添加成功！");
                 }
-                else if (Number == 2)
+                else if (result == 2)
                 {
                     ObteVel.Common.MessageBox.Show(this, "代理姓名重复，请更换代理姓名！");
                 }

@@ -36,10 +36,10 @@ namespace ObteVel.QPProxyWeb.MSysRoot
                     this.ddlQueryType.SelectedValue = "0";
                 }
 
-                string status = (string)Request.QueryString["st"];
-                if (!string.IsNullOrWhiteSpace(status))
+                string handleType = Request.QueryString["st"];
+                if (!string.IsNullOrWhiteSpace(handleType))
                 {
-                    this.ddlHandleType.SelectedValue = status;
+                    this.ddlHandleType.SelectedValue = handleType;
                 }
                 else
                 {
@@ -61,12 +61,12 @@ namespace ObteVel.QPProxyWeb.MSysRoot
 
             if (!string.IsNullOrWhiteSpace(this.txtBeginTime.Value))
             {
-                beginDate = DateTime.Parse((string)this.txtBeginTime.Value);
+                beginDate = DateTime.Parse(this.txtBeginTime.Value);
             }
 
             if (!string.IsNullOrWhiteSpace(this.txtEndTime.Value))
             {
-                endDate = DateTime.Parse((string)this.txtEndTime.Value);
+                endDate = DateTime.Parse(this.txtEndTime.Value);
             }
 
             proxyID = 0;

@@ -36,15 +36,15 @@ namespace ObteVel.QPProxyWeb.MSysRoot
             int TotalCount;
             DateTime? StartTime = string.IsNullOrWhiteSpace(hdStartTime.Value.Trim()) ? (DateTime?)null : DateTime.Parse(hdStartTime.Value);
             DateTime? EndTime = string.IsNullOrWhiteSpace(hdEndTime.Value.Trim()) ? (DateTime?)null : DateTime.Parse(hdEndTime.Value);
-            int pidx = (string.IsNullOrWhiteSpace(hdSearchPorxyId.Value) || !bllProxy.IsLowerProxy(Proxy.ProxyID, Convert.ToInt32(hdSearchPorxyId.Value)) ? Proxy.ProxyID : Convert.ToInt32(hdSearchPorxyId.Value));
-            string uAccounts = string.Empty;
+            int proxyId = (string.IsNullOrWhiteSpace(hdSearchPorxyId.Value) || !bllProxy.IsLowerProxy(Proxy.ProxyID, Convert.ToInt32(hdSearchPorxyId.Value)) ? Proxy.ProxyID : Convert.ToInt32(hdSearchPorxyId.Value));
+            string proxyAccount = string.Empty;
             int HandleType = (string.IsNullOrWhiteSpace(hdHandleType.Value) ? 0 : Convert.ToInt32(hdHandleType.Value));
-            TotalCount = int.Parse(bllProxy.GetProxyProfitList(pidx, StartTime, EndTime, 0, uAccounts, HandleType, 0, 0, 1, null).Tables[0].Rows[0][0].ToString());
+            TotalCount = int.Parse(bllProxy.GetProxyProfitList(proxyId, StartTime, EndTime, 0, proxyAccount, HandleType, 0, 0, 1, null).Tables[0].Rows[0][0].ToString());
             //总记录数
             anpDataPager.RecordCount = TotalCount;
 
             //获取查询到的盈利数据
-            var dsProxyInfo = bllProxy.GetProxyProfitList(pidx, StartTime, EndTime, 0, uAccounts, HandleType, anpDataPager.StartRecordIndex, anpDataPager.EndRecordIndex, 0, null);
+            var dsProxyInfo = bllProxy.GetProxyProfitList(proxyId, StartTime, EndTime, 0, proxyAccount, HandleType, anpDataPager.StartRecordIndex, anpDataPager.EndRecordIndex, 0, null);
 
             if (anpDataPager.CurrentPageIndex == 1)
             {

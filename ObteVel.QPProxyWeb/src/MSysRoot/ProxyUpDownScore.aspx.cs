@@ -30,14 +30,14 @@ namespace ObteVel.QPProxyWeb.MSysRoot
         private void InitPage()
         {
             List<ObteVel.Model.ScoreChangeRecord> scoreChangeList = new List<ObteVel.Model.ScoreChangeRecord>();
-            ObteVel.Model.ScoreChangeRecord scoreChange = new ObteVel.Model.ScoreChangeRecord();
+            ObteVel.Model.ScoreChangeRecord scoreChangeDown = new ObteVel.Model.ScoreChangeRecord();
             ObteVel.Model.ScoreChangeRecord scoreChangeUp = new ObteVel.Model.ScoreChangeRecord();
 
             scoreChangeList = this.bllProxy.GetTotalScoreByOperate(Proxy.ProxyID);
 
             if (scoreChangeList.Count(c => c.Type == 1 && c.Operate == 1) > 0)
             {
-                scoreChange = scoreChangeList.Where(c => c.Type == 1 && c.Operate == 1).FirstOrDefault();
+                scoreChangeDown = scoreChangeList.Where(c => c.Type == 1 && c.Operate == 1).FirstOrDefault();
             }
 
             if (scoreChangeList.Count(c => c.Type == 1 && c.Operate == 0) > 0)
@@ -45,7 +45,7 @@ namespace ObteVel.QPProxyWeb.MSysRoot
                 scoreChangeUp = scoreChangeList.Where(c => c.Type == 1 && c.Operate == 0).FirstOrDefault();
             }
 
-            spDownScore.InnerText = FormatMoney(scoreChange.ChangeScore);
+            spDownScore.InnerText = FormatMoney(scoreChangeDown.ChangeScore);
             spGoldCoin.InnerText = FormatMoney(Proxy.score);
             spUpScore.InnerText = FormatMoney(scoreChangeUp.ChangeScore);
 
@@ -233,11 +233,11 @@ namespace ObteVel.QPProxyWeb.MSysRoot
              * 获取用户的上下级
 
              * */
-            ObteVel.Model.ProxyInfo blongsProxy = this.bllProxy.GetModel(proxyInfo.belongsAgent);
+            ObteVel.Model.ProxyInfo belongsProxy = this.bllProxy.GetModel(proxyInfo.belongsAgent);
 
-            if (blongsProxy != null)
+            if (belongsProxy != null)
             {
-                this.ltProxyBelongsProxy.Text = blongsProxy.account;
+                this.ltProxyBelongsProxy.Text = belongsProxy.account;
             }
             else
             {

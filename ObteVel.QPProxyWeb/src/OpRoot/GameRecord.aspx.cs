@@ -52,7 +52,7 @@ namespace ObteVel.QPProxyWeb.OpRoot
         {
             int userid = 0;
             string keyword = "";
-            int personid = 0;     //代理
+            int subProxyId = 0;     //代理
             int kindid; //游戏类型
 
             switch (ddlQueryType.SelectedValue)
@@ -81,16 +81,16 @@ namespace ObteVel.QPProxyWeb.OpRoot
                     if (txtProxy.Value.Trim() != "")
                     {
                         ObteVel.Model.ProxyInfo proxyModel = bllProxy.GetModel(txtProxy.Value.Trim());
-                        personid = proxyModel != null ? proxyModel.ProxyID : 999999999;
+                        subProxyId = proxyModel != null ? proxyModel.ProxyID : 999999999;
                     }
                     break;
                 case "0":
                     if (PageValidate.IsNumber(txtProxy.Value.Trim()) && txtProxy.Value.Trim() != "")
                     {
-                        personid = Convert.ToInt32(txtProxy.Value.Trim());
+                        subProxyId = Convert.ToInt32(txtProxy.Value.Trim());
                     }
                     else if (txtProxy.Value.Trim() != "")
-                        personid = 999999999;
+                        subProxyId = 999999999;
                     break;
             }
 
@@ -98,12 +98,12 @@ namespace ObteVel.QPProxyWeb.OpRoot
             DateTime et = string.IsNullOrWhiteSpace(txtEndTime.Value) == false ? DateTime.Parse(txtEndTime.Value) : DateTime.Now;
             kindid = Convert.ToInt32(ddlGames.SelectedValue);
             
-            int recordCount = int.Parse(bllMem.GetUserGameRecord(Proxy.ProxyID, personid, userid, keyword, kindid, bt, et, 0, 0, 1, null).Tables[0].Rows[0][0].ToString());
+            int recordCount = int.Parse(bllMem.GetUserGameRecord(Proxy.ProxyID, subProxyId, userid, keyword, kindid, bt, et, 0, 0, 1, null).Tables[0].Rows[0][0].ToString());
             anpDataPager.RecordCount = recordCount;
             int startIndex = anpDataPager.StartRecordIndex;
             int endIndex = anpDataPager.EndRecordIndex;
 
-            DataSet ds = bllMem.GetUserGameRecord(Proxy.ProxyID, personid, userid, keyword, kindid, bt, et, startIndex, endIndex, 0, GetOrderByStr());
+            DataSet ds = bllMem.GetUserGameRecord(Proxy.ProxyID, subProxyId, userid, keyword, kindid, bt, et, startIndex, endIndex, 0, GetOrderByStr());
 
             if (isStat.Checked && ds.Tables[0].Rows.Count > 0)
             {

@@ -23,7 +23,7 @@ namespace ObteVel.QPProxyWeb.OpRoot
             string tbUserName = txtUserName.Value.Trim();                 //用户名
             string tbPassword = ObteVel.Common.DEncrypt.TextEncrypt.MD5EncryptPassword(txtPassword.Value.Trim());  //用户密码
             string realName = txtRealName.Value.Trim();                  //真实姓名
-            string belongsProxyId = txtPhone.Value.Trim();              //联系电话
+            string phone = txtPhone.Value.Trim();              //联系电话
             string tbWeiXin = txtQQ.Value.Trim();                   //微信
             int bindingMachines = Request["cbAgbmOption"] == "cbAgbmOption" ? 1 : 0;  //只可以绑定代理商的机器
             string regIP = Request.UserHostAddress;//IP地址
@@ -47,7 +47,7 @@ namespace ObteVel.QPProxyWeb.OpRoot
                 //注册会员信息
                 string macAddress = ObteVel.Common.GameRequest.GetNetworkMAC();
                 resultCode = memberBLL.AddMemberToGameUser(tbUserName, tbPassword,
-                    Proxy.account, belongsProxyId, tbWeiXin, bindingMachines, proxyModel.ProxyID,
+                    Proxy.account, phone, tbWeiXin, bindingMachines, proxyModel.ProxyID,
                     regIP, realName, Proxy.Account, macAddress);
 
 

@@ -42,7 +42,7 @@ namespace ObteVel.QPProxyWeb.OpRoot
         {
             string msg = "";
             string password = "";   //用户密码
-            string bankInfo = string.Empty;
+            string bankPassword = string.Empty;
             string realName = txtRealName.Value.Trim();
             string phone = txtPhone.Value.Trim(); //联系电话
             string qq = txtQQ.Value.Trim();      //qq
@@ -55,7 +55,7 @@ namespace ObteVel.QPProxyWeb.OpRoot
             }
             if (txtBankPassword.Value.Trim() != "")
             {
-                bankInfo = ObteVel.Common.DEncrypt.TextEncrypt.MD5EncryptPassword(txtBankPassword.Value.Trim());
+                bankPassword = ObteVel.Common.DEncrypt.TextEncrypt.MD5EncryptPassword(txtBankPassword.Value.Trim());
             }
             ObteVel.BLL.ProxyInfo proxyBLL = new ObteVel.BLL.ProxyInfo();
             int proxyId = 0;
@@ -84,7 +84,7 @@ namespace ObteVel.QPProxyWeb.OpRoot
 
             BLL.Members memberBLL = new BLL.Members();
             //修改会员信息
-            int resultCode = memberBLL.ModifyMemberToGameUser(Proxy.ProxyID, userId, password, realName, phone, qq, proxyId, regIP, Proxy.Account, bankInfo);
+            int resultCode = memberBLL.ModifyMemberToGameUser(Proxy.ProxyID, userId, password, realName, phone, qq, proxyId, regIP, Proxy.Account, bankPassword);
 
             switch (resultCode)
             {

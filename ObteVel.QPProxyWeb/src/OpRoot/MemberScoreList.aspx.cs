@@ -70,14 +70,14 @@ namespace ObteVel.QPProxyWeb.OpRoot
             }
             operate = Convert.ToInt32(hdop.Value) == 0 ? false : true;
             string username = hduname.Value;
-            int recoutCount = int.Parse(bll.GetUserScoreList(userID, operate, 0, 0, 1, 0, null).Tables[0].Rows[0][0].ToString());
+            int recordCount = int.Parse(bll.GetUserScoreList(userID, operate, 0, 0, 1, 0, null).Tables[0].Rows[0][0].ToString());
 
             //初始化总数量
-            anpDataPager.RecordCount = recoutCount;
-            int stratRecord = anpDataPager.StartRecordIndex;
+            anpDataPager.RecordCount = recordCount;
+            int startRecord = anpDataPager.StartRecordIndex;
             int endRecord = anpDataPager.EndRecordIndex;
             //获取用户积分历史列表
-            DataSet ds = bll.GetUserScoreList(userID, operate, stratRecord, endRecord, 0, 0, GetOrderByStr());
+            DataSet ds = bll.GetUserScoreList(userID, operate, startRecord, endRecord, 0, 0, GetOrderByStr());
 
             this.reptDataPager.DataSource = ds;
             this.reptDataPager.DataBind();

@@ -94,32 +94,32 @@ namespace ObteVel.QPProxyWeb.OpRoot
                 case "1":
                     if (txtProxyId.Value.Trim() != "")
                     {
-                        var _proxyStr = txtProxyId.Value.Trim();
-                        var _proxyId = proxyBLL.GetModel(_proxyStr);
-                        if (_proxyId == null)
+                        var proxyAccount = txtProxyId.Value.Trim();
+                        var proxyModel = proxyBLL.GetModel(proxyAccount);
+                        if (proxyModel == null)
                         {
                             proxyId = 999999999;//没有找到对应代理时直接强行查询不存在的代理
                             break;
                         }
-                        proxyId = _proxyId.ProxyID;
+                        proxyId = proxyModel.ProxyID;
                     }
                     break;
             }
             #endregion
 
             lockType = int.TryParse(ddlLockType.SelectedValue, out lockType) ? lockType : -1;
-            var userCount = int.Parse(bll.GetMemberList(((Model.ProxyInfo)Proxy).ProxyID, value, userId, 0, 0, 1, proxyId, lockType, null).Tables[0].Rows[0][0].ToString());
+            var userCount = int.Parse(bll.GetMemberList(Proxy.ProxyID, value, userId, 0, 0, 1, proxyId, lockType, null).Tables[0].Rows[0][0].ToString());
             anpDataPager.RecordCount = userCount;
 
-            var dt = bll.GetMemberList(((Model.ProxyInfo)Proxy).ProxyID, value, userId, anpDataPager.StartRecordIndex, anpDataPager.EndRecordIndex, 0, proxyId, lockType, GetOrderByStr());
-            reptDataPager.DataSource = dt;
+            var ds = bll.GetMemberList(Proxy.ProxyID, value, userId, anpDataPager.StartRecordIndex, anpDataPager.EndRecordIndex, 0, proxyId, lockType, GetOrderByStr());
+            reptDataPager.DataSource = ds;
             reptDataPager.DataBind();
             //如果勾选了统计并且结果集大于0
-            if (isStat.Checked && dt.Tables[0].Rows.Count > 0)
+            if (isStat.Checked && ds.Tables[0].Rows.Count > 0)
             {
 
-                var stat = bll.GetMemberStat(((Model.ProxyInfo)
-                    Proxy).ProxyID, ((Model.ProxyInfo)Proxy).ProxyLevel, value, userId, proxyId, lockType);
+                var stat = bll.GetMemberStat(
+                    Proxy.ProxyID, Proxy.ProxyLevel, value, userId, proxyId, lockType);
                 var drDataStat = stat.Tables[0].Rows[0];
                 totalUpScoreSpan.InnerText = FormatMoney(drDataStat["totalUpScore"]);
                 totalDownScoreSpan.InnerText = FormatMoney(drDataStat["totalDownScore"]);

@@ -42,7 +42,7 @@ namespace ObteVel.QPProxyWeb.OpRoot
         {
             string BeginTime = null;//开始时间
             string EndTime = null;//结束时间
-            string OperateTypeID = null;//操作类型ID
+            string operateType = null;//操作类型ID
 
             if (txtBeginTime.Value.Trim() != "")
             {
@@ -63,20 +63,20 @@ namespace ObteVel.QPProxyWeb.OpRoot
 
             if (ddlQueryType.SelectedValue != "0")
             {
-                OperateTypeID = ddlQueryType.SelectedItem.Text;
+                operateType = ddlQueryType.SelectedItem.Text;
             }
             else
             {
-                OperateTypeID = null;
+                operateType = null;
             }
 
             //初始化总数量
-            int count = int.Parse(bll.GetListByPage(Proxy.ProxyID, BeginTime, EndTime, OperateTypeID, 0, 0, 1).Tables[0].Rows[0][0].ToString());
+            int count = int.Parse(bll.GetListByPage(Proxy.ProxyID, BeginTime, EndTime, operateType, 0, 0, 1).Tables[0].Rows[0][0].ToString());
             anpDataPager.RecordCount = count;
 
-            int stratRecord = anpDataPager.StartRecordIndex;
+            int startRecord = anpDataPager.StartRecordIndex;
             int endRecord = anpDataPager.EndRecordIndex;
-            DataSet ds = bll.GetListByPage(Proxy.ProxyID, BeginTime, EndTime, OperateTypeID, stratRecord, endRecord, 0);
+            DataSet ds = bll.GetListByPage(Proxy.ProxyID, BeginTime, EndTime, operateType, startRecord, endRecord, 0);
 
             this.reptDataPager.DataSource = ds;
             this.reptDataPager.DataBind();

@@ -30,15 +30,15 @@ namespace ObteVel.QPProxyWeb.OpRoot
 
         protected void BindData()
 		{
-			int number=0;
+			int orderType=0;
 			int StatusId=int.Parse(rblOrderStatus.SelectedValue);
-			int orderCount = int.Parse(bll.GetUserPayOrders(0, StatusId, 0, 0, null, number, (short)1, Proxy.ProxyID, 0, null).Tables[0].Rows[0][0].ToString());
+			int orderCount = int.Parse(bll.GetUserPayOrders(0, StatusId, 0, 0, null, orderType, (short)1, Proxy.ProxyID, 0, null).Tables[0].Rows[0][0].ToString());
         	anpDataPager.RecordCount = orderCount;
 
 			int iStartRecordIndex = anpDataPager.StartRecordIndex;
 			int iEndRecordIndex = anpDataPager.EndRecordIndex;
 
-           	System.Data.DataSet ds = bll.GetUserPayOrders(0, StatusId, iStartRecordIndex, iEndRecordIndex, null, number, (short)0, Proxy.ProxyID, 0, GetOrderByStr());
+           	System.Data.DataSet ds = bll.GetUserPayOrders(0, StatusId, iStartRecordIndex, iEndRecordIndex, null, orderType, (short)0, Proxy.ProxyID, 0, GetOrderByStr());
 			reptDataPager.DataSource = ds;
 			reptDataPager.DataBind();
 		}

@@ -189,10 +189,10 @@ namespace ObteVel.QPProxyWeb.OpRoot
             btnProxyDownScore.Visible = true;
             userId = model.ProxyID;
             account = model.account;
-            ObteVel.Model.ProxyInfo bele = bll.GetModel(model.belongsAgent);
-            if (bele != null)
+            ObteVel.Model.ProxyInfo belongsProxy = bll.GetModel(model.belongsAgent);
+            if (belongsProxy != null)
             {
-                ltProxyBelongsProxy.Text = bele.account;
+                ltProxyBelongsProxy.Text = belongsProxy.account;
             }
             else
             {

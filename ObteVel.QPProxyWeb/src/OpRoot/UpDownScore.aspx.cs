@@ -42,23 +42,23 @@ namespace ObteVel.QPProxyWeb.OpRoot
         {
             //登录代理
             BLL.ProxyInfo bll = new BLL.ProxyInfo();
-            var changeRecord = bll.GetTotalScoreByOperate(((Model.ProxyInfo)Proxy).ProxyID);
+            var changeRecords = bll.GetTotalScoreByOperate(Proxy.ProxyID);
 
-            var rechargeScore =
-                changeRecord.Count(d => d.Type == 0 && d.Operate == 1) <= 0
+            var downScoreInfo =
+                changeRecords.Count(d => d.Type == 0 && d.Operate == 1) <= 0
                     ? new ScoreChangeRecord()
-                    : changeRecord.FirstOrDefault(d => d.Type == 0 && d.Operate == 1);
-            var backScore = changeRecord.Count(d => d.Type == 0 && d.Operate == 2) > 0;
-            var backRecord = backScore
-                ? changeRecord.FirstOrDefault(d => d.Type == 0 && d.Operate == 2)
+                    : changeRecords.FirstOrDefault(d => d.Type == 0 && d.Operate == 1);
+            var hasOnLineDownScore = changeRecords.Count(d => d.Type == 0 && d.Operate == 2) > 0;
+            var onLineDownScoreInfo = hasOnLineDownScore
+                ? changeRecords.FirstOrDefault(d => d.Type == 0 && d.Operate == 2)
                 : new ScoreChangeRecord();
-            var cashScore =changeRecord.Count(d => d.Type == 0 && d.Operate == 0)<=0
+            var upScoreInfo =changeRecords.Count(d => d.Type == 0 && d.Operate == 0)<=0
                     ? new ScoreChangeRecord()
-                    : changeRecord.FirstOrDefault(d => d.Type == 0 && d.Operate == 0);
-            ltDownScore.Text = FormatMoney(rechargeScore.ChangeScore + backRecord.ChangeScore);
-            ltGoldCoin.Text = FormatMoney(((Model.ProxyInfo)Proxy).score);
-            ltUpScore.Text = FormatMoney(cashScore.ChangeScore);
-            ltProxyID.Text = ((Model.ProxyInfo)Proxy).ProxyID.ToString();
+                    : changeRecords.FirstOrDefault(d => d.Type == 0 && d.Operate == 0);
+            ltDownScore.Text = FormatMoney(downScoreInfo.ChangeScore + onLineDownScoreInfo.ChangeScore);
+            ltGoldCoin.Text = FormatMoney(Proxy.score);
+            ltUpScore.Text = FormatMoney(upScoreInfo.ChangeScore);
+            ltProxyID.Text = Proxy.ProxyID.ToString();
             var userId = Request.QueryString["userId"];
             if (!string.IsNullOrEmpty(userId))
             {
@@ -70,19 +70,19 @@ namespace ObteVel.QPProxyWeb.OpRoot
         protected void TransMemberScore(int operateType)
         {
             int userId = 0;
-            int num = 0;
-            string ErrorMsg = string.Empty;
+            int result = 0;
+            string account = string.Empty;
             //验证用户ID是否存在，是否属于该用户
-            if (!ValidateMember(ref userId, ref ErrorMsg))
+            if (!ValidateMember(ref userId, ref account))
                 return;
-            string uo_order = txtUserOperateNumber.Value.Trim();
-            if (!PageValidate.IsNumber(uo_order))
+            string transScore = txtUserOperateNumber.Value.Trim();
+            if (!PageValidate.IsNumber(transScore))
             {
                 ShowError("请正确输入订单号");
                 return;
             }
-            long Score = checked((operateType == 0 ? Convert.ToInt64(uo_order) : -Convert.ToInt64(uo_order)) * Convert.ToInt64(SystemSetHelper.GetChangeScale()));
-            if (operateType == 0 && Proxy.QuotaScore < Score)
+            long scoreChange = checked((operateType == 0 ? Convert.ToInt64(transScore) : -Convert.ToInt64(transScore)) * Convert.ToInt64(SystemSetHelper.GetChangeScale()));
+            if (operateType == 0 && Proxy.QuotaScore < scoreChange)
             {
                 ShowError("代理剩余增减分额度过低");
                 return;
@@ -90,14 +90,14 @@ namespace ObteVel.QPProxyWeb.OpRoot
             BLL.Members bll = new BLL.Members();
             try
             {
-                num = bll.TransMemberScore(((Model.ProxyInfo)Proxy).ProxyID, userId, Score, Request.UserHostAddress,((ProxyOperator)Proxy).Account);
+                result = bll.TransMemberScore(Proxy.ProxyID, userId, scoreChange, Request.UserHostAddress,Proxy.Account);
                 //socket通知玩家增减分成功
-                if (num == 4)
+                if (result == 4)
                 {
                     try
                     {
                         var socket = new QPServiceAPI.SocketAPI(ip, port);
-                        socket.SocketUserUpDownScore(((Model.ProxyInfo)Proxy).account, ((Model.ProxyInfo)Proxy).password, userId, Score, DEncrypt.TextEncrypt.MD5EncryptPassword(license + sendSocketId), 2);
+                        socket.SocketUserUpDownScore(Proxy.account, Proxy.password, userId, scoreChange, DEncrypt.TextEncrypt.MD5EncryptPassword(license + sendSocketId), 2);
                     }
                     catch (Exception ex)
                     {
@@ -105,7 +105,7 @@ namespace ObteVel.QPProxyWeb.OpRoot
                     }
 
                 }
-                ShowResultInfo(num, operateType);
+                ShowResultInfo(result, operateType);
             }
             catch (Exception ex)
             {
@@ -115,18 +115,18 @@ namespace ObteVel.QPProxyWeb.OpRoot
         [MethodImpl(MethodImplOptions.NoInlining)]
         protected void ShowResultInfo(int result, int operateType)
         {
-            string str1;
+            string operateName;
             if (operateType == 0)
-                str1 = "充值";
+                operateName = "充值";
             else
-                str1 = "提现";
+                operateName = "提现";
             switch (result)
             {
                 case 1:
-                    MessageBox.Show(this.Page, str1 + "失败，玩家与操作者不匹配");
+                    MessageBox.Show(this.Page, operateName + "失败，玩家与操作者不匹配");
                     return;
                 case 2:
-                    MessageBox.Show(this.Page, str1 + "失败，账户余额不足");
+                    MessageBox.Show(this.Page, operateName + "失败，账户余额不足");
                     return;
                 case 3:
                     string str2;
@@ -134,17 +134,17 @@ namespace ObteVel.QPProxyWeb.OpRoot
                         str2 = "充值";
                     else
                         str2 = "提现";
-                    MessageBox.Show(this.Page, string.Format(str1 + "失败，ID为{0}的玩家不存在", str2));
+                    MessageBox.Show(this.Page, string.Format(operateName + "失败，ID为{0}的玩家不存在", str2));
                     return;
                 case 4:
-                    Proxy = (ProxyOperator)ProxyAuth.RetryGetOpPermission();
-                    MessageBox.ShowAndRedirect(this.Page, str1 + "成功", this.Request.RawUrl);
+                    Proxy = ProxyAuth.RetryGetOpPermission();
+                    MessageBox.ShowAndRedirect(this.Page, operateName + "成功", this.Request.RawUrl);
                     return;
                 case 11:
-                    MessageBox.ShowAndRedirect(this.Page, str1 + "成功，但是通知大厅在线玩家操作失败", this.Request.RawUrl);
+                    MessageBox.ShowAndRedirect(this.Page, operateName + "成功，但是通知大厅在线玩家操作失败", this.Request.RawUrl);
                     return;
                 default:
-                    MessageBox.Show(this.Page, string.Format(str1 + "失败，错误号：{0}", result));
+                    MessageBox.Show(this.Page, string.Format(operateName + "失败，错误号：{0}", result));
                     return;
             }
         }
@@ -177,8 +177,8 @@ namespace ObteVel.QPProxyWeb.OpRoot
                 ShowError("请输入玩家帐号或ID");
                 return false;
             }
-            string strType = ddlValidateType.SelectedValue;
-            if (strType == "0")
+            string validateType = ddlValidateType.SelectedValue;
+            if (validateType == "0")
             {
                 if (PageValidate.IsNumber(txtUserId.Value))
                 {
@@ -202,7 +202,7 @@ namespace ObteVel.QPProxyWeb.OpRoot
             int proxyId = Convert.ToInt32(ds.Tables[0].Rows[0]["ProxyID"]);
             string spreaderId = ds.Tables[0].Rows[0]["SpreaderID"].ToString();
             //judge belongs proxy account
-            if (proxyId != ((Model.ProxyInfo)Proxy).ProxyID)
+            if (proxyId != Proxy.ProxyID)
             {
                 if (string.IsNullOrEmpty(spreaderId))
                 {
@@ -210,8 +210,8 @@ namespace ObteVel.QPProxyWeb.OpRoot
                     return false;
                 }
                 BLL.ProxyInfo proxyinfo = new BLL.ProxyInfo();
-                var os = proxyinfo.GetModel(spreaderId);
-                if (os == null || os.ProxyID != ((Model.ProxyInfo)Proxy).ProxyID)
+                var spreader = proxyinfo.GetModel(spreaderId);
+                if (spreader == null || spreader.ProxyID != Proxy.ProxyID)
                 {
                     ShowError("玩家归属的推广员与当前登录的代理不匹配");
                     return false;

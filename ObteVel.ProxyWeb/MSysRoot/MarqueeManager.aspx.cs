@@ -91,14 +91,14 @@ namespace ObteVel.ProxyWeb.MSysRoot
             try
             {
                 //秘钥
-                string lice = TextEncrypt.EncryptPassword(SystemSetHelper.Get92License() + SystemSetHelper.GetSendSocketIp());
+                string sendKey = TextEncrypt.EncryptPassword(SystemSetHelper.Get92License() + SystemSetHelper.GetSendSocketIp());
                 string ip = SystemSetHelper.GetSocketIp();
                 int port = SystemSetHelper.GetSocketPort();
 
                 QPServiceAPI.SocketAPI _sockClient = new QPServiceAPI.SocketAPI(ip, port);
 
                 short marqueeType = 1; //0-游戏内滚动公告，1-大厅滚动广告，-2-信息框提示 
-                _sockClient.SockeSendMarquee(0, marqueeType, DateTime.Now.AddMinutes(1), (short)(marquee.SendCounts * marqueeCycleCount), (short)marqueeInterval, marquee.Content, lice);
+                _sockClient.SockeSendMarquee(0, marqueeType, DateTime.Now.AddMinutes(1), (short)(marquee.SendCounts * marqueeCycleCount), (short)marqueeInterval, marquee.Content, sendKey);
             }
             catch (Exception)
             {

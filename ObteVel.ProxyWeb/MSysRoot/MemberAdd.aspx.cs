@@ -37,13 +37,13 @@ namespace ObteVel.ProxyWeb.MSysRoot
             short sex = sexman.Checked ? (short)0 : (short)1;
             string registerip = Request.UserHostAddress;
 
-            ProxyInfo f = new ProxyInfo();
-            var proxyInfo = f.GetModel(Proxy.ProxyID);
+            ProxyInfo proxyBll = new ProxyInfo();
+            var proxyInfo = proxyBll.GetModel(Proxy.ProxyID);
 
             ObteVel.BLL.Members member = new ObteVel.BLL.Members();
-            var account = f.GetModel(username);
-            var memberinfo = member.GetModel(username);
-            if (account != null || memberinfo != null)
+            var existingProxy = proxyBll.GetModel(username);
+            var existingMember = member.GetModel(username);
+            if (existingProxy != null || existingMember != null)
             {
                 MessageBox.Show(this, "会员账号已存在！");
                 return;

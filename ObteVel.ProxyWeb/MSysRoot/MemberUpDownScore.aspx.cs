@@ -42,14 +42,14 @@ namespace ObteVel.ProxyWeb.MSysRoot
             BLL.ProxyInfo proxyBll = new BLL.ProxyInfo();
             List<ScoreChangeRecord> scoreList = proxyBll.GetTotalScoreByOperate(Proxy.ProxyID);
 
-            ScoreChangeRecord upAgent = scoreList.Count(l => l.Type == 0 && l.Operate == 1) > 0 ? scoreList.Where(l => l.Type == 0 && l.Operate == 1).FirstOrDefault() : new ScoreChangeRecord();
-            ScoreChangeRecord downMember = scoreList.Count(l => l.Type == 0 && l.Operate == 2) > 0 ? scoreList.Where(l => l.Type == 0 && l.Operate == 2).FirstOrDefault() : new ScoreChangeRecord();
-            ScoreChangeRecord upMember = scoreList.Count(l => l.Type == 0 && l.Operate == 0) > 0 ? scoreList.Where(l => l.Type == 0 && l.Operate == 0).FirstOrDefault() : new ScoreChangeRecord();
+            ScoreChangeRecord downScoreInfo = scoreList.Count(l => l.Type == 0 && l.Operate == 1) > 0 ? scoreList.Where(l => l.Type == 0 && l.Operate == 1).FirstOrDefault() : new ScoreChangeRecord();
+            ScoreChangeRecord onLineDownScoreInfo = scoreList.Count(l => l.Type == 0 && l.Operate == 2) > 0 ? scoreList.Where(l => l.Type == 0 && l.Operate == 2).FirstOrDefault() : new ScoreChangeRecord();
+            ScoreChangeRecord upScoreInfo = scoreList.Count(l => l.Type == 0 && l.Operate == 0) > 0 ? scoreList.Where(l => l.Type == 0 && l.Operate == 0).FirstOrDefault() : new ScoreChangeRecord();
 
             spProxyId.InnerText = Proxy.ProxyID.ToString();
             spGoldCoin.InnerText = FormatMoney(Proxy.score);
-            spUpScore.InnerText = FormatMoney(upMember.ChangeScore);
-            spDownScore.InnerText = (upAgent.ChangeScore + downMember.ChangeScore).ToString();
+            spUpScore.InnerText = FormatMoney(upScoreInfo.ChangeScore);
+            spDownScore.InnerText = (downScoreInfo.ChangeScore + onLineDownScoreInfo.ChangeScore).ToString();
 
             string uid = Request.QueryString["uid"];
             if (!string.IsNullOrEmpty(uid) && PageValidate.IsNumber(uid))
@@ -79,9 +79,9 @@ namespace ObteVel.ProxyWeb.MSysRoot
                     {
                         try
                         {
-                            QPServiceAPI.SocketAPI sApi = new QPServiceAPI.SocketAPI(ip, port);
-                            string newlice = TextEncrypt.MD5EncryptPassword(license + sendSocketId);
-                            sApi.SocketUserUpDownScore(Proxy.account, Proxy.password, userId, operateNumber, newlice, 2);
+                            QPServiceAPI.SocketAPI api = new QPServiceAPI.SocketAPI(ip, port);
+                            string sendKey = TextEncrypt.MD5EncryptPassword(license + sendSocketId);
+                            api.SocketUserUpDownScore(Proxy.account, Proxy.password, userId, operateNumber, sendKey, 2);
                         }
                         catch (Exception ex)
                         {

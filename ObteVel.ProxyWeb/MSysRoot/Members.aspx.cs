@@ -26,35 +26,35 @@ namespace ObteVel.ProxyWeb.MSysRoot
 
         protected void BindData()
         {
-            string type = searchText.InnerText;
-            int _userid = 0;
+            string searchValue = searchText.InnerText;
+            int userId = 0;
             string account = "";
             switch (hiddenQueryType.Value)
             {
                 case "0":
-                    type = "玩家ID";
+                    searchValue = "玩家ID";
                     if (txtKeyword.Value.Trim() != "" && PageValidate.IsNumber(txtKeyword.Value.Trim()))
-                        _userid = Convert.ToInt32(txtKeyword.Value.Trim());
+                        userId = Convert.ToInt32(txtKeyword.Value.Trim());
                     else if (txtKeyword.Value.Trim() != "" && !PageValidate.IsNumber(txtKeyword.Value.Trim()))
-                        _userid = 999999999;
+                        userId = 999999999;
                     break;
                 case "1":
-                    type = "玩家账号";
+                    searchValue = "玩家账号";
                     if (txtKeyword.Value.Trim() != "")
                         account = txtKeyword.Value.Trim();
                     break;
             }
-            int recordCount = int.Parse(bllMember.GetMemberList(this.Proxy.ProxyID, account, _userid, 0, 0, 1).Tables[0].Rows[0][0].ToString());
+            int recordCount = int.Parse(bllMember.GetMemberList(this.Proxy.ProxyID, account, userId, 0, 0, 1).Tables[0].Rows[0][0].ToString());
             anpDataPager.RecordCount = recordCount;
 
             int startIndex = anpDataPager.StartRecordIndex;
             int endIndex = anpDataPager.EndRecordIndex;
 
-            DataSet ds = bllMember.GetMemberList(this.Proxy.ProxyID, account, _userid, startIndex, endIndex);
+            DataSet ds = bllMember.GetMemberList(this.Proxy.ProxyID, account, userId, startIndex, endIndex);
             reptDataPager.DataSource = ds;
             reptDataPager.DataBind();
 
-            searchText.InnerText = type;
+            searchText.InnerText = searchValue;
         }
 
         #region 分页

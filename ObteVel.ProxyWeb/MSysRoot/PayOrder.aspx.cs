@@ -24,8 +24,8 @@ namespace ObteVel.ProxyWeb.MSysRoot
         protected void BindData()
         {
             string searchValue = searchText.InnerText;
-            int queryType = Convert.ToInt32(hiddenQueryType.Value);
-            switch (queryType)
+            int orderStatus = Convert.ToInt32(hiddenQueryType.Value);
+            switch (orderStatus)
             {
                 case 0 :
                     searchValue = "未处理订单";
@@ -37,15 +37,15 @@ namespace ObteVel.ProxyWeb.MSysRoot
                     searchValue = "已取消订单";
                     break;
             }
-            int gameId = 0;
+            int userId = 0;
             
             //获取总行数
-            int recordCount = int.Parse(bllOrder.GetUserPayOrders(gameId, queryType, 0, 0, null, 0, 1, Proxy.ProxyID, 0, null).Tables[0].Rows[0][0].ToString());
+            int recordCount = int.Parse(bllOrder.GetUserPayOrders(userId, orderStatus, 0, 0, null, 0, 1, Proxy.ProxyID, 0, null).Tables[0].Rows[0][0].ToString());
             anpDataPager.RecordCount = recordCount;
             int startIndex = anpDataPager.StartRecordIndex;
             int endIndex = anpDataPager.EndRecordIndex;
 
-            DataSet ds = bllOrder.GetUserPayOrders(gameId, queryType, startIndex, endIndex, null, 0, 0, Proxy.ProxyID, 0, null);
+            DataSet ds = bllOrder.GetUserPayOrders(userId, orderStatus, startIndex, endIndex, null, 0, 0, Proxy.ProxyID, 0, null);
             reptDataPager.DataSource = ds;
             reptDataPager.DataBind();
             searchText.InnerText = searchValue;

@@ -45,7 +45,7 @@ namespace ObteVel.ProxyWeb.MSysRoot
                 string assignProportion = txtAssignProportion.Value.Trim();
                 int belongsAgent = Proxy.ProxyID;
                 string ip = Request.UserHostAddress;
-                int level = YAuthority.Checked ? 1 : 0;
+                int authority = YAuthority.Checked ? 1 : 0;
 
                 if (Proxy.assignProportion < Convert.ToInt32(assignProportion))
                 {
@@ -59,7 +59,7 @@ namespace ObteVel.ProxyWeb.MSysRoot
 
                 string psd = TextEncrypt.MD5EncryptPassword(password);
 
-                switch (bllProxy.Add(userName, psd, string.Empty, string.Empty, string.Empty, Convert.ToInt32(assignProportion), 0, belongsAgent, ip, level, 0))
+                switch (bllProxy.Add(userName, psd, string.Empty, string.Empty, string.Empty, Convert.ToInt32(assignProportion), 0, belongsAgent, ip, authority, 0))
                 {
                     case 1:
                         MessageBox.Show(this, "代理账号已存在！");

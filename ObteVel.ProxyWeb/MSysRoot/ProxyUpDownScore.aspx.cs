@@ -30,12 +30,12 @@ namespace ObteVel.ProxyWeb.MSysRoot
             BLL.ProxyInfo proxyBll = new BLL.ProxyInfo();
             List<ScoreChangeRecord> scoreList = proxyBll.GetTotalScoreByOperate(Proxy.ProxyID);
 
-            ScoreChangeRecord upAgent = scoreList.Count(l => l.Type == 1 && l.Operate == 1) > 0 ? scoreList.Where(l => l.Type == 1 && l.Operate == 1).FirstOrDefault() : new ScoreChangeRecord();
-            ScoreChangeRecord downMember = scoreList.Count(l => l.Type == 1 && l.Operate == 0) > 0 ? scoreList.Where(l => l.Type == 1 && l.Operate == 0).FirstOrDefault() : new ScoreChangeRecord();
+            ScoreChangeRecord downScoreInfo = scoreList.Count(l => l.Type == 1 && l.Operate == 1) > 0 ? scoreList.Where(l => l.Type == 1 && l.Operate == 1).FirstOrDefault() : new ScoreChangeRecord();
+            ScoreChangeRecord upScoreInfo = scoreList.Count(l => l.Type == 1 && l.Operate == 0) > 0 ? scoreList.Where(l => l.Type == 1 && l.Operate == 0).FirstOrDefault() : new ScoreChangeRecord();
 
-            spDownScore.InnerText = FormatMoney(upAgent.ChangeScore);
+            spDownScore.InnerText = FormatMoney(downScoreInfo.ChangeScore);
             spGoldCoin.InnerText = FormatMoney(Proxy.score);
-            spUpScore.InnerText = FormatMoney(downMember.ChangeScore);
+            spUpScore.InnerText = FormatMoney(upScoreInfo.ChangeScore);
             spProxyId.InnerText = Proxy.ProxyID.ToString();
 
             string pid = Request.QueryString["pid"];

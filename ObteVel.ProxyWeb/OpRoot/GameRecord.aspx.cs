@@ -86,14 +86,14 @@ namespace ObteVel.ProxyWeb.OpRoot
                     if (txtProxy.Value.Trim() != "")
                     {
                         ProxyAccount = txtProxy.Value.Trim();
-                        Model.ProxyInfo plist = bllProxyInfo.GetModel(ProxyAccount);
-                        if (plist == null)
+                        Model.ProxyInfo proxyInfo = bllProxyInfo.GetModel(ProxyAccount);
+                        if (proxyInfo == null)
                         {
                             ProxyId = 999999999;
                         }
                         else
                         {
-                            ProxyId = plist.ProxyID;
+                            ProxyId = proxyInfo.ProxyID;
                         }
                     }
 

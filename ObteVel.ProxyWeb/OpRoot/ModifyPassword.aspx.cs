@@ -32,13 +32,13 @@ namespace ObteVel.ProxyWeb.OpRoot
             else
             {
                 //修改为新密码
-                BLL.ProxyInfo p = new BLL.ProxyInfo();
+                BLL.ProxyInfo proxyBll = new BLL.ProxyInfo();
 
                 //加密新密码
                 newPassword = DEncrypt.TextEncrypt.MD5EncryptPassword(newPassword);
                 Proxy.password = newPassword;
 
-                int rows = p.Update(Proxy.ProxyID,Proxy.password,Proxy.name,Proxy.phone,Proxy.qq, Proxy.assignProportion, IP, Proxy.account, Proxy.authority?1:0, null, Proxy.ProfitProportion);
+                int rows = proxyBll.Update(Proxy.ProxyID,Proxy.password,Proxy.name,Proxy.phone,Proxy.qq, Proxy.assignProportion, IP, Proxy.account, Proxy.authority?1:0, null, Proxy.ProfitProportion);
                 if (rows == 0)
                 {
                     MessageBox.ShowAndRedirect(this.Page, "密码修改成功！","/SysRoot/Index.aspx");
@@ -64,13 +64,13 @@ namespace ObteVel.ProxyWeb.OpRoot
             else
             {
                 //修改为新密码 
-                BLL.ProxyInfo p = new BLL.ProxyInfo();
+                BLL.ProxyInfo proxyBll = new BLL.ProxyInfo();
 
                 //加密新密码
                 newPassword = DEncrypt.TextEncrypt.MD5EncryptPassword(newPassword);
                 Proxy.BankPassword = newPassword;
 
-                int rows = p.Update(Proxy.ProxyID, null, Proxy.name, Proxy.phone, Proxy.qq, Proxy.assignProportion, IP, Proxy.account, Proxy.authority ? 1 : 0, newPassword, Proxy.ProfitProportion);
+                int rows = proxyBll.Update(Proxy.ProxyID, null, Proxy.name, Proxy.phone, Proxy.qq, Proxy.assignProportion, IP, Proxy.account, Proxy.authority ? 1 : 0, newPassword, Proxy.ProfitProportion);
                 if (rows == 0)
                 {
                     MessageBox.ShowAndRedirect(this.Page, "密码修改成功！", "/SysRoot/Index.aspx");

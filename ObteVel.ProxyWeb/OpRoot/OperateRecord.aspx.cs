@@ -15,7 +15,7 @@ namespace ObteVel.ProxyWeb.OpRoot
 {
     public partial class OperateRecord : OpAdminBase
     {
-        BLL.OperateRecord bllMember = new BLL.OperateRecord();
+        BLL.OperateRecord bllOperateRecord = new BLL.OperateRecord();
 
         protected void Page_Load(object sender, EventArgs e)
         {
@@ -44,13 +44,13 @@ namespace ObteVel.ProxyWeb.OpRoot
             string EndTime = string.IsNullOrEmpty(txtEndTime.Value.Trim()) ? null : txtEndTime.Value.Trim();
 
             //已经绑定到列表中的记录数
-            int countRecord = int.Parse(bllMember.GetListByPage(Proxy.ProxyID, BeginTime, EndTime, operateType, 0, 0, 1).Tables[0].Rows[0][0].ToString());
+            int countRecord = int.Parse(bllOperateRecord.GetListByPage(Proxy.ProxyID, BeginTime, EndTime, operateType, 0, 0, 1).Tables[0].Rows[0][0].ToString());
             anpDataPager.RecordCount = countRecord;
             int iStartRecordIndex = anpDataPager.StartRecordIndex;
             int iEndRecordIndex = anpDataPager.EndRecordIndex;
 
             //重新设置数据绑定起始行和终止行
-            DataSet ds = bllMember.GetListByPage(Proxy.ProxyID, BeginTime, EndTime, operateType, iStartRecordIndex, iEndRecordIndex, 0);
+            DataSet ds = bllOperateRecord.GetListByPage(Proxy.ProxyID, BeginTime, EndTime, operateType, iStartRecordIndex, iEndRecordIndex, 0);
             reptDataPager.DataSource = ds;
             reptDataPager.DataBind();
         }

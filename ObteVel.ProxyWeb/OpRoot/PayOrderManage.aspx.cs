@@ -16,7 +16,7 @@ namespace ObteVel.ProxyWeb.OpRoot
     {
         BLL.PayOrder bllOrder = new BLL.PayOrder();
 
-        BLL.Members memebrBll = new BLL.Members();
+        BLL.Members memberBll = new BLL.Members();
         BLL.ProxyInfo proxyInfoBll = new BLL.ProxyInfo();
 
 
@@ -49,16 +49,16 @@ namespace ObteVel.ProxyWeb.OpRoot
         /// </summary>
         protected void BindData()
         {
-            int PayType = int.Parse(rblOrderStatus.SelectedValue);
-            int BankCode = 0;
+            int orderStatus = int.Parse(rblOrderStatus.SelectedValue);
+            int userId = 0;
             //已经绑定到列表中的记录数
-            int countRecord = int.Parse(bllOrder.GetUserPayOrders(BankCode, PayType, 0, 0, null, 0, 1,Proxy.ProxyID).Tables[0].Rows[0][0].ToString());
+            int countRecord = int.Parse(bllOrder.GetUserPayOrders(userId, orderStatus, 0, 0, null, 0, 1,Proxy.ProxyID).Tables[0].Rows[0][0].ToString());
             anpDataPager.RecordCount = countRecord;
             int iStartRecordIndex = anpDataPager.StartRecordIndex;
             int iEndRecordIndex = anpDataPager.EndRecordIndex;
 
             //重新设置数据绑定起始行和终止行
-            DataSet ds = bllOrder.GetUserPayOrders(BankCode, PayType, iStartRecordIndex, iEndRecordIndex, null, 0, 0, Proxy.ProxyID, 0, GetOrderByStr());
+            DataSet ds = bllOrder.GetUserPayOrders(userId, orderStatus, iStartRecordIndex, iEndRecordIndex, null, 0, 0, Proxy.ProxyID, 0, GetOrderByStr());
             reptDataPager.DataSource = ds;
             reptDataPager.DataBind();
         }
@@ -82,26 +82,26 @@ namespace ObteVel.ProxyWeb.OpRoot
 
         public static string GetOrderStatus(string StatusId)
         {
-            string statusCode = "";
+            string statusName = "";
             switch (StatusId)
             {
                 case "-1":
-                    statusCode = "取消订单";
+                    statusName = "取消订单";
                     break;
                 case "0":
-                    statusCode = "待处理";
+                    statusName = "待处理";
                     break;
                 case "1":
-                    statusCode = "完成";
+                    statusName = "完成";
                     break;
             }
-            return statusCode;
+            return statusName;
         }
 
         public string GetBelongName(int userid)
         { 
-            Model.Members members = memebrBll.GetModel(userid);
-            Model.ProxyInfo proxyInfo = proxyInfoBll.GetModel(members.belongsAgent);
+            Model.Members member = memberBll.GetModel(userid);
+            Model.ProxyInfo proxyInfo = proxyInfoBll.GetModel(member.belongsAgent);
             return proxyInfo.ProxyID +"(" + proxyInfo.account + ")";
         }
     }

@@ -30,8 +30,8 @@ namespace ObteVel.ProxyWeb.OpRoot
 
         private void ShowProxyInfo()
         {
-            BLL.ProxyInfo proxyInfo = new BLL.ProxyInfo();
-            List<ScoreChangeRecord> list = proxyInfo.GetTotalScoreByOperate(Proxy.ProxyID);
+            BLL.ProxyInfo bllProxy = new BLL.ProxyInfo();
+            List<ScoreChangeRecord> list = bllProxy.GetTotalScoreByOperate(Proxy.ProxyID);
 
             ScoreChangeRecord downScoreInfo = list.Count(l => l.Type == 1 && l.Operate == (byte)OperateType.Down) > 0
                 ? list.FirstOrDefault(l => l.Type == 1 && l.Operate == (byte)OperateType.Down)
@@ -64,7 +64,7 @@ namespace ObteVel.ProxyWeb.OpRoot
             string transScore = txtProxyOperateNumber.Value.Trim();
             if (PageValidate.IsNumber(transScore))
             {
-                BLL.ProxyInfo proxyInfo = new BLL.ProxyInfo();
+                BLL.ProxyInfo bllProxy = new BLL.ProxyInfo();
 
                 try
                 {
@@ -74,7 +74,7 @@ namespace ObteVel.ProxyWeb.OpRoot
                         ShowErrorMsg("您的限额余额不足，上分操作失败！");
                         return;
                     }
-                    int result = proxyInfo.TransProxyScore(Proxy.ProxyID, userId, scoreChange, Request.UserHostAddress, Proxy.Account);
+                    int result = bllProxy.TransProxyScore(Proxy.ProxyID, userId, scoreChange, Request.UserHostAddress, Proxy.Account);
 
                     ShowResultInfo(result, operateType);
                 }

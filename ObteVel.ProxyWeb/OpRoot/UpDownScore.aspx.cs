@@ -42,8 +42,8 @@ namespace ObteVel.ProxyWeb.OpRoot
 
         private void ShowProxyInfo()
         {
-            BLL.ProxyInfo proxyInfo = new BLL.ProxyInfo();
-            List<ScoreChangeRecord> list = proxyInfo.GetTotalScoreByOperate(Proxy.ProxyID);
+            BLL.ProxyInfo bllProxy = new BLL.ProxyInfo();
+            List<ScoreChangeRecord> list = bllProxy.GetTotalScoreByOperate(Proxy.ProxyID);
 
             ScoreChangeRecord downScoreInfo = list.Count(l => l.Type == 0 && l.Operate == (byte)OperateType.Down) > 0
                 ? list.FirstOrDefault(l => l.Type == 0 && l.Operate == (byte)OperateType.Down)
@@ -79,7 +79,7 @@ namespace ObteVel.ProxyWeb.OpRoot
             string transScore = txtUserOperateNumber.Value.Trim();
             if (PageValidate.IsNumber(transScore))
             {
-                BLL.Members userInfo = new BLL.Members();
+                BLL.Members bllMember = new BLL.Members();
                 long scoreChange = checked((operateType == (int)OperateType.Up ? Convert.ToInt64(transScore) : -Convert.ToInt64(transScore)) * Convert.ToInt64(SystemSetHelper.GetChangeScale()));
                 if (operateType == (int)OperateType.Up && Proxy.QuotaScore < scoreChange)
                 {
@@ -88,7 +88,7 @@ namespace ObteVel.ProxyWeb.OpRoot
                 }
                 try
                 {
-                    int result = userInfo.TransMemberScore(Proxy.ProxyID,
+                    int result = bllMember.TransMemberScore(Proxy.ProxyID,
                         userId,
                         scoreChange,
                         Request.UserHostAddress, Proxy.Account);

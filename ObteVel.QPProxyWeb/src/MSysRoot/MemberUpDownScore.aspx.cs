@@ -98,8 +98,8 @@ namespace ObteVel.QPProxyWeb.MSysRoot
                     try
                     {
                         SocketAPI api = new SocketAPI(ip, port);
-                        string toMD5 = TextEncrypt.MD5EncryptPassword(license + sendSocketId);
-                        api.SocketUserUpDownScore(Proxy.account, Proxy.password, userid, score, toMD5, 2);
+                        string sendKey = TextEncrypt.MD5EncryptPassword(license + sendSocketId);
+                        api.SocketUserUpDownScore(Proxy.account, Proxy.password, userid, score, sendKey, 2);
                     }
                     catch (Exception ex)
                     {

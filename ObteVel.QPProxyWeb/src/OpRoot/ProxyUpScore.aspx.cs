@@ -95,8 +95,7 @@ namespace ObteVel.QPProxyWeb.OpRoot
                     break;
                 case 4:
                     Proxy = ProxyAuth.RetryGetOpPermission();
-                    string currentUrl = Request.RawUrl;
-                    MessageBox.ShowAndRedirect(this.Page, operateName + "虚拟币成功！", currentUrl);
+                    MessageBox.ShowAndRedirect(this.Page, operateName + "虚拟币成功！", Request.RawUrl);
                     break;
                 case 5:
                     MessageBox.Show(this.Page, operateName + "失败，目标代理您无权管理！");

@@ -106,8 +106,7 @@ namespace ObteVel.ProxyWeb.OpRoot
                     break;
                 case 4:
                     Proxy = ProxyAuth.RetryGetOpPermission();
-                    string url = Request.RawUrl;
-                    MessageBox.ShowAndRedirect(Page, operateText + "操作成功!", url);
+                    MessageBox.ShowAndRedirect(Page, operateText + "操作成功!", Request.RawUrl);
                     break;
                 case 5:
                     MessageBox.Show(this.Page, operateText + "失败：只能给自己的直属代理上下分!");

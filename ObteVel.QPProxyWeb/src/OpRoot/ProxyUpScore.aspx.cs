@@ -95,8 +95,7 @@ namespace ObteVel.QPProxyWeb.OpRoot
                     break;
                 case 4:
                     Proxy = ProxyAuth.RetryGetOpPermission();
-                    string currentUrl = Request.RawUrl;
-                    MessageBox.ShowAndRedirect(this.Page, operateName + "虚拟币成功！", currentUrl);
+                    MessageBox.ShowAndRedirect(this.Page, operateName + "虚拟币成功！", Request.RawUrl);
                     break;
                 case 5:
                     MessageBox.Show(this.Page, operateName + "失败，目标代理您无权管理！");
@@ -189,10 +188,10 @@ namespace ObteVel.QPProxyWeb.OpRoot
             btnProxyDownScore.Visible = true;
             userId = model.ProxyID;
             account = model.account;
-            ObteVel.Model.ProxyInfo bele = bll.GetModel(model.belongsAgent);
-            if (bele != null)
+            ObteVel.Model.ProxyInfo belongsProxy = bll.GetModel(model.belongsAgent);
+            if (belongsProxy != null)
             {
-                ltProxyBelongsProxy.Text = bele.account;
+                ltProxyBelongsProxy.Text = belongsProxy.account;
             }
             else
             {

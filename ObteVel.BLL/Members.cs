@@ -312,7 +312,7 @@ namespace ObteVel.BLL
         /// </returns>
         public int UnlockMachine(int ProxyID, int UserID, string IP, string handlerUserAccount)
         {
-            return dal.UnlockMathine(ProxyID, UserID, IP, handlerUserAccount);
+            return dal.UnlockMachine(ProxyID, UserID, IP, handlerUserAccount);
         }
 
         /// <summary>

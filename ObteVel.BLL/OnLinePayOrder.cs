@@ -78,7 +78,7 @@ namespace ObteVel.BLL
         /// <returns></returns>
         public string FilledOnline(string strOrdersID, string strIPAddress)
         {
-            return dal.FilliedOnline( strOrdersID,  strIPAddress);
+            return dal.FilledOnline( strOrdersID,  strIPAddress);
         }
         /// <summary>
         /// 充值Livcard

@@ -85,7 +85,7 @@ namespace ObteVel.BLL
         /// <returns></returns>
         public List<ObteVel.Model.Operator> GetOperatorList(int ProxyId)
         {
-            return dal.GetModelList1(ProxyId);
+            return dal.GetOperatorList(ProxyId);
         }
 
         /// <summary>
@@ -96,7 +96,7 @@ namespace ObteVel.BLL
         /// <returns></returns>
         public List<ObteVel.Model.Operator> GetOperatorList(int ProxyId, int OperatorId)
         {
-            return dal.GetModelList2(ProxyId, OperatorId);
+            return dal.GetOperatorList(ProxyId, OperatorId);
         }
 
         /// <summary>

@@ -118,7 +118,7 @@ namespace ObteVel.BLL
 		/// <returns></returns>
 		public DataSet GetSendBonusDetail(int belongsAgent, int? proxyId, DateTime? startTime, DateTime? EndTime, bool isSummary, int startIndex, int endIndex, short doCount = 0, string orderByStr = null)
 		{
-			return dal.GetSendBounsDetail(belongsAgent, proxyId, startTime, EndTime, isSummary,  startIndex, endIndex, doCount, orderByStr);
+			return dal.GetSendBonusDetail(belongsAgent, proxyId, startTime, EndTime, isSummary,  startIndex, endIndex, doCount, orderByStr);
 		}
 
         /// <summary>
@@ -398,7 +398,7 @@ namespace ObteVel.BLL
         /// <returns>可以修改返回true</returns>
         public bool IsDirectLowerProxy(int proxyId, int subProxyId)
         {
-            return dal.isupdate(proxyId, subProxyId);
+            return dal.IsDirectLowerProxy(proxyId, subProxyId);
         }
 
         /// <summary>
@@ -419,7 +419,7 @@ namespace ObteVel.BLL
         /// <returns>DataSet，代理不存在时Tables[0]没有行</returns>
         public DataSet GetProxyAuthorization(int proxyId)
         {
-            return dal.GetProxyList1(proxyId);
+            return dal.GetProxyAuthorization(proxyId);
         }
 
         /// <summary>
@@ -429,7 +429,7 @@ namespace ObteVel.BLL
         /// <returns>DataSet，代理不存在时Tables[0]没有行</returns>
         public DataSet GetProxyAuthorization(string account)
         {
-            return dal.GetProxyList1(account);
+            return dal.GetProxyAuthorization(account);
         }
 
         /// <summary>
@@ -453,7 +453,7 @@ namespace ObteVel.BLL
         /// <returns>有更新返回true</returns>
         public bool SetProxyFreezeState(int proxyId, int freezeState)
         {
-            return dal.SetFreezeState(proxyId, freezeState);
+            return dal.SetProxyFreezeState(proxyId, freezeState);
         }
 
         /// <summary>
@@ -464,7 +464,7 @@ namespace ObteVel.BLL
         /// <returns>有更新返回true</returns>
         public bool SetProxyAuthority(int proxyId, int authority)
         {
-            return dal.SetAuthority(proxyId, authority);
+            return dal.SetProxyAuthority(proxyId, authority);
         }
 
         /// <summary>

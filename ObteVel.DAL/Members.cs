@@ -723,7 +723,7 @@ namespace ObteVel.DAL
         /// <summary>
         /// 解冻会员
         /// </summary>
-        public int UnlockMathine(int ProxyID, int UserID, string IP, string handlerUserAccount)
+        public int UnlockMachine(int ProxyID, int UserID, string IP, string handlerUserAccount)
         {
             Database db = DatabaseFactory.CreateDatabase();
             DbCommand dbCommand = db.GetStoredProcCommand("TMG_USER_Member_UnlockMachine");

@@ -148,7 +148,7 @@ namespace ObteVel.DAL
         /// <param name="strOrdersID"></param>
         /// <param name="strIPAddress"></param>
         /// <returns></returns>
-        public string FilliedOnline(string strOrdersID, string strIPAddress)
+        public string FilledOnline(string strOrdersID, string strIPAddress)
         {
             string result = string.Empty;
 

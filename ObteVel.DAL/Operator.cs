@@ -406,7 +406,7 @@ namespace ObteVel.DAL
 		/// 得到代理下的操作员列表
 		/// </summary>
 		/// <param name="ProxyId">代理ID</param>
-		public List<ObteVel.Model.Operator> GetModelList1(int ProxyId)
+		public List<ObteVel.Model.Operator> GetOperatorList(int ProxyId)
 		{
             Database database = DatabaseFactory.CreateDatabase();
             DbCommand cmd = database.GetSqlStringCommand("select * from [Operator] where [ProxyId]=@ProxyId");
@@ -427,7 +427,7 @@ namespace ObteVel.DAL
 		/// </summary>
 		/// <param name="ProxyId">代理ID</param>
 		/// <param name="OperatorId">操作员ID</param>
-		public List<ObteVel.Model.Operator> GetModelList2(int ProxyId, int OperatorId)
+		public List<ObteVel.Model.Operator> GetOperatorList(int ProxyId, int OperatorId)
 		{
             Database database = DatabaseFactory.CreateDatabase();
             DbCommand cmd = database.GetSqlStringCommand("select * from [Operator] where [ProxyId]=@ProxyId and [OperatorId]=@OperatorId");

@@ -487,7 +487,7 @@ namespace ObteVel.DAL
         /// <param name="startIndex">开始</param>
         /// <param name="endIndex">结束</param>
         /// <param name="doCount">是否计算总数</param>
-        public DataSet GetSendBounsDetail(int belongsAgent, int? proxyId, DateTime? startTime, DateTime? EndTime, bool isSummary,int startIndex, int endIndex, short doCount = 0, string orderByStr = null)
+        public DataSet GetSendBonusDetail(int belongsAgent, int? proxyId, DateTime? startTime, DateTime? EndTime, bool isSummary,int startIndex, int endIndex, short doCount = 0, string orderByStr = null)
         {
             Database  db = DatabaseFactory.CreateDatabase();
             DbCommand dbCommand;
@@ -1075,7 +1075,7 @@ namespace ObteVel.DAL
         /// <param name="ProxyID">操作代理ID</param>
         /// <param name="SubProxyID">被修改代理ID</param>
         /// <returns>是直属下级返回true，否则返回false</returns>
-        public bool isupdate(int ProxyID, int SubProxyID)
+        public bool IsDirectLowerProxy(int ProxyID, int SubProxyID)
         {
             Database db = DatabaseFactory.CreateDatabase();
             StringBuilder strSql = new StringBuilder();
@@ -1112,7 +1112,7 @@ namespace ObteVel.DAL
         /// </summary>
         /// <param name="ProxyID">代理ID</param>
         /// <returns>数据集：每个开关一行（按SwitchID排序），每行都带代理的ProxyID,kz,Authority,freezeState；m_bool为该行开关的值。代理不存在时没有行</returns>
-        public DataSet GetProxyList1(int ProxyID)
+        public DataSet GetProxyAuthorization(int ProxyID)
         {
             StringBuilder strSql = new StringBuilder();
             strSql.Append("select p.ProxyID,p.kz,p.Authority,p.freezeState,s.SwitchID,s.m_bool");
@@ -1130,7 +1130,7 @@ namespace ObteVel.DAL
         /// </summary>
         /// <param name="Account">代理账号</param>
         /// <returns>数据集：每个开关一行（按SwitchID排序），每行都带代理的ProxyID,kz,Authority,freezeState；m_bool为该行开关的值。代理不存在时没有行</returns>
-        public DataSet GetProxyList1(string Account)
+        public DataSet GetProxyAuthorization(string Account)
         {
             StringBuilder strSql = new StringBuilder();
             strSql.Append("select p.ProxyID,p.kz,p.Authority,p.freezeState,s.SwitchID,s.m_bool");
@@ -1173,7 +1173,7 @@ namespace ObteVel.DAL
         /// <param name="ProxyID">代理ID</param>
         /// <param name="freezeState">1冻结 0解冻</param>
         /// <returns>有更新返回true</returns>
-        public bool SetFreezeState(int ProxyID, int freezeState)
+        public bool SetProxyFreezeState(int ProxyID, int freezeState)
         {
             StringBuilder strSql = new StringBuilder();
             strSql.Append("update Proxy set freezeState=@freezeState");
@@ -1192,7 +1192,7 @@ namespace ObteVel.DAL
         /// <param name="ProxyID">代理ID</param>
         /// <param name="Authority">1授权 0取消授权</param>
         /// <returns>有更新返回true</returns>
-        public bool SetAuthority(int ProxyID, int Authority)
+        public bool SetProxyAuthority(int ProxyID, int Authority)
         {
             StringBuilder strSql = new StringBuilder();
             strSql.Append("update Proxy set Authority=@Authority");

@@ -65,7 +65,7 @@ namespace ObteVel.BLL.Treasure
         /// <returns></returns>
         public List<RecordInsure> GetInsureTradeRecordByReceive(int userId, int tradeType, int pageIndex, int pageSize)
         {
-            return dal.GetInsureTradeRecordByRecive(userId, tradeType, pageIndex, pageSize);
+            return dal.GetInsureTradeRecordByReceive(userId, tradeType, pageIndex, pageSize);
         }
 
 

@@ -256,7 +256,7 @@ namespace ObteVel.DAL.Treasure
         /// <param name="pageIndex">要查的页码</param>
         /// <param name="pageSize">每页显示的行数</param>
         /// <returns>RecordInsure类的List</returns>
-        public List<ObteVel.Model.Treasure.RecordInsure> GetInsureTradeRecordByRecive(int userId, int tradeType, int pageIndex, int pageSize)
+        public List<ObteVel.Model.Treasure.RecordInsure> GetInsureTradeRecordByReceive(int userId, int tradeType, int pageIndex, int pageSize)
         {
             StringBuilder sb = new StringBuilder();
             sb.Append("BEGIN NOT ATOMIC DECLARE ptTableName VARCHAR(128);");

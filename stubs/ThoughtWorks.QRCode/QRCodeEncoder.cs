@@ -1,4 +1,4 @@
-// Stand-in for ThoughtWorks.QRCode (QRCodeEncoder): only the members QRCoderHelper calls, handing on to QRCoder.
+// Stand-in for ThoughtWorks.QRCode (QRCodeEncoder): only the members QRCodeHelper calls, handing on to QRCoder.
 // QRCodeVersion 0 = automatic; QRCodeScale = pixels per module.
 using System.Drawing;
 using QRCoder;
